@@ -1,0 +1,9 @@
+public class AttackResponse : BaseServerResponse
+{
+	public long			GoldGained;
+	public AttackResult	Result;
+	public PlayerIsland	UpdatedVictimIsland;
+	public string		PublicID;
+	public int			Multiplier;
+	public long			GoldGainedMultiplied;
+}

@@ -1,0 +1,4 @@
+public class BuildResponse : BaseServerResponse
+{
+	public long CashSpent;
+}

@@ -1,0 +1,5 @@
+public class ClaimCompleteIslandsBucketResponse : BaseServerResponse
+{
+	public long ClaimAmount;
+	public long NewBucketAmount;
+}

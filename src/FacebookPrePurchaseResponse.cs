@@ -1,0 +1,4 @@
+public class FacebookPrePurchaseResponse : BaseServerResponse
+{
+    public string PurchaseID;
+}

@@ -1,0 +1,5 @@
+public class GetSlotSpinsAmountResponse : BaseServerResponse
+{
+	public bool 	HasFreeSpin;
+	public int  	SlotSpinTokens;
+}

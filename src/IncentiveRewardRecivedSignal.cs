@@ -1,0 +1,6 @@
+using PirateKings.Framework.Signals.IncentiveReward;
+using strange.extensions.signal.impl;
+
+public class IncentiveRewardRecivedSignal : Signal<VideoBonusClaimResponse>
+{
+}

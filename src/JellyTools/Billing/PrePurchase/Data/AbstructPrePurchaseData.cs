@@ -1,0 +1,9 @@
+namespace JellyTools.Billing.PrePurchase.Data
+{
+    public abstract class AbstructPrePurchaseData
+    {
+        protected AbstructPrePurchaseData()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace JellyTools.Billing.PrePurchase.Data
+{
+    public class EmptyPrePurchaseData : AbstructPrePurchaseData
+    {
+        public static readonly EmptyPrePurchaseData EmptyData = new EmptyPrePurchaseData();
+    }
+}

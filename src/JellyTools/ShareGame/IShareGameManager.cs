@@ -1,0 +1,7 @@
+namespace JellyTools.ShareGame
+{
+    public interface IShareGameManager
+    {
+        bool ShareMessage(string title, string message);
+    }
+}

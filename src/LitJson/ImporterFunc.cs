@@ -1,0 +1,7 @@
+using System;
+
+namespace LitJson
+{
+	delegate object ImporterFunc (Object input);
+	public delegate TValue ImporterFunc<TJson,TValue> (TJson input);
+}

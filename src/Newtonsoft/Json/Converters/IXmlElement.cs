@@ -1,0 +1,9 @@
+namespace Newtonsoft.Json.Converters
+{
+  internal interface IXmlElement : IXmlNode
+  {
+    void SetAttributeNode(IXmlNode attribute);
+
+    string GetPrefixOfNamespace(string namespaceURI);
+  }
+}

@@ -1,0 +1,10 @@
+namespace Newtonsoft.Json.Converters
+{
+  public enum JsonDateTimeSerializationMode
+  {
+    Local,
+    Utc,
+    Unspecified,
+    RoundtripKind
+  }
+}

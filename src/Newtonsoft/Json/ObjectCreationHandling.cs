@@ -1,0 +1,9 @@
+namespace Newtonsoft.Json
+{
+  public enum ObjectCreationHandling
+  {
+    Auto,
+    Reuse,
+    Replace
+  }
+}

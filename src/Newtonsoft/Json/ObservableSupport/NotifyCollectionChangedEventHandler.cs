@@ -1,0 +1,4 @@
+namespace Newtonsoft.Json.ObservableSupport
+{
+	public delegate void NotifyCollectionChangedEventHandler(object sender, NotifyCollectionChangedEventArgs e);
+}

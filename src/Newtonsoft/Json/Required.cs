@@ -1,0 +1,9 @@
+namespace Newtonsoft.Json
+{
+  public enum Required
+  {
+    Default,
+    AllowNull,
+    Always
+  }
+}

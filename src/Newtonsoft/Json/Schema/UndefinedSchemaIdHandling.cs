@@ -1,0 +1,9 @@
+namespace Newtonsoft.Json.Schema
+{
+	public enum UndefinedSchemaIdHandling
+	{
+		None,
+		UseTypeName,
+		UseAssemblyQualifiedName
+	}
+}

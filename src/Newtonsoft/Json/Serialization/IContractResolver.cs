@@ -1,0 +1,9 @@
+using System;
+
+namespace Newtonsoft.Json.Serialization
+{
+	public interface IContractResolver
+	{
+		JsonContract ResolveContract(Type type);
+	}
+}

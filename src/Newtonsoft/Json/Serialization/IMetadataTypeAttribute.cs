@@ -1,0 +1,9 @@
+using System;
+
+namespace Newtonsoft.Json.Serialization
+{
+	internal interface IMetadataTypeAttribute
+	{
+		Type MetadataClassType { get; }
+	}
+}

@@ -1,0 +1,4 @@
+namespace Newtonsoft.Json.Serialization
+{
+  public delegate object ObjectConstructor<T>(params object[] args);
+}

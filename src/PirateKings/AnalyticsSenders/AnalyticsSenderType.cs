@@ -1,0 +1,8 @@
+namespace PirateKings.AnalyticsSenders
+{
+    public enum AnalyticsSenderType
+    {
+        Jdp = 0,
+        Sqs = 1,
+    }
+}

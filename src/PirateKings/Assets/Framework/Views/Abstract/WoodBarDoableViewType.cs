@@ -1,0 +1,8 @@
+namespace PirateKings.Assets.Framework.Views.Abstract
+{
+    public enum WoodBarDoableViewType
+    {
+        Left,
+        Right
+    }
+}

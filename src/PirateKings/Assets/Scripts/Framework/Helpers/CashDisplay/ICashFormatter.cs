@@ -1,0 +1,8 @@
+using System;
+namespace PirateKings.Assets.Scripts.Framework.Helpers.CashDisplay
+{
+	public interface ICashFormatter
+	{
+		string GetText(Int64 number);
+	}
+}

@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace PirateKings.Assets.Scripts.Framework.Signals.MiniGames
+{
+	public class StartMiniGameAfterPurchase3ChestsSignal : Signal
+	{
+
+	}
+}

@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace PirateKings.Assets.Scripts.Framework.Signals.PremiumStore
+{
+	public class PurchaseSpecialOfferBundleSignal : Signal
+	{
+
+	}
+}

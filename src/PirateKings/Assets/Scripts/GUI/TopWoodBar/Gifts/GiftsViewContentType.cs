@@ -1,0 +1,8 @@
+namespace PirateKings.Assets.Scripts.GUI.TopWoodBar.Gifts
+{
+	public enum GiftsViewContentType
+	{
+		Send,
+		Collect
+	}
+}

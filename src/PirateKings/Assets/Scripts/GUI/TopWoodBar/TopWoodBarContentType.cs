@@ -1,0 +1,12 @@
+namespace PirateKings.Assets.Scripts.GUI.TopWoodBar
+{
+	public enum TopWoodBarContentType
+	{
+		Leaderboard,
+		Gifting,
+		PremiumStore,
+		Attack,
+		Steal,
+		FriendsConnect
+	}
+}

@@ -1,0 +1,9 @@
+namespace PirateKings.Assets.Scripts.GUI.TopWoodBar
+{
+	public enum TopWoodBarRibbonState
+	{
+		Close,
+		Up,
+		Down
+	}
+}

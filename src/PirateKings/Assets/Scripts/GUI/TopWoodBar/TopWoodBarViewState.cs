@@ -1,0 +1,10 @@
+namespace PirateKings.Assets.Scripts.GUI.TopWoodBar
+{
+	public enum TopWoodBarViewState
+	{
+		Opening,
+		Open,
+		Closing,
+		Closed
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace PirateKings.Assets.Scripts.Game.AnimationBehaviours.Powerups
+{
+    public enum PowerupBottleAnimationState
+    {
+        Prep,
+        Jump,
+        GoToWheel
+    }
+}

@@ -1,0 +1,15 @@
+namespace PirateKings.Assets.Scripts.Web_Service.ServerObjects.Requests
+{
+    using global::Assets.Scripts.Web_Service.ServerObjects.Requests;
+
+    public class SkipPirateQuestRequest : BasePlayerRequest
+    {
+        public string QuestId { get; private set; }
+
+        public SkipPirateQuestRequest(string secretKey, string sessionToken, string businessToken, string questId)
+            : base(secretKey, sessionToken, businessToken)
+        {
+            this.QuestId = questId;
+        }
+    }
+}

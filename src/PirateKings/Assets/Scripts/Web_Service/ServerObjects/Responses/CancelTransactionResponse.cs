@@ -1,0 +1,9 @@
+using PirateKings.Assets.Scripts.Web_Service;
+
+namespace PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses
+{
+	public class CancelTransactionResponse : BaseServerResponse
+	{
+		public TransactionResponseCodeType ResponseCode;
+	}
+}

@@ -1,0 +1,8 @@
+using PirateKings.Assets.Scripts.Web_Service;
+
+namespace PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses
+{
+	public class ReportSalesShownResponse : BaseServerResponse
+	{
+	}
+}

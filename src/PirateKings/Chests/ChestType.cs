@@ -1,0 +1,8 @@
+namespace PirateKings.Chests
+{
+    public enum ChestType
+    {
+        Wooden,
+        Avatar,
+    }
+}

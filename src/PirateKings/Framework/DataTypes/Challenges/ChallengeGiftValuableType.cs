@@ -1,0 +1,11 @@
+ 
+namespace PirateKings.Framework.DataTypes.Challenges
+{
+    public enum ChallengeGiftValuableType
+    {
+        Cash,
+        Spins,
+        DailyCoins,
+		Shield
+    }
+}

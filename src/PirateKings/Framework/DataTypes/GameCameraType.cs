@@ -1,0 +1,10 @@
+namespace PirateKings.Framework.DataTypes
+{
+    public enum GameCameraType
+    {
+        World,
+        Gui,
+        TkGui,
+        Fx
+    }
+}

@@ -1,0 +1,8 @@
+namespace PirateKings.Framework.DataTypes.MiniGames
+{
+    public enum MgapValuableType
+    {
+        Cash = 1,
+        Spins = 2
+    }
+}

@@ -1,0 +1,12 @@
+namespace PirateKings.Framework.DataTypes.PirateQuests
+{
+	public class PirateQuestProgressInfo
+	{
+		public PirateQuestProgressInfo()
+		{
+		}
+
+		public string QuestId;
+		public int QuestProgress;
+	}
+}

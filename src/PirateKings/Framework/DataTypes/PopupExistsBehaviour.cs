@@ -1,0 +1,8 @@
+namespace PirateKings.Framework.DataTypes
+{
+    public enum PopupExistsBehaviour
+    {
+        DontShowNew,
+        ClosePrevousShowNew
+    }
+}

@@ -1,0 +1,30 @@
+namespace PirateKings.Framework.DataTypes
+{
+    public enum PopupNamesType
+    {
+        ExitApplication,
+        Promo,
+        AvatarEnterName,
+        NoFreeChestVideo,
+        IncentiveChestPopup,
+        OutOfCashTheft,
+        WatchVideo,
+        PowerupsStore,
+        BuyFasterMiners,
+        Credits,
+        SendFourthShield,
+        AutoSpinTutorial,
+        FacebookDisconnect,
+        InviteMaties,
+        InsertFriendCode,
+        RemoveFriend,
+        Upsale,
+        TriggeredPromotion,
+        Tournament,
+        TutorialEnd,
+        NewWheelBetMultiplier,
+        GenericChallenge,
+        GenericChallengeResults,
+		RaffleChallenge
+    }
+}

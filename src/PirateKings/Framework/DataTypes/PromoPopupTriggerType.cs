@@ -1,0 +1,8 @@
+namespace PirateKings.Framework.DataTypes
+{
+    public enum PromoPopupTriggerType
+    {
+        Intro,
+        NavButton
+    }
+}

@@ -1,0 +1,12 @@
+namespace PirateKings.Framework.DataTypes
+{
+	public enum ShareGameEvent
+	{
+		PromoPopupClick,
+		MainMenuClick,
+		AttackDamage,
+		AttackDestroy,
+		AttackShield,
+		Steal
+	}
+}

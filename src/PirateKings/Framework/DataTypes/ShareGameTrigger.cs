@@ -1,0 +1,10 @@
+namespace PirateKings.Framework.DataTypes
+{
+	public enum ShareGameTrigger
+	{
+		MenuButton,
+		Attack,
+		Steal,
+		PromoPopup
+	}
+}

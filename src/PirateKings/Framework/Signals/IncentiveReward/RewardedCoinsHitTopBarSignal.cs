@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace PirateKings.Framework.Signals.IncentiveReward
+{
+	public class RewardedCoinsHitTopBarSignal : Signal
+	{
+
+	}
+}

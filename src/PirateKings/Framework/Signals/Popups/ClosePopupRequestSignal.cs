@@ -1,0 +1,7 @@
+using PirateKings.Framework.DataTypes;
+using strange.extensions.signal.impl;
+
+namespace PirateKings.Framework.Signals.Popups
+{
+  public class ClosePopupRequestSignal : Signal<PopupNamesType> { }
+}

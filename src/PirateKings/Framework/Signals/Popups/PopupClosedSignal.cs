@@ -1,0 +1,8 @@
+using PirateKings.Framework.DataTypes;
+using strange.extensions.signal.impl;
+
+namespace PirateKings.Framework.Signals.Popups
+{
+  public class PopupClosedSignal : Signal<PopupNamesType> {}
+
+}

@@ -1,0 +1,8 @@
+using strange.extensions.signal.impl;
+
+namespace PirateKings.Framework.Signals.Tutorial
+{
+  public class ClaimEndTutorialRewardSignal : Signal
+  {
+  }
+}

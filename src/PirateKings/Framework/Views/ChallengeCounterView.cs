@@ -1,0 +1,150 @@
+using System;
+using JellyTools.Extensions;
+using PirateKings.Framework.Helpers;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace PirateKings.Framework.Views
+{
+    public class ChallengeCounterView : strange.extensions.mediation.impl.View
+    {
+        private const string FINISHED_TEXT = "Ended";
+        private const string IS_VISIBLE_ANIMATION_PARAM_NAME = "IsVisible";
+        private const string BOUNCE_ICON_TRIGGER_NAME = "BounceIcon";
+        private const string BEGIN_BOUNCING_TRIGGER_NAME = "BeginBouncing";
+
+        [Header("Counter UI")]
+        [SerializeField] private Image _counterPointsImage;
+
+        [Header("Counter Content")]
+        [SerializeField] private TMPro.TextMeshProUGUI _scoreText;
+        [SerializeField] private Animator _visibilityAnimator;
+        [SerializeField] private Animator _counterBarAnimator;
+        [SerializeField] private Animator _scoreIconAnimator;
+        [SerializeField, Range(0.1f, 3f)] private float _runningCounterTime = 0.5f;
+        [SerializeField] private ValueToTween _runningTextTween;
+        [SerializeField] private GameObject _timerGameObject;
+        [SerializeField] private GameObject _checkoutContainer;
+        [SerializeField] private TMPro.TextMeshProUGUI _timerText;
+        [SerializeField] private CanvasGroup _rootCanvasGroup;
+
+        public bool IsVisible => _visibilityAnimator.GetBool(IS_VISIBLE_ANIMATION_PARAM_NAME);
+        private bool IsHidden => !IsVisible;
+
+        private int _currentScore;
+
+        public event Action Click;
+        
+        protected override void Awake()
+        {
+            base.Awake();
+            _runningTextTween.OnValueChanged += OnValueTweenChanged;
+        }
+
+        protected override void OnDestroy()
+        {
+            if (_runningTextTween != null)
+            {
+                _runningTextTween.OnValueChanged -= OnValueTweenChanged;
+            }
+            
+            base.OnDestroy();
+        }
+
+        public void UpdateAssets(Sprite counterPointsSprite)
+        {
+            if (counterPointsSprite == null)
+            {
+                return;
+            }
+
+            _counterPointsImage.sprite = counterPointsSprite;
+        }
+
+        public void OnCounterClick()
+        {
+            if (IsHidden)
+            {
+                return;
+            }
+
+            Click.SafeInvoke();
+        }
+        
+        public void SetInitialState(long points)
+        {
+            _scoreText.text = points.ToString();
+        }
+
+        public void SetToFinishedState()
+        {
+            _scoreText.text = FINISHED_TEXT;
+            _counterBarAnimator.SetTrigger(BEGIN_BOUNCING_TRIGGER_NAME);
+            _checkoutContainer.SetActive(true);
+        }
+
+        public void UpdateTimer(double remainingSeconds)
+        {
+            if (_timerGameObject != null && !_timerGameObject.activeInHierarchy)
+            {
+                _timerGameObject.SetActive(true);
+            }
+
+            _timerText.text = TimersTimeDefaultFormatHelper.GetFormatedTime((int)remainingSeconds);
+        }
+
+        public void PlayPointsConsumed(int fromPoints, int toPoints)
+        {
+            _runningTextTween.Play(fromPoints, toPoints, _runningCounterTime, Easing.EaseType.EaseOutCirc);
+        }
+
+        private void OnValueTweenChanged(float currentValue)
+        {
+            var score = (int)currentValue;
+            _scoreText.text = score.ToString();
+
+            if (HasScoreValueChanged(score))
+            {
+                JellySingletonHolder<AudioManager>.Instance.PlayFX(AudioManager.SoundFXType.ChristmasTournamentCounterTick);
+                BounceIcon();
+            }
+        }
+        
+        public void Show()
+        {
+            if (IsVisible)
+            {
+                return;
+            }
+
+            _visibilityAnimator.SetBool(IS_VISIBLE_ANIMATION_PARAM_NAME, true);
+        }
+
+        public void Hide()
+        {
+            if (IsHidden)
+            {
+                return;
+            }
+
+            _visibilityAnimator.SetBool(IS_VISIBLE_ANIMATION_PARAM_NAME, false);
+        }
+
+        public void BounceIcon()
+        {
+            _scoreIconAnimator.SetTrigger(BOUNCE_ICON_TRIGGER_NAME);
+        }
+
+        private bool HasScoreValueChanged(int currentValue)
+        {
+            var hasChanged = _currentScore != currentValue;
+            _currentScore = currentValue;
+            return hasChanged;
+        }
+
+        public void SetInterractable(bool isInterractable)
+        {
+            _rootCanvasGroup.interactable = isInterractable;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using JellyTools;
+using PirateKings.Game.MyPirateAvatar;
+using UnityEngine;
+
+namespace PirateKings.Game.MyPirateAvatar.AnimationBehaviours
+{
+    public class PlayerBucketOutOfScreen : StateMachineBehaviour
+    {
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            JellyServiceLocator.AnimationsEventBus.ReportPlayerBucketOutOfScreen();
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public class PromoCodeResponse : BaseServerResponse
+{
+	public PromoType PromoType;
+	public long Amount;
+}

@@ -1,0 +1,5 @@
+public class PromoNewsData
+{
+    public PromoType Type;
+    public long      Amount;
+}

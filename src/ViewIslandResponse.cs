@@ -1,0 +1,5 @@
+public class ViewIslandResponse : BaseServerResponse
+{
+	public int         PlayerRankPoints;
+	public PlayerIsland WantedIsland;
+}

@@ -1,0 +1,7 @@
+namespace Web_Service.ServerObjects.DataObjects
+{
+	public class WheelTutorial
+	{
+		public int WheelTutorialEndSpins;
+	}
+}
