@@ -5,14 +5,14 @@ namespace JellyTools.SaveManger
 {
     public static class JellySaveManager
     {
-        public static void DeleteKey(string key, bool commitSaves = false)
+        public static void DeleteKey(string key, bool saveToDisk = false)
         {
             if (string.IsNullOrEmpty(key))
                 return;
 
             PlayerPrefs.DeleteKey(key);
 
-            if (commitSaves)
+            if (saveToDisk)
                 CommitSaves();
         }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Web_Service.ServerObjects;
 using PirateKings.Framework.DataTypes.Store;
-using PirateKings.GUI.StrangeStates.Menus;
 using UnityEngine;
 
 namespace PirateKings.Framework.DataTypes

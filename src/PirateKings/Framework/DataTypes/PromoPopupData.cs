@@ -1,6 +1,6 @@
 namespace PirateKings.Framework.DataTypes
 {
-	using Assets.Scripts.Web_Service.ServerObjects;
+	using global::Assets.Scripts.Web_Service.ServerObjects;
 	using Store;
 	using System.Collections.Generic;
 	using UnityEngine;

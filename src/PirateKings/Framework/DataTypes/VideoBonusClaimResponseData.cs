@@ -1,4 +1,3 @@
-using Assets.Scripts.Framework.Controllers;
 using PirateKings.GUI.Darkbackground;
 
 namespace PirateKings.Framework.DataTypes

@@ -1,4 +1,3 @@
-using Experiments.PirateKings.Assets.Framework;
 using PirateKings.Managers.Analytics;
 using strange.extensions.signal.impl;
 

@@ -1,0 +1,11 @@
+namespace PirateKings.Framework.DataTypes.MiniGames.AfterPurchase3Chests
+{
+    public enum MiniGameAfterPurchaseRewardType
+    {
+        None,
+        Cash,
+        Spins,
+        PowerUpSpinCap,
+        PowerUpSpinRegeneration
+    }
+}

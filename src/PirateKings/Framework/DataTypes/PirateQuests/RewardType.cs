@@ -1,0 +1,9 @@
+namespace PirateKings.Framework.DataTypes.PirateQuests
+{
+    public enum RewardType
+    {
+        Cash,
+        Spin,
+        DailyCoin
+    }
+}

@@ -1,0 +1,10 @@
+namespace PirateKings.Framework.DataTypes.Store
+{
+    public enum PlayerResourceType
+    {
+        Cash,
+        Spins,
+        Shield,
+        SlotMachineCoin
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace PirateKings.Framework.DataTypes
+{
+    public class TournamentVisualData
+    {
+        public Sprite PointsSmallSprite;
+        public Sprite CounterBackground;
+        public Sprite CounterTimerBackground;
+    }
+}

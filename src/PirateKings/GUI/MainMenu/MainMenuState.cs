@@ -1,0 +1,11 @@
+namespace PirateKings.GUI.MainMenu
+{
+    public enum MainMenuState
+    {
+        Closed,
+        SideMenuOpened,
+        SettingsOpened,
+        MyPirateAvatarsOpened,
+        TabHidden
+    }
+}

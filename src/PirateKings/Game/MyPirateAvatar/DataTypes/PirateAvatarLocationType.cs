@@ -1,0 +1,7 @@
+namespace PirateKings.Game.MyPirateAvatar.DataTypes
+{
+    // Payload of PlayerPirateAvatarLocationChangedSignal; no caller in src names a value.
+    public enum PirateAvatarLocationType
+    {
+    }
+}

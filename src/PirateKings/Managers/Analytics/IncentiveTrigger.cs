@@ -1,0 +1,13 @@
+namespace PirateKings.Managers.Analytics
+{
+    public enum IncentiveTrigger
+    {
+        Menu,
+        WheelScreen,
+        OutOfSpins,
+        Attack,
+        Steal,
+        SlotMachine,
+        PromoPopup
+    }
+}

@@ -1,0 +1,13 @@
+public enum PopupTrigger
+{
+    None,
+    Menu,
+    OutOfSpins,
+    OutOfSpinsIncomplete,
+    OOSInvite,
+    Chest,
+    Bottle,
+    IslandStore,
+    CounterBar,
+    PromoPopup
+}

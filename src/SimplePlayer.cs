@@ -1,0 +1,22 @@
+/// <summary>
+/// Another player (or the player himself) as the server describes him in lists, news and leaderboards.
+/// </summary>
+public class SimplePlayer
+{
+    public enum SimplePlayerType
+    {
+        Me,
+        Friend,
+        Random,
+        Revenge
+    }
+
+    public string SecretKey;
+    public string PublicId;
+    public string Name;
+    public long FBID;
+    public int RankPoints;
+    public int IslandLevel;
+    public string PirateAvatar;
+    public SimplePlayerType PlayerType;
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Facebook SDK's Facebook.Unity.ILoginResult: the result of a login.
+namespace Facebook.Unity
+{
+    public interface ILoginResult : IResult
+    {
+        AccessToken AccessToken { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for Firebase's Firebase.FirebaseApp: the dependency check finishes at once with Available (the stand-ins
+// need nothing more).
+using System.Threading.Tasks;
+
+namespace Firebase
+{
+    public class FirebaseApp
+    {
+        public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
+        {
+            return Task.FromResult(DependencyStatus.Available);
+        }
+    }
+}

@@ -1,0 +1,589 @@
+// Stand-in for the Pirate Kings game server: a small HTTP server on 127.0.0.1 (a free port) that answers
+// each call the client's CKMClient makes (POST {Address}/{Function}/ with the request as JSON) from the
+// request and a small in-memory set of players, plus the prelogin data file the client reads first.
+// The host and the tests start it, and hand Address / PreloginDataAddress to the game's configuration.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+
+namespace GameServerStandIn
+{
+    public class GameServer : IDisposable
+    {
+        // game variables the server plays by (sent to the client in the login response)
+        public const int MaxSpins = 50;
+        public const int StartingSpins = 50;
+        public const long StartingCash = 10000;
+        public const int SpinTickAmount = 5;
+        public const int SpinTickSeconds = 3600;
+
+        // an error the client has no name for: reads as an invalid response
+        private const int InvalidRequestCode = 99;
+
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly object _lock = new object();
+        private readonly Dictionary<string, Func<ServerPlayer, JObject, JObject>> _calls;
+        private readonly List<ServerPlayer> _players = new List<ServerPlayer>();
+        private readonly HashSet<string> _paidReceipts = new HashSet<string>();
+        private readonly HashSet<string> _usedReceipts = new HashSet<string>();
+        private readonly List<string> _receivedCalls = new List<string>();
+        private readonly Random _random = new Random();
+
+        private GameServer(int port)
+        {
+            Address = "http://127.0.0.1:" + port;
+            _listener.Prefixes.Add(Address + "/");
+            _calls = new Dictionary<string, Func<ServerPlayer, JObject, JObject>>(StringComparer.OrdinalIgnoreCase)
+            {
+                ["GetAvailablePirateAvatarsList"] = GetAvailablePirateAvatarsList,
+                ["GetPromoPopupsList"] = (p, r) => Answer(p, false, new JObject { ["PopupA"] = null, ["PopupB"] = null }),
+                ["GetPowerups"] = (p, r) => Answer(p, false, new JObject()),
+                ["GetLanguage"] = (p, r) => Answer(p, false, new JObject { ["Language"] = p.Language }),
+                ["SetLanguage"] = SetLanguage,
+                ["GetFriends"] = GetFriends,
+                ["GetFriendRequests"] = (p, r) => Answer(p, false, new JObject { ["FriendRequests"] = new JArray() }),
+                ["GetLeaderboard"] = GetLeaderboard,
+                ["GetGiftData"] = GetGiftData,
+                ["GetGifts"] = GetGifts,
+                ["ClaimGift"] = ClaimGift,
+                ["SendFourthShield"] = SendFourthShield,
+                ["GetChallenges"] = (p, r) => Answer(p, false, new JObject { ["Challenges"] = new JArray() }),
+                ["GetChallenge"] = (p, r) => Error(InvalidRequestCode),
+                ["ClaimChallenge"] = (p, r) => Error(InvalidRequestCode),
+                ["OpenChest"] = OpenChest,
+                ["CompleteIsland"] = CompleteIsland,
+                ["AttackRandom"] = (p, r) => Attack(p, r, null),
+                ["AttackFriend"] = (p, r) => Attack(p, r, Find((string)r["PlayerId"])),
+                ["AttackRevenge"] = (p, r) => Attack(p, r, null),
+                ["ClaimMiniGamePickUntilFail"] = (p, r) => Error(InvalidRequestCode),
+                ["GetAndClaimMiniGameAfterPurchase"] = (p, r) => Error(InvalidRequestCode),
+                ["Purchase"] = (p, r) => Purchase(p, r, (string)r["ReceiptData"]),
+                ["AppStorePurchase"] = (p, r) => Purchase(p, r, (string)r["TransactionId"]),
+            };
+        }
+
+        #region Control
+
+        /// <summary>Starts a server on a free port of 127.0.0.1.</summary>
+        public static GameServer Start()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            var server = new GameServer(port);
+            server._listener.Start();
+            Task.Run(server.Listen);
+            return server;
+        }
+
+        /// <summary>Base address of the game server (ServersConfiguration.ServerAddress).</summary>
+        public string Address { get; private set; }
+
+        /// <summary>Address of the prelogin data (ServersConfiguration.PreloginDataAddress).</summary>
+        public string PreloginDataAddress { get { return Address + "/PreloginData"; } }
+
+        /// <summary>Logins with an older GameVersion are answered OldGameClient.</summary>
+        public int MinGameVersion { get; set; }
+
+        /// <summary>The functions called so far, in order.</summary>
+        public IList<string> ReceivedCalls
+        {
+            get { lock (_lock) { return _receivedCalls.ToArray(); } }
+        }
+
+        /// <summary>Makes the store receipt one the server accepts as paid (a test's own call).</summary>
+        public void RegisterPaidReceipt(string receipt)
+        {
+            lock (_lock) { _paidReceipts.Add(receipt); }
+        }
+
+        public void Stop()
+        {
+            if (_listener.IsListening)
+            {
+                _listener.Stop();
+            }
+            _listener.Close();
+        }
+
+        public void Dispose()
+        {
+            Stop();
+        }
+
+        #endregion
+
+        #region HTTP
+
+        private async Task Listen()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await _listener.GetContextAsync();
+                }
+                catch (Exception)
+                {
+                    return; // stopped
+                }
+                try
+                {
+                    Serve(context);
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("GameServer: " + e);
+                    try { Reply(context, 500, new JObject { ["Error"] = e.Message }); } catch (Exception) { }
+                }
+            }
+        }
+
+        private void Serve(HttpListenerContext context)
+        {
+            string[] segments = context.Request.Url.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            string function = segments.Length > 0 ? segments[0] : string.Empty;
+
+            string body;
+            using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+            {
+                body = reader.ReadToEnd();
+            }
+            JObject request = string.IsNullOrWhiteSpace(body) ? new JObject() : JObject.Parse(body);
+
+            JObject answer;
+            lock (_lock)
+            {
+                _receivedCalls.Add(function);
+
+                if (function.Equals("PreloginData", StringComparison.OrdinalIgnoreCase))
+                {
+                    answer = PreloginData();
+                }
+                else if (function.Equals("Log", StringComparison.OrdinalIgnoreCase) || function.Equals("jdp", StringComparison.OrdinalIgnoreCase))
+                {
+                    answer = new JObject(); // logs and analytics events are taken and dropped
+                }
+                else if (function.Equals("Login", StringComparison.OrdinalIgnoreCase))
+                {
+                    answer = Login(request, context.Request.RemoteEndPoint);
+                }
+                else if (_calls.TryGetValue(function, out var call))
+                {
+                    ServerPlayer player = Find((string)request["secretKey"]);
+                    if (player == null || player.SessionToken != (string)request["sessionToken"])
+                    {
+                        answer = Error("SessionExpired");
+                    }
+                    else
+                    {
+                        player.RegenerateSpins(DateTime.UtcNow, MaxSpins, SpinTickAmount, SpinTickSeconds);
+                        answer = call(player, request);
+                    }
+                }
+                else
+                {
+                    Reply(context, 404, new JObject { ["Error"] = "No function " + function });
+                    return;
+                }
+            }
+            Reply(context, 200, answer);
+        }
+
+        private static void Reply(HttpListenerContext context, int status, JObject answer)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(answer.ToString(Newtonsoft.Json.Formatting.None));
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/json";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.OutputStream.Close();
+        }
+
+        #endregion
+
+        #region Answers
+
+        private ServerPlayer Find(string key)
+        {
+            if (string.IsNullOrEmpty(key)) return null;
+            return _players.Find(p => p.Key == key);
+        }
+
+        private static string NewId()
+        {
+            return Guid.NewGuid().ToString("N");
+        }
+
+        /// <summary>A valid answer with the player's state; a change raises the player's cache index.</summary>
+        private static JObject Answer(ServerPlayer player, bool changed, JObject fields)
+        {
+            if (changed)
+            {
+                player.CacheIndex++;
+            }
+            var answer = new JObject
+            {
+                ["ErrorCode"] = "OK",
+                ["PlayerState"] = player.PlayerState(),
+                ["Island"] = player.Island(),
+                ["News"] = new JArray(),
+                ["NextSpinClaimSeconds"] = player.Spins < MaxSpins ? Math.Max(1, (int)(player.NextSpinTick - DateTime.UtcNow).TotalSeconds) : 0,
+                ["DidIncrementCacheIndex"] = changed,
+            };
+            answer.Merge(fields);
+            return answer;
+        }
+
+        private static JObject Error(JToken code)
+        {
+            return new JObject { ["ErrorCode"] = code };
+        }
+
+        private JObject PreloginData()
+        {
+            return new JObject
+            {
+                ["UseOldErrorReporting"] = false,
+                ["TraceLogSendOnException"] = false,
+                ["DontSendFacebookIdsToServer"] = false,
+                ["OverrideConnectionString"] = string.Empty,
+                ["UseOverrideConnectionString"] = false,
+                ["LogURL"] = Address + "/Log",
+                ["GameId"] = "pk.client",
+                ["LogLevel"] = "Error",
+                ["TraceLogSize"] = 500,
+                ["TraceLogUnityLogLevel"] = "Exception",
+                ["IsBestHttpEnabled"] = false,
+                ["LocalCacheTime"] = 5,
+                ["JdpEventsUrl2"] = Address + "/jdp/events",
+                ["JdpPeopleUrl2"] = Address + "/jdp/people",
+                ["LangGlobalFeatureOn"] = true,
+                ["IsFriendsPermissionMandatory"] = false,
+                ["CloudAnalyticsOn"] = false,
+            };
+        }
+
+        private static JObject Variables()
+        {
+            return new JObject
+            {
+                ["max_spins"] = MaxSpins,
+                ["new_player_starting_spins"] = StartingSpins,
+                ["spin_tick_amount"] = SpinTickAmount,
+                ["spin_tick_duration_seconds"] = SpinTickSeconds,
+                ["loading_popup_timeout_ms"] = 10000,
+                ["localization_enabled"] = true,
+                ["gifting_enabled"] = true,
+                ["powerups_enabled"] = true,
+                ["fourth_shield_enabled"] = true,
+                ["quests_enabled"] = false,
+                ["friends_connector"] = true,
+                ["premium_slot_tokens_amount"] = 3,
+                ["rate_us_popup_level"] = 2,
+                ["completed_island_unlock_level"] = 2,
+            };
+        }
+
+        private JObject Login(JObject request, IPEndPoint remote)
+        {
+            string udid = (string)request["UDID"];
+            string gcid = (string)request["GCID"];
+            string fbid = (string)request["FBID"];
+            int gameVersion = (int?)request["GameVersion"] ?? 0;
+
+            if (gameVersion < MinGameVersion)
+            {
+                return Error("OldGameClient");
+            }
+
+            ServerPlayer player = null;
+            if (!string.IsNullOrEmpty(fbid)) player = _players.Find(p => p.Fbid == fbid);
+            if (player == null && !string.IsNullOrEmpty(gcid)) player = _players.Find(p => p.Gcid == gcid);
+            if (player == null && !string.IsNullOrEmpty(udid)) player = _players.Find(p => p.Udid == udid && string.IsNullOrEmpty(p.Fbid));
+
+            DateTime now = DateTime.UtcNow;
+            bool isNewPlayer = player == null;
+            if (isNewPlayer)
+            {
+                string fbName = (string)request["FBName"];
+                player = new ServerPlayer
+                {
+                    Number = _players.Count + 1,
+                    Key = NewId(),
+                    Udid = udid,
+                    Name = string.IsNullOrEmpty(fbName) ? "Pirate " + (_players.Count + 1) : fbName,
+                    Cash = StartingCash,
+                    Spins = StartingSpins,
+                    NextSpinTick = now.AddSeconds(SpinTickSeconds),
+                    LastLogin = now,
+                };
+                _players.Add(player);
+            }
+            if (!string.IsNullOrEmpty(fbid)) player.Fbid = fbid;
+            if (!string.IsNullOrEmpty(gcid)) player.Gcid = gcid;
+            if (!string.IsNullOrEmpty((string)request["Language"])) player.Language = (string)request["Language"];
+
+            int daysSinceLastLogin = (int)(now - player.LastLogin).TotalDays;
+            player.LastLogin = now;
+            player.SessionNumber++;
+            player.SessionToken = NewId();
+            player.RegenerateSpins(now, MaxSpins, SpinTickAmount, SpinTickSeconds);
+
+            var worldVersions = new JArray();
+            for (int i = 0; i < player.IslandLevel + 4; i++) worldVersions.Add(1);
+
+            return Answer(player, false, new JObject
+            {
+                ["Key"] = player.Key,
+                ["SessionToken"] = player.SessionToken,
+                ["JellyId"] = player.Number,
+                ["IsConnectedToFacebook"] = !string.IsNullOrEmpty(player.Fbid),
+                ["DidReceiveFBBonus"] = false,
+                ["DaysSinceLastLoggedIn"] = daysSinceLastLogin,
+                ["SessionNumber"] = player.SessionNumber,
+                ["IP"] = remote.Address.ToString(),
+                ["PlayerMetaData"] = player.MetaData(),
+                ["WorldVersions"] = worldVersions,
+                ["Variables"] = Variables(),
+                ["DynamicParameters"] = new JArray(new JObject { ["Name"] = "ExpirationDelay", ["Value"] = "12960000" }),
+                ["IslandShopPrice"] = new JObject
+                {
+                    ["BasePrices"] = new JArray(5000L * player.IslandLevel, 6000L * player.IslandLevel, 7000L * player.IslandLevel, 8000L * player.IslandLevel, 9000L * player.IslandLevel),
+                    ["PriceSteps"] = new JArray(1.5f, 1.5f, 1.5f, 1.5f, 1.5f),
+                },
+                ["BetWheelsData"] = new JObject(),
+                ["RepairItemPriceModifier"] = 0.5f,
+            });
+        }
+
+        private JObject GetAvailablePirateAvatarsList(ServerPlayer player, JObject request)
+        {
+            return Answer(player, false, new JObject
+            {
+                ["Avatars"] = new JArray(),
+                ["HasAllPirates"] = false,
+                ["CanBuyChest"] = false,
+                ["PirateCreditsAmount"] = 0,
+            });
+        }
+
+        private JObject SetLanguage(ServerPlayer player, JObject request)
+        {
+            player.Language = (string)request["Language"] ?? player.Language;
+            return Answer(player, false, new JObject { ["Language"] = player.Language });
+        }
+
+        private JObject GetFriends(ServerPlayer player, JObject request)
+        {
+            // no maties are made on this server: the list is always up to date after the first call
+            long since = (long?)request["EpochTimeStamp"] ?? 0;
+            return Answer(player, false, new JObject
+            {
+                ["Friends"] = new JArray(),
+                ["LastTimeStamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                ["Status"] = since > 0 ? "Up2Date" : "OK",
+            });
+        }
+
+        private JObject GetLeaderboard(ServerPlayer player, JObject request)
+        {
+            var ranked = new List<ServerPlayer>(_players);
+            ranked.Sort((a, b) => b.RankPoints.CompareTo(a.RankPoints));
+            var global = new JArray();
+            foreach (ServerPlayer p in ranked) global.Add(p.SimplePlayer(p == player ? "Me" : "Random"));
+
+            return Answer(player, false, new JObject
+            {
+                ["GlobalHighScores"] = global,
+                ["FriendScores"] = new JArray(player.SimplePlayer("Me")),
+                ["LeaderboardPosition"] = new JObject
+                {
+                    ["FriendsPosition"] = 1,
+                    ["GlobalPosition"] = ranked.IndexOf(player) + 1,
+                },
+            });
+        }
+
+        private JObject GetGiftData(ServerPlayer player, JObject request)
+        {
+            return Answer(player, false, new JObject
+            {
+                ["GiftBoxes"] = new JArray(new JObject
+                {
+                    ["Id"] = "Shield",
+                    ["ImageURL"] = string.Empty,
+                    ["Title"] = "Shield",
+                    ["Description"] = "A shield for a matie",
+                }),
+                ["AlreadySentGiftTo"] = new JArray(),
+            });
+        }
+
+        private JObject GetGifts(ServerPlayer player, JObject request)
+        {
+            var gifts = new JArray();
+            foreach (JObject gift in player.Gifts)
+            {
+                if (!(bool)gift["IsClaimed"]) gifts.Add(gift);
+            }
+            return Answer(player, false, new JObject { ["Gifts"] = gifts });
+        }
+
+        private JObject ClaimGift(ServerPlayer player, JObject request)
+        {
+            string giftId = (string)request["GiftId"];
+            JObject gift = player.Gifts.Find(g => (string)g["GiftId"] == giftId && !(bool)g["IsClaimed"]);
+            if (gift == null)
+            {
+                return Error(InvalidRequestCode);
+            }
+
+            gift["IsClaimed"] = true;
+            foreach (JObject valuable in (JArray)gift["Valuables"])
+            {
+                int amount = (int)valuable["Amount"];
+                switch ((string)valuable["Valuable"])
+                {
+                    case "Cash": player.Cash += amount; break;
+                    case "Spins": player.Spins += amount; break;
+                    case "Shield": player.Shields = Math.Min(3, player.Shields + amount); break;
+                }
+            }
+            return Answer(player, true, new JObject { ["GiftId"] = giftId });
+        }
+
+        private JObject SendFourthShield(ServerPlayer player, JObject request)
+        {
+            ServerPlayer receiver = Find((string)request["PlayerId"]);
+            if (receiver == null)
+            {
+                return Error(InvalidRequestCode);
+            }
+
+            receiver.Gifts.Add(new JObject
+            {
+                ["GiftId"] = NewId(),
+                ["Status"] = "New",
+                ["From"] = new JObject { ["PlayerId"] = player.Key },
+                ["Source"] = "Player",
+                ["ExpiresInSecs"] = 7 * 24 * 3600,
+                ["Valuables"] = new JArray(new JObject { ["Valuable"] = "Shield", ["Amount"] = 1 }),
+                ["IsClaimed"] = false,
+            });
+            return Answer(player, false, new JObject());
+        }
+
+        private JObject OpenChest(ServerPlayer player, JObject request)
+        {
+            long wonAmount = 1000L * player.IslandLevel * _random.Next(5, 21);
+            player.Cash += wonAmount;
+            return Answer(player, true, new JObject { ["WonAmount"] = wonAmount });
+        }
+
+        private JObject CompleteIsland(ServerPlayer player, JObject request)
+        {
+            if (!player.IsIslandComplete)
+            {
+                return Error(InvalidRequestCode);
+            }
+
+            player.IslandLevel++;
+            for (int i = 0; i < player.ItemLevels.Length; i++)
+            {
+                player.ItemLevels[i] = 0;
+                player.ItemDamaged[i] = false;
+            }
+            player.RankPoints += 10;
+
+            long level = player.IslandLevel;
+            return Answer(player, true, new JObject
+            {
+                ["NewIslandShopPrice"] = new JObject
+                {
+                    ["BasePrices"] = new JArray(5000L * level, 6000L * level, 7000L * level, 8000L * level, 9000L * level),
+                    ["PriceSteps"] = new JArray(1.5f, 1.5f, 1.5f, 1.5f, 1.5f),
+                },
+                ["BetWheelsData"] = new JObject(),
+                ["RepairItemPriceModifier"] = 0.5f,
+            });
+        }
+
+        private JObject Attack(ServerPlayer player, JObject request, ServerPlayer victim)
+        {
+            int item = ServerPlayer.ItemIndex((string)request["ItemType"]);
+            if (item < 0)
+            {
+                return Error(InvalidRequestCode);
+            }
+
+            string result;
+            if (victim != null && victim.Shields > 0)
+            {
+                victim.Shields--;
+                result = "Shield";
+            }
+            else if (victim != null && victim.ItemDamaged[item])
+            {
+                victim.ItemDamaged[item] = false;
+                victim.ItemLevels[item] = Math.Max(0, victim.ItemLevels[item] - 1);
+                result = "DestroyedItem";
+            }
+            else
+            {
+                if (victim != null) victim.ItemDamaged[item] = true;
+                result = "DamagedItem";
+            }
+            if (victim != null) victim.CacheIndex++;
+
+            long gold = (result == "Shield" ? 10000L : 50000L) * player.IslandLevel;
+            player.Cash += gold;
+            return Answer(player, true, new JObject
+            {
+                ["GoldGained"] = gold,
+                ["Result"] = result,
+                ["PublicID"] = victim != null ? victim.Key : NewId(),
+                ["Multiplier"] = 1,
+                ["GoldGainedMultiplied"] = gold,
+            });
+        }
+
+        /// <summary>Checks a store receipt: only receipts registered as paid pass, and each only once.</summary>
+        private JObject Purchase(ServerPlayer player, JObject request, string receipt)
+        {
+            string code;
+            bool changed = false;
+            if (string.IsNullOrEmpty(receipt) || !_paidReceipts.Contains(receipt))
+            {
+                code = "TransactionIsNotValid";
+            }
+            else if (!_usedReceipts.Add(receipt))
+            {
+                code = "ReceiptAlreadyUsed";
+            }
+            else
+            {
+                code = "OK";
+                changed = true;
+            }
+
+            return Answer(player, changed, new JObject
+            {
+                ["PremiumItemId"] = request["ItemId"],
+                ["PackageName"] = request["PackageName"],
+                ["TransactionId"] = request["TransactionId"],
+                ["ResponseCode"] = code,
+            });
+        }
+
+        #endregion
+    }
+}

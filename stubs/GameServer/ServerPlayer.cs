@@ -1,0 +1,149 @@
+// Stand-in for the Pirate Kings game server: one player as the server keeps it (identity, session,
+// valuables, island, gifts), with the JSON views of it the server puts in its responses.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+
+namespace GameServerStandIn
+{
+    public class ServerPlayer
+    {
+        public const int ItemMaxLevel = 5;
+        public static readonly string[] ItemNames = { "Animal", "Artifact", "Building", "Nature", "Ship" };
+
+        // identity; the number is the public id
+        public int Number;
+        public string Key;
+        public string SessionToken;
+        public string Udid;
+        public string Gcid;
+        public string Fbid;
+        public string Name;
+        public string PirateAvatar = "default";
+        public string Language = "en";
+        public int SessionNumber;
+        public DateTime LastLogin;
+
+        // valuables
+        public long Cash;
+        public int Spins;
+        public int TotalSpins;
+        public int Shields;
+        public int RankPoints;
+        public int CacheIndex;
+        public DateTime NextSpinTick;
+
+        // island: level and its five items (Animal, Artifact, Building, Nature, Ship)
+        public int IslandLevel = 1;
+        public readonly int[] ItemLevels = new int[5];
+        public readonly bool[] ItemDamaged = new bool[5];
+
+        // gifts sent to the player
+        public readonly List<JObject> Gifts = new List<JObject>();
+
+        public bool HasNewGifts
+        {
+            get
+            {
+                foreach (JObject gift in Gifts)
+                {
+                    if (!(bool)gift["IsClaimed"]) return true;
+                }
+                return false;
+            }
+        }
+
+        public static int ItemIndex(string itemName)
+        {
+            if (string.IsNullOrEmpty(itemName)) return -1;
+            // the client names the items by IslandItemType (Animals, Artifacts, Building, Nature, Ships)
+            for (int i = 0; i < ItemNames.Length; i++)
+            {
+                if (itemName.StartsWith(ItemNames[i], StringComparison.OrdinalIgnoreCase)) return i;
+            }
+            return -1;
+        }
+
+        public bool IsIslandComplete
+        {
+            get
+            {
+                for (int i = 0; i < ItemLevels.Length; i++)
+                {
+                    if (ItemLevels[i] < ItemMaxLevel || ItemDamaged[i]) return false;
+                }
+                return true;
+            }
+        }
+
+        /// <summary>Adds the spins regenerated since the last tick, up to the maximum.</summary>
+        public void RegenerateSpins(DateTime now, int maxSpins, int tickAmount, int tickSeconds)
+        {
+            if (Spins >= maxSpins)
+            {
+                NextSpinTick = now.AddSeconds(tickSeconds);
+                return;
+            }
+            while (now >= NextSpinTick && Spins < maxSpins)
+            {
+                Spins = Math.Min(maxSpins, Spins + tickAmount);
+                NextSpinTick = NextSpinTick.AddSeconds(tickSeconds);
+            }
+        }
+
+        public JObject PlayerState()
+        {
+            return new JObject
+            {
+                ["Cash"] = Cash,
+                ["Spins"] = Spins,
+                ["TotalSpins"] = TotalSpins,
+                ["Shields"] = Shields,
+                ["RankPoints"] = RankPoints,
+                ["CacheIndex"] = CacheIndex,
+                ["HasNewGifts"] = HasNewGifts,
+                ["HasNewFriendRequest"] = false,
+            };
+        }
+
+        public JObject Island()
+        {
+            var island = new JObject();
+            for (int i = 0; i < ItemNames.Length; i++)
+            {
+                island[ItemNames[i]] = new JObject { ["IsDamaged"] = ItemDamaged[i], ["Level"] = ItemLevels[i] };
+            }
+            island["Level"] = IslandLevel;
+            return island;
+        }
+
+        /// <summary>The player as others see it (leaderboards, attack targets).</summary>
+        public JObject SimplePlayer(string playerType)
+        {
+            var player = new JObject
+            {
+                ["SecretKey"] = Key,
+                ["PublicId"] = Number,
+                ["Name"] = Name,
+                ["RankPoints"] = RankPoints,
+                ["IslandLevel"] = IslandLevel,
+                ["PirateAvatar"] = PirateAvatar,
+                ["PlayerType"] = playerType,
+            };
+            long fbid;
+            if (long.TryParse(Fbid, out fbid)) player["FBID"] = fbid;
+            return player;
+        }
+
+        public JObject MetaData()
+        {
+            return new JObject
+            {
+                ["Name"] = Name,
+                ["PublicId"] = Number,
+                ["RankPoints"] = RankPoints,
+                ["PirateAvatar"] = PirateAvatar,
+            };
+        }
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for the IronSource SDK's IronSource (the rewarded-video ad service): init does nothing and no video is
+// ever available; asking to show one fails at once through IronSourceEvents.onRewardedVideoAdShowFailedEvent.
+public class IronSource
+{
+    private static readonly IronSource AgentInstance = new IronSource();
+
+    public static IronSource Agent
+    {
+        get { return AgentInstance; }
+    }
+
+    public void init(string appKey)
+    {
+    }
+
+    public void setUserId(string userId)
+    {
+    }
+
+    public void onApplicationPause(bool isPaused)
+    {
+    }
+
+    public bool isRewardedVideoAvailable()
+    {
+        return false;
+    }
+
+    public void showRewardedVideo()
+    {
+        IronSourceEvents.RaiseRewardedVideoAdShowFailed(new IronSourceError(509, "No ads to show"));
+    }
+
+    public void showRewardedVideo(string placementName)
+    {
+        showRewardedVideo();
+    }
+}

@@ -1,0 +1,443 @@
+// Stand-in for Unity's engine API: art and drawing objects (Texture/Texture2D, Sprite, Material, Shader, Renderer,
+// SpriteRenderer, MeshRenderer, Camera, Canvas, CanvasGroup, ParticleSystem). Nothing is drawn; they keep their values.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14 }
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode { get; set; }
+        public TextureWrapMode wrapMode { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        internal byte[] encoded;
+        Color32[] pixels;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        {
+            this.width = width;
+            this.height = height;
+            this.format = format;
+            pixels = new Color32[Math.Max(0, width * height)];
+        }
+
+        public TextureFormat format { get; private set; }
+
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length == 0) return false;
+            encoded = data;
+            int w, h;
+            if (ReadPngSize(data, out w, out h))
+            {
+                width = w;
+                height = h;
+                pixels = new Color32[w * h];
+            }
+            return true;
+        }
+
+        public bool LoadImage(byte[] data, bool markNonReadable) { return LoadImage(data); }
+
+        static bool ReadPngSize(byte[] d, out int w, out int h)
+        {
+            w = h = 0;
+            if (d.Length < 24 || d[0] != 0x89 || d[1] != (byte)'P') return false;
+            w = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
+            h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
+            return w > 0 && h > 0 && w < 16384 && h < 16384;
+        }
+
+        public byte[] EncodeToPNG() { return encoded ?? new byte[0]; }
+        public byte[] EncodeToJPG() { return encoded ?? new byte[0]; }
+        public Color GetPixel(int x, int y) { return pixels.Length == 0 ? Color.clear : (Color)pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+        public Color[] GetPixels() { return Array.ConvertAll(pixels, p => (Color)p); }
+        public void SetPixels(Color[] colors) { for (int i = 0; i < colors.Length && i < pixels.Length; i++) pixels[i] = colors[i]; }
+        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
+        public void SetPixels32(Color32[] colors) { for (int i = 0; i < colors.Length && i < pixels.Length; i++) pixels[i] = colors[i]; }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public void Resize(int w, int h) { width = w; height = h; pixels = new Color32[w * h]; }
+
+        public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
+        public static Texture2D blackTexture { get { return new Texture2D(4, 4); } }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Rect textureRect { get { return rect; } }
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; } = 100f;
+        public Vector4 border { get; private set; }
+        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return Create(texture, rect, pivot, 100f);
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
+        {
+            var s = Create(texture, rect, pivot, pixelsPerUnit);
+            s.border = border;
+            return s;
+        }
+    }
+
+    public sealed class Shader : Object
+    {
+        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+
+        public static Shader Find(string name) { return new Shader { name = name }; }
+
+        public static int PropertyToID(string name)
+        {
+            int id;
+            if (!ids.TryGetValue(name, out id)) ids[name] = id = ids.Count + 1;
+            return id;
+        }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public Material(Shader shader) { this.shader = shader; }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            foreach (var kv in source.values) values[kv.Key] = kv.Value;
+        }
+
+        public Shader shader { get; set; }
+        public int renderQueue { get; set; } = 2000;
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
+        public Vector2 mainTextureOffset
+        {
+            get { return GetTextureOffset("_MainTex"); }
+            set { SetTextureOffset("_MainTex", value); }
+        }
+
+        public Vector2 mainTextureScale
+        {
+            get { return GetTextureScale("_MainTex"); }
+            set { SetTextureScale("_MainTex", value); }
+        }
+
+        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
+        public void SetTextureOffset(string name, Vector2 value) { values[name + "_ST.offset"] = value; }
+        public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
+        public void SetTextureScale(string name, Vector2 value) { values[name + "_ST.scale"] = value; }
+
+        T Get<T>(string key, T fallback)
+        {
+            object v;
+            return values.TryGetValue(key, out v) && v is T ? (T)v : fallback;
+        }
+
+        public Color GetColor(string name) { return Get(name, Color.white); }
+        public void SetColor(string name, Color value) { values[name] = value; }
+        public float GetFloat(string name) { return Get(name, 0f); }
+        public void SetFloat(string name, float value) { values[name] = value; }
+        public void SetFloat(int nameId, float value) { values["#" + nameId] = value; }
+        public int GetInt(string name) { return Get(name, 0); }
+        public void SetInt(string name, int value) { values[name] = value; }
+        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
+        public void SetVector(string name, Vector4 value) { values[name] = value; }
+        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
+        public void SetTexture(string name, Texture value) { values[name] = value; }
+        public bool HasProperty(string name) { return values.ContainsKey(name); }
+        public void EnableKeyword(string keyword) { values["kw:" + keyword] = true; }
+        public void DisableKeyword(string keyword) { values.Remove("kw:" + keyword); }
+        public bool IsKeywordEnabled(string keyword) { return values.ContainsKey("kw:" + keyword); }
+    }
+
+    public class Renderer : Component
+    {
+        Material[] materials_ = new Material[] { null };
+
+        public bool enabled { get; set; } = true;
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
+
+        public Material sharedMaterial
+        {
+            get { return materials_.Length > 0 ? materials_[0] : null; }
+            set { if (materials_.Length == 0) materials_ = new Material[1]; materials_[0] = value; }
+        }
+
+        public Material material
+        {
+            get
+            {
+                if (materials_.Length == 0) materials_ = new Material[1];
+                if (materials_[0] == null) materials_[0] = new Material((Shader)null) { name = name };
+                return materials_[0];
+            }
+            set { sharedMaterial = value; }
+        }
+
+        public Material[] materials
+        {
+            get { return (Material[])materials_.Clone(); }
+            set { materials_ = (Material[])value.Clone(); }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return materials; }
+            set { materials = value; }
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+        public Vector2 size { get; set; } = Vector2.one;
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main
+        {
+            get
+            {
+                var tagged = GameObject.FindGameObjectsWithTag("MainCamera");
+                foreach (var go in tagged)
+                {
+                    var c = go.GetComponent<Camera>();
+                    if (c != null && c.enabled) return c;
+                }
+                return null;
+            }
+        }
+
+        public static Camera current { get { return main; } }
+
+        public bool orthographic { get; set; } = true;
+        public float orthographicSize { get; set; } = 5f;
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public Color backgroundColor { get; set; } = Color.black;
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
+        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        public RenderTexture targetTexture { get; set; }
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
+        public int pixelWidth { get { return Screen.width; } }
+        public int pixelHeight { get { return Screen.height; } }
+
+        // Orthographic mapping between world and screen: the camera's position is the screen centre.
+        float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            var local = p - transform.position;
+            return new Vector3(local.x / UnitsPerPixel + Screen.width / 2f, local.y / UnitsPerPixel + Screen.height / 2f, local.z);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            var c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * UnitsPerPixel, c.y + (p.y - Screen.height / 2f) * UnitsPerPixel, c.z + p.z);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            var s = WorldToScreenPoint(p);
+            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 p)
+        {
+            return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
+        public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
+
+        public Ray ScreenPointToRay(Vector3 p)
+        {
+            var w = ScreenToWorldPoint(p);
+            return new Ray(new Vector3(w.x, w.y, transform.position.z), transform.forward);
+        }
+
+        public void Render() { }
+    }
+
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public float scaleFactor { get; set; } = 1f;
+        public float planeDistance { get; set; } = 100f;
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public bool overrideSorting { get; set; }
+        public bool pixelPerfect { get; set; }
+        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
+        public Canvas rootCanvas
+        {
+            get
+            {
+                var all = GetComponentsInParent<Canvas>(true);
+                return all.Length > 0 ? all[all.Length - 1] : this;
+            }
+        }
+
+        public static void ForceUpdateCanvases() { }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+        public bool ignoreParentGroups { get; set; }
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        public struct Particle
+        {
+            public Vector3 position { get; set; }
+            public Vector3 velocity { get; set; }
+            public float remainingLifetime { get; set; }
+            public float startLifetime { get; set; }
+            public float startSize { get; set; }
+            public Color32 startColor { get; set; }
+            public float rotation { get; set; }
+        }
+
+        public struct MainModule
+        {
+            internal ParticleSystem system;
+            public float duration { get { return system.duration; } set { system.duration = value; } }
+            public bool loop { get { return system.loop; } set { system.loop = value; } }
+            public float simulationSpeed { get; set; }
+            public int maxParticles { get; set; }
+        }
+
+        public struct EmissionModule
+        {
+            internal ParticleSystem system;
+            public bool enabled { get { return system.emitting; } set { system.emitting = value; } }
+        }
+
+        float playStart = -1f;
+        Particle[] particles = new Particle[0];
+
+        public float duration { get; set; } = 5f;
+        public bool loop { get; set; } = true;
+        public bool playOnAwake { get; set; } = true;
+        public bool emitting { get; set; }
+        public MainModule main { get { return new MainModule { system = this }; } }
+        public EmissionModule emission { get { return new EmissionModule { system = this }; } }
+        public int particleCount { get { return particles.Length; } }
+        public float time { get { return playStart < 0f ? 0f : Time.time - playStart; } }
+        public bool isPlaying { get { return playStart >= 0f && (loop || Time.time < playStart + duration); } }
+        public bool isStopped { get { return !isPlaying; } }
+        public bool isPaused { get; private set; }
+
+        public void Play() { Play(true); }
+        public void Play(bool withChildren)
+        {
+            playStart = Time.time;
+            emitting = true;
+            isPaused = false;
+            if (withChildren) foreach (var c in Children()) c.Play(false);
+        }
+
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren)
+        {
+            playStart = -1f;
+            emitting = false;
+            if (withChildren) foreach (var c in Children()) c.Stop(false);
+        }
+
+        public void Pause() { isPaused = true; }
+        public void Clear() { Clear(true); }
+        public void Clear(bool withChildren) { particles = new Particle[0]; }
+        public void Simulate(float t) { }
+        public void Emit(int count)
+        {
+            var list = new List<Particle>(particles);
+            for (int i = 0; i < count; i++) list.Add(new Particle { position = transform.position, startLifetime = duration, remainingLifetime = duration });
+            particles = list.ToArray();
+        }
+
+        public int GetParticles(Particle[] buffer)
+        {
+            int n = Math.Min(buffer.Length, particles.Length);
+            Array.Copy(particles, buffer, n);
+            return n;
+        }
+
+        public void SetParticles(Particle[] buffer, int size)
+        {
+            particles = new Particle[size];
+            Array.Copy(buffer, particles, size);
+        }
+
+        ParticleSystem[] Children()
+        {
+            var all = GetComponentsInChildren<ParticleSystem>();
+            return Array.FindAll(all, p => p != this);
+        }
+    }
+}
