@@ -10,6 +10,7 @@ using PirateKings.Assets.Scripts.Framework.Services.Billing.PurchaseVerifier;
 using PirateKings.Assets.Scripts.Web_Service.ServerObjects.Requests;
 using PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses;
 using PirateKings.Framework.Services;
+using PirateKings.Web_Service.ServerObjects.Requests;
 using RSG;
 using UnityEngine;
 using Web_Service.ServerObjects.Requests;
@@ -32,6 +33,12 @@ public class CKMClient : IDisposable
     private const string SET_LANGUAGE = "SetLanguage";
     private const string GET_FRIENDS = "GetFriends";
     private const string GET_FRIEND_REQUESTS = "GetFriendRequests";
+    private const string APPROVE_FRIEND = "ApproveFriend";
+    private const string DECLINE_FRIEND = "DeclineFriend";
+    private const string REMOVE_FRIEND = "RemoveFriend";
+    private const string SEND_FRIEND_INVITE = "SendFriendInvite";
+    private const string GET_PLAYER_BY_CODE = "GetPlayerByCode";
+    private const string GET_PLAYER_SHARE_LINK = "GetPlayerShareLink";
     private const string GET_LEADERBOARD = "GetLeaderboard";
     private const string GET_GIFT_DATA = "GetGiftData";
     private const string GET_GIFTS = "GetGifts";
@@ -178,6 +185,36 @@ public class CKMClient : IDisposable
     public void GetFriendRequests(Action<PirateKings.Web_Service.ServerObjects.Responses.GetFriendRequestsResponse> callback)
     {
         Call(GET_FRIEND_REQUESTS, new BasePlayerRequest(_secretKey, _sessionToken, _businessToken), callback);
+    }
+
+    public void ApproveFriend(string friendSecretKey, Action<ApproveFriendResponse> callback)
+    {
+        Call(APPROVE_FRIEND, new AprovedFriendRequest(_secretKey, _sessionToken, _businessToken, friendSecretKey), callback);
+    }
+
+    public void DeclineFriend(string friendSecretKey, Action<DeclineFriendResponse> callback)
+    {
+        Call(DECLINE_FRIEND, new DeclineFriendRequest(_secretKey, _sessionToken, _businessToken, friendSecretKey), callback);
+    }
+
+    public void RemoveFriend(string friendSecretKey, Action<BaseServerResponse> callback)
+    {
+        Call(REMOVE_FRIEND, new RemovePlayerRequest(_secretKey, _sessionToken, _businessToken, friendSecretKey), callback);
+    }
+
+    public void SendFriendInvite(string inviteeSecretKey, Action<BaseServerResponse> callback)
+    {
+        Call(SEND_FRIEND_INVITE, new SendFriendInviteRequest(_secretKey, _sessionToken, _businessToken, inviteeSecretKey), callback);
+    }
+
+    public void GetPlayerByCode(string code, Action<GetPlayerByCodeResponse> callback)
+    {
+        Call(GET_PLAYER_BY_CODE, new GetPlayerByCodeRequest(_secretKey, _sessionToken, _businessToken, code), callback);
+    }
+
+    public void GetPlayerShareLink(GetPlayerShareLinkRequest.ShareLinkType linkType, Action<GetPlayerShareLinkResponse> callback)
+    {
+        Call(GET_PLAYER_SHARE_LINK, new GetPlayerShareLinkRequest(_secretKey, _sessionToken, _businessToken, linkType), callback);
     }
 
     public void GetLeaderboardData(Action<LeaderboardData> callback, string[] friendsFbIds = null)

@@ -1,4 +1,3 @@
-using ChestsTriggerController;
 using JellyTools;
 using PirateKings.Framework.DataTypes;
 using PirateKings.Framework.Mediators;

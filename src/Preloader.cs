@@ -12,9 +12,7 @@ using PirateKings.Game.MyPirateAvatar.Config;
 using PirateKings.Managers.Helpers;
 using PirateKings.Managers.Caching;
 using JellyTools.Logs;
-using PirateKings.Assets.Animation.DataTypes.NavigationNode;
 using PirateKings.Assets.Scripts.Popup;
-using NavigationNodeExtentions = PirateKings.Assets.Animation.DataTypes.NavigationNode.NavigationNodeExtentions;
 using PirateKings.Managers.Analytics;
 using PirateKings.CloudAnalytics;
 using PirateKings.CloudAnalytics.EventTypes;
@@ -341,7 +339,7 @@ public class Preloader : MonoBehaviour {
 
     private static void SetupCloudAnalytics(PreloginData preloginData)
     {
-        JellyServiceLocator.RegisterCloudAnalyticsSender(string.Empty);
+        JellyServiceLocator.RegisterCloudAnalyticsSender(JellyServiceLocator.GameConfig.CloudAnalyticsAddress);
 
         var cloudAnalytics = JellyServiceLocator.CloudAnalytics;
         cloudAnalytics.IsFeatureOn = preloginData.CloudAnalyticsOn;

@@ -4,7 +4,7 @@ using PirateKings.CloudAnalytics;
 using PirateKings.Framework;
 using PirateKings.Framework.Services;
 using PirateKings.Input;
-using PirateKings.JellyTools.Textures;
+using JellyTools.Textures;
 using strange.extensions.signal.impl;
 using PirateKings.Managers.Caching;
 using PirateKings.Managers.Language;

@@ -1,7 +1,9 @@
 // Stand-in for the Pirate Kings game server: a small HTTP server on 127.0.0.1 (a free port) that answers
 // each call the client's CKMClient makes (POST {Address}/{Function}/ with the request as JSON) from the
-// request and a small in-memory set of players, plus the prelogin data file the client reads first.
-// The host and the tests start it, and hand Address / PreloginDataAddress to the game's configuration.
+// request and a small in-memory set of players, plus the prelogin data file the client reads first, and
+// takes the game's telemetry posts (logs, jdp, cloud analytics, SQS tracking), recording each in ReceivedCalls.
+// The host and the tests start it, and hand Address / PreloginDataAddress / CloudAnalyticsAddress to the
+// game's configuration; the SQS tracking address goes out in the login's dynamic parameters.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,7 +48,13 @@ namespace GameServerStandIn
                 ["GetLanguage"] = (p, r) => Answer(p, false, new JObject { ["Language"] = p.Language }),
                 ["SetLanguage"] = SetLanguage,
                 ["GetFriends"] = GetFriends,
-                ["GetFriendRequests"] = (p, r) => Answer(p, false, new JObject { ["FriendRequests"] = new JArray() }),
+                ["GetFriendRequests"] = GetFriendRequests,
+                ["ApproveFriend"] = ApproveFriend,
+                ["DeclineFriend"] = DeclineFriend,
+                ["RemoveFriend"] = RemoveFriend,
+                ["SendFriendInvite"] = SendFriendInvite,
+                ["GetPlayerByCode"] = GetPlayerByCode,
+                ["GetPlayerShareLink"] = (p, r) => Answer(p, false, new JObject { ["ShareUrl"] = Address + "/Invite/" + p.Code }),
                 ["GetLeaderboard"] = GetLeaderboard,
                 ["GetGiftData"] = GetGiftData,
                 ["GetGifts"] = GetGifts,
@@ -89,6 +97,12 @@ namespace GameServerStandIn
         /// <summary>Address of the prelogin data (ServersConfiguration.PreloginDataAddress).</summary>
         public string PreloginDataAddress { get { return Address + "/PreloginData"; } }
 
+        /// <summary>Address the cloud analytics events are posted to (ServersConfiguration.CloudAnalyticsServer).</summary>
+        public string CloudAnalyticsAddress { get { return Address + "/CloudAnalytics"; } }
+
+        /// <summary>Address the SQS tracking events are posted to (login dynamic parameter SQSTrackingUrl).</summary>
+        public string SQSTrackingAddress { get { return Address + "/SQSTracking"; } }
+
         /// <summary>Logins with an older GameVersion are answered OldGameClient.</summary>
         public int MinGameVersion { get; set; }
 
@@ -102,6 +116,18 @@ namespace GameServerStandIn
         public void RegisterPaidReceipt(string receipt)
         {
             lock (_lock) { _paidReceipts.Add(receipt); }
+        }
+
+        /// <summary>Adds a player who never logged in (another pirate for a test); returns his secret key.</summary>
+        public string AddPlayer(string name)
+        {
+            lock (_lock) { return NewPlayer(null, name, DateTime.UtcNow).Key; }
+        }
+
+        /// <summary>Has one player send another a friend request, as SendFriendInvite does.</summary>
+        public void AddFriendRequest(string fromKey, string toKey)
+        {
+            lock (_lock) { Invite(Find(fromKey), Find(toKey)); }
         }
 
         public void Stop()
@@ -168,9 +194,10 @@ namespace GameServerStandIn
                 {
                     answer = PreloginData();
                 }
-                else if (function.Equals("Log", StringComparison.OrdinalIgnoreCase) || function.Equals("jdp", StringComparison.OrdinalIgnoreCase))
+                else if (function.Equals("Log", StringComparison.OrdinalIgnoreCase) || function.Equals("jdp", StringComparison.OrdinalIgnoreCase)
+                         || function.Equals("CloudAnalytics", StringComparison.OrdinalIgnoreCase) || function.Equals("SQSTracking", StringComparison.OrdinalIgnoreCase))
                 {
-                    answer = new JObject(); // logs and analytics events are taken and dropped
+                    answer = new JObject(); // logs and analytics events are taken (recorded above) and dropped
                 }
                 else if (function.Equals("Login", StringComparison.OrdinalIgnoreCase))
                 {
@@ -268,7 +295,7 @@ namespace GameServerStandIn
                 ["JdpPeopleUrl2"] = Address + "/jdp/people",
                 ["LangGlobalFeatureOn"] = true,
                 ["IsFriendsPermissionMandatory"] = false,
-                ["CloudAnalyticsOn"] = false,
+                ["CloudAnalyticsOn"] = true,
             };
         }
 
@@ -293,6 +320,40 @@ namespace GameServerStandIn
             };
         }
 
+        /// <summary>A plain package of the server's catalogue: one spins item.</summary>
+        private static JObject SpinsPackage()
+        {
+            return new JObject
+            {
+                ["ID"] = "spins_package",
+                ["Items"] = new JArray(new JObject
+                {
+                    ["ID"] = "spins_100",
+                    ["ExternalId"] = "pk.spins.100",
+                    ["Type"] = "Spins",
+                    ["Amount"] = 100,
+                    ["PriceTier"] = 1.99f,
+                }),
+            };
+        }
+
+        private ServerPlayer NewPlayer(string udid, string name, DateTime now)
+        {
+            var player = new ServerPlayer
+            {
+                Number = _players.Count + 1,
+                Key = NewId(),
+                Udid = udid,
+                Name = string.IsNullOrEmpty(name) ? "Pirate " + (_players.Count + 1) : name,
+                Cash = StartingCash,
+                Spins = StartingSpins,
+                NextSpinTick = now.AddSeconds(SpinTickSeconds),
+                LastLogin = now,
+            };
+            _players.Add(player);
+            return player;
+        }
+
         private JObject Login(JObject request, IPEndPoint remote)
         {
             string udid = (string)request["UDID"];
@@ -314,19 +375,7 @@ namespace GameServerStandIn
             bool isNewPlayer = player == null;
             if (isNewPlayer)
             {
-                string fbName = (string)request["FBName"];
-                player = new ServerPlayer
-                {
-                    Number = _players.Count + 1,
-                    Key = NewId(),
-                    Udid = udid,
-                    Name = string.IsNullOrEmpty(fbName) ? "Pirate " + (_players.Count + 1) : fbName,
-                    Cash = StartingCash,
-                    Spins = StartingSpins,
-                    NextSpinTick = now.AddSeconds(SpinTickSeconds),
-                    LastLogin = now,
-                };
-                _players.Add(player);
+                player = NewPlayer(udid, (string)request["FBName"], now);
             }
             if (!string.IsNullOrEmpty(fbid)) player.Fbid = fbid;
             if (!string.IsNullOrEmpty(gcid)) player.Gcid = gcid;
@@ -354,7 +403,8 @@ namespace GameServerStandIn
                 ["PlayerMetaData"] = player.MetaData(),
                 ["WorldVersions"] = worldVersions,
                 ["Variables"] = Variables(),
-                ["DynamicParameters"] = new JArray(new JObject { ["Name"] = "ExpirationDelay", ["Value"] = "12960000" }),
+                ["DynamicParameters"] = new JArray(new JObject { ["Name"] = "ExpirationDelay", ["Value"] = "12960000" },
+                                                   new JObject { ["Name"] = "SQSTrackingUrl", ["Value"] = SQSTrackingAddress }),
                 ["IslandShopPrice"] = new JObject
                 {
                     ["BasePrices"] = new JArray(5000L * player.IslandLevel, 6000L * player.IslandLevel, 7000L * player.IslandLevel, 8000L * player.IslandLevel, 9000L * player.IslandLevel),
@@ -362,6 +412,7 @@ namespace GameServerStandIn
                 },
                 ["BetWheelsData"] = new JObject(),
                 ["RepairItemPriceModifier"] = 0.5f,
+                ["OutOfSpinsPremiumPackage"] = SpinsPackage(),
             });
         }
 
@@ -384,14 +435,124 @@ namespace GameServerStandIn
 
         private JObject GetFriends(ServerPlayer player, JObject request)
         {
-            // no maties are made on this server: the list is always up to date after the first call
+            // the list is up to date when it hasn't changed since the time stamp the client has
             long since = (long?)request["EpochTimeStamp"] ?? 0;
+            var friends = new JArray();
+            foreach (ServerPlayer friend in player.Friends) friends.Add(friend.SimplePlayer("Friend"));
             return Answer(player, false, new JObject
             {
-                ["Friends"] = new JArray(),
-                ["LastTimeStamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
-                ["Status"] = since > 0 ? "Up2Date" : "OK",
+                ["Friends"] = friends,
+                ["LastTimeStamp"] = player.FriendsTimeStamp,
+                ["Status"] = since > 0 && since >= player.FriendsTimeStamp ? "Up2Date" : "OK",
             });
+        }
+
+        private JObject GetFriendRequests(ServerPlayer player, JObject request)
+        {
+            var requests = new JArray();
+            foreach (JObject friendRequest in player.FriendRequests)
+            {
+                ServerPlayer from = Find((string)friendRequest["From"]);
+                if (from == null) continue;
+                requests.Add(new JObject
+                {
+                    ["Friend"] = from.SimplePlayer("Random"),
+                    ["CreatedDate"] = friendRequest["CreatedDate"],
+                    ["IsNew"] = friendRequest["IsNew"],
+                });
+                friendRequest["IsNew"] = false; // seen
+            }
+            return Answer(player, false, new JObject { ["FriendRequests"] = requests });
+        }
+
+        /// <summary>Removes and returns the request the player got from that sender (null if none).</summary>
+        private static JObject TakeFriendRequest(ServerPlayer player, string fromKey)
+        {
+            JObject friendRequest = player.FriendRequests.Find(r => (string)r["From"] == fromKey);
+            if (friendRequest != null) player.FriendRequests.Remove(friendRequest);
+            return friendRequest;
+        }
+
+        private JObject ApproveFriend(ServerPlayer player, JObject request)
+        {
+            ServerPlayer friend = Find((string)request["PlayerId"]);
+            if (friend == null || TakeFriendRequest(player, friend.Key) == null)
+            {
+                return Error(InvalidRequestCode);
+            }
+
+            TakeFriendRequest(friend, player.Key);
+            if (!player.Friends.Contains(friend))
+            {
+                player.Friends.Add(friend);
+                friend.Friends.Add(player);
+                player.FriendsChanged();
+                friend.FriendsChanged();
+            }
+            return Answer(player, false, new JObject());
+        }
+
+        private JObject DeclineFriend(ServerPlayer player, JObject request)
+        {
+            if (TakeFriendRequest(player, (string)request["PlayerId"]) == null)
+            {
+                return Error(InvalidRequestCode);
+            }
+            return Answer(player, false, new JObject());
+        }
+
+        private JObject RemoveFriend(ServerPlayer player, JObject request)
+        {
+            ServerPlayer friend = Find((string)request["PlayerId"]);
+            if (friend == null || !player.Friends.Remove(friend))
+            {
+                return Error(InvalidRequestCode);
+            }
+
+            friend.Friends.Remove(player);
+            player.FriendsChanged();
+            friend.FriendsChanged();
+            return Answer(player, false, new JObject());
+        }
+
+        private JObject SendFriendInvite(ServerPlayer player, JObject request)
+        {
+            if (!Invite(player, Find((string)request["PlayerId"])))
+            {
+                return Error(InvalidRequestCode);
+            }
+            return Answer(player, false, new JObject());
+        }
+
+        /// <summary>Gives the invitee a friend request from the player, unless they are the same or already friends.</summary>
+        private static bool Invite(ServerPlayer player, ServerPlayer invitee)
+        {
+            if (player == null || invitee == null || invitee == player || player.Friends.Contains(invitee))
+            {
+                return false;
+            }
+
+            if (!invitee.FriendRequests.Exists(r => (string)r["From"] == player.Key))
+            {
+                invitee.FriendRequests.Add(new JObject
+                {
+                    ["From"] = player.Key,
+                    ["CreatedDate"] = DateTime.UtcNow,
+                    ["IsNew"] = true,
+                });
+            }
+            return true;
+        }
+
+        private JObject GetPlayerByCode(ServerPlayer player, JObject request)
+        {
+            string code = ((string)request["PlayerCode"] ?? string.Empty).Trim();
+            ServerPlayer found = _players.Find(p => p.Code == code);
+            if (found == null)
+            {
+                return Error(InvalidRequestCode);
+            }
+            return Answer(player, false, new JObject { ["InvitedPlayer"] = found.SimplePlayer(found.Friends.Contains(player) ? "Friend" : "Random") });
         }
 
         private JObject GetLeaderboard(ServerPlayer player, JObject request)
@@ -401,13 +562,17 @@ namespace GameServerStandIn
             var global = new JArray();
             foreach (ServerPlayer p in ranked) global.Add(p.SimplePlayer(p == player ? "Me" : "Random"));
 
+            var friendsRanked = ranked.FindAll(p => p == player || player.Friends.Contains(p));
+            var friendScores = new JArray();
+            foreach (ServerPlayer p in friendsRanked) friendScores.Add(p.SimplePlayer(p == player ? "Me" : "Friend"));
+
             return Answer(player, false, new JObject
             {
                 ["GlobalHighScores"] = global,
-                ["FriendScores"] = new JArray(player.SimplePlayer("Me")),
+                ["FriendScores"] = friendScores,
                 ["LeaderboardPosition"] = new JObject
                 {
-                    ["FriendsPosition"] = 1,
+                    ["FriendsPosition"] = friendsRanked.IndexOf(player) + 1,
                     ["GlobalPosition"] = ranked.IndexOf(player) + 1,
                 },
             });

@@ -1,5 +1,5 @@
 // Stand-in for the Pirate Kings game server: one player as the server keeps it (identity, session,
-// valuables, island, gifts), with the JSON views of it the server puts in its responses.
+// valuables, island, gifts, friends and friend requests), with the JSON views of it the server puts in its responses.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -40,6 +40,29 @@ namespace GameServerStandIn
 
         // gifts sent to the player
         public readonly List<JObject> Gifts = new List<JObject>();
+
+        // friends ("maties"), the time (unix ms) the list last changed, and the requests received
+        // ({ From: sender's key, CreatedDate, IsNew })
+        public readonly List<ServerPlayer> Friends = new List<ServerPlayer>();
+        public long FriendsTimeStamp;
+        public readonly List<JObject> FriendRequests = new List<JObject>();
+
+        /// <summary>The code others type in to find the player: the public id.</summary>
+        public string Code
+        {
+            get { return Number.ToString(); }
+        }
+
+        public bool HasNewFriendRequest
+        {
+            get { return FriendRequests.Exists(r => (bool)r["IsNew"]); }
+        }
+
+        /// <summary>Marks the friends list changed (its time stamp always moves forward).</summary>
+        public void FriendsChanged()
+        {
+            FriendsTimeStamp = Math.Max(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), FriendsTimeStamp + 1);
+        }
 
         public bool HasNewGifts
         {
@@ -102,7 +125,7 @@ namespace GameServerStandIn
                 ["RankPoints"] = RankPoints,
                 ["CacheIndex"] = CacheIndex,
                 ["HasNewGifts"] = HasNewGifts,
-                ["HasNewFriendRequest"] = false,
+                ["HasNewFriendRequest"] = HasNewFriendRequest,
             };
         }
 

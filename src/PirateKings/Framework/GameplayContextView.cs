@@ -46,7 +46,7 @@ namespace PirateKings.Framework
 
 		//Cameras
 		public Camera GameWorldCamera;
-		public PirateKingsWheelPowerupsDecorator WheelPowerupsDecorator;
+		public Services.PirateKingsWheelPowerupsDecorator WheelPowerupsDecorator;
 		public Camera GuiCamera; //should be used only for pointer selection
 		public Camera TkCamera;  //should be used to attach TK component
 		public Camera FxCamera;

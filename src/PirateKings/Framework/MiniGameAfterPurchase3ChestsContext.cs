@@ -1,4 +1,3 @@
-using PirateKings.Assets.Scripts.Framework.Commands.System;
 using PirateKings.Assets.Scripts.Framework.Mediators;
 using PirateKings.Assets.Scripts.Framework.Mediators.MiniGames.MGAP_3Chests;
 using PirateKings.Assets.Scripts.Framework.Views.Minigame.MGAP_3Chests;

@@ -30,7 +30,7 @@ namespace PirateKings.Framework.DataTypes
             PirateAvatar = buyPirateAvatarResponse.PirateAvatar;
             DuplicateAvatarId = buyPirateAvatarResponse.DuplicateAvatarId;
             Version = buyPirateAvatarResponse.Version;
-            ChestID = response.TotalVideosWatched;
+            ChestID = buyPirateAvatarResponse.ChestID;
             HasAllPirates = buyPirateAvatarResponse.HasAllPirates;
             TotalPirateCredits = buyPirateAvatarResponse.TotalPirateCredits;
             PirateCreditsAmount = buyPirateAvatarResponse.PirateCreditsAmount;

@@ -34,7 +34,7 @@ namespace PirateKings.Framework.Helpers
 
         static VideoBonusClaimResponse CreateCommonClaimResponse(FakePlayIncentiveVideoSignal signal)
         {
-            if (signal.PrizeType == ChestsTriggerController.ChestPrizeType.Video)
+            if (signal.PrizeType == 0)
                 return CreateDefaultResponse();
             return new VideoBonusClaimResponse()
             {

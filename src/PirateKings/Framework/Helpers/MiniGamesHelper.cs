@@ -71,7 +71,7 @@ namespace PirateKings.Framework.Helpers
             if (data == null)
                 return false;
 
-            var isUnclaimed = data.MgapStatus == MgapStatus.Claimed || data.MgapStatus == MgapStatus.Unset;
+            var isUnclaimed = data.MgapStatus == MgapStatus.Claimed || data.MgapStatus == MgapStatus.None;
             if(isUnclaimed)
                 return false;
             

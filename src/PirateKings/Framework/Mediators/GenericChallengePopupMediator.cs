@@ -5,7 +5,7 @@ namespace PirateKings.Framework.Mediators
     using Assets.Scripts.Framework.Views.Challenges;
     using JellyTools;
     using DataTypes;
-    using Web_Service.ServerObjects.DataObjects;
+    using global::Web_Service.ServerObjects.DataObjects;
     using Input;
     using Managers;
     using PirateKings.Framework.Services;

@@ -144,7 +144,7 @@ namespace PirateKings.Framework.Mediators
         private void LogPromoPopupClosed(bool closedByActionButton)
         {
             PromoPopupActionTakenType actionTaken = closedByActionButton
-                                                        ? PromoPopupActionTakenType.Action
+                                                        ? PromoPopupActionTakenType.Commit
                                                         : PromoPopupActionTakenType.Close;
 
             AnalyticsManager.LogPromoPopupClosed(PopupData.PromotionId, PopupData.PopupType, ShowPromoPopupSignal.Trigger,
@@ -209,7 +209,7 @@ namespace PirateKings.Framework.Mediators
             string currencyCode = PirateKingsShop.GetCurrencyCodeByExternalId(externalProductId);
             View.DisplayDynamicButton(buttonColor, priceText, currencyCode);
 
-            bool shouldDisplayDiscount = PirateKingsShop.ProductIds.Contains(internalProductId) && PopupData.ShowDiscountAmount;
+            bool shouldDisplayDiscount = PirateKingsShop.ProductIds.Contains(externalProductId) && PopupData.ShowDiscountAmount;
 
             if (shouldDisplayDiscount)
             {

@@ -374,7 +374,7 @@ namespace PirateKings.Framework.Services
 
                 powerup.Dispose();
             }
-            Powerups.Clear();
+            _powerupsDictionary.Clear();
         }
         
         #endregion

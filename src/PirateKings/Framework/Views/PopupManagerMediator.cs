@@ -150,9 +150,9 @@ namespace PirateKings.Framework.Views
         /// <param name="request">Data.</param>
         private void OnPopupRequestReceived(ShowPopupRequest request)
         {
-            bool popupAlreadyExistsInCloseQueue = this.IsPopupPresentInShownQueue(request.PopupData.PopupName);
+            bool popupAlreadyExistsInCloseQueue = this.IsPopupPresentInShownQueue(request.PopupName);
 
-            if ( popupAlreadyExistsInCloseQueue && request.PopupData.PopupExistsBehaviour == PopupExistsBehaviour.IgnoreRequest )
+            if ( popupAlreadyExistsInCloseQueue && request.PopupData.PopupExistsBehaviour == PopupExistsBehaviour.DontShowNew )
             {
                 return;
             } else

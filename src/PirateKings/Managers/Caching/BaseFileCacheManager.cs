@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using JellyTools.Utils.JBMonoHelper;
+using JellyTools.Utils;
 using UnityEngine;
 using LogLevelType = JellyTools.Logs.LogLevelType;
 

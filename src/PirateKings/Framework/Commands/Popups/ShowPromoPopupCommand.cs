@@ -248,8 +248,9 @@ namespace PirateKings.Framework.Commands.Popups
 
     private bool IsBillingItemExists(string premiumItemId)
     {
-      bool isBillingItemExists = PirateKingsShop.ProductIds.Contains(premiumItemId)
-        && PirateKingsShop.DoesShopProductExistByExternalId(premiumItemId);
+      string externalId = PirateKingsShop.GetExternalIdByInternalId(premiumItemId);
+      bool isBillingItemExists = PirateKingsShop.ProductIds.Contains(externalId)
+        && PirateKingsShop.DoesShopProductExistByExternalId(externalId);
       return isBillingItemExists;
     }
 

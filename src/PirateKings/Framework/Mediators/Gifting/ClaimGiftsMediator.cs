@@ -20,6 +20,7 @@ using PirateKings.Framework.DataTypes;
 using PirateKings.Core;
 using strange.extensions.mediation.impl;
 using PirateKings.Framework.Signals.Gifting;
+using PirateKings.Framework.Services;
 
 namespace PirateKings.Framework.Mediators.Gifting
 {
@@ -355,7 +356,7 @@ namespace PirateKings.Framework.Mediators.Gifting
 
 			foreach (var pendingGift in unsortedGifts)
 			{
-				if (pendingGift.Status == GiftData.StatusType.Pending)
+				if (pendingGift.Status == GiftData.GiftStatusType.Pending)
 				{
 					sortedGifts.Add(pendingGift);
 				}
@@ -363,7 +364,7 @@ namespace PirateKings.Framework.Mediators.Gifting
 
 			foreach (var gift in unsortedGifts)
 			{
-				if (gift.Status != GiftData.StatusType.Pending)
+				if (gift.Status != GiftData.GiftStatusType.Pending)
 				{
 					sortedGifts.Add(gift);
 				}

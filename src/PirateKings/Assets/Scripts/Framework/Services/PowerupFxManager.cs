@@ -176,12 +176,13 @@ namespace PirateKings.Assets.Scripts.Framework.Services
         [PostConstruct]
         public void ListenToWheelSpinSignal()
         {
+            InitalizeModels();
             SpinEndSignal.AddListener(OnWheelSpinEnd);
         }
 
         private void OnWheelSpinEnd(WheelSegmentEconomy economy)
         {
-            if (economy.EconomyType != WheelSegmentEconomyType.Cash)
+            if (economy.EconomyType != WheelEconomyType.Cash)
             {
                 return;
             }

@@ -8,7 +8,6 @@ using Assets.Scripts.Web_Service;
 using Assets.Scripts.Wheel.Interfaces;
 using JellyTools;
 using JellyTools.Utils;
-using JellyTools.Utils.JBMonoHelper;
 using PirateKings.Framework.DataTypes;
 using PirateKings.Framework.GameElements;
 using PirateKings.Framework.Services;

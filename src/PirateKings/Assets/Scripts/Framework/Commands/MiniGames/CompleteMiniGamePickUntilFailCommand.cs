@@ -1,5 +1,4 @@
 using JellyTools.Firebase.Crashlytics;
-using JellyTools.Utils.JBMonoHelper;
 using PirateKings.Alliance;
 using PirateKings.Analytics.FlowResult;
 using PirateKings.Assets.Scripts.Debug.CrashlyticsCustomLogs;

@@ -17,7 +17,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Powerups
     public ICoroutineService CoroutineService { get; set; }
 
     [Inject]
-    public Game.Events.IPowerupsEventBus PowerupsEventBus { get; set; }
+    public PirateKings.Game.Events.IPowerupsEventBus PowerupsEventBus { get; set; }
 
     [Inject]
     public IPowerupManager PowerupManager { get; set; }

@@ -31,10 +31,10 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.PremiumStore
     public PirateKings.Input.ILegacyInputManager InputManager { get; set; }
 
     [Inject]
-    public Game.Events.IPirateKingsGameplayEventBus GameplayEvents { get; set; }
+    public PirateKings.Game.Events.IPirateKingsGameplayEventBus GameplayEvents { get; set; }
 
     [Inject]
-    public Game.Events.IPirateKingsAnimationsEventBus AnimationEvents { get; set; }
+    public PirateKings.Game.Events.IPirateKingsAnimationsEventBus AnimationEvents { get; set; }
 
     [Inject]
     public ISpecialOfferBundleDataManager SpecialOfferBundleManager { get; set; }

@@ -1,6 +1,7 @@
 using System.Collections;
 using PirateKings.Assets.Scripts.Framework.Signals.InviteMaties;
 using PirateKings.Assets.Scripts.GUI.TopWoodBar.Gifts;
+using PirateKings.Assets.Scripts.GUI.TopWoodBar;
 using PirateKings.Framework.Services;
 using UnityEngine;
 using UniRx;

@@ -22,7 +22,7 @@ namespace PirateKings.Assets.Scripts.Framework.Services.Billing
                 return false;
             }
 
-            if (response.ErrorCode == ServerErrorCode.NotEnoughCash)
+            if (response.ErrorCode == ErrorCodeType.NotEnoughCash)
             {
                 AudioManager.Instance.PlayFX(AudioManager.SoundFXType.NotEnoughCash);
 

@@ -193,7 +193,7 @@ namespace PirateKings.Assets.Scripts.Framework.Mediators.MiniGames.MGAP_3Chests
                     PopupManager.ShowTextMessage(SERVER_RESPONSE_FAILURE_MESSAGE, false, SERVER_RESPONSE_FAILURE_MESSAGE_TIMEOUT);
                 }
             }
-            else if (response.MgapStatus == MiniGameStatus.Won1Of2 || response.ChestsRewards == null || !response.ChestsRewards.IsDataValid())
+            else if (response.MgapStatus == DataTypes.MiniGames.MgapStatus.None || response.ChestsRewards == null || !response.ChestsRewards.IsDataValid())
             {
                 logMessage = "Failed to get MGAP data - Received response, but data is invalid";
                 Debugger.Log(logMessage, Debugger.LogLevelType.Error);

@@ -90,7 +90,7 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Minigame.MGAP_3Chests
         private void OnChestClicked(int chestIndex)
         {
             bool hasChosen = _selectedChestIndex != INITIAL_SELECTED_CHEST_INDEX;
-            bool notSingleTouch = Input.touchCount > 1;
+            bool notSingleTouch = UnityEngine.Input.touchCount > 1;
 
             if (notSingleTouch || hasChosen)
             {

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which mini game analytics reports.
+/// </summary>
+public enum AnalyticsMinGameName
+{
+    Easter,
+    ThreeChests
+}

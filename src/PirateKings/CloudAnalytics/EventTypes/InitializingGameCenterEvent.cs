@@ -1,0 +1,9 @@
+namespace PirateKings.CloudAnalytics.EventTypes
+{
+    public class InitializingGameCenterEvent : AbstractCloudAnalyticsEvent
+    {
+        public InitializingGameCenterEvent() : base(CloudAnalyticsEventNames.INITIALIZING_GAME_CENTER)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PirateKings.CloudAnalytics.EventTypes
+{
+    public class SendingLoginRequestEvent : AbstractCloudAnalyticsEvent
+    {
+        public SendingLoginRequestEvent() : base(CloudAnalyticsEventNames.SENDING_LOGIN_REQUEST)
+        {
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using JellyTools;
+using JellyTools.Appsflyer;
+using JellyTools.Configuration;
+using JellyTools.Configuration.Data;
+using JellyTools.Configuration.Interfaces;
+using PirateKings.AnalyticsSenders;
+using PirateKings.Assets.Scripts.Managers;
+using PirateKings.Facebook;
+using PirateKings.Framework.Helpers;
+using PirateKings.Framework.Services;
+using PirateKings.Game.Events;
+using PirateKings.Managers.Analytics;
+using PirateKings.Managers.Caching;
+using PirateKings.Managers.IncentiveManager;
+using PirateKings.Managers.Language;
+
+namespace PirateKings.Framework
+{
+    /// <summary>
+    /// The root context: made first, it holds the cross-context bindings every later context sees, and the services
+    /// that live for the whole run (configuration, prelogin data, Facebook, language, file cache, event buses, ...).
+    /// JellyServiceLocator reads these services from it.
+    /// </summary>
+    public class BootstrapperContext : BaseMvcsContext
+    {
+        private readonly BootstrapperContextView _view;
+
+        public BootstrapperContext(BootstrapperContextView view) : base(view, true)
+        {
+            _view = view;
+            Start();
+        }
+
+        protected override void MapBindings()
+        {
+            JellyServiceLocator.SetBootstrapperContext(this);
+
+            BindConfiguration();
+            BindServices();
+            BindEventBuses();
+            BindAnalytics();
+        }
+
+        private void BindConfiguration()
+        {
+            InjectionBinder.Bind<ConfigurationSettingsData>().ToValue(ConfigurationSettings.Instance.Data).ToSingleton().CrossContext();
+            InjectionBinder.RegisterCrossContextSingleton<IConfigurationManager, ConfigurationManager>();
+            InjectionBinder.RegisterCrossContextSingleton<IPirateKingsConfigurationManager, PirateKingsConfigurationManager>();
+        }
+
+        private void BindServices()
+        {
+            InjectionBinder.RegisterCrossContextSingleton<ICoroutineService, CoroutineService>();
+            InjectionBinder.RegisterCrossContextSingleton<PreloginManager>();
+            InjectionBinder.RegisterCrossContextSingleton<ErrorReportingManager>();
+            InjectionBinder.RegisterCrossContextSingleton<IFileCacheManager, FileCacheManager>();
+            InjectionBinder.RegisterCrossContextSingleton<ILanguageManager, LanguageManager>();
+            InjectionBinder.RegisterCrossContextSingleton<ResourceManager>();
+            InjectionBinder.RegisterCrossContextSingleton<LeaderboardDataManager>();
+            InjectionBinder.RegisterCrossContextSingleton<UserTrackingManager>();
+            InjectionBinder.RegisterCrossContextSingleton<AndroidInputManager>();
+            InjectionBinder.RegisterCrossContextSingleton<IPirateKingsFacebook, PirateKingsFacebook>();
+            InjectionBinder.RegisterCrossContextSingleton<IIncentiveManager, IncentiveManager>();
+            InjectionBinder.RegisterCrossContextSingleton<IAppsflyerManager, AppsflyerManager>();
+
+            if (_view.AvatarMaterials != null)
+            {
+                InjectionBinder.RegisterCrossContextSingleton<IAvatarMaterialContainer, AvatarMaterialContainer>(_view.AvatarMaterials);
+            }
+        }
+
+        private void BindEventBuses()
+        {
+            InjectionBinder.RegisterCrossContextSingleton<IPirateKingsGameplayEventBus, PirateKingsGameplayEventBus>();
+            InjectionBinder.RegisterCrossContextSingleton<IPirateKingsAnimationsEventBus, PirateKingsAnimationsEventBus>();
+        }
+
+        /// <summary>
+        /// The analytics senders by kind: JDP (the Mixpanel protocol: events and people) and SQS.
+        /// </summary>
+        private void BindAnalytics()
+        {
+            InjectionBinder.Bind<IAnalyticsSender>().To<MixPanelSender>().ToName(AnalyticsSenderType.Jdp).ToSingleton().CrossContext();
+            InjectionBinder.Bind<IAnalyticsSender>().To<SQSAnalyticsSender>().ToName(AnalyticsSenderType.Sqs).ToSingleton().CrossContext();
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using JellyTools;
+using PirateKings.Framework.Signals.IncentiveReward;
+using PirateKings.Managers.IncentiveManager;
+using strange.extensions.command.impl;
+
+namespace PirateKings.Framework.Commands.IncentiveReward
+{
+    /// <summary>
+    /// Plays a rewarded video for a placement (free chest on the main screen or wheel screen, out of spins, double
+    /// hit powerup) and waits for its outcome: watched completely, closed, or failed to show (no video). A double hit
+    /// video reports its outcome on the gameplay event bus.
+    /// </summary>
+    public class PlayIncentiveVideoCommand : Command
+    {
+        [Inject]
+        public PlayIncentiveVideoSignal Signal { get; set; }
+
+        [Inject]
+        public IIncentiveManager IncentiveManager { get; set; }
+
+        private RewardedVideoPlacementType _placement;
+        private bool _watchedCompletely;
+        private bool _isDone;
+
+        public override void Execute()
+        {
+            Retain();
+
+            _placement = Signal.Placement;
+            Debugger.Log(string.Format("PlayIncentiveVideoCommand: {0} from {1} (funnel step {2})", _placement, Signal.Trigger, Signal.OutOfSpinFunnelIndex));
+
+            IncentiveManager.VideoWatchedCompletely += OnVideoWatchedCompletely;
+            IncentiveManager.RewardedVideoClosed += OnVideoClosed;
+            IncentiveManager.RewardedVideoShowFailEvent += OnVideoShowFailed;
+
+            IncentiveManager.PlayRewardedVideo(_placement);
+        }
+
+        private void OnVideoWatchedCompletely(int watchedVideosCount, IronSourcePlacement placement)
+        {
+            _watchedCompletely = true;
+
+            // The reward itself is granted by the server's video bonus claim for this placement
+            if (_placement == RewardedVideoPlacementType.DoubleHitPowerupRV)
+            {
+                JellyServiceLocator.GameplayEventBus.ReportDoubleHitPowerupRvWatched(true);
+            }
+        }
+
+        private void OnVideoClosed(bool gotVideoCompletedCallback)
+        {
+            if (!gotVideoCompletedCallback && !_watchedCompletely && _placement == RewardedVideoPlacementType.DoubleHitPowerupRV)
+            {
+                JellyServiceLocator.GameplayEventBus.ReportDoubleHitPowerupRvWatched(false);
+            }
+
+            Finish();
+        }
+
+        private void OnVideoShowFailed(IronSourceError error)
+        {
+            if (_placement == RewardedVideoPlacementType.DoubleHitPowerupRV)
+            {
+                JellyServiceLocator.GameplayEventBus.ReportDoubleHitPowerupRvWatched(false);
+            }
+
+            Finish();
+        }
+
+        private void Finish()
+        {
+            if (_isDone)
+            {
+                return;
+            }
+
+            _isDone = true;
+            IncentiveManager.VideoWatchedCompletely -= OnVideoWatchedCompletely;
+            IncentiveManager.RewardedVideoClosed -= OnVideoClosed;
+            IncentiveManager.RewardedVideoShowFailEvent -= OnVideoShowFailed;
+            Release();
+        }
+    }
+}

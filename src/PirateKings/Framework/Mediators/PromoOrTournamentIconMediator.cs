@@ -1,0 +1,63 @@
+using System;
+using PirateKings.Framework.DataTypes.Challenges;
+using PirateKings.Framework.Services;
+using PirateKings.Framework.Signals.Tournaments;
+using PirateKings.Framework.Views;
+using strange.extensions.mediation.impl;
+
+namespace PirateKings.Framework.Mediators
+{
+    /// <summary>
+    /// Picks what the HUD's event slot shows: the counter of the player's unclaimed challenge, else the promo
+    /// nav button. When a claimed event gives the slot back (ReturnCrmNavButtonSignal) the promo nav button returns.
+    /// </summary>
+    public class PromoOrTournamentIconMediator : Mediator
+    {
+        [Inject]
+        public PromoOrTournamentIconView View { get; set; }
+
+        [Inject]
+        public IChallengeService ChallengeService { get; set; }
+
+        [Inject]
+        public ReturnCrmNavButtonSignal ReturnCrmNavButtonSignal { get; set; }
+
+        public override void OnRegister()
+        {
+            base.OnRegister();
+
+            ReturnCrmNavButtonSignal.AddListener(OnReturnCrmNavButton);
+            ChallengeService.GetChallengeInfo().Done(OnChallengeInfo, OnChallengeInfoError);
+        }
+
+        public override void OnRemove()
+        {
+            base.OnRemove();
+
+            ReturnCrmNavButtonSignal.RemoveListener(OnReturnCrmNavButton);
+        }
+
+        private void OnChallengeInfo(Challenge challenge)
+        {
+            if (challenge != null && !challenge.IsClaimed)
+            {
+                View.SetInChallengeMode();
+            }
+            else
+            {
+                View.SetInPromoNavButtonMode();
+            }
+        }
+
+        private void OnChallengeInfoError(Exception e)
+        {
+            Debugger.Log("PromoOrTournamentIconMediator: no challenge info: " + e.Message, Debugger.LogLevelType.Error);
+            View.SetInPromoNavButtonMode();
+        }
+
+        private void OnReturnCrmNavButton()
+        {
+            View.SetInPromoNavButtonModeAfterReturn(true);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The kind of store an analytics store event is about.
+/// </summary>
+public enum StoreType
+{
+    Regular,
+    PowerUp
+}

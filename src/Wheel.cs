@@ -1,0 +1,167 @@
+using System;
+using Assets.Scripts.Wheel.Interfaces;
+using JellyTools;
+using JellyTools.Extensions;
+using PirateKings.Framework.Signals.Gameplay.Wheel;
+using RSG;
+using UnityEngine;
+
+/// <summary>
+/// The wheel of fortune: holds the segments of the player's island, spins at the current bet when the player has
+/// the spins for it (else starts the out-of-spins funnel), and stops on the segment the server chose: the result
+/// is reported to the game (OnFinishSpin, WheelSpinEndSignal, GameManager).
+/// </summary>
+public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
+{
+    #region Serialized
+
+    [SerializeField] private GameObject _spinButton;
+    [SerializeField] private Transform _wheelTransform;
+
+    #endregion
+
+    #region Members
+
+    private WheelSegmentEconomy[] _segments = new WheelSegmentEconomy[0];
+    private WheelBetMultiplier _betMultiplier = new WheelBetMultiplier(1, 1);
+    private int _islandLevel;
+    private object _result;
+    private int _spinId;
+
+    #endregion
+
+    #region Events
+
+    public event Action<bool> OnSpinStarterd;
+    public event Action<WheelSegmentEconomy> OnFinishSpin;
+
+    #endregion
+
+    #region Properties
+
+    public SpinBar SpinBar
+    {
+        get { return SpinBar.Instance; }
+    }
+
+    public bool IsSpinning { get; private set; }
+
+    public WheelSegmentEconomy[] Segments
+    {
+        get { return _segments; }
+    }
+
+    #endregion
+
+    #region Public
+
+    public void SetSegmentsEconomy(WheelSegmentEconomy[] segments)
+    {
+        _segments = segments ?? new WheelSegmentEconomy[0];
+    }
+
+    public void AdjustToIsland(PlayerIsland island, WheelBetMultiplier betMultiplier, bool isFirstAdjustment,
+        Promise<FinishIslandResponse> promise = null, FinishIslandResponse response = null)
+    {
+        if (island != null)
+        {
+            _islandLevel = island.Level;
+        }
+
+        if (betMultiplier != null)
+        {
+            _betMultiplier = betMultiplier;
+        }
+
+        Debugger.Log(string.Format("Wheel adjusted to island {0}, bet {1}, first: {2}", _islandLevel, _betMultiplier, isFirstAdjustment));
+
+        if (promise != null)
+        {
+            promise.Resolve(response);
+        }
+    }
+
+    public void SetButtonVisibility(bool isVisible)
+    {
+        if (_spinButton != null)
+        {
+            _spinButton.SetActive(isVisible);
+        }
+    }
+
+    /// <summary>
+    /// Starts a spin at the current bet. Returns false (and starts the out-of-spins funnel) when the player has
+    /// not the spins the bet costs.
+    /// </summary>
+    public bool Spin(bool isAutoSpin)
+    {
+        if (IsSpinning)
+        {
+            return false;
+        }
+
+        int spins = JellyServiceLocator.CkmClient.LatestPlayerImage != null ? JellyServiceLocator.CkmClient.LatestPlayerImage.Spins : 0;
+        if (spins <= 0 || spins < _betMultiplier.SpinsCost)
+        {
+            TriggerOutOfSpins();
+            return false;
+        }
+
+        IsSpinning = true;
+        _result = null;
+        _spinId++;
+
+        OnSpinStarterd.SafeInvoke(isAutoSpin);
+        JellyServiceLocator.GetGameplaySignal<WheelSpinStartSignal>().Dispatch();
+        return true;
+    }
+
+    /// <summary>
+    /// The server's answer to the spin: the wheel stops on that segment.
+    /// </summary>
+    public void StopOnSegment(int segmentIndex)
+    {
+        if (segmentIndex < 0 || segmentIndex >= _segments.Length)
+        {
+            Debugger.Log("Wheel got a result outside its segments: " + segmentIndex, Debugger.LogLevelType.Error);
+            IsSpinning = false;
+            return;
+        }
+
+        _result = segmentIndex;
+        if (_wheelTransform != null)
+        {
+            _wheelTransform.localRotation = Quaternion.Euler(0f, 0f, -360f * segmentIndex / _segments.Length);
+        }
+
+        WheelSegmentEconomy economy = GetLastResultSegmentEconomy();
+        JellySingletonHolder<GameManager, GameManager>.Instance.OnReceivedSpinResult(economy);
+        AnalyticsManager.LogSpin(_betMultiplier.SpinsCost, _spinId, economy);
+
+        IsSpinning = false;
+        OnFinishSpin.SafeInvoke(economy);
+        JellyServiceLocator.GetGameplaySignal<WheelSpinEndSignal, WheelSegmentEconomy>().Dispatch(economy);
+    }
+
+    #endregion
+
+    #region Private
+
+    private WheelSegmentEconomy GetLastResultSegmentEconomy()
+    {
+        return _result == null ? null : _segments[(int)_result];
+    }
+
+    private void TriggerOutOfSpins()
+    {
+        if (LoginResponseContainer.LoginResponse != null && LoginResponseContainer.LoginResponse.Variables.is_out_of_spins_funnel_enabled)
+        {
+            JellyServiceLocator.GetGameplaySignal<OutOfSpinsTriggerFunnelSignal>().Dispatch();
+            return;
+        }
+
+        JellySingletonHolder<GUIManager, GUIManager>.Instance.ShowOutOfSpins(PopupTrigger.OutOfSpins);
+    }
+
+    #endregion
+}
