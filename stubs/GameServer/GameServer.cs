@@ -77,13 +77,16 @@ namespace GameServerStandIn
 
         #region Control
 
-        /// <summary>Starts a server on a free port of 127.0.0.1.</summary>
-        public static GameServer Start()
+        /// <summary>Starts a server on 127.0.0.1: on the port given (a server coming back up), else on a free one.</summary>
+        public static GameServer Start(int port = 0)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            if (port == 0)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+            }
 
             var server = new GameServer(port);
             server._listener.Start();
@@ -250,6 +253,16 @@ namespace GameServerStandIn
             return Guid.NewGuid().ToString("N");
         }
 
+        // Players live in memory only: a device's player gets the same key from every server run, so a saved login
+        // still names that player after a restart.
+        private static string DeviceKey(string udid)
+        {
+            using (var sha = System.Security.Cryptography.SHA256.Create())
+            {
+                return BitConverter.ToString(sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(udid)), 0, 16).Replace("-", "").ToLowerInvariant();
+            }
+        }
+
         /// <summary>A valid answer with the player's state; a change raises the player's cache index.</summary>
         private static JObject Answer(ServerPlayer player, bool changed, JObject fields)
         {
@@ -342,7 +355,7 @@ namespace GameServerStandIn
             var player = new ServerPlayer
             {
                 Number = _players.Count + 1,
-                Key = NewId(),
+                Key = string.IsNullOrEmpty(udid) ? NewId() : DeviceKey(udid),
                 Udid = udid,
                 Name = string.IsNullOrEmpty(name) ? "Pirate " + (_players.Count + 1) : name,
                 Cash = StartingCash,

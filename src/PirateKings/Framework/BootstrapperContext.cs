@@ -1,14 +1,20 @@
 using JellyTools;
 using JellyTools.Appsflyer;
+using JellyTools.Billing;
+using JellyTools.Billing.Interfaces;
 using JellyTools.Configuration;
 using JellyTools.Configuration.Data;
 using JellyTools.Configuration.Interfaces;
 using PirateKings.AnalyticsSenders;
+using PirateKings.Assets.Scripts.Framework.Signals.Billing;
 using PirateKings.Assets.Scripts.Managers;
 using PirateKings.Facebook;
 using PirateKings.Framework.Helpers;
 using PirateKings.Framework.Services;
+using PirateKings.Framework.Signals.Popups;
 using PirateKings.Game.Events;
+using PirateKings.Game.MyPirateAvatar.Controllers;
+using PirateKings.Game.MyPirateAvatar.Inventory;
 using PirateKings.Managers.Analytics;
 using PirateKings.Managers.Caching;
 using PirateKings.Managers.IncentiveManager;
@@ -38,6 +44,7 @@ namespace PirateKings.Framework
             BindConfiguration();
             BindServices();
             BindEventBuses();
+            BindSignals();
             BindAnalytics();
         }
 
@@ -62,6 +69,11 @@ namespace PirateKings.Framework
             InjectionBinder.RegisterCrossContextSingleton<IPirateKingsFacebook, PirateKingsFacebook>();
             InjectionBinder.RegisterCrossContextSingleton<IIncentiveManager, IncentiveManager>();
             InjectionBinder.RegisterCrossContextSingleton<IAppsflyerManager, AppsflyerManager>();
+            InjectionBinder.RegisterCrossContextSingleton<ISpecialOfferBundleDataManager, SpecialOfferBundleDataManager>();
+            InjectionBinder.RegisterCrossContextSingleton<IClientSideNotifications, ClientSideNotifications>();
+            InjectionBinder.RegisterCrossContextSingleton<IBillingManager, BillingManager>();
+            InjectionBinder.RegisterCrossContextSingleton<IPirateAvatarsInventory, PirateAvatarsInventory>();
+            InjectionBinder.RegisterCrossContextSingleton<IMyPirateAvatarController, MyPirateAvatarController>();
 
             if (_view.AvatarMaterials != null)
             {
@@ -73,6 +85,22 @@ namespace PirateKings.Framework
         {
             InjectionBinder.RegisterCrossContextSingleton<IPirateKingsGameplayEventBus, PirateKingsGameplayEventBus>();
             InjectionBinder.RegisterCrossContextSingleton<IPirateKingsAnimationsEventBus, PirateKingsAnimationsEventBus>();
+        }
+
+        /// <summary>
+        /// The signals every context's popups and purchases go through: one instance for all.
+        /// </summary>
+        private void BindSignals()
+        {
+            InjectionBinder.Bind<ShowPopupSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<PopupClosedSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<ClosePopupRequestSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<ShowLoaderSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<ShowBackgroundSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<HideBackgroundSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<BackgroundClickedSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<ShowTextMessageSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<BuyProductSignal>().ToSingleton().CrossContext();
         }
 
         /// <summary>

@@ -1,0 +1,250 @@
+// The host: it does Unity's part for the Pirate Kings client. It starts the game server stand-in and sets its address
+// in the game's configuration (ServersConfiguration, as the shipped settings would hold it), registers the scenes
+// (Scenes.cs), loads scene 0 and runs frames on game time; the game's log goes to the console (UnityEngine.Debug).
+// The user's input comes as lines on standard input and is handed to the engine:
+//   click NAME      clicks the active Button, touchable (ITouchable) or OnMouseDown object of that name, as soon as
+//                   there is one (waiting up to 30 s of game time)
+//   key KEYCODE     presses a key (UnityEngine.KeyCode, e.g. Escape) for a frame
+//   pause, resume   the app goes to the background and comes back (OnApplicationPause); no frames run in between
+//                   and `wait` waits on the wall clock then, as the game measures a pause
+//   wait SECONDS    runs SECONDS of game time before the next line
+//   quit            quits the game (OnApplicationQuit, PlayerPrefs saved)
+// Usage: dotnet run --project host [-- --seconds N] [--data DIR]. --seconds ends it after N seconds of game time;
+// without it, it ends 60 s of game time after the input ends. At a terminal, game time keeps to the wall clock; with
+// input from a file or pipe, frames run as fast as they can. --data is the folder PlayerPrefs are saved in
+// (Application.persistentDataPath; default: "persistent" beside the built host), where a saved login is kept between runs.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using GameServerStandIn;
+using JellyTools.Configuration.Data;
+using PirateKings.Config;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace PirateKings.Host
+{
+    public static class Program
+    {
+        private const float SecondsAfterInput = 60f;
+        private const float ClickWaitSeconds = 30f;
+
+        private static readonly BlockingCollection<string> Lines = new BlockingCollection<string>();
+        private static readonly Stopwatch WallClock = new Stopwatch();
+        private static float _wallClockStart;
+        private static float? _endAt;
+        private static bool _atTerminal;
+
+        public static int Main(string[] args)
+        {
+            string data = Path.Combine(AppContext.BaseDirectory, "persistent");
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--seconds" && i + 1 < args.Length) _endAt = float.Parse(args[++i], CultureInfo.InvariantCulture);
+                else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+                else
+                {
+                    Console.Error.WriteLine("usage: host [--seconds N] [--data DIR]   (input lines: click NAME, key KEYCODE, pause, resume, wait SECONDS, quit)");
+                    return 2;
+                }
+            }
+            Directory.CreateDirectory(data);
+            Engine.PersistentDataPath = data;
+            _atTerminal = !Console.IsInputRedirected;
+
+            using (var server = GameServer.Start())
+            {
+                UseServer(server);
+                Say("game server stand-in at " + server.Address + ", saved data in " + data);
+
+                var reader = new Thread(() =>
+                {
+                    string line;
+                    while ((line = Console.In.ReadLine()) != null) Lines.Add(line);
+                    Lines.CompleteAdding();
+                });
+                reader.IsBackground = true;
+                reader.Start();
+
+                Scenes.RegisterAll();
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Say("scene " + scene.buildIndex + " (" + scene.name + ") loaded, " + mode);
+                Engine.LoadFirstScene();
+                JellyTools.JellyServiceLocator.GameplayEventBus.OnLoggedIn += response =>
+                    Say("the game is running: " + response.PlayerMetaData.Name + " logged in (player " + response.Key + ")");
+                RestartWallClock();
+                Run();
+                Engine.Quit();
+                Say("quit");
+            }
+            return 0;
+        }
+
+        /// <summary>Points the game's configuration at the game server stand-in (the game server, its challenges and
+        /// mini-game calls, the prelogin data and the cloud analytics, where the shipped ServersConfiguration holds them).
+        /// Before scene 0 loads: the configuration is read when the game starts.</summary>
+        public static void UseServer(GameServer server)
+        {
+            var servers = ConfigurationSettings.Instance.Data.GetConfigurable<ServersConfiguration>();
+            servers.ServerAddress = server.Address;
+            servers.ChallengesServerAddress = server.Address;
+            servers.MgapServerAddress = server.Address;
+            servers.PreloginDataAddress = server.PreloginDataAddress;
+            servers.CloudAnalyticsServer = server.CloudAnalyticsAddress;
+        }
+
+        private static void Run()
+        {
+            while (!Ended())
+            {
+                string line;
+                if (Lines.TryTake(out line))
+                {
+                    if (!Handle(line.Trim())) return;
+                    continue;
+                }
+                if (Lines.IsCompleted)
+                {
+                    if (Engine.IsPaused) return; // nothing left to bring the app back
+                    if (!_endAt.HasValue) _endAt = Time.unscaledTime + SecondsAfterInput;
+                }
+                Frame();
+            }
+        }
+
+        private static bool Handle(string line)
+        {
+            if (line.Length == 0 || line.StartsWith("#")) return true;
+            string[] words = line.Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
+            Say("> " + line);
+            switch (words[0].ToLowerInvariant())
+            {
+                case "click":
+                    Click(arg);
+                    break;
+                case "key":
+                    KeyCode key;
+                    if (Enum.TryParse(arg, true, out key)) Engine.PressKey(key);
+                    else Say("no key " + arg);
+                    break;
+                case "pause":
+                    Engine.Pause(true);
+                    break;
+                case "resume":
+                    Engine.Pause(false);
+                    RestartWallClock();
+                    break;
+                case "wait":
+                    float seconds;
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Wait(seconds);
+                    else Say("wait takes seconds, e.g. wait 5");
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    Say("commands: click NAME, key KEYCODE, pause, resume, wait SECONDS, quit");
+                    break;
+            }
+            return true;
+        }
+
+        private static void Wait(float seconds)
+        {
+            if (Engine.IsPaused)
+            {
+                Thread.Sleep(TimeSpan.FromSeconds(seconds));
+                return;
+            }
+            float until = Time.unscaledTime + seconds;
+            while (Time.unscaledTime < until && !Ended()) Frame();
+        }
+
+        private static void Click(string name)
+        {
+            float until = Time.unscaledTime + ClickWaitSeconds;
+            while (!TryClick(name))
+            {
+                if (Engine.IsPaused || Time.unscaledTime >= until || Ended())
+                {
+                    Say("no active button or touchable named " + name);
+                    return;
+                }
+                Frame();
+            }
+        }
+
+        public static bool TryClick(string name)
+        {
+            foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name))
+            {
+                var button = go.GetComponent<Button>();
+                if (button != null && button.isActiveAndEnabled && button.interactable)
+                {
+                    button.onClick.Invoke();
+                    return true;
+                }
+                var behaviours = go.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled).ToArray();
+                var touchable = behaviours.FirstOrDefault(b => b.GetType().GetInterface("ITouchable") != null);
+                if (touchable != null)
+                {
+                    touchable.GetType().GetInterface("ITouchable").GetMethod("OnTouch").Invoke(touchable, null);
+                    return true;
+                }
+                if (behaviours.Any(b => HasMethod(b.GetType(), "OnMouseDown")))
+                {
+                    Engine.ClickObject(go);
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private static bool HasMethod(Type type, string name)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                if (t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null) return true;
+            }
+            return false;
+        }
+
+        // One frame; while the app is paused no frames run (unless it runs in the background). At a terminal, game
+        // time keeps to the wall clock.
+        private static void Frame()
+        {
+            if (Engine.IsPaused && !Application.runInBackground)
+            {
+                Thread.Sleep(TimeSpan.FromSeconds(Time.FrameSeconds));
+                return;
+            }
+            Engine.Step();
+            if (_atTerminal)
+            {
+                double ahead = (Time.unscaledTime - _wallClockStart) - WallClock.Elapsed.TotalSeconds;
+                if (ahead > 0) Thread.Sleep(TimeSpan.FromSeconds(ahead));
+            }
+        }
+
+        private static void RestartWallClock()
+        {
+            _wallClockStart = Time.unscaledTime;
+            WallClock.Restart();
+        }
+
+        private static bool Ended()
+        {
+            return Engine.IsQuitting || (_endAt.HasValue && Time.unscaledTime >= _endAt.Value);
+        }
+
+        private static void Say(string text)
+        {
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "host [{0:0.00}s]: {1}", Time.unscaledTime, text));
+        }
+    }
+}
