@@ -133,6 +133,18 @@ namespace GameServerStandIn
             lock (_lock) { Invite(Find(fromKey), Find(toKey)); }
         }
 
+        /// <summary>Has one player send another a shield gift, as SendFourthShield does.</summary>
+        public void AddShieldGift(string fromKey, string toKey)
+        {
+            lock (_lock) { GiveShield(Find(fromKey), Find(toKey)); }
+        }
+
+        /// <summary>The gifts a player has not claimed yet.</summary>
+        public int UnclaimedGifts(string key)
+        {
+            lock (_lock) { return Find(key).Gifts.FindAll(g => !(bool)g["IsClaimed"]).Count; }
+        }
+
         public void Stop()
         {
             if (_listener.IsListening)
@@ -647,6 +659,12 @@ namespace GameServerStandIn
                 return Error(InvalidRequestCode);
             }
 
+            GiveShield(player, receiver);
+            return Answer(player, false, new JObject());
+        }
+
+        private void GiveShield(ServerPlayer player, ServerPlayer receiver)
+        {
             receiver.Gifts.Add(new JObject
             {
                 ["GiftId"] = NewId(),
@@ -657,7 +675,6 @@ namespace GameServerStandIn
                 ["Valuables"] = new JArray(new JObject { ["Valuable"] = "Shield", ["Amount"] = 1 }),
                 ["IsClaimed"] = false,
             });
-            return Answer(player, false, new JObject());
         }
 
         private JObject OpenChest(ServerPlayer player, JObject request)
