@@ -139,6 +139,18 @@ namespace GameServerStandIn
             lock (_lock) { GiveShield(Find(fromKey), Find(toKey)); }
         }
 
+        /// <summary>The code others type in to find the player.</summary>
+        public string CodeOf(string key)
+        {
+            lock (_lock) { return Find(key).Code; }
+        }
+
+        /// <summary>Whether one player has a friend request from another.</summary>
+        public bool HasFriendRequest(string fromKey, string toKey)
+        {
+            lock (_lock) { return Find(toKey).FriendRequests.Exists(r => (string)r["From"] == fromKey); }
+        }
+
         /// <summary>The gifts a player has not claimed yet.</summary>
         public int UnclaimedGifts(string key)
         {

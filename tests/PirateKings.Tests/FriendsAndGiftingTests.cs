@@ -1,21 +1,25 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using GameServerStandIn;
 using JellyTools;
-using PirateKings.Assets.Scripts.Framework.Signals.FriendsConnect;
 using PirateKings.Assets.Scripts.GUI.TopWoodBar;
-using PirateKings.Host;
-using PirateKings.Framework.Signals.Gifting;
+using PirateKings.Framework.DataTypes;
+using PirateKings.Framework.Services;
 using PirateKings.Framework.Signals.Popups;
+using PirateKings.Framework.Views.FriendsConnector;
+using PirateKings.Framework.Views.Gifting;
+using PirateKings.Host;
 using PirateKings.Managers.Friends;
 using PirateKings.Managers.Gifting;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Web_Service.ServerObjects.DataObjects;
 using Xunit;
 
 namespace PirateKings.Tests
 {
-    /// <summary>Friends ("maties"), gifts and the fourth shield, reached in the running game through its own context.</summary>
+    /// <summary>Friends ("maties"), gifts and the fourth shield, reached in the running game from its HUD and its context.</summary>
     public class FriendsAndGiftingTests : EngineTest
     {
         public FriendsAndGiftingTests()
@@ -39,67 +43,116 @@ namespace PirateKings.Tests
             return JellyServiceLocator.GameplayContext.GetInstance<T>();
         }
 
+        /// <summary>The badge object a HUD view shows and hides (a serialized field of the scene).</summary>
+        private static GameObject Badge(Object view, string field)
+        {
+            return (GameObject)view.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        }
+
         [Fact]
-        public void TheFriendsViewOpensAndAnAcceptedRequestMakesAMatie()
+        public void TheMatiesButtonShowsTheRequestBadgeOpensTheFriendsViewAndAnAcceptedMatieCanBeRemoved()
         {
             using (var server = GameServer.Start())
             {
                 string me = LogIn(server);
                 string bob = server.AddPlayer("Bob");
                 server.AddFriendRequest(bob, me);
+                var indicator = Object.FindObjectOfType<FriendsConnectorIndicatorView>();
+                var friends = Get<IFriendsManager>();
 
-                Get<OpenFriendsConnectSignal>().Dispatch("Icon");
+                friends.LoadFriends();
+                Assert.True(Engine.RunUntil(() => Badge(indicator, "_notificationBadge").activeSelf, 30f));
+
+                indicator.OnClick();
                 var woodBar = Get<ITopWoodBar>();
                 Assert.Equal(TopWoodBarContentType.FriendsConnect, woodBar.LastContentType);
                 Assert.True(woodBar.IsOpen);
 
-                var friends = Get<IFriendsManager>();
                 ICollection<FriendRequest> requests = null;
                 friends.GetFriendRequests(r => requests = r);
                 Assert.True(Engine.RunUntil(() => requests != null, 30f));
+
                 bool? approved = null;
                 friends.ApproveFriendRequest(requests.Single().Friend, ok => approved = ok);
                 Assert.True(Engine.RunUntil(() => approved != null, 30f));
-
                 Assert.True(approved.Value);
                 Assert.Equal("Bob", friends.Friends.Single().Name);
-                Assert.Contains("ApproveFriend", server.ReceivedCalls);
+                Assert.False(Badge(indicator, "_notificationBadge").activeSelf);
+
+                friends.RemoveFriend(bob);
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("RemoveFriend"), 30f));
+                Engine.RunFrames(30);
+                Assert.Empty(friends.Friends);
+                Assert.Single(server.ReceivedCalls, c => c == "RemoveFriend");
             }
         }
 
         [Fact]
-        public void AClaimedShieldGiftIsCreditedAndLeavesTheGiftList()
+        public void AddMatiesOpensTheInvitePopupAndAPlayerFoundByCodeGetsARequest()
+        {
+            using (var server = GameServer.Start())
+            {
+                string me = LogIn(server);
+                string bob = server.AddPlayer("Bob");
+
+                Object.FindObjectOfType<AddMatiesView>().OnButtonClick();
+                Assert.Equal(PopupNamesType.InviteMaties, Get<IPopupManager>().LastOpenedPopup);
+
+                var friends = Get<IFriendsManager>();
+                SimplePlayer found = null;
+                friends.GetPlayerByCode(server.CodeOf(bob), p => found = p);
+                Assert.True(Engine.RunUntil(() => found != null, 30f));
+                Assert.Equal("Bob", found.Name);
+                friends.SendFriendRequest(found);
+
+                Assert.True(Engine.RunUntil(() => server.HasFriendRequest(me, bob), 30f));
+            }
+        }
+
+        [Fact]
+        public void TheGiftButtonShowsTheBadgeOpensTheGiftScreenAndAClaimedShieldIsCredited()
         {
             using (var server = GameServer.Start())
             {
                 string me = LogIn(server);
                 string bob = server.AddPlayer("Bob");
                 server.AddShieldGift(bob, me);
+                var indicator = Object.FindObjectOfType<GiftingIndicatorView>();
 
                 var gifting = Get<IGiftingManager>();
                 List<GiftData> gifts = null;
                 gifting.GetUserGifts(g => gifts = g);
                 Assert.True(Engine.RunUntil(() => gifts != null, 30f));
-                GiftData gift = gifts.Single();
+                Assert.True(Badge(indicator, "_newGiftsBadge").activeSelf);
 
+                // the preloader's gift data load runs on after the login
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.GiftDataManager.GetGiftDataResponse != null, 30f));
+                indicator.OnClick();
+                Assert.True(Engine.RunUntil(() => Get<ITopWoodBar>().LastContentType == TopWoodBarContentType.Gifting, 30f));
+
+                GiftData gift = gifts.Single();
+                int shields = JellyServiceLocator.CkmClient.LatestPlayerImage.Shields;
                 gifting.ClaimGift(gift.GiftId);
                 Assert.True(Engine.RunUntil(() => gift.IsClaimed, 30f));
 
-                Assert.Contains("ClaimGift", server.ReceivedCalls);
                 Assert.Equal(0, server.UnclaimedGifts(me));
+                Assert.Equal(shields + 1, JellyServiceLocator.CkmClient.LatestPlayerImage.Shields);
             }
         }
 
         [Fact]
-        public void TheFourthShieldIsSentToAMatie()
+        public void WithShieldsFullTheTabOffersTheSendShieldPopupAndTheShieldReachesAMatie()
         {
             using (var server = GameServer.Start())
             {
                 LogIn(server);
                 string bob = server.AddPlayer("Bob");
 
-                Get<SendFourthShieldSignal>().Dispatch(bob);
+                JellyServiceLocator.GameplayEventBus.ReportShieldsAtMax();
+                Object.FindObjectOfType<SendFourthShieldTabView>().ButtonClickedHandler();
+                Assert.Equal(PopupNamesType.SendFourthShield, Get<IPopupManager>().LastOpenedPopup);
 
+                Get<SendFourthShieldSignal>().Dispatch(bob);
                 Assert.True(Engine.RunUntil(() => server.UnclaimedGifts(bob) == 1, 30f));
             }
         }
