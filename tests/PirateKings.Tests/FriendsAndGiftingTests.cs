@@ -50,13 +50,15 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void TheMatiesButtonShowsTheRequestBadgeOpensTheFriendsViewAndAnAcceptedMatieCanBeRemoved()
+        public void TheMatiesButtonShowsTheRequestBadgeOpensTheFriendsViewWhereRequestsAreAcceptedOrDeclinedAndAMatieRemoved()
         {
             using (var server = GameServer.Start())
             {
                 string me = LogIn(server);
                 string bob = server.AddPlayer("Bob");
+                string carl = server.AddPlayer("Carl");
                 server.AddFriendRequest(bob, me);
+                server.AddFriendRequest(carl, me);
                 var indicator = Object.FindObjectOfType<FriendsConnectorIndicatorView>();
                 var friends = Get<IFriendsManager>();
 
@@ -72,10 +74,12 @@ namespace PirateKings.Tests
                 friends.GetFriendRequests(r => requests = r);
                 Assert.True(Engine.RunUntil(() => requests != null, 30f));
 
-                bool? approved = null;
-                friends.ApproveFriendRequest(requests.Single().Friend, ok => approved = ok);
-                Assert.True(Engine.RunUntil(() => approved != null, 30f));
-                Assert.True(approved.Value);
+                bool? approved = null, declined = null;
+                friends.ApproveFriendRequest(requests.Single(r => r.Friend.Name == "Bob").Friend, ok => approved = ok);
+                friends.DeclineFriendRequest(carl, ok => declined = ok);
+                Assert.True(Engine.RunUntil(() => approved != null && declined != null, 30f));
+                Assert.True(approved.Value && declined.Value);
+                Assert.False(server.HasFriendRequest(carl, me));
                 Assert.Equal("Bob", friends.Friends.Single().Name);
                 Assert.False(Badge(indicator, "_notificationBadge").activeSelf);
 
