@@ -1,0 +1,55 @@
+using System.Linq;
+using GameServerStandIn;
+using JellyTools;
+using PirateKings.Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace PirateKings.Tests
+{
+    /// <summary>Analytics, tracking, Facebook, sound, settings and the other utilities, reached from the running game.</summary>
+    public class UtilitiesTests : EngineTest
+    {
+        public UtilitiesTests()
+        {
+            SaveManager.LoadPlayerPrefs();
+        }
+
+        private static LoginResponse LogIn(GameServer server)
+        {
+            StartTests.StartGame(server);
+            LoginResponse loggedIn = null;
+            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
+            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
+            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
+            return loggedIn;
+        }
+
+        [Fact]
+        public void TheSessionEventReachesTheMixpanelAndSqsAddresses()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("SQSTracking") && server.ReceivedCalls.Contains("jdp"), 30f),
+                    string.Join(", ", server.ReceivedCalls));
+                Assert.True(AnalyticsManager.SuperProperties.Count > 0);
+            }
+        }
+
+        [Fact]
+        public void TheStartPostsItsTelemetryStepsToTheCloudAnalyticsServer()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                // the steps after the login (login complete, loading the main scene, game loaded) follow it
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Skip(server.ReceivedCalls.IndexOf("Login")).Count(call => call == "CloudAnalytics") >= 2, 30f),
+                    string.Join(", ", server.ReceivedCalls));
+                // and the steps before it (application start, prelogin data received, Facebook init...) came first
+                Assert.True(server.ReceivedCalls.Take(server.ReceivedCalls.IndexOf("Login")).Count(call => call == "CloudAnalytics") >= 3);
+            }
+        }
+    }
+}
