@@ -51,5 +51,20 @@ namespace PirateKings.Tests
                 Assert.True(server.ReceivedCalls.Take(server.ReceivedCalls.IndexOf("Login")).Count(call => call == "CloudAnalytics") >= 3);
             }
         }
+    
+        [Fact]
+        public void TheMainThemeLoopsOnceTheGameRuns()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                var music = GameObject.Find("Music source").GetComponent<AudioSource>();
+
+                Assert.True(music.isPlaying);
+                Assert.True(music.loop);
+                Assert.Equal(AudioManager.Instance.MusicVolume, music.volume);
+                Assert.True(AudioManager.Instance.MusicVolume > 0f, "volume " + AudioManager.Instance.MusicVolume + " clip " + music.clip);
+            }
+        }
     }
 }
