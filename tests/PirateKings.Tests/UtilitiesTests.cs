@@ -66,5 +66,32 @@ namespace PirateKings.Tests
                 Assert.True(AudioManager.Instance.MusicVolume > 0f, "volume " + AudioManager.Instance.MusicVolume + " clip " + music.clip);
             }
         }
+    
+        [Fact]
+        public void AnAutomationQueryReadsTheRunningGameByNameAndThroughTheScoreHandler()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = LogIn(server);
+                var engine = new JaldeLia.TestingAutomation.Queries.QueryEngine();
+                engine.RegisterExtendedQueryHandler(new PirateKings.Assets.UnityTestingAutomation.GameSpecific.ScoreExtendedQueryHandler());
+
+                var byName = engine.Query(new JaldeLia.TestingAutomation.Queries.QueryRequest
+                {
+                    QueryType = JaldeLia.TestingAutomation.Queries.QueryType.ByShorName,
+                    QueryString = "GameManager",
+                    MemberComponentName = "GameManager",
+                    ReadMembers = new[] { "IsInit" }
+                });
+                Assert.Equal("True", byName.Results.Single().Members["IsInit"]);
+
+                var score = engine.Query(new JaldeLia.TestingAutomation.Queries.QueryRequest
+                {
+                    QueryType = JaldeLia.TestingAutomation.Queries.QueryType.Extended,
+                    QueryString = "TopRightPanel"
+                });
+                Assert.Equal(loggedIn.PlayerState.Shields.ToString(), score.Results.Single().Members["Shields"]);
+            }
+        }
     }
 }
