@@ -93,5 +93,21 @@ namespace PirateKings.Tests
                 Assert.Equal(loggedIn.PlayerState.Shields.ToString(), score.Results.Single().Members["Shields"]);
             }
         }
+    
+        [Fact]
+        public void OnceLoggedInTheAtlasGivesEachAvatarItsCellAndAnUnknownOneTheQuestionMark()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                var atlas = AtlasManager.Instance;
+
+                // 4 columns of 5 rows: avatar 5 is the 6th cell, second column of the second row
+                Assert.Equal(new Rect(0.25f, 0.2f, 0.25f, 0.2f), atlas.GetAvatarRect(5));
+                Assert.Equal(atlas.GetAvatarRect(17), atlas.GetAvatarRect(200));
+                Assert.Equal(atlas.GetFlagRect(19), atlas.GetFlagRect(200));
+                Assert.True(atlas.GetFlagRect(0).width < 0.25f);
+            }
+        }
     }
 }
