@@ -1,0 +1,113 @@
+using System.Linq;
+using GameServerStandIn;
+using JellyTools;
+using PirateKings.Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace PirateKings.Tests
+{
+    /// <summary>Analytics, tracking, Facebook, sound, settings and the other utilities, reached from the running game.</summary>
+    public class UtilitiesTests : EngineTest
+    {
+        public UtilitiesTests()
+        {
+            SaveManager.LoadPlayerPrefs();
+        }
+
+        private static LoginResponse LogIn(GameServer server)
+        {
+            StartTests.StartGame(server);
+            LoginResponse loggedIn = null;
+            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
+            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
+            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
+            return loggedIn;
+        }
+
+        [Fact]
+        public void TheSessionEventReachesTheMixpanelAndSqsAddresses()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("SQSTracking") && server.ReceivedCalls.Contains("jdp"), 30f),
+                    string.Join(", ", server.ReceivedCalls));
+                Assert.True(AnalyticsManager.SuperProperties.Count > 0);
+            }
+        }
+
+        [Fact]
+        public void TheStartPostsItsTelemetryStepsToTheCloudAnalyticsServer()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                // the steps after the login (login complete, loading the main scene, game loaded) follow it
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Skip(server.ReceivedCalls.IndexOf("Login")).Count(call => call == "CloudAnalytics") >= 2, 30f),
+                    string.Join(", ", server.ReceivedCalls));
+                // and the steps before it (application start, prelogin data received, Facebook init...) came first
+                Assert.True(server.ReceivedCalls.Take(server.ReceivedCalls.IndexOf("Login")).Count(call => call == "CloudAnalytics") >= 3);
+            }
+        }
+    
+        [Fact]
+        public void TheMainThemeLoopsOnceTheGameRuns()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                var music = GameObject.Find("Music source").GetComponent<AudioSource>();
+
+                Assert.True(music.isPlaying);
+                Assert.True(music.loop);
+                Assert.Equal(AudioManager.Instance.MusicVolume, music.volume);
+                Assert.True(AudioManager.Instance.MusicVolume > 0f, "volume " + AudioManager.Instance.MusicVolume + " clip " + music.clip);
+            }
+        }
+    
+        [Fact]
+        public void AnAutomationQueryReadsTheRunningGameByNameAndThroughTheScoreHandler()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = LogIn(server);
+                var engine = new JaldeLia.TestingAutomation.Queries.QueryEngine();
+                engine.RegisterExtendedQueryHandler(new PirateKings.Assets.UnityTestingAutomation.GameSpecific.ScoreExtendedQueryHandler());
+
+                var byName = engine.Query(new JaldeLia.TestingAutomation.Queries.QueryRequest
+                {
+                    QueryType = JaldeLia.TestingAutomation.Queries.QueryType.ByShorName,
+                    QueryString = "GameManager",
+                    MemberComponentName = "GameManager",
+                    ReadMembers = new[] { "IsInit" }
+                });
+                Assert.Equal("True", byName.Results.Single().Members["IsInit"]);
+
+                var score = engine.Query(new JaldeLia.TestingAutomation.Queries.QueryRequest
+                {
+                    QueryType = JaldeLia.TestingAutomation.Queries.QueryType.Extended,
+                    QueryString = "TopRightPanel"
+                });
+                Assert.Equal(loggedIn.PlayerState.Shields.ToString(), score.Results.Single().Members["Shields"]);
+            }
+        }
+    
+        [Fact]
+        public void OnceLoggedInTheAtlasGivesEachAvatarItsCellAndAnUnknownOneTheQuestionMark()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                var atlas = AtlasManager.Instance;
+
+                // 4 columns of 5 rows: avatar 5 is the 6th cell, second column of the second row
+                Assert.Equal(new Rect(0.25f, 0.2f, 0.25f, 0.2f), atlas.GetAvatarRect(5));
+                Assert.Equal(atlas.GetAvatarRect(17), atlas.GetAvatarRect(200));
+                Assert.Equal(atlas.GetFlagRect(19), atlas.GetFlagRect(200));
+                Assert.True(atlas.GetFlagRect(0).width < 0.25f);
+            }
+        }
+    }
+}
