@@ -35,6 +35,8 @@ namespace GameServerStandIn
         private readonly HashSet<string> _usedReceipts = new HashSet<string>();
         private readonly List<string> _receivedCalls = new List<string>();
         private readonly Random _random = new Random();
+        private int _newPlayerSpins = StartingSpins;
+        private int _newPlayerSecondsToSpinTick = SpinTickSeconds;
 
         private GameServer(int port)
         {
@@ -125,6 +127,16 @@ namespace GameServerStandIn
         public string AddPlayer(string name)
         {
             lock (_lock) { return NewPlayer(null, name, DateTime.UtcNow).Key; }
+        }
+
+        /// <summary>Players created from now on start with these spins, their next spins coming back after these seconds (a test's own call).</summary>
+        public void SetNewPlayerSpins(int spins, int secondsToNextSpins)
+        {
+            lock (_lock)
+            {
+                _newPlayerSpins = spins;
+                _newPlayerSecondsToSpinTick = secondsToNextSpins;
+            }
         }
 
         /// <summary>Has one player send another a friend request, as SendFriendInvite does.</summary>
@@ -359,8 +371,8 @@ namespace GameServerStandIn
                 Udid = udid,
                 Name = string.IsNullOrEmpty(name) ? "Pirate " + (_players.Count + 1) : name,
                 Cash = StartingCash,
-                Spins = StartingSpins,
-                NextSpinTick = now.AddSeconds(SpinTickSeconds),
+                Spins = _newPlayerSpins,
+                NextSpinTick = now.AddSeconds(_newPlayerSecondsToSpinTick),
                 LastLogin = now,
             };
             _players.Add(player);

@@ -1,0 +1,70 @@
+using System.Linq;
+using System.Threading;
+using GameServerStandIn;
+using JellyTools;
+using PirateKings.Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace PirateKings.Tests
+{
+    /// <summary>Gameplay while logged in: spins over time, pause and resume.</summary>
+    public class GameplayTests : EngineTest
+    {
+        public GameplayTests()
+        {
+            SaveManager.LoadPlayerPrefs();
+        }
+
+        private static LoginResponse LogInAsGuest(GameServer server)
+        {
+            StartTests.StartGame(server);
+            LoginResponse loggedIn = null;
+            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
+            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
+            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
+            return loggedIn;
+        }
+
+        [Fact]
+        public void SpinsComeBackOverTimeWhenTheServerSaysTheNextOnesAreDue()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.SetNewPlayerSpins(40, 2);
+                LoginResponse loggedIn = LogInAsGuest(server);
+                GameManager game = GameManager.Instance;
+                Assert.Equal(40, game.Spins);
+
+                int changedTo = -1;
+                game.SpinsChanged += spins => changedTo = spins;
+                // the game counts the wait on the wall clock: frames run while it passes
+                Assert.True(Engine.RunUntil(() => { Thread.Sleep(20); return changedTo >= 0; }, 600f));
+
+                Assert.Equal(40 + SpinBar.Instance.ExtraSpinsAmount, changedTo);
+                Assert.Equal(changedTo, game.Spins);
+                Assert.Equal(changedTo, JellyServiceLocator.CkmClient.LatestPlayerImage.Spins);
+            }
+        }
+
+        [Fact]
+        public void APauseLongerThanTheReconnectTimeLogsInAgainOnResume()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                GameManager.Instance.MinPauseMinutesReconnect = 0.01f;
+
+                LoginResponse again = null;
+                JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => again = response;
+                Engine.Pause(true);
+                Thread.Sleep(1000);
+                Engine.Pause(false);
+
+                Assert.True(Engine.RunUntil(() => again != null, 120f), string.Join(", ", server.ReceivedCalls));
+                Assert.Equal(2, server.ReceivedCalls.Count(call => call == "Login"));
+            }
+        }
+    }
+}
