@@ -139,6 +139,12 @@ namespace GameServerStandIn
             }
         }
 
+        /// <summary>One player attacks another's island item, as AttackFriend does: the victim reads it in his news.</summary>
+        public void Attack(string attackerKey, string victimKey, string itemType)
+        {
+            lock (_lock) { Attack(Find(attackerKey), new JObject { ["ItemType"] = itemType }, Find(victimKey)); }
+        }
+
         /// <summary>Has one player send another a friend request, as SendFriendInvite does.</summary>
         public void AddFriendRequest(string fromKey, string toKey)
         {
@@ -287,10 +293,11 @@ namespace GameServerStandIn
                 ["ErrorCode"] = "OK",
                 ["PlayerState"] = player.PlayerState(),
                 ["Island"] = player.Island(),
-                ["News"] = new JArray(),
+                ["News"] = new JArray(player.PendingNews),
                 ["NextSpinClaimSeconds"] = player.Spins < MaxSpins ? Math.Max(1, (int)(player.NextSpinTick - DateTime.UtcNow).TotalSeconds) : 0,
                 ["DidIncrementCacheIndex"] = changed,
             };
+            player.PendingNews.Clear();
             answer.Merge(fields);
             return answer;
         }
@@ -732,7 +739,17 @@ namespace GameServerStandIn
                 if (victim != null) victim.ItemDamaged[item] = true;
                 result = "DamagedItem";
             }
-            if (victim != null) victim.CacheIndex++;
+            if (victim != null)
+            {
+                // another's attack leaves the victim's cache index: his client stays in sync and reads it in his news
+                victim.PendingNews.Add(new JObject
+                {
+                    ["Type"] = "Attack",
+                    ["ByWhom"] = player.SimplePlayer("Random"),
+                    ["AttackData"] = new JObject { ["AttackedItem"] = item, ["Result"] = result },
+                    ["SecondsAgo"] = 0,
+                });
+            }
 
             long gold = (result == "Shield" ? 10000L : 50000L) * player.IslandLevel;
             player.Cash += gold;

@@ -32,6 +32,8 @@ namespace GameServerStandIn
         public int RankPoints;
         public int CacheIndex;
         public DateTime NextSpinTick;
+        // news not yet sent to the player: the next answer carries them
+        public readonly List<JObject> PendingNews = new List<JObject>();
 
         // island: level and its five items (Animal, Artifact, Building, Nature, Ship)
         public int IslandLevel = 1;

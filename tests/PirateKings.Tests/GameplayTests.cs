@@ -66,5 +66,30 @@ namespace PirateKings.Tests
                 Assert.Equal(2, server.ReceivedCalls.Count(call => call == "Login"));
             }
         }
+
+        [Fact]
+        public void AnAttackWhilePlayingComesAsLiveNewsAndDamagesTheIslandItem()
+        {
+            using (var server = GameServer.Start())
+            {
+                string attacker = server.AddPlayer("Blackbeard");
+                LoginResponse loggedIn = LogInAsGuest(server);
+                server.Attack(attacker, loggedIn.Key, "Ship");
+
+                // the next server answer (here the leaderboard's) brings the news
+                bool answered = false;
+                JellyServiceLocator.LeaderboardDataManager.GetLeaderboardData(data => answered = true);
+                Assert.True(Engine.RunUntil(() => answered, 60f));
+                Engine.RunUntil(() => false, 2f);
+
+                INewsItem news = NewsManager.Instance.AllNews.Single();
+                Assert.Equal(NewsType.Attack, news.Type);
+                Assert.Equal("Blackbeard", news.ByWhom.Name);
+                Assert.True(NewsManager.Instance.ReceivedWhilePlaying);
+                Assert.Equal(AttackResult.DamagedItem, news.AttackData.Result);
+                Assert.True(JellyServiceLocator.CkmClient.LatestPlayerIslandImage[IslandItemType.Ships].IsDamaged);
+                Assert.Contains("Attacked While Online, By: Blackbeard", JellyServiceLocator.TraceLogManager.GetLog());
+            }
+        }
     }
 }
