@@ -145,6 +145,16 @@ namespace GameServerStandIn
             lock (_lock) { Attack(Find(attackerKey), new JObject { ["ItemType"] = itemType }, Find(victimKey)); }
         }
 
+        /// <summary>Builds every item of the player's island to the top level, as buying them all does (a test's own call).</summary>
+        public void BuildIsland(string key)
+        {
+            lock (_lock)
+            {
+                ServerPlayer player = Find(key);
+                for (int i = 0; i < player.ItemLevels.Length; i++) player.ItemLevels[i] = ServerPlayer.ItemMaxLevel;
+            }
+        }
+
         /// <summary>Has one player send another a friend request, as SendFriendInvite does.</summary>
         public void AddFriendRequest(string fromKey, string toKey)
         {

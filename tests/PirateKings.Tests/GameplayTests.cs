@@ -91,5 +91,34 @@ namespace PirateKings.Tests
                 Assert.Contains("Attacked While Online, By: Blackbeard", JellyServiceLocator.TraceLogManager.GetLog());
             }
         }
+
+        [Fact]
+        public void CompletingTheIslandSailsToTheNextOne()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = LogInAsGuest(server);
+                // the island shop's last purchase completes the island and dispatches the signal with the scene's objects
+                server.BuildIsland(loggedIn.Key);
+                int level = loggedIn.Island.Level;
+
+                var signal = JellyServiceLocator.GetGameplaySignal<PirateKings.Assets.Scripts.Framework.Signals.Gameplay.Islands.CompleteIslandSignal>();
+                var map = Engine.CreatePrefab("NextIslandMapPopup");
+                signal.NextIslandPopupPrefab = map.AddComponent<NextIslandMapPopup>();
+                signal.NextIslandPopupPrefab.NextIslandMap = map.AddComponent<NextIslandMap>();
+                signal.NextIslandPopupPrefab.MapAnimation = map.AddComponent<Animation>();
+                var ship = new GameObject("Ship");
+                ship.transform.SetParent(map.transform, false);
+                signal.NextIslandPopupPrefab.NextIslandMap.Ship = ship.AddComponent<Animation>();
+                signal.NextIslandPopupPrefab.NextIslandMap.Ship.clip = new AnimationClip();
+                signal.NextIslandPopupContainer = new GameObject("NextIslandPopupContainer").transform;
+                signal.TopRightMenuSlider = new GameObject("TopRightMenu").AddComponent<TopRightMenuSlider>();
+                signal.Dispatch();
+
+                Assert.True(Engine.RunUntil(() => IslandManager.Instance.PlayerIsland.CurrentLevel == level + 1, 120f), string.Join(", ", server.ReceivedCalls));
+                Assert.Contains("CompleteIsland", server.ReceivedCalls);
+                Assert.True(Engine.RunUntil(() => !FinishIslandTreasure.Instance.IsPlaying, 60f));
+            }
+        }
     }
 }
