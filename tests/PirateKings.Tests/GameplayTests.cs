@@ -120,5 +120,27 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => !FinishIslandTreasure.Instance.IsPlaying, 60f));
             }
         }
+
+        [Fact]
+        public void AnAttackSpinLetsThePlayerFireAtAnIslandItemAndGainGold()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = LogInAsGuest(server);
+                long cash = loggedIn.PlayerState.Cash;
+
+                // the wheel's attack result: a random pirate and his island
+                var target = new SimplePlayer { Name = "Blackbeard", SecretKey = server.AddPlayer("Blackbeard"), PlayerType = SimplePlayer.SimplePlayerType.Random, PirateAvatar = loggedIn.PlayerMetaData.PirateAvatar };
+                AttackManager.Instance.StartAttackSequence(new SpinWheelResponse { RandomAttackTarget = target, RandomAttackIsland = loggedIn.Island, RevengeList = new SimplePlayer[0] }, false);
+                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget == target, 60f));
+
+                // the player taps the ship on the target's island
+                AttackManager.Instance.AttackTarget(IslandItemType.Ships);
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("AttackRandom"), 60f));
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash, 60f));
+                Engine.RunUntil(() => false, 30f);
+                Assert.Contains("Attack complete:    gained gold: ", JellyServiceLocator.TraceLogManager.GetLog());
+            }
+        }
     }
 }
