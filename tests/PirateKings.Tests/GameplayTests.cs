@@ -142,5 +142,31 @@ namespace PirateKings.Tests
                 Assert.Contains("Attack complete:    gained gold: ", JellyServiceLocator.TraceLogManager.GetLog());
             }
         }
+
+        [Fact]
+        public void TouchingTheReadyChestAndBreakingItsLockOpensItForCash()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = LogInAsGuest(server);
+                long cash = loggedIn.PlayerState.Cash;
+                TreasureChest chest = TreasureChest.Instance;
+                Assert.True(chest.IsReady);
+
+                // the input manager hands touches to the touchable under the finger: the chest, then its lock
+                ((ITouchable)chest).OnTouch();
+                Assert.True(Engine.RunUntil(() => chest.CurrentState == TreasureChest.ChestState.BreakingLock, 60f));
+                for (int i = 0; i < 10 && !server.ReceivedCalls.Contains("OpenChest"); i++)
+                {
+                    chest.Lock.OnTouch();
+                    Engine.RunUntil(() => false, 0.2f);
+                }
+
+                Assert.True(Engine.RunUntil(() => chest.CurrentState == TreasureChest.ChestState.NoInteraction, 60f));
+                Assert.Contains("OpenChest", server.ReceivedCalls);
+                Assert.False(chest.IsReady);
+                Assert.True(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash);
+            }
+        }
     }
 }
