@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PirateKings.Tests
 {
-    /// <summary>Gameplay while logged in: spins over time, pause and resume.</summary>
+    /// <summary>Gameplay while logged in: spins over time, pause and resume, live news, attack, island completion, the daily chest.</summary>
     public class GameplayTests : EngineTest
     {
         public GameplayTests()
