@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PirateKings.Tests
 {
-    /// <summary>Gameplay while logged in: spins over time, pause and resume, live news, attack, island completion, the daily chest.</summary>
+    /// <summary>Gameplay while logged in: spins over time, pause and resume, live news, attack, island completion, the daily chest, pirate quests.</summary>
     public class GameplayTests : EngineTest
     {
         public GameplayTests()
@@ -166,6 +166,34 @@ namespace PirateKings.Tests
                 Assert.Contains("OpenChest", server.ReceivedCalls);
                 Assert.False(chest.IsReady);
                 Assert.True(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash);
+            }
+        }
+
+        [Fact]
+        public void SkippingAPirateQuestFromItsListItemReplacesIt()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                var quests = JellyServiceLocator.QuestsManager;
+                Assert.True(Engine.RunUntil(() => quests.IsInitialized, 60f));
+
+                // a quest list item in the gameplay context's hierarchy: the view wakes and the context gives it its mediator
+                var item = new GameObject("QuestItem", typeof(Animator));
+                item.transform.SetParent(Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform, false);
+                var view = item.AddComponent<QuestItemView>();
+                Assert.True(Engine.RunUntil(() => item.GetComponent<QuestItemMediator>() != null, 10f));
+                PirateKings.Framework.DataTypes.PirateQuests.PirateQuest killer = quests.KillerQuest;
+                item.GetComponent<QuestItemMediator>().InitiateQuestItem(killer);
+
+                bool? skipped = null;
+                quests.EndSkipQuest += (type, success) => skipped = success;
+                view.OnSkipClicked();
+
+                Assert.True(Engine.RunUntil(() => skipped != null, 30f));
+                Assert.True(skipped.Value);
+                Assert.NotSame(killer, quests.KillerQuest);
+                Assert.False(quests.CanSkipQuest);
             }
         }
     }
