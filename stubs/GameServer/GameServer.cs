@@ -35,6 +35,8 @@ namespace GameServerStandIn
         private readonly HashSet<string> _usedReceipts = new HashSet<string>();
         private readonly List<string> _receivedCalls = new List<string>();
         private readonly Random _random = new Random();
+        private int _newPlayerSpins = StartingSpins;
+        private int _newPlayerSecondsToSpinTick = SpinTickSeconds;
 
         private GameServer(int port)
         {
@@ -125,6 +127,32 @@ namespace GameServerStandIn
         public string AddPlayer(string name)
         {
             lock (_lock) { return NewPlayer(null, name, DateTime.UtcNow).Key; }
+        }
+
+        /// <summary>Players created from now on start with these spins, their next spins coming back after these seconds (a test's own call).</summary>
+        public void SetNewPlayerSpins(int spins, int secondsToNextSpins)
+        {
+            lock (_lock)
+            {
+                _newPlayerSpins = spins;
+                _newPlayerSecondsToSpinTick = secondsToNextSpins;
+            }
+        }
+
+        /// <summary>One player attacks another's island item, as AttackFriend does: the victim reads it in his news.</summary>
+        public void Attack(string attackerKey, string victimKey, string itemType)
+        {
+            lock (_lock) { Attack(Find(attackerKey), new JObject { ["ItemType"] = itemType }, Find(victimKey)); }
+        }
+
+        /// <summary>Builds every item of the player's island to the top level, as buying them all does (a test's own call).</summary>
+        public void BuildIsland(string key)
+        {
+            lock (_lock)
+            {
+                ServerPlayer player = Find(key);
+                for (int i = 0; i < player.ItemLevels.Length; i++) player.ItemLevels[i] = ServerPlayer.ItemMaxLevel;
+            }
         }
 
         /// <summary>Has one player send another a friend request, as SendFriendInvite does.</summary>
@@ -299,10 +327,11 @@ namespace GameServerStandIn
                 ["ErrorCode"] = "OK",
                 ["PlayerState"] = player.PlayerState(),
                 ["Island"] = player.Island(),
-                ["News"] = new JArray(),
+                ["News"] = new JArray(player.PendingNews),
                 ["NextSpinClaimSeconds"] = player.Spins < MaxSpins ? Math.Max(1, (int)(player.NextSpinTick - DateTime.UtcNow).TotalSeconds) : 0,
                 ["DidIncrementCacheIndex"] = changed,
             };
+            player.PendingNews.Clear();
             answer.Merge(fields);
             return answer;
         }
@@ -384,8 +413,8 @@ namespace GameServerStandIn
                 Udid = udid,
                 Name = string.IsNullOrEmpty(name) ? "Pirate " + (_players.Count + 1) : name,
                 Cash = StartingCash,
-                Spins = StartingSpins,
-                NextSpinTick = now.AddSeconds(SpinTickSeconds),
+                Spins = _newPlayerSpins,
+                NextSpinTick = now.AddSeconds(_newPlayerSecondsToSpinTick),
                 LastLogin = now,
             };
             _players.Add(player);
@@ -750,7 +779,17 @@ namespace GameServerStandIn
                 if (victim != null) victim.ItemDamaged[item] = true;
                 result = "DamagedItem";
             }
-            if (victim != null) victim.CacheIndex++;
+            if (victim != null)
+            {
+                // another's attack leaves the victim's cache index: his client stays in sync and reads it in his news
+                victim.PendingNews.Add(new JObject
+                {
+                    ["Type"] = "Attack",
+                    ["ByWhom"] = player.SimplePlayer("Random"),
+                    ["AttackData"] = new JObject { ["AttackedItem"] = item, ["Result"] = result },
+                    ["SecondsAgo"] = 0,
+                });
+            }
 
             long gold = (result == "Shield" ? 10000L : 50000L) * player.IslandLevel;
             player.Cash += gold;

@@ -1,0 +1,200 @@
+using System.Linq;
+using System.Threading;
+using GameServerStandIn;
+using JellyTools;
+using PirateKings.Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace PirateKings.Tests
+{
+    /// <summary>Gameplay while logged in: spins over time, pause and resume, live news, attack, island completion, the daily chest, pirate quests.</summary>
+    public class GameplayTests : EngineTest
+    {
+        public GameplayTests()
+        {
+            SaveManager.LoadPlayerPrefs();
+        }
+
+        private static LoginResponse LogInAsGuest(GameServer server)
+        {
+            StartTests.StartGame(server);
+            LoginResponse loggedIn = null;
+            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
+            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
+            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
+            return loggedIn;
+        }
+
+        [Fact]
+        public void SpinsComeBackOverTimeWhenTheServerSaysTheNextOnesAreDue()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.SetNewPlayerSpins(40, 2);
+                LoginResponse loggedIn = LogInAsGuest(server);
+                GameManager game = GameManager.Instance;
+                Assert.Equal(40, game.Spins);
+
+                int changedTo = -1;
+                game.SpinsChanged += spins => changedTo = spins;
+                // the game counts the wait on the wall clock: frames run while it passes
+                Assert.True(Engine.RunUntil(() => { Thread.Sleep(20); return changedTo >= 0; }, 600f));
+
+                Assert.Equal(40 + SpinBar.Instance.ExtraSpinsAmount, changedTo);
+                Assert.Equal(changedTo, game.Spins);
+                Assert.Equal(changedTo, JellyServiceLocator.CkmClient.LatestPlayerImage.Spins);
+            }
+        }
+
+        [Fact]
+        public void APauseLongerThanTheReconnectTimeLogsInAgainOnResume()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                GameManager.Instance.MinPauseMinutesReconnect = 0.01f;
+
+                LoginResponse again = null;
+                JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => again = response;
+                Engine.Pause(true);
+                Thread.Sleep(1000);
+                Engine.Pause(false);
+
+                Assert.True(Engine.RunUntil(() => again != null, 120f), string.Join(", ", server.ReceivedCalls));
+                Assert.Equal(2, server.ReceivedCalls.Count(call => call == "Login"));
+            }
+        }
+
+        [Fact]
+        public void AnAttackWhilePlayingComesAsLiveNewsAndDamagesTheIslandItem()
+        {
+            using (var server = GameServer.Start())
+            {
+                string attacker = server.AddPlayer("Blackbeard");
+                LoginResponse loggedIn = LogInAsGuest(server);
+                server.Attack(attacker, loggedIn.Key, "Ship");
+
+                // the next server answer (here the leaderboard's) brings the news
+                bool answered = false;
+                JellyServiceLocator.LeaderboardDataManager.GetLeaderboardData(data => answered = true);
+                Assert.True(Engine.RunUntil(() => answered, 60f));
+                Engine.RunUntil(() => false, 2f);
+
+                INewsItem news = NewsManager.Instance.AllNews.Single();
+                Assert.Equal(NewsType.Attack, news.Type);
+                Assert.Equal("Blackbeard", news.ByWhom.Name);
+                Assert.True(NewsManager.Instance.ReceivedWhilePlaying);
+                Assert.Equal(AttackResult.DamagedItem, news.AttackData.Result);
+                Assert.True(JellyServiceLocator.CkmClient.LatestPlayerIslandImage[IslandItemType.Ships].IsDamaged);
+                Assert.Contains("Attacked While Online, By: Blackbeard", JellyServiceLocator.TraceLogManager.GetLog());
+            }
+        }
+
+        [Fact]
+        public void CompletingTheIslandSailsToTheNextOne()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = LogInAsGuest(server);
+                // the island shop's last purchase completes the island and dispatches the signal with the scene's objects
+                server.BuildIsland(loggedIn.Key);
+                int level = loggedIn.Island.Level;
+
+                var signal = JellyServiceLocator.GetGameplaySignal<PirateKings.Assets.Scripts.Framework.Signals.Gameplay.Islands.CompleteIslandSignal>();
+                var map = Engine.CreatePrefab("NextIslandMapPopup");
+                signal.NextIslandPopupPrefab = map.AddComponent<NextIslandMapPopup>();
+                signal.NextIslandPopupPrefab.NextIslandMap = map.AddComponent<NextIslandMap>();
+                signal.NextIslandPopupPrefab.MapAnimation = map.AddComponent<Animation>();
+                var ship = new GameObject("Ship");
+                ship.transform.SetParent(map.transform, false);
+                signal.NextIslandPopupPrefab.NextIslandMap.Ship = ship.AddComponent<Animation>();
+                signal.NextIslandPopupPrefab.NextIslandMap.Ship.clip = new AnimationClip();
+                signal.NextIslandPopupContainer = new GameObject("NextIslandPopupContainer").transform;
+                signal.TopRightMenuSlider = new GameObject("TopRightMenu").AddComponent<TopRightMenuSlider>();
+                signal.Dispatch();
+
+                Assert.True(Engine.RunUntil(() => IslandManager.Instance.PlayerIsland.CurrentLevel == level + 1, 120f), string.Join(", ", server.ReceivedCalls));
+                Assert.Contains("CompleteIsland", server.ReceivedCalls);
+                Assert.True(Engine.RunUntil(() => !FinishIslandTreasure.Instance.IsPlaying, 60f));
+            }
+        }
+
+        [Fact]
+        public void AnAttackSpinLetsThePlayerFireAtAnIslandItemAndGainGold()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = LogInAsGuest(server);
+                long cash = loggedIn.PlayerState.Cash;
+
+                // the wheel's attack result: a random pirate and his island
+                var target = new SimplePlayer { Name = "Blackbeard", SecretKey = server.AddPlayer("Blackbeard"), PlayerType = SimplePlayer.SimplePlayerType.Random, PirateAvatar = loggedIn.PlayerMetaData.PirateAvatar };
+                AttackManager.Instance.StartAttackSequence(new SpinWheelResponse { RandomAttackTarget = target, RandomAttackIsland = loggedIn.Island, RevengeList = new SimplePlayer[0] }, false);
+                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget == target, 60f));
+
+                // the player taps the ship on the target's island
+                AttackManager.Instance.AttackTarget(IslandItemType.Ships);
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("AttackRandom"), 60f));
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash, 60f));
+                Engine.RunUntil(() => false, 30f);
+                Assert.Contains("Attack complete:    gained gold: ", JellyServiceLocator.TraceLogManager.GetLog());
+            }
+        }
+
+        [Fact]
+        public void TouchingTheReadyChestAndBreakingItsLockOpensItForCash()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = LogInAsGuest(server);
+                long cash = loggedIn.PlayerState.Cash;
+                TreasureChest chest = TreasureChest.Instance;
+                Assert.True(chest.IsReady);
+
+                // the input manager hands touches to the touchable under the finger: the chest, then its lock
+                ((ITouchable)chest).OnTouch();
+                Assert.True(Engine.RunUntil(() => chest.CurrentState == TreasureChest.ChestState.BreakingLock, 60f));
+                for (int i = 0; i < 10 && !server.ReceivedCalls.Contains("OpenChest"); i++)
+                {
+                    chest.Lock.OnTouch();
+                    Engine.RunUntil(() => false, 0.2f);
+                }
+
+                Assert.True(Engine.RunUntil(() => chest.CurrentState == TreasureChest.ChestState.NoInteraction, 60f));
+                Assert.Contains("OpenChest", server.ReceivedCalls);
+                Assert.False(chest.IsReady);
+                Assert.True(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash);
+            }
+        }
+
+        [Fact]
+        public void SkippingAPirateQuestFromItsListItemReplacesIt()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                var quests = JellyServiceLocator.QuestsManager;
+                Assert.True(Engine.RunUntil(() => quests.IsInitialized, 60f));
+
+                // a quest list item in the gameplay context's hierarchy: the view wakes and the context gives it its mediator
+                var item = new GameObject("QuestItem", typeof(Animator));
+                item.transform.SetParent(Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform, false);
+                var view = item.AddComponent<QuestItemView>();
+                Assert.True(Engine.RunUntil(() => item.GetComponent<QuestItemMediator>() != null, 10f));
+                PirateKings.Framework.DataTypes.PirateQuests.PirateQuest killer = quests.KillerQuest;
+                item.GetComponent<QuestItemMediator>().InitiateQuestItem(killer);
+
+                bool? skipped = null;
+                quests.EndSkipQuest += (type, success) => skipped = success;
+                view.OnSkipClicked();
+
+                Assert.True(Engine.RunUntil(() => skipped != null, 30f));
+                Assert.True(skipped.Value);
+                Assert.NotSame(killer, quests.KillerQuest);
+                Assert.False(quests.CanSkipQuest);
+            }
+        }
+    }
+}
