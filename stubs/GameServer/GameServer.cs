@@ -44,7 +44,7 @@ namespace GameServerStandIn
             {
                 ["GetAvailablePirateAvatarsList"] = GetAvailablePirateAvatarsList,
                 ["GetPromoPopupsList"] = (p, r) => Answer(p, false, new JObject { ["PopupA"] = null, ["PopupB"] = null }),
-                ["GetPowerups"] = (p, r) => Answer(p, false, new JObject()),
+                ["GetPowerups"] = GetPowerups,
                 ["GetLanguage"] = (p, r) => Answer(p, false, new JObject { ["Language"] = p.Language }),
                 ["SetLanguage"] = SetLanguage,
                 ["GetFriends"] = GetFriends,
@@ -120,6 +120,9 @@ namespace GameServerStandIn
         {
             lock (_lock) { _paidReceipts.Add(receipt); }
         }
+
+        /// <summary>Seconds of each timed powerup (by its response field, e.g. "SpinBarCapPowerup") a new player starts with.</summary>
+        public IDictionary<string, int> NewPlayerPowerupSeconds { get; } = new Dictionary<string, int>();
 
         /// <summary>Adds a player who never logged in (another pirate for a test); returns his secret key.</summary>
         public string AddPlayer(string name)
@@ -363,6 +366,10 @@ namespace GameServerStandIn
                 NextSpinTick = now.AddSeconds(SpinTickSeconds),
                 LastLogin = now,
             };
+            foreach (var powerup in NewPlayerPowerupSeconds)
+            {
+                player.PowerupEnds[powerup.Key] = now.AddSeconds(powerup.Value);
+            }
             _players.Add(player);
             return player;
         }
@@ -566,6 +573,39 @@ namespace GameServerStandIn
                 return Error(InvalidRequestCode);
             }
             return Answer(player, false, new JObject { ["InvitedPlayer"] = found.SimplePlayer(found.Friends.Contains(player) ? "Friend" : "Random") });
+        }
+
+        // the timed powerups the store sells, each with the seconds the player has left of it
+        private static JObject GetPowerups(ServerPlayer player, JObject request)
+        {
+            return Answer(player, false, new JObject
+            {
+                ["CashMultiplierPowerup"] = TimedPowerup(player, "CashMultiplierPowerup", "Cash Multiplier", "pk.powerup.cashmultiplier", 0, "Multiplier", 2),
+                ["MinersSpeedPowerup"] = new JObject
+                {
+                    ["PowerupName"] = "Faster Miners", ["Description"] = "Faster Miners", ["PremiumItemID"] = "pk.powerup.fasterminers",
+                    ["IndexAtStore"] = 4, ["Multiplier"] = 2f, ["IsActive"] = false,
+                },
+                ["SpinBarCapPowerup"] = TimedPowerup(player, "SpinBarCapPowerup", "Spin Cap", "pk.powerup.spincap", 1, "Cap", 2 * MaxSpins),
+                ["SpinsRegenerationPowerup"] = TimedPowerup(player, "SpinsRegenerationPowerup", "Spins Regeneration", "pk.powerup.spinregen", 2, "SpinsToAdd", SpinTickAmount),
+                ["DoubleHitPowerup"] = TimedPowerup(player, "DoubleHitPowerup", "Double Hit", "pk.powerup.doublehit", 3, "DoubleCashOnAttack", false),
+            });
+        }
+
+        private static JObject TimedPowerup(ServerPlayer player, string field, string name, string premiumItemId, int index, string valueName, JToken value)
+        {
+            DateTime end;
+            int remaining = player.PowerupEnds.TryGetValue(field, out end) ? Math.Max(0, (int)(end - DateTime.UtcNow).TotalSeconds) : 0;
+            return new JObject
+            {
+                ["PowerupName"] = name,
+                ["Description"] = name,
+                ["PremiumItemID"] = premiumItemId,
+                ["IndexAtStore"] = index,
+                ["DurationInSeconds"] = 3600,
+                ["RemainingSeconds"] = remaining,
+                [valueName] = value,
+            };
         }
 
         private JObject GetLeaderboard(ServerPlayer player, JObject request)

@@ -47,6 +47,9 @@ namespace GameServerStandIn
         public long FriendsTimeStamp;
         public readonly List<JObject> FriendRequests = new List<JObject>();
 
+        // when each timed powerup the player holds ends (by its response field)
+        public readonly Dictionary<string, DateTime> PowerupEnds = new Dictionary<string, DateTime>();
+
         /// <summary>The code others type in to find the player: the public id.</summary>
         public string Code
         {
