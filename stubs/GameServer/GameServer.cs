@@ -60,9 +60,9 @@ namespace GameServerStandIn
                 ["GetGifts"] = GetGifts,
                 ["ClaimGift"] = ClaimGift,
                 ["SendFourthShield"] = SendFourthShield,
-                ["GetChallenges"] = (p, r) => Answer(p, false, new JObject { ["Challenges"] = new JArray() }),
-                ["GetChallenge"] = (p, r) => Error(InvalidRequestCode),
-                ["ClaimChallenge"] = (p, r) => Error(InvalidRequestCode),
+                ["GetChallenges"] = GetChallenges,
+                ["GetChallenge"] = GetChallenge,
+                ["ClaimChallenge"] = ClaimChallenge,
                 ["OpenChest"] = OpenChest,
                 ["CompleteIsland"] = CompleteIsland,
                 ["AttackRandom"] = (p, r) => Attack(p, r, null),
@@ -123,6 +123,9 @@ namespace GameServerStandIn
 
         /// <summary>Seconds of each timed powerup (by its response field, e.g. "SpinBarCapPowerup") a new player starts with.</summary>
         public IDictionary<string, int> NewPlayerPowerupSeconds { get; } = new Dictionary<string, int>();
+
+        /// <summary>Seconds of the challenge a new player joins (0: no challenge is running).</summary>
+        public int NewPlayerChallengeSeconds { get; set; }
 
         /// <summary>Adds a player who never logged in (another pirate for a test); returns his secret key.</summary>
         public string AddPlayer(string name)
@@ -353,6 +356,17 @@ namespace GameServerStandIn
             };
         }
 
+        /// <summary>The store items of the timed powerups and the faster miners (GetPowerups names them by ID).</summary>
+        private static JObject PowerupsPackage()
+        {
+            var items = new JArray();
+            foreach (var id in new[] { "powerup_cashmultiplier", "powerup_spincap", "powerup_spinregen", "powerup_doublehit", "powerup_fasterminers" })
+            {
+                items.Add(new JObject { ["ID"] = id, ["ExternalId"] = "pk." + id, ["Type"] = "Powerup", ["Amount"] = 1, ["PriceTier"] = 0.99f });
+            }
+            return new JObject { ["ID"] = "powerups_package", ["Items"] = items };
+        }
+
         private ServerPlayer NewPlayer(string udid, string name, DateTime now)
         {
             var player = new ServerPlayer
@@ -366,6 +380,10 @@ namespace GameServerStandIn
                 NextSpinTick = now.AddSeconds(SpinTickSeconds),
                 LastLogin = now,
             };
+            if (NewPlayerChallengeSeconds > 0)
+            {
+                player.ChallengeEnd = now.AddSeconds(NewPlayerChallengeSeconds);
+            }
             foreach (var powerup in NewPlayerPowerupSeconds)
             {
                 player.PowerupEnds[powerup.Key] = now.AddSeconds(powerup.Value);
@@ -433,6 +451,7 @@ namespace GameServerStandIn
                 ["BetWheelsData"] = new JObject(),
                 ["RepairItemPriceModifier"] = 0.5f,
                 ["OutOfSpinsPremiumPackage"] = SpinsPackage(),
+                ["PowerupsPremiumPackage"] = PowerupsPackage(),
             });
         }
 
@@ -575,20 +594,73 @@ namespace GameServerStandIn
             return Answer(player, false, new JObject { ["InvitedPlayer"] = found.SimplePlayer(found.Friends.Contains(player) ? "Friend" : "Random") });
         }
 
+        // the challenge the player is in (one at most): its id, time left, score and whether its prizes were claimed
+        private const string ChallengeId = "challenge_1";
+
+        private static long ChallengeSecondsLeft(ServerPlayer player)
+        {
+            return Math.Max(0, (long)(player.ChallengeEnd.Value - DateTime.UtcNow).TotalSeconds);
+        }
+
+        private static JObject GetChallenges(ServerPlayer player, JObject request)
+        {
+            var challenges = new JArray();
+            if (player.ChallengeEnd.HasValue)
+            {
+                challenges.Add(new JObject
+                {
+                    ["ChallengeId"] = ChallengeId,
+                    ["ChallengeName"] = "Spin Challenge",
+                    ["RemaningTimeInSec"] = ChallengeSecondsLeft(player),
+                    ["PlayerScore"] = player.ChallengeScore,
+                    ["IsChallengeClaimed"] = player.ChallengeClaimed,
+                    ["ShowTimerBeforeChallengeEndedInSec"] = 3600,
+                    ["ChallengeDynamicData"] = new JObject { ["AssetBundleId"] = ChallengeId, ["AssetBundleVersion"] = 1 },
+                });
+            }
+            return Answer(player, false, new JObject { ["Challenges"] = challenges });
+        }
+
+        private static JObject GetChallenge(ServerPlayer player, JObject request)
+        {
+            if (!player.ChallengeEnd.HasValue || (string)request["ChallengeId"] != ChallengeId)
+            {
+                return Error(InvalidRequestCode);
+            }
+            return Answer(player, false, new JObject
+            {
+                ["ChallengeId"] = ChallengeId,
+                ["PlayerScore"] = player.ChallengeScore,
+                ["RemaningTimeInSec"] = ChallengeSecondsLeft(player),
+                ["ChallengePositionPrize"] = new JArray(),
+                ["GiftInformation"] = new JObject { ["EndedTournamentPrize"] = new JArray() },
+            });
+        }
+
+        private static JObject ClaimChallenge(ServerPlayer player, JObject request)
+        {
+            if (!player.ChallengeEnd.HasValue || player.ChallengeClaimed || (string)request["ChallengeId"] != ChallengeId)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.ChallengeClaimed = true;
+            return Answer(player, true, new JObject());
+        }
+
         // the timed powerups the store sells, each with the seconds the player has left of it
         private static JObject GetPowerups(ServerPlayer player, JObject request)
         {
             return Answer(player, false, new JObject
             {
-                ["CashMultiplierPowerup"] = TimedPowerup(player, "CashMultiplierPowerup", "Cash Multiplier", "pk.powerup.cashmultiplier", 0, "Multiplier", 2),
+                ["CashMultiplierPowerup"] = TimedPowerup(player, "CashMultiplierPowerup", "Cash Multiplier", "powerup_cashmultiplier", 0, "Multiplier", 2),
                 ["MinersSpeedPowerup"] = new JObject
                 {
-                    ["PowerupName"] = "Faster Miners", ["Description"] = "Faster Miners", ["PremiumItemID"] = "pk.powerup.fasterminers",
+                    ["PowerupName"] = "Faster Miners", ["Description"] = "Faster Miners", ["PremiumItemID"] = "powerup_fasterminers",
                     ["IndexAtStore"] = 4, ["Multiplier"] = 2f, ["IsActive"] = false,
                 },
-                ["SpinBarCapPowerup"] = TimedPowerup(player, "SpinBarCapPowerup", "Spin Cap", "pk.powerup.spincap", 1, "Cap", 2 * MaxSpins),
-                ["SpinsRegenerationPowerup"] = TimedPowerup(player, "SpinsRegenerationPowerup", "Spins Regeneration", "pk.powerup.spinregen", 2, "SpinsToAdd", SpinTickAmount),
-                ["DoubleHitPowerup"] = TimedPowerup(player, "DoubleHitPowerup", "Double Hit", "pk.powerup.doublehit", 3, "DoubleCashOnAttack", false),
+                ["SpinBarCapPowerup"] = TimedPowerup(player, "SpinBarCapPowerup", "Spin Cap", "powerup_spincap", 1, "Cap", 2 * MaxSpins),
+                ["SpinsRegenerationPowerup"] = TimedPowerup(player, "SpinsRegenerationPowerup", "Spins Regeneration", "powerup_spinregen", 2, "SpinsToAdd", SpinTickAmount),
+                ["DoubleHitPowerup"] = TimedPowerup(player, "DoubleHitPowerup", "Double Hit", "powerup_doublehit", 3, "DoubleCashOnAttack", false),
             });
         }
 

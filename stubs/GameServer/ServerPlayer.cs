@@ -47,6 +47,11 @@ namespace GameServerStandIn
         public long FriendsTimeStamp;
         public readonly List<JObject> FriendRequests = new List<JObject>();
 
+        // the challenge the player is in, if any
+        public DateTime? ChallengeEnd;
+        public long ChallengeScore;
+        public bool ChallengeClaimed;
+
         // when each timed powerup the player holds ends (by its response field)
         public readonly Dictionary<string, DateTime> PowerupEnds = new Dictionary<string, DateTime>();
 

@@ -128,7 +128,11 @@ namespace UnityEngine.StandIn
 
         public static void Reset()
         {
-            foreach (var go in all.ToArray()) if (go && go.transform.parent == null) go.DestroyNow();
+            // an OnDestroy may create an object (a lazy helper): destroy until none is left alive
+            while (all.Exists(go => go && go.transform.parent == null))
+            {
+                foreach (var go in all.ToArray()) if (go && go.transform.parent == null) go.DestroyNow();
+            }
             all.Clear();
             timedDestroys.Clear();
             requests.Clear();

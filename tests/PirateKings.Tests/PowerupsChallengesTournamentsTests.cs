@@ -2,6 +2,8 @@ using System.Threading;
 using GameServerStandIn;
 using JellyTools;
 using PirateKings.Assets.Scripts.Framework.DataTypes.Powerups;
+using PirateKings.Assets.Scripts.Framework.Signals.Powerups;
+using PirateKings.InAppPurchase;
 using PirateKings.Host;
 using UnityEngine.StandIn;
 using Xunit;
@@ -43,9 +45,60 @@ namespace PirateKings.Tests
                 PowerupType stopped = PowerupType.CashMultiplier;
                 JellyServiceLocator.PowerupManager.PowerupStopped += type => stopped = type;
                 // the powerup counts down in real seconds
-                Assert.True(Engine.RunUntil(() => { Thread.Sleep(5); return stopped == PowerupType.SpinCap && !SpinBar.Instance.IsSpinsCapTextureOn; }, 1200f));
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                Engine.RunUntil(() => { Thread.Sleep(5); return stopped == PowerupType.SpinCap || clock.Elapsed.TotalSeconds > 30; }, 100000f);
+                Engine.RunUntil(() => !SpinBar.Instance.IsSpinsCapTextureOn, 30f);
+                Assert.Equal(PowerupType.SpinCap, stopped);
+                Assert.False(SpinBar.Instance.IsSpinsCapTextureOn);
                 Assert.False(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.SpinCap));
                 Assert.Equal(GameServer.MaxSpins, SpinBar.Instance.MaxSpins);
+            }
+        }
+
+        [Fact]
+        public void BuyingAPowerupFromTheStoreGoesThroughTheShopAndFailsUnpaid()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized, 10f));
+
+                PowerupType? failed = null;
+                JellyServiceLocator.PowerupsEventBus.PowerupPurchaseFailed += type => failed = type;
+                // what a store item's buy button dispatches
+                JellyServiceLocator.GameplayContext.GetInstance<BuyPowerupButtonClickSignal>().Dispatch(new BuyPowerupButtonClickSignalData
+                {
+                    PowerupType = PowerupType.CashMultiplier,
+                    PurchaseTriggerType = PurchaseTriggerType.PowerupNavButton,
+                });
+
+                Assert.True(Engine.RunUntil(() => failed != null, 60f));
+                Assert.Equal(PowerupType.CashMultiplier, failed);
+                Assert.False(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.CashMultiplier));
+            }
+        }
+
+        [Fact]
+        public void TheDoubleHitPowerupIsOfferedForARewardedVideo()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized, 10f));
+
+                bool? watched = null;
+                JellyServiceLocator.GameplayEventBus.DoubleHitPowerupRvWatched += success => watched = success;
+                // what the double hit view's watch button dispatches
+                JellyServiceLocator.GameplayContext.GetInstance<GetDoubleHitPowerupSignal>().Dispatch(new BuyPowerupButtonClickSignalData
+                {
+                    PowerupType = PowerupType.DoubleHit,
+                    PurchaseTriggerType = PurchaseTriggerType.PowerupNavButton,
+                });
+
+                Assert.True(Engine.RunUntil(() => watched != null, 60f));
+                // no video to show here: the double hit stays off
+                Assert.False(watched.Value);
+                Assert.False(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.DoubleHit));
             }
         }
     }
