@@ -3,7 +3,11 @@ using GameServerStandIn;
 using JellyTools;
 using PirateKings.Assets.Scripts.Framework.DataTypes.Powerups;
 using PirateKings.Assets.Scripts.Framework.Signals.Powerups;
+using PirateKings.Framework.DataTypes.Challenges;
+using PirateKings.Framework.Services;
+using PirateKings.Framework.Signals.Challenges;
 using PirateKings.InAppPurchase;
+using Web_Service.ServerObjects.DataObjects;
 using PirateKings.Host;
 using UnityEngine.StandIn;
 using Xunit;
@@ -99,6 +103,33 @@ namespace PirateKings.Tests
                 // no video to show here: the double hit stays off
                 Assert.False(watched.Value);
                 Assert.False(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.DoubleHit));
+            }
+        }
+
+        [Fact]
+        public void TheRunningChallengeIsLoadedCountsDownAndItsPrizesAreClaimed()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerChallengeSeconds = 3600;
+                LogInAsGuest(server);
+                var challengeService = JellyServiceLocator.GameplayContext.GetInstance<IChallengeService>();
+                Assert.True(Engine.RunUntil(() => challengeService.IsInitialized, 30f));
+                Assert.True(challengeService.HasChallenge);
+
+                Challenge challenge = null;
+                challengeService.GetChallengeInfo().Then(c => challenge = c);
+                Assert.Equal("challenge_1", challenge.Id);
+                Assert.Equal(ChallengeStateType.Running, challenge.State);
+                long remaining = challenge.RemainingSeconds;
+                Engine.RunUntil(() => false, 5f);
+                Assert.InRange(challenge.RemainingSeconds, remaining - 6, remaining - 4);
+
+                // what the challenge popup's claim button dispatches
+                JellyServiceLocator.GameplayContext.GetInstance<ClaimChallengePrizesSignal>().Dispatch(new ChallengeGiftInfo());
+                Assert.True(Engine.RunUntil(() => !challengeService.HasChallenge, 60f), string.Join(", ", server.ReceivedCalls));
+                Assert.Contains("ClaimChallenge", server.ReceivedCalls);
+                Assert.Equal(ChallengeStateType.FinishedAndClaimed, challenge.State);
             }
         }
     }
