@@ -1,0 +1,136 @@
+using System.Threading;
+using GameServerStandIn;
+using JellyTools;
+using PirateKings.Assets.Scripts.Framework.DataTypes.Powerups;
+using PirateKings.Assets.Scripts.Framework.Signals.Powerups;
+using PirateKings.Framework.DataTypes.Challenges;
+using PirateKings.Framework.Services;
+using PirateKings.Framework.Signals.Challenges;
+using PirateKings.InAppPurchase;
+using Web_Service.ServerObjects.DataObjects;
+using PirateKings.Host;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace PirateKings.Tests
+{
+    /// <summary>Powerups, challenges and tournaments, reached from the running game.</summary>
+    public class PowerupsChallengesTournamentsTests : EngineTest
+    {
+        public PowerupsChallengesTournamentsTests()
+        {
+            SaveManager.LoadPlayerPrefs();
+        }
+
+        private static LoginResponse LogInAsGuest(GameServer server)
+        {
+            StartTests.StartGame(server);
+            LoginResponse loggedIn = null;
+            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
+            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
+            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
+            return loggedIn;
+        }
+
+        [Fact]
+        public void ATimedSpinCapPowerupRaisesTheSpinBarCapUntilItRunsOut()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerPowerupSeconds["SpinBarCapPowerup"] = 10;
+                LogInAsGuest(server);
+
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.SpinCap), 10f),
+                    string.Join(", ", server.ReceivedCalls));
+                Assert.Contains("GetPowerups", server.ReceivedCalls);
+                Assert.True(Engine.RunUntil(() => SpinBar.Instance.MaxSpins == 2 * GameServer.MaxSpins, 10f));
+                Assert.True(SpinBar.Instance.IsSpinsCapTextureOn);
+
+                PowerupType stopped = PowerupType.CashMultiplier;
+                JellyServiceLocator.PowerupManager.PowerupStopped += type => stopped = type;
+                // the powerup counts down in real seconds
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                Engine.RunUntil(() => { Thread.Sleep(5); return stopped == PowerupType.SpinCap || clock.Elapsed.TotalSeconds > 30; }, 100000f);
+                Engine.RunUntil(() => !SpinBar.Instance.IsSpinsCapTextureOn, 30f);
+                Assert.Equal(PowerupType.SpinCap, stopped);
+                Assert.False(SpinBar.Instance.IsSpinsCapTextureOn);
+                Assert.False(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.SpinCap));
+                Assert.Equal(GameServer.MaxSpins, SpinBar.Instance.MaxSpins);
+            }
+        }
+
+        [Fact]
+        public void BuyingAPowerupFromTheStoreGoesThroughTheShopAndFailsUnpaid()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized, 10f));
+
+                PowerupType? failed = null;
+                JellyServiceLocator.PowerupsEventBus.PowerupPurchaseFailed += type => failed = type;
+                // what a store item's buy button dispatches
+                JellyServiceLocator.GameplayContext.GetInstance<BuyPowerupButtonClickSignal>().Dispatch(new BuyPowerupButtonClickSignalData
+                {
+                    PowerupType = PowerupType.CashMultiplier,
+                    PurchaseTriggerType = PurchaseTriggerType.PowerupNavButton,
+                });
+
+                Assert.True(Engine.RunUntil(() => failed != null, 60f));
+                Assert.Equal(PowerupType.CashMultiplier, failed);
+                Assert.False(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.CashMultiplier));
+            }
+        }
+
+        [Fact]
+        public void TheDoubleHitPowerupIsOfferedForARewardedVideo()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized, 10f));
+
+                bool? watched = null;
+                JellyServiceLocator.GameplayEventBus.DoubleHitPowerupRvWatched += success => watched = success;
+                // what the double hit view's watch button dispatches
+                JellyServiceLocator.GameplayContext.GetInstance<GetDoubleHitPowerupSignal>().Dispatch(new BuyPowerupButtonClickSignalData
+                {
+                    PowerupType = PowerupType.DoubleHit,
+                    PurchaseTriggerType = PurchaseTriggerType.PowerupNavButton,
+                });
+
+                Assert.True(Engine.RunUntil(() => watched != null, 60f));
+                // no video to show here: the double hit stays off
+                Assert.False(watched.Value);
+                Assert.False(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.DoubleHit));
+            }
+        }
+
+        [Fact]
+        public void TheRunningChallengeIsLoadedCountsDownAndItsPrizesAreClaimed()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerChallengeSeconds = 3600;
+                LogInAsGuest(server);
+                var challengeService = JellyServiceLocator.GameplayContext.GetInstance<IChallengeService>();
+                Assert.True(Engine.RunUntil(() => challengeService.IsInitialized, 30f));
+                Assert.True(challengeService.HasChallenge);
+
+                Challenge challenge = null;
+                challengeService.GetChallengeInfo().Then(c => challenge = c);
+                Assert.Equal("challenge_1", challenge.Id);
+                Assert.Equal(ChallengeStateType.Running, challenge.State);
+                long remaining = challenge.RemainingSeconds;
+                Engine.RunUntil(() => false, 5f);
+                Assert.InRange(challenge.RemainingSeconds, remaining - 6, remaining - 4);
+
+                // what the challenge popup's claim button dispatches
+                JellyServiceLocator.GameplayContext.GetInstance<ClaimChallengePrizesSignal>().Dispatch(new ChallengeGiftInfo());
+                Assert.True(Engine.RunUntil(() => !challengeService.HasChallenge, 60f), string.Join(", ", server.ReceivedCalls));
+                Assert.Contains("ClaimChallenge", server.ReceivedCalls);
+                Assert.Equal(ChallengeStateType.FinishedAndClaimed, challenge.State);
+            }
+        }
+    }
+}
