@@ -101,6 +101,9 @@ namespace PirateKings.Framework
             InjectionBinder.Bind<BackgroundClickedSignal>().ToSingleton().CrossContext();
             InjectionBinder.Bind<ShowTextMessageSignal>().ToSingleton().CrossContext();
             InjectionBinder.Bind<BuyProductSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<PirateKings.Framework.Signals.System.CloseApplicationSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<ShowPromoPopupSignal>().ToSingleton().CrossContext();
+            InjectionBinder.Bind<PromoPopupButtonClickSignal>().ToSingleton().CrossContext();
         }
 
         /// <summary>
