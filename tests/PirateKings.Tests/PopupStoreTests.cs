@@ -5,6 +5,13 @@ using PirateKings.Host;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using System.Linq;
+using JellyTools.Billing;
+using JellyTools.Billing.Misc;
+using PirateKings.InAppPurchase;
+using JellyTools.Billing.Engines.NativeStoreEngine;
+using PirateKings.Framework.Services.Billing;
+using PirateKings.Assets.Scripts.Framework.DataTypes.Billing;
 
 namespace PirateKings.Tests
 {
@@ -36,6 +43,57 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<ExitApplicationPopupView>() != null, 30f));
                 Object.FindObjectOfType<ExitApplicationPopupView>().OnExitClick();
                 Assert.True(Engine.RunUntil(() => Engine.IsQuitting, 30f));
+            }
+        }
+    
+
+        private static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states)
+        {
+            var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
+            Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
+            shop.BillingManager.ProductProgressUpdatedEvent += args =>
+            {
+                states.Add(args.ProgressState);
+                if (args.ProgressState == PurchaseProgressStateType.PurchaseSuccessful)
+                    server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
+            };
+            var item = shop.PremiumItemsHandler.PremiumItemsByInternalId.Values.First();
+            BuyProductResultType? result = null;
+            shop.BuyProduct(new BuyProductRequest(item.ExternalId, item.ID, PurchaseTriggerType.Store)).Then(r => { result = r; });
+            Engine.RunUntil(() => result != null, 60f);
+            return result;
+        }
+
+        [Fact]
+        public void BuyingAProductTheStoreAnswersUnpaidEndsCanceledWithoutAServerCheck()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                var states = new System.Collections.Generic.List<PurchaseProgressStateType>();
+                Assert.Equal(BuyProductResultType.Canceled, Buy(server, states));
+                Assert.DoesNotContain("Purchase", server.ReceivedCalls);
+            }
+        }
+
+        [Fact]
+        public void BuyingAProductTheStoreAnswersPaidIsVerifiedByTheServerAndConsumed()
+        {
+            NativeStoreBillingEngine.AnswersPaid = true;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    LogIn(server);
+                    var states = new System.Collections.Generic.List<PurchaseProgressStateType>();
+                    Assert.Equal(BuyProductResultType.Success, Buy(server, states));
+                    Assert.Contains("Purchase", server.ReceivedCalls);
+                    Assert.Contains(PurchaseProgressStateType.VerificationSuccess, states);
+                }
+            }
+            finally
+            {
+                NativeStoreBillingEngine.AnswersPaid = false;
             }
         }
     }

@@ -107,7 +107,7 @@ namespace PirateKings.Assets.Scripts.Framework.Services.Billing.PurchaseVerifier
 			PremiumItem premiumItem;
 			if (transactionProduct.ProductId != null)
 			{
-				internalId = transactionProduct.ProductId;
+				internalId = JellyServiceLocator.PirateKingsShop.GetInternalIdByTransactionId(transactionProduct.ExtraInfo);
 				premiumItem = JellyServiceLocator.PirateKingsShop.GetPremiumItemByInternalId(internalId);
 			}
 			else
