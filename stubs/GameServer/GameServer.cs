@@ -751,6 +751,11 @@ namespace GameServerStandIn
             {
                 code = "OK";
                 changed = true;
+                // the paid item is credited
+                foreach (JObject item in (JArray)SpinsPackage()["Items"])
+                {
+                    if ((string)item["ID"] == (string)request["ItemId"] && (string)item["Type"] == "Spins") player.Spins += (int)item["Amount"];
+                }
             }
 
             return Answer(player, changed, new JObject

@@ -47,7 +47,7 @@ namespace PirateKings.Tests
         }
     
 
-        private static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states)
+        private static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states, bool serverDown = false)
         {
             var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
             Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
@@ -55,7 +55,10 @@ namespace PirateKings.Tests
             {
                 states.Add(args.ProgressState);
                 if (args.ProgressState == PurchaseProgressStateType.PurchaseSuccessful)
+                {
                     server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
+                    if (serverDown) server.Stop();
+                }
             };
             var item = shop.PremiumItemsHandler.PremiumItemsByInternalId.Values.First();
             BuyProductResultType? result = null;
@@ -77,7 +80,30 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void BuyingAProductTheStoreAnswersPaidIsVerifiedByTheServerAndConsumed()
+        public void BuyingAProductTheStoreAnswersPaidIsVerifiedByTheServerAndCredited()
+        {
+            NativeStoreBillingEngine.AnswersPaid = true;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    LogIn(server);
+                    int spins = JellyServiceLocator.CkmClient.LatestPlayerImage.Spins;
+                    var states = new System.Collections.Generic.List<PurchaseProgressStateType>();
+                    Assert.Equal(BuyProductResultType.Success, Buy(server, states));
+                    Assert.Contains(PurchaseProgressStateType.VerificationSuccess, states);
+                    Assert.Equal(spins + 100, JellyServiceLocator.CkmClient.LatestPlayerImage.Spins);
+                }
+            }
+            finally
+            {
+                NativeStoreBillingEngine.AnswersPaid = false;
+            }
+        }
+    
+
+        [Fact]
+        public void APaidPurchaseWhoseServerCheckCannotConnectIsNotVerified()
         {
             NativeStoreBillingEngine.AnswersPaid = true;
             try
@@ -86,9 +112,8 @@ namespace PirateKings.Tests
                 {
                     LogIn(server);
                     var states = new System.Collections.Generic.List<PurchaseProgressStateType>();
-                    Assert.Equal(BuyProductResultType.Success, Buy(server, states));
-                    Assert.Contains("Purchase", server.ReceivedCalls);
-                    Assert.Contains(PurchaseProgressStateType.VerificationSuccess, states);
+                    Assert.NotEqual(BuyProductResultType.Success, Buy(server, states, true));
+                    Assert.DoesNotContain(PurchaseProgressStateType.VerificationSuccess, states);
                 }
             }
             finally
