@@ -128,7 +128,10 @@ namespace UnityEngine.StandIn
 
         public static void Reset()
         {
-            foreach (var go in all.ToArray()) if (go && go.transform.parent == null) go.DestroyNow();
+            // again while destroying made new objects (an OnDestroy reaching a lazily made helper object)
+            GameObject[] live;
+            while ((live = all.Where(go => go && go.transform.parent == null).ToArray()).Length > 0)
+                foreach (var go in live) go.DestroyNow();
             all.Clear();
             timedDestroys.Clear();
             requests.Clear();
