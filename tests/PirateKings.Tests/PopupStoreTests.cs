@@ -121,5 +121,22 @@ namespace PirateKings.Tests
                 NativeStoreBillingEngine.AnswersPaid = false;
             }
         }
+    
+
+        [Fact]
+        public void TheBackKeyClosesTheTopPopup()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                Engine.PressKey(KeyCode.Escape);
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<ExitApplicationPopupView>() != null, 30f));
+                Engine.RunSeconds(2f);
+                Engine.PressKey(KeyCode.Escape);
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<ExitApplicationPopupView>() == null, 30f));
+                Assert.False(PirateKings.Framework.Services.PopupManager.IsPopupOpened);
+                Assert.False(Engine.IsQuitting);
+            }
+        }
     }
 }
