@@ -138,5 +138,22 @@ namespace PirateKings.Tests
                 Assert.False(Engine.IsQuitting);
             }
         }
+    
+
+        [Fact]
+        public void BillingStartsAtLoginWithTheServersPremiumItemsAndTheirStoreProducts()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
+                Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
+                var item = shop.GetPremiumItemByInternalId("spins_100");
+                Assert.Equal("pk.spins.100", shop.GetExternalIdByInternalId(item.ID));
+                Assert.Contains(item.ExternalId, shop.ProductIds);
+                Assert.True(shop.DoesShopProductExistByExternalId(item.ExternalId));
+                Assert.False(string.IsNullOrEmpty(shop.GetFormattedPriceByExternalId(item.ExternalId)));
+            }
+        }
     }
 }
