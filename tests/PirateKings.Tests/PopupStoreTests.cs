@@ -155,5 +155,29 @@ namespace PirateKings.Tests
                 Assert.False(string.IsNullOrEmpty(shop.GetFormattedPriceByExternalId(item.ExternalId)));
             }
         }
+    
+
+        [Fact]
+        public void APromoPopupsButtonDoesItsTypesAction()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
+                Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
+                var log = new System.Collections.Generic.List<string>();
+                Application.logMessageReceived += (message, trace, type) => log.Add(message);
+                var purchases = new System.Collections.Generic.List<string>();
+                shop.BillingManager.ProductProgressUpdatedEvent += args => purchases.Add(args.ProgressState + " " + args.TransactionProduct.ProductId);
+                var click = JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.Popups.PromoPopupButtonClickSignal>();
+
+                click.Dispatch(new PirateKings.Framework.DataTypes.PromoPopupClickData { PopupType = global::Assets.Scripts.Web_Service.ServerObjects.PromotionalPopupType.Redirect, ExtraData = "https://example.org/promo" });
+                click.Dispatch(new PirateKings.Framework.DataTypes.PromoPopupClickData { PopupType = global::Assets.Scripts.Web_Service.ServerObjects.PromotionalPopupType.InAppPurchase, PremiumItemId = "spins_100", PromotionId = "p1" });
+                Engine.RunSeconds(2f);
+
+                Assert.Contains(log, m => m.Contains("OpenURL: https://example.org/promo"));
+                Assert.Contains("PurchaseCanceled pk.spins.100", purchases);
+            }
+        }
     }
 }
