@@ -43,7 +43,7 @@ namespace GameServerStandIn
             _calls = new Dictionary<string, Func<ServerPlayer, JObject, JObject>>(StringComparer.OrdinalIgnoreCase)
             {
                 ["GetAvailablePirateAvatarsList"] = GetAvailablePirateAvatarsList,
-                ["GetPromoPopupsList"] = (p, r) => Answer(p, false, new JObject { ["PopupA"] = null, ["PopupB"] = null }),
+                ["GetPromoPopupsList"] = (p, r) => Answer(p, false, new JObject { ["PopupA"] = PromoPopupA, ["PopupB"] = null }),
                 ["GetPowerups"] = (p, r) => Answer(p, false, new JObject()),
                 ["GetLanguage"] = (p, r) => Answer(p, false, new JObject { ["Language"] = p.Language }),
                 ["SetLanguage"] = SetLanguage,
@@ -114,6 +114,12 @@ namespace GameServerStandIn
         {
             get { lock (_lock) { return _receivedCalls.ToArray(); } }
         }
+
+        /// <summary>The CRM promo popup GetPromoPopupsList hands out as popup A (none unless a test sets one).</summary>
+        public JObject PromoPopupA { get; set; }
+
+        /// <summary>The promo images served at Address/PromoImages/NAME (by NAME); others are not found.</summary>
+        public IDictionary<string, byte[]> PromoImages { get; } = new Dictionary<string, byte[]>();
 
         /// <summary>Makes the store receipt one the server accepts as paid (a test's own call).</summary>
         public void RegisterPaidReceipt(string receipt)
@@ -192,6 +198,23 @@ namespace GameServerStandIn
             lock (_lock)
             {
                 _receivedCalls.Add(function);
+
+                if (function.Equals("PromoImages", StringComparison.OrdinalIgnoreCase))
+                {
+                    byte[] image;
+                    if (segments.Length > 1 && PromoImages.TryGetValue(segments[1], out image))
+                    {
+                        context.Response.StatusCode = 200;
+                        context.Response.ContentType = "image/png";
+                        context.Response.OutputStream.Write(image, 0, image.Length);
+                        context.Response.Close();
+                    }
+                    else
+                    {
+                        Reply(context, 404, new JObject { ["Error"] = "No image" });
+                    }
+                    return;
+                }
 
                 if (function.Equals("PreloginData", StringComparison.OrdinalIgnoreCase))
                 {

@@ -179,5 +179,51 @@ namespace PirateKings.Tests
                 Assert.Contains("PurchaseCanceled pk.spins.100", purchases);
             }
         }
+    
+
+        private static void SetPromo(GameServer server, string contentImage)
+        {
+            // a player who finished the tutorial on an earlier run (promo popups wait until it ends)
+            PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
+            server.PromoImages["content.png"] = System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
+            server.PromoImages["button.png"] = server.PromoImages["content.png"];
+            server.PromoPopupA = new Newtonsoft.Json.Linq.JObject
+            {
+                ["PromotionId"] = "promo1",
+                ["PromotionalPopupType"] = "Redirect",
+                ["ExtraData"] = "https://example.org/promo",
+                ["ContentImageURL"] = server.Address + "/PromoImages/" + contentImage,
+                ["ActionButtonImageURL"] = server.Address + "/PromoImages/button.png",
+            };
+        }
+
+        private static void ShowPromoA()
+        {
+            var show = JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.Popups.ShowPromoPopupSignal>();
+            show.PopupToShow = PirateKings.Framework.DataTypes.PromoPopupSerialNumberType.PopupA;
+            show.Dispatch();
+        }
+
+        [Fact]
+        public void ACrmPromoPopupWhoseImageFailsToLoadIsSkippedAndShownOnceItsImagesLoad()
+        {
+            using (var server = GameServer.Start())
+            {
+                SetPromo(server, "later.png");
+                LogIn(server);
+                bool failed = false;
+                JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.Popups.FailedToLoadPromoPopup>().AddListener(popup => failed = true);
+                ShowPromoA();
+                Assert.True(Engine.RunUntil(() => failed, 30f));
+                Engine.RunSeconds(2f);
+                Assert.Null(Object.FindObjectOfType<PromoPopupView>());
+                Assert.False(PirateKings.Framework.Services.PopupManager.IsPopupOpened);
+
+                server.PromoImages["later.png"] = server.PromoImages["content.png"];
+                ShowPromoA();
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PromoPopupView>() != null, 30f));
+                Assert.True(PirateKings.Framework.Services.PopupManager.IsPopupOpened);
+            }
+        }
     }
 }

@@ -376,6 +376,7 @@ namespace PirateKings.Framework
       InjectionBinder.Bind<StartAttackSequenceSignal>().ToSingleton();
       InjectionBinder.Bind<AttackTargetSignal>().ToSingleton();
       InjectionBinder.Bind<ReturnCrmNavButtonSignal>().ToSingleton();
+      InjectionBinder.Bind<FailedToLoadPromoPopup>().ToSingleton();
     }
 
     private void BindSignalsToCommands()
