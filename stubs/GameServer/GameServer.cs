@@ -68,8 +68,8 @@ namespace GameServerStandIn
                 ["AttackRandom"] = (p, r) => Attack(p, r, null),
                 ["AttackFriend"] = (p, r) => Attack(p, r, Find((string)r["PlayerId"])),
                 ["AttackRevenge"] = (p, r) => Attack(p, r, null),
-                ["ClaimMiniGamePickUntilFail"] = (p, r) => Error(InvalidRequestCode),
-                ["GetAndClaimMiniGameAfterPurchase"] = (p, r) => Error(InvalidRequestCode),
+                ["ClaimMiniGamePickUntilFail"] = ClaimMiniGamePickUntilFail,
+                ["GetAndClaimMiniGameAfterPurchase"] = GetAndClaimMiniGameAfterPurchase,
                 ["Purchase"] = (p, r) => Purchase(p, r, (string)r["ReceiptData"]),
                 ["AppStorePurchase"] = (p, r) => Purchase(p, r, (string)r["TransactionId"]),
             };
@@ -399,6 +399,10 @@ namespace GameServerStandIn
             player.SessionNumber++;
             player.SessionToken = NewId();
             player.RegenerateSpins(now, MaxSpins, SpinTickAmount, SpinTickSeconds);
+            if (player.PickUntilFail == null)
+            {
+                player.PickUntilFail = NewPickUntilFail(player);
+            }
 
             var worldVersions = new JArray();
             for (int i = 0; i < player.IslandLevel + 4; i++) worldVersions.Add(1);
@@ -426,6 +430,8 @@ namespace GameServerStandIn
                 ["BetWheelsData"] = new JObject(),
                 ["RepairItemPriceModifier"] = 0.5f,
                 ["OutOfSpinsPremiumPackage"] = SpinsPackage(),
+                ["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail },
+                ["MgapInfo"] = new JObject { ["MgapStatus"] = player.MgapStatus, ["MgapType"] = "MGAP_3chests" },
             });
         }
 
@@ -734,6 +740,82 @@ namespace GameServerStandIn
             });
         }
 
+        /// <summary>A pick-until-fail game of 15 eggs: picks run until 3 fails or 10 wins, the rest stay hidden.</summary>
+        private JObject NewPickUntilFail(ServerPlayer player)
+        {
+            var picks = new JArray();
+            var remaining = new JArray();
+            int fails = 0, wins = 0;
+            long prize = 0;
+            for (int i = 0; i < 15; i++)
+            {
+                bool isWin = _random.Next(3) > 0;
+                long amount = isWin ? 1000L * player.IslandLevel * _random.Next(1, 6) : 0;
+                var egg = new JObject { ["IsWin"] = isWin, ["PrizeAmount"] = amount };
+                if (fails >= 3 || wins >= 10)
+                {
+                    remaining.Add(egg);
+                    continue;
+                }
+                picks.Add(egg);
+                prize += amount;
+                if (isWin) wins++; else fails++;
+            }
+            if (prize == 0)
+            {
+                // every game pays something: the first pick wins
+                picks[0]["IsWin"] = true;
+                picks[0]["PrizeAmount"] = prize = 1000L * player.IslandLevel;
+            }
+            int multiplier = 1;
+            return new JObject
+            {
+                ["Multiplier"] = multiplier,
+                ["Picks"] = picks,
+                ["Remaining"] = remaining,
+                ["PrizeAmount"] = prize,
+                ["MultipliedPrizeAmount"] = prize * multiplier,
+            };
+        }
+
+        /// <summary>Pays the offered pick-until-fail game's prize, once.</summary>
+        private JObject ClaimMiniGamePickUntilFail(ServerPlayer player, JObject request)
+        {
+            if (player.PickUntilFail == null)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.Cash += (long)player.PickUntilFail["MultipliedPrizeAmount"];
+            player.PickUntilFail = null;
+            return Answer(player, true, new JObject());
+        }
+
+        /// <summary>Opens the 3-chests gift a purchase earned: one chest's reward is paid, the two missed are shown.</summary>
+        private JObject GetAndClaimMiniGameAfterPurchase(ServerPlayer player, JObject request)
+        {
+            if (player.MgapStatus != "UnClaimed")
+            {
+                return Answer(player, false, new JObject { ["MgapStatus"] = player.MgapStatus });
+            }
+
+            var chests = new List<JObject>
+            {
+                new JObject { ["Valuable"] = new JObject { ["Type"] = "Cash", ["Amount"] = 50000L * player.IslandLevel } },
+                new JObject { ["Valuable"] = new JObject { ["Type"] = "Spins", ["Amount"] = 25 } },
+                new JObject { ["Valuable"] = new JObject { ["Type"] = "Cash", ["Amount"] = 20000L * player.IslandLevel } },
+            };
+            JObject prize = chests[_random.Next(chests.Count)];
+            chests.Remove(prize);
+            long amount = (long)prize["Valuable"]["Amount"];
+            if ((string)prize["Valuable"]["Type"] == "Cash") player.Cash += amount; else player.Spins += (int)amount;
+            player.MgapStatus = "Claimed";
+            return Answer(player, true, new JObject
+            {
+                ["MgapStatus"] = player.MgapStatus,
+                ["ChestsRewards"] = new JObject { ["PrizeChest"] = prize, ["RemainingChestRewards"] = new JArray(chests[0], chests[1]) },
+            });
+        }
+
         /// <summary>Checks a store receipt: only receipts registered as paid pass, and each only once.</summary>
         private JObject Purchase(ServerPlayer player, JObject request, string receipt)
         {
@@ -751,6 +833,7 @@ namespace GameServerStandIn
             {
                 code = "OK";
                 changed = true;
+                player.MgapStatus = "UnClaimed"; // a purchase earns the 3-chests gift
             }
 
             return Answer(player, changed, new JObject

@@ -47,6 +47,11 @@ namespace GameServerStandIn
         public long FriendsTimeStamp;
         public readonly List<JObject> FriendRequests = new List<JObject>();
 
+        // mini games: the pick-until-fail game offered and not yet claimed ({ Multiplier, Picks, Remaining, PrizeAmount,
+        // MultipliedPrizeAmount }, null if none) and the state of the 3-chests gift a purchase earns (None, UnClaimed, Claimed)
+        public JObject PickUntilFail;
+        public string MgapStatus = "None";
+
         /// <summary>The code others type in to find the player: the public id.</summary>
         public string Code
         {

@@ -17,7 +17,7 @@ namespace PirateKings.Tests
             SaveManager.LoadPlayerPrefs();
         }
 
-        private static void StartGame(GameServer server)
+        internal static void StartGame(GameServer server)
         {
             Program.UseServer(server);
             Scenes.RegisterAll();
