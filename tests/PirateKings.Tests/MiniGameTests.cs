@@ -14,16 +14,13 @@ namespace PirateKings.Tests
     /// <summary>The mini games, launched in the running game: pick-until-fail and the three chests after a purchase.</summary>
     public class MiniGameTests : EngineTest
     {
-        // Each passes run alone (dotnet test --filter FullyQualifiedName~MiniGameTests.<name>); after another test has
-        // started the game in the same process, the start popup never shows (some state of the earlier run outlives
-        // Engine.Reset; not found yet).
-        private const string SecondStartLeak = "passes alone; fails after another game start in the same process";
-
         public MiniGameTests()
         {
             SaveManager.LoadPlayerPrefs();
-            // a fresh engine: the first context (owner of the cross-context bindings) is the one this run makes
+            // a fresh engine: the first context (owner of the cross-context bindings) is the one this run makes, and the
+            // per-frame helper (whose frames drive the animator watchers) is this engine's, not an earlier test's
             strange.extensions.context.impl.Context.firstContext = null;
+            typeof(JellyTools.Utils.JBMonoHelper).GetField("_helperGameObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
         /// <summary>Starts the game, logs in as a guest and waits for the mini-game launcher; returns the login.</summary>
@@ -47,7 +44,7 @@ namespace PirateKings.Tests
             return data;
         }
 
-        [Fact(Skip = SecondStartLeak)]
+        [Fact]
         public void LaunchingAMiniGameShowsItsStartPopupThenLoadsItsSceneAdditively()
         {
             using (var server = GameServer.Start())
@@ -61,7 +58,7 @@ namespace PirateKings.Tests
             }
         }
 
-        [Fact(Skip = SecondStartLeak)]
+        [Fact]
         public void PickingEggsUntilTheGameEndsThenClaimingPaysTheServersPrize()
         {
             using (var server = GameServer.Start())
