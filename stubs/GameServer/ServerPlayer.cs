@@ -57,6 +57,11 @@ namespace GameServerStandIn
         // when each timed powerup the player holds ends (by its response field)
         public readonly Dictionary<string, DateTime> PowerupEnds = new Dictionary<string, DateTime>();
 
+        // mini games: the pick-until-fail game offered and not yet claimed ({ Multiplier, Picks, Remaining, PrizeAmount,
+        // MultipliedPrizeAmount }, null if none) and the state of the 3-chests gift a purchase earns (None, UnClaimed, Claimed)
+        public JObject PickUntilFail;
+        public string MgapStatus = "None";
+
         /// <summary>The code others type in to find the player: the public id.</summary>
         public string Code
         {
