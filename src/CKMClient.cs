@@ -47,6 +47,8 @@ public class CKMClient : IDisposable
     private const string GET_CHALLENGES = "GetChallenges";
     private const string GET_CHALLENGE = "GetChallenge";
     private const string CLAIM_CHALLENGE = "ClaimChallenge";
+    private const string GET_TOURNAMENTS = "GetTournaments";
+    private const string CLAIM_TOURNAMENT = "ClaimTournament";
     private const string OPEN_CHEST = "OpenChest";
     private const string COMPLETE_ISLAND = "CompleteIsland";
     private const string ATTACK_RANDOM = "AttackRandom";
@@ -266,6 +268,20 @@ public class CKMClient : IDisposable
     {
         Call(CLAIM_CHALLENGE, new GetChallengeRequest(_secretKey, _sessionToken, _businessToken, challengeId), callback, 0,
              JellyServiceLocator.GameConfig.ChallengesServerAddress);
+    }
+
+    #endregion
+
+    #region Tournaments
+
+    public void GetTournaments(Action<GetTournamentsResponse> callback)
+    {
+        Call(GET_TOURNAMENTS, new GetTournamentsRequest(_secretKey, _sessionToken, _businessToken), callback);
+    }
+
+    public void ClaimTournament(string tournamentId, Action<BaseServerResponse> callback)
+    {
+        Call(CLAIM_TOURNAMENT, new ClaimTournamentRequest(_secretKey, _sessionToken, _businessToken, tournamentId), callback);
     }
 
     #endregion

@@ -65,6 +65,8 @@ namespace GameServerStandIn
                 ["GetChallenges"] = GetChallenges,
                 ["GetChallenge"] = GetChallenge,
                 ["ClaimChallenge"] = ClaimChallenge,
+                ["GetTournaments"] = GetTournaments,
+                ["ClaimTournament"] = ClaimTournament,
                 ["OpenChest"] = OpenChest,
                 ["CompleteIsland"] = CompleteIsland,
                 ["AttackRandom"] = (p, r) => Attack(p, r, null),
@@ -134,6 +136,9 @@ namespace GameServerStandIn
 
         /// <summary>Seconds of the challenge a new player joins (0: no challenge is running).</summary>
         public int NewPlayerChallengeSeconds { get; set; }
+
+        /// <summary>Seconds of a running tournament each new player is in (none when 0).</summary>
+        public int NewPlayerTournamentSeconds { get; set; }
 
         /// <summary>Adds a player who never logged in (another pirate for a test); returns his secret key.</summary>
         public string AddPlayer(string name)
@@ -461,6 +466,10 @@ namespace GameServerStandIn
             {
                 player.ChallengeEnd = now.AddSeconds(NewPlayerChallengeSeconds);
             }
+            if (NewPlayerTournamentSeconds > 0)
+            {
+                player.TournamentEnd = now.AddSeconds(NewPlayerTournamentSeconds);
+            }
             foreach (var powerup in NewPlayerPowerupSeconds)
             {
                 player.PowerupEnds[powerup.Key] = now.AddSeconds(powerup.Value);
@@ -721,6 +730,37 @@ namespace GameServerStandIn
                 return Error(InvalidRequestCode);
             }
             player.ChallengeClaimed = true;
+            return Answer(player, true, new JObject());
+        }
+
+        public const string TournamentId = "tournament_1";
+
+        private static JObject GetTournaments(ServerPlayer player, JObject request)
+        {
+            var tournaments = new JArray();
+            if (player.TournamentEnd.HasValue)
+            {
+                tournaments.Add(new JObject
+                {
+                    ["TournamentId"] = TournamentId,
+                    ["Description"] = "Skull Tournament",
+                    ["RemaningTimeInSec"] = Math.Max(0, (long)(player.TournamentEnd.Value - DateTime.UtcNow).TotalSeconds),
+                    ["IsTournamentClaimed"] = player.TournamentClaimed,
+                    ["ShowTimerBeforeTournamentEndedInSec"] = 3600,
+                    ["TournamentDynamicData"] = new JObject { ["AssetBundleId"] = TournamentId, ["AssetBundleVer"] = 1, ["TournamentActions"] = new JArray() },
+                    ["LeaderboardStatus"] = new JObject { ["LeaderboardId"] = TournamentId + "_lb", ["PlayerScore"] = player.TournamentScore },
+                });
+            }
+            return Answer(player, false, new JObject { ["Tournaments"] = tournaments });
+        }
+
+        private static JObject ClaimTournament(ServerPlayer player, JObject request)
+        {
+            if (!player.TournamentEnd.HasValue || player.TournamentClaimed || (string)request["TournamentId"] != TournamentId)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.TournamentClaimed = true;
             return Answer(player, true, new JObject());
         }
 

@@ -54,6 +54,11 @@ namespace GameServerStandIn
         public long ChallengeScore;
         public bool ChallengeClaimed;
 
+        // the tournament the player is in, if any
+        public DateTime? TournamentEnd;
+        public long TournamentScore;
+        public bool TournamentClaimed;
+
         // when each timed powerup the player holds ends (by its response field)
         public readonly Dictionary<string, DateTime> PowerupEnds = new Dictionary<string, DateTime>();
 

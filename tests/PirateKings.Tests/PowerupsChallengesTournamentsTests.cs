@@ -6,6 +6,9 @@ using PirateKings.Assets.Scripts.Framework.Signals.Powerups;
 using PirateKings.Framework.DataTypes.Challenges;
 using PirateKings.Framework.Services;
 using PirateKings.Framework.Signals.Challenges;
+using PirateKings.Framework.Signals.Tournaments;
+using PirateKings.Framework.DataTypes;
+using PirateKings.Framework.DataTypes.Tournaments;
 using PirateKings.InAppPurchase;
 using Web_Service.ServerObjects.DataObjects;
 using PirateKings.Host;
@@ -130,6 +133,32 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => !challengeService.HasChallenge, 60f), string.Join(", ", server.ReceivedCalls));
                 Assert.Contains("ClaimChallenge", server.ReceivedCalls);
                 Assert.Equal(ChallengeStateType.FinishedAndClaimed, challenge.State);
+            }
+        }
+
+        [Fact]
+        public void TheRunningTournamentIsLoadedItsLeaderboardOpensFromTheCrmPopupAndItsPrizesAreClaimed()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerTournamentSeconds = 3600;
+                LogInAsGuest(server);
+                var tournaments = JellyServiceLocator.GameplayContext.GetInstance<ITournamentsService>();
+                Assert.True(Engine.RunUntil(() => tournaments.IsInitialized, 30f), string.Join(", ", server.ReceivedCalls));
+                Assert.True(tournaments.HasTournaments);
+                Tournament tournament = null;
+                tournaments.GetFirstTournament().Then(t => tournament = t);
+                Assert.Equal(GameServer.TournamentId, tournament.TournamentId);
+                Assert.InRange(tournament.RemainingSeconds, 3500, 3600);
+
+                // what the crm popup's tournament button dispatches
+                JellyServiceLocator.GameplayContext.GetInstance<OpenTournamentLeaderboardFromCrmPopupSignal>().Dispatch();
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.Tournament, 30f));
+
+                // what the ended tournament's claim dispatches
+                JellyServiceLocator.GameplayContext.GetInstance<ClaimTournamentPrizesSignal>().Dispatch(new ClaimTournamentGiftSignalParam());
+                Assert.True(Engine.RunUntil(() => !tournaments.HasTournaments, 60f), string.Join(", ", server.ReceivedCalls));
+                Assert.Contains("ClaimTournament", server.ReceivedCalls);
             }
         }
     }

@@ -1,10 +1,13 @@
+using PirateKings.Framework.Commands.Tournaments;
 using PirateKings.Framework.Services;
+using PirateKings.Framework.Signals.Tournaments;
 
 namespace PirateKings.Framework.BinderHelpers
 {
     /// <summary>
     /// Binds the tournaments feature into the gameplay context: the prize effects of the context view
-    /// (also used when a challenge's prizes are claimed).
+    /// (also used when a challenge's prizes are claimed), the player's tournaments (loaded here), the crm popup's
+    /// leaderboard button and the claim of a tournament's prizes.
     /// </summary>
     public static class TournamentsBindingHelper
     {
@@ -12,6 +15,15 @@ namespace PirateKings.Framework.BinderHelpers
         {
             context.InjectionBinder.Unbind<ITournamentsFxManager>();
             context.InjectionBinder.Bind<ITournamentsFxManager>().ToValue(tournamentsFxManager).ToSingleton();
+
+            context.InjectionBinder.Unbind<ITournamentsService>();
+            context.InjectionBinder.Bind<ITournamentsService>().To<TournamentsService>().ToSingleton();
+            context.AddToDisposablesList<ITournamentsService>();
+
+            context.CommandBinder.Bind<OpenTournamentLeaderboardFromCrmPopupSignal>().To<OpenTournamentLeaderboardFromCrmPopupCommand>();
+            context.CommandBinder.Bind<ClaimTournamentPrizesSignal>().To<ClaimTournamentPrizesCommand>();
+
+            ((TournamentsService)context.InjectionBinder.GetInstance<ITournamentsService>()).Initialize();
         }
     }
 }

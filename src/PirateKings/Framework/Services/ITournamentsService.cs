@@ -12,5 +12,7 @@ namespace PirateKings.Framework.Services
         bool HasTournaments { get; }
 
         IPromise<Tournament> GetFirstTournament();
+
+        IPromise Claim();
     }
 }

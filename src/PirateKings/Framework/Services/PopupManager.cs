@@ -48,6 +48,8 @@ namespace PirateKings.Framework.Services
         [PostConstruct]
         public void PostConstruct()
         {
+            // a new manager (a new game) has no popup open, whatever the last one left
+            IsPopupOpened = false;
             PopupClosedSignal.AddListener(OnPopupClosed);
         }
 
