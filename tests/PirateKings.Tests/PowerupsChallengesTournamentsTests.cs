@@ -161,5 +161,23 @@ namespace PirateKings.Tests
                 Assert.Contains("ClaimTournament", server.ReceivedCalls);
             }
         }
+
+        [Fact]
+        public void TheChallengeCounterShowsForTheRunningChallenge()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerChallengeSeconds = 3600;
+                // a player past the tutorial (the counter stays hidden during it)
+                UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
+                LogInAsGuest(server);
+                var counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>();
+                Assert.NotNull(counter);
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Challenge counter bar is set to RUNNING state. ChallengeId=challenge_1"), 30f));
+
+                Assert.True(counter.IsVisible);
+                // (a tap on it asks for the challenge's asset bundle, which no configured address serves yet)
+            }
+        }
     }
 }
