@@ -64,6 +64,11 @@ namespace strange.extensions.mediation.impl
             if (autoRegisterWithContext && !registeredWithContext)
             {
                 bubbleToContext(this, true, true);
+                // registered late (it had no context above it on Awake): its mediators hear the enable they missed
+                if (registeredWithContext && registeredContext != null)
+                {
+                    registeredContext.EnableView(this);
+                }
             }
         }
 

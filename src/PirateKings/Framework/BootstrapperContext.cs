@@ -5,6 +5,7 @@ using JellyTools.Billing.Interfaces;
 using JellyTools.Configuration;
 using JellyTools.Configuration.Data;
 using JellyTools.Configuration.Interfaces;
+using JellyTools.ShareGame;
 using PirateKings.AnalyticsSenders;
 using PirateKings.Assets.Scripts.Framework.Signals.Billing;
 using PirateKings.Assets.Scripts.Managers;
@@ -67,6 +68,7 @@ namespace PirateKings.Framework
             InjectionBinder.RegisterCrossContextSingleton<UserTrackingManager>();
             InjectionBinder.RegisterCrossContextSingleton<AndroidInputManager>();
             InjectionBinder.RegisterCrossContextSingleton<IPirateKingsFacebook, PirateKingsFacebook>();
+            InjectionBinder.RegisterCrossContextSingleton<IShareGameManager, ShareGameManager>();
             InjectionBinder.RegisterCrossContextSingleton<IIncentiveManager, IncentiveManager>();
             InjectionBinder.RegisterCrossContextSingleton<IAppsflyerManager, AppsflyerManager>();
             InjectionBinder.RegisterCrossContextSingleton<ISpecialOfferBundleDataManager, SpecialOfferBundleDataManager>();
