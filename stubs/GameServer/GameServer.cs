@@ -173,6 +173,19 @@ namespace GameServerStandIn
             lock (_lock) { Invite(Find(fromKey), Find(toKey)); }
         }
 
+        /// <summary>Makes two players maties, as an approved request does (a test's own call).</summary>
+        public void AddFriends(string key, string otherKey)
+        {
+            lock (_lock)
+            {
+                ServerPlayer player = Find(key), friend = Find(otherKey);
+                player.Friends.Add(friend);
+                friend.Friends.Add(player);
+                player.FriendsChanged();
+                friend.FriendsChanged();
+            }
+        }
+
         /// <summary>Has one player send another a shield gift, as SendFourthShield does.</summary>
         public void AddShieldGift(string fromKey, string toKey)
         {

@@ -8,7 +8,10 @@ using PirateKings.Framework.DataTypes;
 using PirateKings.Framework.Services;
 using PirateKings.Framework.Signals.Popups;
 using PirateKings.Framework.Views.FriendsConnector;
+using PirateKings.Framework.Views.FriendsConnect;
+using PirateKings.Assets.Scripts.Framework.Views.Popups;
 using PirateKings.Framework.Views.Gifting;
+using PirateKings.GUI.SendShield;
 using PirateKings.Host;
 using PirateKings.Managers.Friends;
 using PirateKings.Managers.Gifting;
@@ -35,6 +38,8 @@ namespace PirateKings.Tests
             JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
             Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
             Assert.True(Engine.RunUntil(() => loggedIn != null, 120f));
+            // the popup scene comes in after the login
+            Engine.RunSeconds(5f);
             return loggedIn.Key;
         }
 
@@ -47,6 +52,11 @@ namespace PirateKings.Tests
         private static GameObject Badge(Object view, string field)
         {
             return (GameObject)view.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        }
+
+        private static T Field<T>(object view, string field)
+        {
+            return (T)view.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
         }
 
         [Fact]
@@ -83,7 +93,12 @@ namespace PirateKings.Tests
                 Assert.Equal("Bob", friends.Friends.Single().Name);
                 Assert.False(Badge(indicator, "_notificationBadge").activeSelf);
 
-                friends.RemoveFriend(bob);
+                // the my-maties list's delete opens the confirm popup (MyMatiesMediator); its yes removes the matie
+                Get<IPopupManager>().ShowPopup(PopupNamesType.RemoveFriend, new RemoveFriendPopupData(new MyMatiesViewData(friends.Friends.Single())));
+                RemoveFriendPopupView confirm = null;
+                Assert.True(Engine.RunUntil(() => (confirm = Object.FindObjectOfType<RemoveFriendPopupView>()) != null, 30f));
+                Engine.RunFrames(5);
+                confirm.OnYesButtonClicked();
                 Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("RemoveFriend"), 30f));
                 Engine.RunFrames(30);
                 Assert.Empty(friends.Friends);
@@ -102,12 +117,18 @@ namespace PirateKings.Tests
                 Object.FindObjectOfType<AddMatiesView>().OnButtonClick();
                 Assert.Equal(PopupNamesType.InviteMaties, Get<IPopupManager>().LastOpenedPopup);
 
-                var friends = Get<IFriendsManager>();
-                SimplePlayer found = null;
-                friends.GetPlayerByCode(server.CodeOf(bob), p => found = p);
-                Assert.True(Engine.RunUntil(() => found != null, 30f));
-                Assert.Equal("Bob", found.Name);
-                friends.SendFriendRequest(found);
+                InviteMatiesPopupView invite = null;
+                Assert.True(Engine.RunUntil(() => (invite = Object.FindObjectOfType<InviteMatiesPopupView>()) != null, 30f));
+                Engine.RunFrames(5);
+                invite.AddFriendByCodeClickedFromUI();
+                InsertFriendCodePopupView byCode = null;
+                Assert.True(Engine.RunUntil(() => (byCode = Object.FindObjectOfType<InsertFriendCodePopupView>()) != null, 30f));
+                Engine.RunFrames(5);
+                Field<UnityEngine.UI.InputField>(byCode, "_inputField").text = server.CodeOf(bob);
+                byCode.SearchButtonClickedFromUI();
+                Assert.True(Engine.RunUntil(() => Field<SimplePlayer>(byCode, "_invitedPlayer") != null, 30f));
+                Assert.Equal("Bob", Field<SimplePlayer>(byCode, "_invitedPlayer").Name);
+                byCode.SendRequestButtonClickedFromUI();
 
                 Assert.True(Engine.RunUntil(() => server.HasFriendRequest(me, bob), 30f));
             }
@@ -149,14 +170,28 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogIn(server);
+                string me = LogIn(server);
                 string bob = server.AddPlayer("Bob");
+                server.AddFriends(me, server.AddPlayer("Anne"));
+                server.AddFriends(me, bob);
+                var friends = Get<IFriendsManager>();
+                friends.LoadFriends();
+                Assert.True(Engine.RunUntil(() => friends.Friends.Count == 2, 30f));
 
                 JellyServiceLocator.GameplayEventBus.ReportShieldsAtMax();
                 Object.FindObjectOfType<SendFourthShieldTabView>().ButtonClickedHandler();
                 Assert.Equal(PopupNamesType.SendFourthShield, Get<IPopupManager>().LastOpenedPopup);
+                SendShieldToFriendView popup = null;
+                Assert.True(Engine.RunUntil(() => (popup = Object.FindObjectOfType<SendShieldToFriendView>()) != null, 30f));
+                Engine.RunFrames(5);
 
-                Get<SendFourthShieldSignal>().Dispatch(bob);
+                // the search narrows the list to Bob, who is picked and sent the shield
+                popup.OnSearchFriendsTextChange("Bo");
+                Assert.True(Engine.RunUntil(() => popup.AppliedFilter == "Bo", 30f));
+                var bobItem = Field<List<ShieldGiftFriend>>(popup, "_friends").Single(f => f.IncludedInFilter("Bo"));
+                Assert.Equal("Bob", bobItem.Name);
+                bobItem.Select();
+                popup.OnSendShieldButtonClicked();
                 Assert.True(Engine.RunUntil(() => server.UnclaimedGifts(bob) == 1, 30f));
             }
         }
