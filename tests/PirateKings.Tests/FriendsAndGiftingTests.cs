@@ -107,7 +107,7 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void AddMatiesOpensTheInvitePopupAndAPlayerFoundByCodeGetsARequest()
+        public void AddMatiesOpensTheInvitePopupWhereAPlayerFoundByCodeGetsARequestAndFacebookDisconnectGoesBackToThePreloader()
         {
             using (var server = GameServer.Start())
             {
@@ -131,6 +131,15 @@ namespace PirateKings.Tests
                 byCode.SendRequestButtonClickedFromUI();
 
                 Assert.True(Engine.RunUntil(() => server.HasFriendRequest(me, bob), 30f));
+
+                // the Facebook disconnect popup's disconnect logs out of Facebook and takes the game back to the preloader
+                Assert.Null(GameObject.Find("Preloader"));
+                Get<IPopupManager>().ShowPopup(PopupNamesType.FacebookDisconnect);
+                FacebookDisconnectPopupView disconnect = null;
+                Assert.True(Engine.RunUntil(() => (disconnect = Object.FindObjectOfType<FacebookDisconnectPopupView>()) != null, 30f));
+                Engine.RunFrames(5);
+                disconnect.DisconnectButtonClicked();
+                Assert.True(Engine.RunUntil(() => GameObject.Find("Preloader") != null, 30f));
             }
         }
 
