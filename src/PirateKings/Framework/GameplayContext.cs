@@ -366,6 +366,10 @@ namespace PirateKings.Framework
     private void BindSignals()
     {
       InjectionBinder.Bind<CompleteIslandSignal>().ToSingleton();
+      // the free chest popup (popup context) and the avatars page (this context) share the reward's signals
+      InjectionBinder.Bind<IncentivePirateAvatarRewardSequenceSignal>().ToSingleton().CrossContext();
+      InjectionBinder.Bind<ChestRewardAnimationEndedSignal>().ToSingleton().CrossContext();
+      InjectionBinder.Bind<WoodenChestIdleEndSignal>().ToSingleton().CrossContext();
       InjectionBinder.Bind<ShareGameSignal>().ToSingleton();
       InjectionBinder.Bind<SideMenuOpenStartSignal>().ToSingleton();
       InjectionBinder.Bind<SideMenuClosedSignal>().ToSingleton();

@@ -1,0 +1,71 @@
+using System.Reflection;
+using GameServerStandIn;
+using JellyTools;
+using PirateKings.Framework.Mediators;
+using PirateKings.Framework.Signals.IncentiveReward;
+using PirateKings.Game.MyPirateAvatar.AnimationBehaviours;
+using PirateKings.Game.MyPirateAvatar.VisualBehaviours;
+using PirateKings.Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace PirateKings.Tests
+{
+    /// <summary>Rewards while logged in and the animation events that carry them: a rewarded pirate avatar revealed.</summary>
+    public class RewardsAndAnimationTests : EngineTest
+    {
+        public RewardsAndAnimationTests()
+        {
+            SaveManager.LoadPlayerPrefs();
+        }
+
+        private static LoginResponse LogInAsGuest(GameServer server)
+        {
+            StartTests.StartGame(server);
+            LoginResponse loggedIn = null;
+            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
+            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
+            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
+            return loggedIn;
+        }
+
+        [Fact]
+        public void ARewardedPirateAvatarIsRevealedAndTheAnimatorsRevealStateEndsTheSequence()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = LogInAsGuest(server);
+
+                // the avatars page in the gameplay context's hierarchy, its animator holding the reveal state with the game's behaviour
+                var page = new GameObject("MyPirateAvatars");
+                page.SetActive(false);
+                var animator = page.AddComponent<Animator>();
+                animator.AddState("Idle", 0f, null);
+                animator.AddState("RevealNew", 0.5f, "Idle");
+                animator.AddTransition("Idle", "RevealNew", "RevealNew");
+                animator.AddStateBehaviour<NewAvatarReveal>("RevealNew");
+                var sequence = page.AddComponent<PirateAvatarReceivedSequenceManager>();
+                typeof(PirateAvatarReceivedSequenceManager).GetField("_animator", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sequence, animator);
+                page.AddComponent<MyPirateAvatarsView>();
+                page.transform.SetParent(Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform, false);
+                page.SetActive(true);
+                Assert.True(Engine.RunUntil(() => page.GetComponent<MyPirateAvatarsMediator>() != null, 10f));
+
+                bool? finished = null;
+                bool revealed = false;
+                sequence.AvatarRevealAnimationFinished += success => { finished = success; revealed = animator.GetCurrentAnimatorStateInfo(0).IsName("RevealNew"); };
+                // the free chest popup's claim: the video prize is an avatar
+                string avatar = loggedIn.PlayerMetaData.PirateAvatar;
+                var signal = JellyServiceLocator.GameplayContext.GetInstance<IncentivePirateAvatarRewardSequenceSignal>();
+                signal.Configure(new VideoBonusClaimResponse { Prize = new ChestPrizeResponse { BuyChestResponse = new global::Assets.Scripts.Web_Service.ServerObjects.Responses.BuyPirateAvatarResponse { IsNew = true, PirateAvatar = avatar } } });
+                signal.Dispatch();
+
+                Assert.True(Engine.RunUntil(() => finished != null, 60f));
+                Assert.True(finished.Value);
+                Assert.True(revealed); // the end came from the reveal state exiting: its behaviour reported it
+                Assert.Equal(avatar, sequence.CurrentSequence.PirateAvatar);
+            }
+        }
+    }
+}
