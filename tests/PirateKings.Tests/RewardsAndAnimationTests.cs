@@ -67,5 +67,46 @@ namespace PirateKings.Tests
                 Assert.Equal(avatar, sequence.CurrentSequence.PirateAvatar);
             }
         }
+        private static T UnderGameplayContext<T>(string name, System.Action<GameObject> before = null) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var view = go.AddComponent<T>();
+            if (before != null) before(go);
+            go.transform.SetParent(Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform, false);
+            go.SetActive(true);
+            return view;
+        }
+
+        private static void SetField(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+        }
+
+        [Fact]
+        public void OpeningTheSideMenuHidesTheHudIndicatorsAndClosingItShowsThemAgain()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                var controller = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().MainMenuController;
+                // the main menu and the HUD's indicators in the gameplay context's hierarchy
+                var menu = UnderGameplayContext<PirateKings.Framework.Views.MainMenuView>("MainMenu", go => SetField(go.GetComponent<PirateKings.Framework.Views.MainMenuView>(), "_mainMenuController", controller));
+                var indicators = UnderGameplayContext<PirateKings.Framework.Views.GameIndicatorsView>("GameIndicators", go => SetField(go.GetComponent<PirateKings.Framework.Views.GameIndicatorsView>(), "_indicatorsAnimator", go.AddComponent<Animator>()));
+                Assert.True(Engine.RunUntil(() => menu.GetComponent<MainMenuMediator>() != null && indicators.GetComponent<PirateKings.Framework.Mediators.GameIndicatorsMediator>() != null, 10f));
+                indicators.SetVisible(true);
+
+                // the side menu's tab (its click handler, set on the button in the scene)
+                controller.ToggleSideMenu();
+                Engine.RunUntil(() => false, 1f);
+                Assert.True(controller.IsSideMenuOpen);
+                Assert.False(indicators.IsVisible);
+
+                controller.ToggleSideMenu();
+                Engine.RunUntil(() => false, 1f);
+                Assert.False(controller.IsSideMenuOpen);
+                Assert.True(indicators.IsVisible);
+            }
+        }
     }
 }
