@@ -412,6 +412,7 @@ namespace GameServerStandIn
                 ["premium_slot_tokens_amount"] = 3,
                 ["rate_us_popup_level"] = 2,
                 ["completed_island_unlock_level"] = 2,
+                ["is_wooden_chest_enabled_v277"] = true, // the free wooden chest for a rewarded video
                 ["jdp_featureflag"] = true, // the JDP (Mixpanel) sender is on: its events go to JdpEventsUrl2 here
             };
         }

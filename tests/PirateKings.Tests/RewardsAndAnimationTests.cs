@@ -108,5 +108,19 @@ namespace PirateKings.Tests
                 Assert.True(indicators.IsVisible);
             }
         }
+        [Fact]
+        public void WithNoVideoToShowTheSideMenusFreeChestButtonHidesItself()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                // the side menu's free chest button, in the gameplay scene; the ad service stand-in has no video to show
+                Transform button = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform.Find("MenuFreeChestVideoButtonView");
+                Assert.NotNull(button);
+                Assert.True(Engine.RunUntil(() => button.GetComponent<MenuFreeChestVideoButtonMediator>() != null, 10f));
+                Assert.False(JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Managers.IncentiveManager.IIncentiveManager>().IsVideosAvailable);
+                Assert.False(button.gameObject.activeSelf);
+            }
+        }
     }
 }
