@@ -48,6 +48,8 @@ namespace PirateKings.Framework.Services
         [PostConstruct]
         public void PostConstruct()
         {
+            // a new game's popup manager: no popup is open yet (the flag is static)
+            IsPopupOpened = false;
             PopupClosedSignal.AddListener(OnPopupClosed);
         }
 
