@@ -1,0 +1,81 @@
+using GameServerStandIn;
+using JellyTools;
+using PirateKings.Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using JellyTools.Billing;
+using JellyTools.Billing.Misc;
+using PirateKings.Framework.Services.Billing;
+using JellyTools.Billing.Engines.NativeStoreEngine;
+
+namespace PirateKings.Tests
+{
+    /// <summary>The message and small popups, reached from the running game.</summary>
+    public class MessagePopupTests : EngineTest
+    {
+        public MessagePopupTests()
+        {
+            SaveManager.LoadPlayerPrefs();
+        }
+
+        private static void LogIn(GameServer server)
+        {
+            PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
+            StartTests.StartGame(server);
+            LoginResponse loggedIn = null;
+            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
+            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
+            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f));
+            Engine.RunSeconds(5f);
+        }
+
+        [Fact]
+        public void SpinningWithNoSpinsShowsTheOutOfSpinsPopupCountingDownToTheNextSpins()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.SetNewPlayerSpins(0, 600);
+                LogIn(server);
+                Assert.True(Engine.RunUntil(() => ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 60f));
+                Assert.False(Wheel.Instance.Spin(false));
+                var popup = GUIManager.Instance.OutOfSpinsPopup;
+                Assert.True(Engine.RunUntil(() => popup.IsOpen, 30f));
+                Engine.RunSeconds(2f);
+                Assert.Matches("09:5[0-9]", GetText(popup, "_spinWaitTime"));
+                Assert.Equal("+100", GetText(popup, "_amount"));
+
+                NativeStoreBillingEngine.AnswersPaid = true;
+                try
+                {
+                    PayReceipts(server);
+                    popup.ConfirmAction();
+                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Spins == 100, 60f));
+                    Assert.True(Engine.RunUntil(() => !popup.IsOpen, 30f));
+                }
+                finally
+                {
+                    NativeStoreBillingEngine.AnswersPaid = false;
+                }
+            }
+        }
+
+        /// <summary>The server takes the app store's receipts as paid.</summary>
+        private static void PayReceipts(GameServer server)
+        {
+            ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).BillingManager.ProductProgressUpdatedEvent += args =>
+            {
+                if (args.ProgressState == PurchaseProgressStateType.PurchaseSuccessful)
+                {
+                    server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
+                }
+            };
+        }
+
+        private static string GetText(object popup, string field)
+        {
+            var f = popup.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            return ((UnityEngine.UI.Text)f.GetValue(popup)).text;
+        }
+    }
+}
