@@ -4,6 +4,7 @@ using PirateKings.Host;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using PirateKings.Assets.Scripts.Framework.Services.Billing;
 using JellyTools.Billing;
 using JellyTools.Billing.Misc;
 using PirateKings.Framework.Services.Billing;
@@ -57,6 +58,43 @@ namespace PirateKings.Tests
                 {
                     NativeStoreBillingEngine.AnswersPaid = false;
                 }
+            }
+        }
+
+        private static BaseServerResponse NotEnoughCash(params NewsItem[] news)
+        {
+            return new BaseServerResponse { ErrorCode = ErrorCodeType.NotEnoughCash, News = news };
+        }
+
+        [Fact]
+        public void NotEnoughCashOffersTheSmallestOutOfCashPackageCoveringTheMissingCash()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                Assert.True(Engine.RunUntil(() => ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 60f));
+                Assert.False(OutOfCashPurchaseResponseUtil.CheckPurchaseResponse(NotEnoughCash(), 100000, PopupTrigger.None));
+                var popup = GUIManager.Instance.OutOfCashPopup;
+                Assert.True(Engine.RunUntil(() => popup.IsOpen, 30f));
+                Assert.Equal("cash_200000", OutOfCashPurchaseResponseUtil.OutOfCashProduct.ID);
+                var amount = (TMPro.TextMeshProUGUI)popup.GetType().GetField("_amount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(popup);
+                Assert.Equal("+200,000", amount.text);
+            }
+        }
+
+        [Fact]
+        public void NotEnoughCashAfterATheftShowsWhoStoleHowMuch()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                var theft = new NewsItem { Type = NewsType.Steal, ByWhom = new SimplePlayer { Name = "Blackbeard" }, StealData = new StealNewsData { StolenAmount = 12345 } };
+                Assert.False(OutOfCashPurchaseResponseUtil.CheckPurchaseResponse(NotEnoughCash(theft), 100000, PopupTrigger.None));
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PirateKings.Framework.Views.OutOfCashTheftPopupView>() != null, 30f));
+                var view = Object.FindObjectOfType<PirateKings.Framework.Views.OutOfCashTheftPopupView>();
+                var text = (UnityEngine.UI.Text)view.GetType().GetField("_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+                Assert.True(Engine.RunUntil(() => text.text != "", 30f));
+                Assert.Equal("Blackbeard stole $12,345 from you!", text.text);
             }
         }
 
