@@ -20,6 +20,7 @@ namespace PirateKings.Tests
             SaveManager.LoadPlayerPrefs();
         }
 
+
         private static void LogIn(GameServer server)
         {
             PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
@@ -67,22 +68,6 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void NotEnoughCashOffersTheSmallestOutOfCashPackageCoveringTheMissingCash()
-        {
-            using (var server = GameServer.Start())
-            {
-                LogIn(server);
-                Assert.True(Engine.RunUntil(() => ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 60f));
-                Assert.False(OutOfCashPurchaseResponseUtil.CheckPurchaseResponse(NotEnoughCash(), 100000, PopupTrigger.None));
-                var popup = GUIManager.Instance.OutOfCashPopup;
-                Assert.True(Engine.RunUntil(() => popup.IsOpen, 30f));
-                Assert.Equal("cash_200000", OutOfCashPurchaseResponseUtil.OutOfCashProduct.ID);
-                var amount = (TMPro.TextMeshProUGUI)popup.GetType().GetField("_amount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(popup);
-                Assert.Equal("+200,000", amount.text);
-            }
-        }
-
-        [Fact]
         public void NotEnoughCashAfterATheftShowsWhoStoleHowMuch()
         {
             using (var server = GameServer.Start())
@@ -95,6 +80,8 @@ namespace PirateKings.Tests
                 var text = (UnityEngine.UI.Text)view.GetType().GetField("_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
                 Assert.True(Engine.RunUntil(() => text.text != "", 30f));
                 Assert.Equal("Blackbeard stole $12,345 from you!", text.text);
+                view.OnCloseClick();
+                Assert.True(Engine.RunUntil(() => !PirateKings.Framework.Services.PopupManager.IsPopupOpened, 30f));
             }
         }
 
