@@ -433,6 +433,17 @@ namespace GameServerStandIn
             };
         }
 
+        /// <summary>The out-of-cash offers: two cash items.</summary>
+        private static JObject CashPackage()
+        {
+            var items = new JArray();
+            foreach (var amount in new[] { 200000, 50000 })
+            {
+                items.Add(new JObject { ["ID"] = "cash_" + amount, ["ExternalId"] = "pk.cash." + amount, ["Type"] = "Cash", ["Amount"] = amount, ["PriceTier"] = amount / 50000 * 0.99f });
+            }
+            return new JObject { ["ID"] = "cash_package", ["Items"] = items };
+        }
+
         /// <summary>The store items of the timed powerups and the faster miners (GetPowerups names them by ID).</summary>
         private static JObject PowerupsPackage()
         {
@@ -528,6 +539,7 @@ namespace GameServerStandIn
                 ["BetWheelsData"] = new JObject(),
                 ["RepairItemPriceModifier"] = 0.5f,
                 ["OutOfSpinsPremiumPackage"] = SpinsPackage(),
+                ["OutOfCashPremiumPackage"] = CashPackage(),
                 ["PowerupsPremiumPackage"] = PowerupsPackage(),
             });
         }

@@ -68,6 +68,22 @@ namespace PirateKings.Tests
         }
 
         [Fact]
+        public void NotEnoughCashOffersTheSmallestOutOfCashPackageCoveringTheMissingCash()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                Assert.True(Engine.RunUntil(() => ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 60f));
+                Assert.False(OutOfCashPurchaseResponseUtil.CheckPurchaseResponse(NotEnoughCash(), 100000, PopupTrigger.None));
+                var popup = GUIManager.Instance.OutOfCashPopup;
+                Assert.True(Engine.RunUntil(() => popup.IsOpen, 30f));
+                Assert.Equal("cash_200000", OutOfCashPurchaseResponseUtil.OutOfCashProduct.ID);
+                var amount = (TMPro.TextMeshProUGUI)popup.GetType().GetField("_amount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(popup);
+                Assert.Equal("+200,000", amount.text);
+            }
+        }
+
+        [Fact]
         public void NotEnoughCashAfterATheftShowsWhoStoleHowMuch()
         {
             using (var server = GameServer.Start())

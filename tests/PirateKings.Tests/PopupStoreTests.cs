@@ -60,7 +60,7 @@ namespace PirateKings.Tests
                     if (serverDown) server.Stop();
                 }
             };
-            var item = shop.PremiumItemsHandler.PremiumItemsByInternalId.Values.First();
+            var item = shop.GetPremiumItemByInternalId("spins_100");
             BuyProductResultType? result = null;
             shop.BuyProduct(new BuyProductRequest(item.ExternalId, item.ID, PurchaseTriggerType.Store)).Then(r => { result = r; });
             Engine.RunUntil(() => result != null, 60f);
