@@ -101,6 +101,22 @@ namespace PirateKings.Tests
             }
         }
 
+        [Fact]
+        public void TheTopBarStoreButtonOpensThePremiumStore()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                var store = Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.TopWoodBar.TopWoodBarView>().GetContent(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.PremiumStore);
+                Assert.False(store.activeInHierarchy);
+                Object.FindObjectOfType<TopBarStoreButton>().OnButtonClicked();
+                var woodBar = JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Assets.Scripts.GUI.TopWoodBar.ITopWoodBar>();
+                Assert.True(Engine.RunUntil(() => woodBar.IsOpen, 30f));
+                Assert.Equal(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.PremiumStore, woodBar.LastContentType);
+                Assert.True(store.activeInHierarchy);
+            }
+        }
+
         /// <summary>The server takes the app store's receipts as paid.</summary>
         private static void PayReceipts(GameServer server)
         {
