@@ -32,7 +32,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                server.SetNewPlayerSpins(40, 2);
+                server.SetNewPlayerSpins(40, 5);
                 LoginResponse loggedIn = LogInAsGuest(server);
                 GameManager game = GameManager.Instance;
                 Assert.Equal(40, game.Spins);
