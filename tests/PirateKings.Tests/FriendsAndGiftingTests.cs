@@ -33,11 +33,7 @@ namespace PirateKings.Tests
         /// <summary>Starts the game as the host does and logs in as a guest; returns the player's secret key.</summary>
         private static string LogIn(GameServer server)
         {
-            StartTests.StartGame(server);
-            LoginResponse loggedIn = null;
-            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
-            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
-            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f));
+            LoginResponse loggedIn = StartTests.LogInAsGuest(server);
             // the popup scene comes in after the login
             Engine.RunSeconds(5f);
             return loggedIn.Key;

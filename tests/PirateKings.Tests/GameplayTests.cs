@@ -17,23 +17,13 @@ namespace PirateKings.Tests
             SaveManager.LoadPlayerPrefs();
         }
 
-        private static LoginResponse LogInAsGuest(GameServer server)
-        {
-            StartTests.StartGame(server);
-            LoginResponse loggedIn = null;
-            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
-            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
-            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
-            return loggedIn;
-        }
-
         [Fact]
         public void SpinsComeBackOverTimeWhenTheServerSaysTheNextOnesAreDue()
         {
             using (var server = GameServer.Start())
             {
                 server.SetNewPlayerSpins(40, 5);
-                LoginResponse loggedIn = LogInAsGuest(server);
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 GameManager game = GameManager.Instance;
                 Assert.Equal(40, game.Spins);
 
@@ -53,7 +43,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
                 GameManager.Instance.MinPauseMinutesReconnect = 0.01f;
 
                 LoginResponse again = null;
@@ -73,7 +63,7 @@ namespace PirateKings.Tests
             using (var server = GameServer.Start())
             {
                 string attacker = server.AddPlayer("Blackbeard");
-                LoginResponse loggedIn = LogInAsGuest(server);
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 server.Attack(attacker, loggedIn.Key, "Ship");
 
                 // the next server answer (here the leaderboard's) brings the news
@@ -97,7 +87,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LoginResponse loggedIn = LogInAsGuest(server);
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 // the island shop's last purchase completes the island and dispatches the signal with the scene's objects
                 server.BuildIsland(loggedIn.Key);
                 int level = loggedIn.Island.Level;
@@ -126,7 +116,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LoginResponse loggedIn = LogInAsGuest(server);
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 long cash = loggedIn.PlayerState.Cash;
 
                 // the wheel's attack result: a random pirate and his island
@@ -148,7 +138,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LoginResponse loggedIn = LogInAsGuest(server);
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 long cash = loggedIn.PlayerState.Cash;
                 TreasureChest chest = TreasureChest.Instance;
                 Assert.True(chest.IsReady);
@@ -174,7 +164,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
                 var quests = JellyServiceLocator.QuestsManager;
                 Assert.True(Engine.RunUntil(() => quests.IsInitialized, 60f));
 

@@ -25,11 +25,7 @@ namespace PirateKings.Tests
 
         private static void LogIn(GameServer server)
         {
-            StartTests.StartGame(server);
-            LoginResponse loggedIn = null;
-            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
-            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
-            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f));
+            StartTests.LogInAsGuest(server);
             Engine.RunSeconds(5f);
         }
 

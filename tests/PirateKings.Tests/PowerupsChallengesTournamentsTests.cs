@@ -25,23 +25,13 @@ namespace PirateKings.Tests
             SaveManager.LoadPlayerPrefs();
         }
 
-        private static LoginResponse LogInAsGuest(GameServer server)
-        {
-            StartTests.StartGame(server);
-            LoginResponse loggedIn = null;
-            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
-            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
-            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
-            return loggedIn;
-        }
-
         [Fact]
         public void ATimedSpinCapPowerupRaisesTheSpinBarCapUntilItRunsOut()
         {
             using (var server = GameServer.Start())
             {
                 server.NewPlayerPowerupSeconds["SpinBarCapPowerup"] = 10;
-                LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
 
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.SpinCap), 10f),
                     string.Join(", ", server.ReceivedCalls));
@@ -67,7 +57,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized, 10f));
 
                 PowerupType? failed = null;
@@ -90,7 +80,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized, 10f));
 
                 bool? watched = null;
@@ -115,7 +105,7 @@ namespace PirateKings.Tests
             using (var server = GameServer.Start())
             {
                 server.NewPlayerChallengeSeconds = 3600;
-                LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
                 var challengeService = JellyServiceLocator.GameplayContext.GetInstance<IChallengeService>();
                 Assert.True(Engine.RunUntil(() => challengeService.IsInitialized, 30f));
                 Assert.True(challengeService.HasChallenge);
@@ -142,7 +132,7 @@ namespace PirateKings.Tests
             using (var server = GameServer.Start())
             {
                 server.NewPlayerTournamentSeconds = 3600;
-                LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
                 var tournaments = JellyServiceLocator.GameplayContext.GetInstance<ITournamentsService>();
                 Assert.True(Engine.RunUntil(() => tournaments.IsInitialized, 30f), string.Join(", ", server.ReceivedCalls));
                 Assert.True(tournaments.HasTournaments);
@@ -170,7 +160,7 @@ namespace PirateKings.Tests
                 server.NewPlayerChallengeSeconds = 3600;
                 // a player past the tutorial (the counter stays hidden during it)
                 UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
-                LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
                 var counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>();
                 Assert.NotNull(counter);
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Challenge counter bar is set to RUNNING state. ChallengeId=challenge_1"), 30f));

@@ -20,22 +20,12 @@ namespace PirateKings.Tests
             SaveManager.LoadPlayerPrefs();
         }
 
-        private static LoginResponse LogInAsGuest(GameServer server)
-        {
-            StartTests.StartGame(server);
-            LoginResponse loggedIn = null;
-            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
-            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
-            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
-            return loggedIn;
-        }
-
         [Fact]
         public void ARewardedPirateAvatarIsRevealedAndTheAnimatorsRevealStateEndsTheSequence()
         {
             using (var server = GameServer.Start())
             {
-                LoginResponse loggedIn = LogInAsGuest(server);
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
 
                 // the avatars page in the gameplay context's hierarchy, its animator holding the reveal state with the game's behaviour
                 var page = new GameObject("MyPirateAvatars");
@@ -88,7 +78,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
                 var controller = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().MainMenuController;
                 // the main menu and the HUD's indicators in the gameplay context's hierarchy
                 var menu = UnderGameplayContext<PirateKings.Framework.Views.MainMenuView>("MainMenu", go => SetField(go.GetComponent<PirateKings.Framework.Views.MainMenuView>(), "_mainMenuController", controller));
@@ -113,7 +103,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
                 // the side menu's free chest button, in the gameplay scene; the ad service stand-in has no video to show
                 Transform button = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform.Find("MenuFreeChestVideoButtonView");
                 Assert.NotNull(button);

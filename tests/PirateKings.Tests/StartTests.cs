@@ -24,17 +24,23 @@ namespace PirateKings.Tests
             Engine.LoadFirstScene();
         }
 
+        /// <summary>Starts the game and logs in a new player with the first-run guest button, as a user does.</summary>
+        internal static LoginResponse LogInAsGuest(GameServer server)
+        {
+            StartGame(server);
+            LoginResponse loggedIn = null;
+            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
+            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
+            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
+            return loggedIn;
+        }
+
         [Fact]
         public void ANewPlayerLogsInAsGuestAndReachesTheRunningGame()
         {
             using (var server = GameServer.Start())
             {
-                StartGame(server);
-                LoginResponse loggedIn = null;
-                JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
-
-                Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
-                Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
+                LoginResponse loggedIn = LogInAsGuest(server);
 
                 Assert.Contains("Login", server.ReceivedCalls);
                 Assert.True(Object.FindObjectOfType<GameManager>().IsInit);

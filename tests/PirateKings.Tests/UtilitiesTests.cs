@@ -17,22 +17,12 @@ namespace PirateKings.Tests
             SaveManager.LoadPlayerPrefs();
         }
 
-        private static LoginResponse LogIn(GameServer server)
-        {
-            StartTests.StartGame(server);
-            LoginResponse loggedIn = null;
-            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
-            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
-            Assert.True(Engine.RunUntil(() => loggedIn != null, 120f), string.Join(", ", server.ReceivedCalls));
-            return loggedIn;
-        }
-
         [Fact]
         public void TheSessionEventReachesTheMixpanelAndSqsAddresses()
         {
             using (var server = GameServer.Start())
             {
-                LogIn(server);
+                StartTests.LogInAsGuest(server);
                 Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("SQSTracking") && server.ReceivedCalls.Contains("jdp"), 30f),
                     string.Join(", ", server.ReceivedCalls));
                 Assert.True(AnalyticsManager.SuperProperties.Count > 0);
@@ -44,7 +34,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogIn(server);
+                StartTests.LogInAsGuest(server);
                 // the steps after the login (login complete, loading the main scene, game loaded) follow it
                 Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Skip(server.ReceivedCalls.IndexOf("Login")).Count(call => call == "CloudAnalytics") >= 2, 30f),
                     string.Join(", ", server.ReceivedCalls));
@@ -58,7 +48,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogIn(server);
+                StartTests.LogInAsGuest(server);
                 var music = GameObject.Find("Music source").GetComponent<AudioSource>();
 
                 Assert.True(music.isPlaying);
@@ -73,7 +63,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LoginResponse loggedIn = LogIn(server);
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 var engine = new JaldeLia.TestingAutomation.Queries.QueryEngine();
                 engine.RegisterExtendedQueryHandler(new PirateKings.Assets.UnityTestingAutomation.GameSpecific.ScoreExtendedQueryHandler());
 
@@ -100,7 +90,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogIn(server);
+                StartTests.LogInAsGuest(server);
                 var atlas = AtlasManager.Instance;
 
                 // 4 columns of 5 rows: avatar 5 is the 6th cell, second column of the second row
@@ -116,7 +106,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LogIn(server);
+                StartTests.LogInAsGuest(server);
                 var log = new System.Collections.Generic.List<string>();
                 System.Action<JellyTools.Logs.LogLevelType, string> listener = (level, text) => log.Add(text);
                 JellyTools.Logs.JellyLog.ReceivedLog += listener;
