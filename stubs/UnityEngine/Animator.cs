@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine API: Animator (keeps its parameters and current state; entering a state calls the
-// StateMachineBehaviours added to it), AnimatorStateInfo, StateMachineBehaviour, RuntimeAnimatorController, the legacy
-// Animation/AnimationState/AnimationClip, and AnimationCurve/Keyframe. Nothing is animated.
+// StateMachineBehaviours added to it; a state's clip sends its animation events), AnimatorStateInfo,
+// StateMachineBehaviour, RuntimeAnimatorController, the legacy Animation/AnimationState/AnimationClip, and
+// AnimationCurve/Keyframe. Nothing is animated.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -76,6 +77,13 @@ namespace UnityEngine
             public string next;
         }
 
+        class ClipEvent
+        {
+            public string state;
+            public float time;
+            public string function;
+        }
+
         class Transition
         {
             public string from;
@@ -87,6 +95,7 @@ namespace UnityEngine
         readonly List<StateBehaviour> behaviours = new List<StateBehaviour>();
         readonly List<StateDef> states = new List<StateDef>();
         readonly List<Transition> transitions = new List<Transition>();
+        readonly List<ClipEvent> clipEvents = new List<ClipEvent>();
         AnimatorStateInfo current;
         AnimatorStateInfo previous;
 
@@ -194,6 +203,13 @@ namespace UnityEngine
             transitions.Add(new Transition { from = fromState, parameter = parameter, to = toState });
         }
 
+        /// <summary>Stand-in (scene builders), the controller's data: an animation event of the state's clip; when the state
+        /// reaches time seconds, functionName is sent (SendMessage) to the Animator's object.</summary>
+        public void AddAnimationEvent(string stateName, float time, string functionName)
+        {
+            clipEvents.Add(new ClipEvent { state = stateName, time = time, function = functionName });
+        }
+
         /// <summary>Stand-in (host/tests): the current state exits and the named state is entered (length in seconds;
         /// negative: the length given by AddState, else 1).</summary>
         public void EnterState(string stateName, float length = -1f, float normalizedTime = 0f)
@@ -279,6 +295,7 @@ namespace UnityEngine
         {
             states.AddRange(((Animator)original).states);
             transitions.AddRange(((Animator)original).transitions);
+            clipEvents.AddRange(((Animator)original).clipEvents);
             foreach (var sb in ((Animator)original).behaviours)
             {
                 var copy = ScriptableObject.CreateInstance(sb.behaviour.GetType());
@@ -291,7 +308,13 @@ namespace UnityEngine
         {
             FollowTransitions();
             if (current.stateName == null) return;
+            float from = current.stateTime;
             current.stateTime += dt;
+            string state = current.stateName;
+            foreach (var e in clipEvents.Where(e => e.state == state && e.time >= from && e.time < current.stateTime).ToArray())
+            {
+                gameObject.SendMessage(e.function);
+            }
             foreach (var b in For(current.stateName))
             {
                 b.OnStateUpdate(this, current, 0);

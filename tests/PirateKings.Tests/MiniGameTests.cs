@@ -3,6 +3,7 @@ using JellyTools;
 using PirateKings.Framework.DataTypes.MiniGames;
 using PirateKings.Framework.DataTypes.MiniGames.PickUntilFail;
 using PirateKings.Framework.Helpers;
+using PirateKings.Framework.Signals.MiniGames;
 using PirateKings.Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,10 +18,6 @@ namespace PirateKings.Tests
         public MiniGameTests()
         {
             SaveManager.LoadPlayerPrefs();
-            // a fresh engine: the first context (owner of the cross-context bindings) is the one this run makes, and the
-            // per-frame helper (whose frames drive the animator watchers) is this engine's, not an earlier test's
-            strange.extensions.context.impl.Context.firstContext = null;
-            typeof(JellyTools.Utils.JBMonoHelper).GetField("_helperGameObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
         /// <summary>Starts the game, logs in as a guest and waits for the mini-game launcher; returns the login.</summary>
@@ -45,7 +42,7 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void LaunchingAMiniGameShowsItsStartPopupThenLoadsItsSceneAdditively()
+        public void LaunchingAMiniGameLoadsItsSceneAdditivelyAfterTheStartPopupAndUnloadsItAfterTheEndPopup()
         {
             using (var server = GameServer.Start())
             {
@@ -55,6 +52,13 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByBuildIndex(6).isLoaded, 30f));
                 Assert.True(SceneManager.GetSceneByBuildIndex(5).isLoaded);
                 Assert.True(JellyServiceLocator.MiniGameManager.IsMiniGameRunning);
+
+                // the mini game reports its end as its mediator does; the end popup's claim closes it
+                JellyServiceLocator.MiniGameLauncherContext.GetInstance<PickUntilFailMiniGamePlayedSignal>().Dispatch();
+                Assert.True(Engine.RunUntil(() => Program.TryClick("ClaimButton"), 30f));
+                Assert.True(Engine.RunUntil(() => !JellyServiceLocator.MiniGameManager.IsMiniGameRunning, 30f));
+                Assert.False(SceneManager.GetSceneByBuildIndex(6).isLoaded);
+                Assert.True(SceneManager.GetSceneByBuildIndex(5).isLoaded);
             }
         }
 
