@@ -9,6 +9,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
+using System.Collections.Generic;
+using System.Linq;
+using JellyTools.Billing.Engines.NativeStoreEngine;
+using JellyTools.Billing.Misc;
+using PirateKings.Assets.Scripts.Framework.DataTypes.Billing;
 
 namespace PirateKings.Tests
 {
@@ -23,12 +28,9 @@ namespace PirateKings.Tests
         /// <summary>Starts the game, logs in as a guest and waits for the mini-game launcher; returns the login.</summary>
         private static LoginResponse LogIn(GameServer server)
         {
-            StartTests.StartGame(server);
-            LoginResponse loggedIn = null;
-            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
-            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
-            Assert.True(Engine.RunUntil(() => loggedIn != null && SceneManager.GetSceneByBuildIndex(5).isLoaded, 120f));
-            Engine.RunUntil(() => false, 2f); // the scenes' contexts start
+            LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+            Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByBuildIndex(5).isLoaded, 120f));
+            Engine.RunSeconds(2f); // the scenes' contexts start
             return loggedIn;
         }
 
@@ -80,6 +82,38 @@ namespace PirateKings.Tests
 
                 Assert.Equal(cash + login.MgpufData.MgpufInfo.MultipliedPrizeAmount, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
                 Assert.Contains("ClaimMiniGamePickUntilFail", server.ReceivedCalls);
+            }
+        }
+
+        [Fact]
+        public void AfterAPaidPurchaseThePickedChestRevealsItsRewardAndTheMissedOnesAndItsClaimIsCredited()
+        {
+            NativeStoreBillingEngine.AnswersPaid = true;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    LogIn(server);
+                    Assert.Equal(BuyProductResultType.Success, PopupStoreTests.Buy(server, new List<PurchaseProgressStateType>()));
+                    Player before = JellyServiceLocator.CkmClient.LatestPlayerImage;
+                    long cash = before.Cash, spins = before.Spins;
+
+                    JellyServiceLocator.MiniGameManager.StartMiniGame(new StartMGAP3ChestsRequest());
+                    Assert.True(Engine.RunUntil(() => Program.TryClick("Chest1"), 30f));
+                    // the picked chest's reward (shown on it and on the picked-chest display) and the two missed ones, one reward each
+                    var contents = Object.FindObjectsOfType<MGAPChestContentsView>();
+                    Assert.True(Engine.RunUntil(() => contents.Count(c => c.GetComponentsInChildren<Transform>().Count(t => t.name.EndsWith("Container") && t.gameObject.activeSelf) == 1) == 4, 30f));
+                    Assert.True(Program.TryClick("ClaimButton"));
+                    Assert.True(Engine.RunUntil(() => !SceneManager.GetSceneByBuildIndex(7).isLoaded, 30f));
+
+                    Player after = JellyServiceLocator.CkmClient.LatestPlayerImage;
+                    Assert.True(after.Cash > cash || after.Spins > spins);
+                    Assert.Contains("GetAndClaimMiniGameAfterPurchase", server.ReceivedCalls);
+                }
+            }
+            finally
+            {
+                NativeStoreBillingEngine.AnswersPaid = false;
             }
         }
     }

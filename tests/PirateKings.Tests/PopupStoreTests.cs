@@ -43,7 +43,7 @@ namespace PirateKings.Tests
         }
     
 
-        private static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states, bool serverDown = false)
+        internal static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states, bool serverDown = false)
         {
             var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
             Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
