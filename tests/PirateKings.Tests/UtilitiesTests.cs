@@ -134,5 +134,55 @@ namespace PirateKings.Tests
                 }
             }
         }
+
+        [Fact]
+        public void OnceLoggedInTheGameAsksAppsFlyerForTheInstallAttribution()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            System.Action<JellyTools.Logs.LogLevelType, string> listener = (level, text) => log.Add(text);
+            JellyTools.Logs.JellyLog.ReceivedLog += listener;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    StartTests.LogInAsGuest(server);
+
+                    // no AppsFlyer SDK runs here: no conversion data comes, and the attribution command reports it once AppsFlyer times out
+                    Assert.True(Engine.RunUntil(() => log.Any(text => text.Contains(">>> AppsFlyer | initialization error")), 30f));
+                }
+            }
+            finally
+            {
+                JellyTools.Logs.JellyLog.ReceivedLog -= listener;
+            }
+        }
+
+        [Fact]
+        public void TheSettingsCreditsButtonShowsTheCredits()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+
+                Object.FindObjectOfType<SettingsMenu>().OpenCredits();
+
+                Assert.True(GUIManager.Instance.CreditsPopup.IsOpen);
+                Assert.True(GUIManager.Instance.CreditsPopup.gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void ANewPlayersTutorialHandPointsAtTheSpinButton()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                var assets = TutorialAssets.Instance;
+
+                Assert.True(Engine.RunUntil(() => assets.Hand.GetComponent<GUIFader>().IsVisible, 5f));
+                Vector3 fingerTip = assets.Hand.transform.position + assets.FingerTip.transform.localPosition;
+                Assert.Equal(CameraManager.WorldPointToGUIPoint(JellyServiceLocator.PirateKingsButton.ButtonTransform.position + Vector3.up), fingerTip);
+            }
+        }
     }
 }

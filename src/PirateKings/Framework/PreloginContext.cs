@@ -84,6 +84,12 @@ namespace PirateKings.Framework
 			InitBilling ();
 		}
 
+		// GameManager dispatches SendAttributionDataSignal through this context after the preloader scene is gone:
+		// its commands stay bound when its view goes
+		public override void OnRemove ()
+		{
+		}
+
 		private void BindSignals ()
 		{
 			injectionBinder.Bind<SendAttributionDataSignal> ().ToSingleton ();
