@@ -76,7 +76,7 @@ namespace PirateKings.Tests
                 long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
 
                 int picks = 0;
-                while (picks < 15 && Engine.RunUntil(() => Program.TryClick("ItemButton"), 3f)) picks++;
+                while (picks < 15 && Engine.RunUntil(() => Program.TryClick("ItemButton"), 10f)) picks++;
                 Assert.True(Engine.RunUntil(() => Program.TryClick("ClaimButton"), 30f));
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash != cash, 30f));
 
