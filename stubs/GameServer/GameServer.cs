@@ -846,8 +846,8 @@ namespace GameServerStandIn
                 ["FriendScores"] = friendScores,
                 ["LeaderboardPosition"] = new JObject
                 {
-                    ["FriendsPosition"] = friendsRanked.IndexOf(player) + 1,
-                    ["GlobalPosition"] = ranked.IndexOf(player) + 1,
+                    ["FriendsPosition"] = friendsRanked.IndexOf(player),
+                    ["GlobalPosition"] = ranked.IndexOf(player),
                 },
             });
         }

@@ -11,6 +11,7 @@ using PirateKings.Framework.Views.FriendsConnector;
 using PirateKings.Framework.Views.FriendsConnect;
 using PirateKings.Assets.Scripts.Framework.Views.Popups;
 using PirateKings.Framework.Views.Gifting;
+using PirateKings.Assets.Scripts.Framework.Views.Gifting;
 using PirateKings.GUI.SendShield;
 using PirateKings.Host;
 using PirateKings.Managers.Friends;
@@ -140,33 +141,42 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void TheGiftButtonShowsTheBadgeOpensTheGiftScreenAndAClaimedShieldIsCredited()
+        public void TheGiftButtonShowsTheBadgeOpensTheGiftScreenListingAMatiesGiftWhoseClaimButtonCreditsTheShield()
         {
             using (var server = GameServer.Start())
             {
                 string me = LogIn(server);
                 string bob = server.AddPlayer("Bob");
+                server.AddFriends(me, bob);
                 server.AddShieldGift(bob, me);
                 var indicator = Object.FindObjectOfType<GiftingIndicatorView>();
+                var friends = Get<IFriendsManager>();
+                friends.LoadFriends();
+                Assert.True(Engine.RunUntil(() => friends.Friends.Count == 1, 30f));
 
-                var gifting = Get<IGiftingManager>();
-                List<GiftData> gifts = null;
-                gifting.GetUserGifts(g => gifts = g);
-                Assert.True(Engine.RunUntil(() => gifts != null, 30f));
-                Assert.True(Badge(indicator, "_newGiftsBadge").activeSelf);
+                Get<IGiftingManager>().GetUserGifts(g => { });
+                Assert.True(Engine.RunUntil(() => Badge(indicator, "_newGiftsBadge").activeSelf, 30f));
 
                 // the preloader's gift data load runs on after the login
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.GiftDataManager.GetGiftDataResponse != null, 30f));
                 indicator.OnClick();
-                Assert.True(Engine.RunUntil(() => Get<ITopWoodBar>().LastContentType == TopWoodBarContentType.Gifting, 30f));
+                // the gift screen opens on its collect tab, which lists Bob's gift
+                GiftForClaimView item = null;
+                Assert.True(Engine.RunUntil(() => (item = Object.FindObjectOfType<GiftForClaimView>()) != null, 30f));
+                Assert.Equal("Bob", Field<TMPro.TextMeshProUGUI>(item, "_senderName").text);
 
-                GiftData gift = gifts.Single();
                 int shields = JellyServiceLocator.CkmClient.LatestPlayerImage.Shields;
-                gifting.ClaimGift(gift.GiftId);
-                Assert.True(Engine.RunUntil(() => gift.IsClaimed, 30f));
-
+                item.OnClaimButtonClicked();
+                Assert.True(Engine.RunUntil(() => Field<GameObject>(item, "_claimed").activeSelf, 30f));
                 Assert.Equal(0, server.UnclaimedGifts(me));
                 Assert.Equal(shields + 1, JellyServiceLocator.CkmClient.LatestPlayerImage.Shields);
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<GameManager>().Shields == shields + 1, 30f));
+
+                // the wood bar's send button switches the screen to its send tab
+                var giftsView = Object.FindObjectOfType<GiftsView>();
+                Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.TopWoodBar.TopWoodBarView>().ToggleButtons[0].onClick.Invoke();
+                Assert.True(Engine.RunUntil(() => Field<GameObject>(giftsView, "_sendContent").activeSelf, 30f));
+                Assert.False(Field<GameObject>(giftsView, "_collectContent").activeSelf);
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using GameServerStandIn;
 using JellyTools;
@@ -110,6 +111,45 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => button.GetComponent<MenuFreeChestVideoButtonMediator>() != null, 10f));
                 Assert.False(JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Managers.IncentiveManager.IIncentiveManager>().IsVideosAvailable);
                 Assert.False(button.gameObject.activeSelf);
+            }
+        }
+
+        // The top wood bar's leaderboard (issue 7 job 12)
+
+        private static string[] RowNames(Component list)
+        {
+            return list.GetComponentsInChildren<PirateKings.Assets.Scripts.GUI.TopWoodBar.Leaderboard.LeaderBoardItem>()
+                .Where(i => i.transform.parent.name == "ItemsContainer").Select(i => Text(i, "_playerName")).OrderBy(n => n).ToArray();
+        }
+
+        private static string Text(object item, string field)
+        {
+            return ((TMPro.TextMeshProUGUI)item.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(item)).text;
+        }
+
+        [Fact]
+        public void TheWoodBarsLeaderboardListsThePlayersFromTheServerAndItsFriendsButtonSwitchesToTheMaties()
+        {
+            using (var server = GameServer.Start())
+            {
+                string me = StartTests.LogInAsGuest(server).Key;
+                server.AddPlayer("Bob");
+                server.AddFriends(me, server.AddPlayer("Anne"));
+                string myName = Object.FindObjectOfType<GameManager>().PlayerMetadata.Name;
+
+                // (no menu of the game opens the leaderboard: it is shown on the wood bar as the gift and store buttons show theirs)
+                JellyServiceLocator.TopWoodBar.Show(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.Leaderboard);
+                var list = Object.FindObjectOfType<PirateKings.Assets.Scripts.GUI.TopWoodBar.Leaderboard.LeaderboardItemList>();
+                Assert.True(Engine.RunUntil(() => RowNames(list).Length == 3, 30f));
+                Assert.Equal(new[] { "Anne", "Bob", myName }.OrderBy(n => n), RowNames(list));
+
+                // the player's own row, kept over the list
+                var own = list.transform.Find("TopOverlay/MyRow").GetComponent<PirateKings.Assets.Scripts.GUI.TopWoodBar.Leaderboard.LeaderBoardItem>();
+                Assert.Equal(myName, Text(own, "_playerName"));
+
+                Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.TopWoodBar.TopWoodBarView>().ToggleButtons[1].onClick.Invoke();
+                Assert.Equal(new[] { "Anne", myName }.OrderBy(n => n), RowNames(list));
+                Assert.Equal(myName, Text(own, "_playerName"));
             }
         }
     }

@@ -1,6 +1,7 @@
 using JellyTools;
 using PirateKings.Assets.Scripts.Framework.Mediators.Gifting;
 using PirateKings.Assets.Scripts.Framework.Views.Gifting;
+using PirateKings.Assets.Scripts.Framework.Views.TopWoodBar;
 using PirateKings.Assets.Scripts.GUI.TopWoodBar;
 using PirateKings.Framework.Mediators.Gifting;
 using PirateKings.Framework.Views.Gifting;
@@ -22,6 +23,8 @@ namespace PirateKings.Assets.Scripts.Framework.Contexts
 		protected override void MapBindings()
 		{
 			var gameplayContext = JellyServiceLocator.GameplayContext;
+			// the wood bar is injected again here (a bound value is): its view comes along
+			injectionBinder.Bind<TopWoodBarView>().ToValue(gameplayContext.GetInstance<TopWoodBarView>()).ToSingleton();
 			injectionBinder.Bind<ITopWoodBar>().ToValue(gameplayContext.GetInstance<ITopWoodBar>()).ToSingleton();
 			injectionBinder.Bind<GameManager>().ToValue(gameplayContext.GetInstance<GameManager>()).ToSingleton();
 			injectionBinder.Bind<SlotMachine>().ToValue(gameplayContext.GetInstance<SlotMachine>()).ToSingleton();
