@@ -152,5 +152,16 @@ namespace PirateKings.Tests
                 Assert.Equal(myName, Text(own, "_playerName"));
             }
         }
+
+        [Fact]
+        public void WithTheOfferwallOffTheSideMenusOfferwallButtonRemovesItself()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                Assert.False(LoginResponseContainer.LoginResponse.Variables.offerwall_featureflag);
+                Assert.Null(Object.FindObjectOfType<PirateKings.Framework.Views.FirstMenuPage.SideMenu.MenuOfferwallButtonView>());
+            }
+        }
     }
 }
