@@ -58,6 +58,7 @@ public class CKMClient : IDisposable
     private const string GET_AND_CLAIM_MINI_GAME_AFTER_PURCHASE = "GetAndClaimMiniGameAfterPurchase";
     private const string GOOGLE_PURCHASE = "Purchase";
     private const string APP_STORE_PURCHASE = "AppStorePurchase";
+    private const string SPIN_WHEEL = "SpinWheel";
 
     #endregion
 
@@ -70,6 +71,9 @@ public class CKMClient : IDisposable
     private string _secretKey;
     private string _sessionToken;
     private string _businessToken;
+
+    // The game version the player logged in with
+    private int _gameVersion;
 
     #endregion
 
@@ -130,6 +134,7 @@ public class CKMClient : IDisposable
         int.TryParse(gameVersion, out version);
 
         _businessToken = businessToken;
+        _gameVersion = version;
 
         var request = new LoginRequest(udid, gcId, facebookId, deviceToken, fbName, version, GetPlatform(), friendsIds, email, language, businessToken, null);
 
@@ -313,6 +318,16 @@ public class CKMClient : IDisposable
     public void AttackRevenge(int revengeIndex, IslandItemType item, Action<AttackResponse> callback)
     {
         Call(ATTACK_REVENGE, new AttackRevengeRequest(_secretKey, _sessionToken, _businessToken, revengeIndex.ToString(), item.ToString()), callback);
+    }
+
+    /// <summary>
+    /// Spins the wheel at the bet multiplier: the server picks the segment, takes the spins and credits its reward.
+    /// </summary>
+    public void SpinWheel(int multiplier, Action<SpinWheelResponse> callback)
+    {
+        var request = new SpinWheelRequest(multiplier, _gameVersion, _secretKey, _sessionToken, _businessToken,
+            SpinWheelRequest.DEFAULT_EXPECTED_RESULT, default(BetWheelCampaignType));
+        Call(SPIN_WHEEL, request, callback);
     }
 
     #endregion

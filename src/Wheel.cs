@@ -9,7 +9,8 @@ using UnityEngine;
 /// <summary>
 /// The wheel of fortune: holds the segments of the player's island, spins at the current bet when the player has
 /// the spins for it (else starts the out-of-spins funnel), and stops on the segment the server chose: the result
-/// is reported to the game (OnFinishSpin, WheelSpinEndSignal, GameManager).
+/// is reported to the game (OnFinishSpin, WheelSpinEndSignal, GameManager). The big button (PirateKings.Game.LuckyWheels.Button)
+/// spins it when touched; the spin is sent to the server (CKMClient.SpinWheel) at the bet of IWheelBetsController.
 /// </summary>
 public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
 {
@@ -100,6 +101,7 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
             return false;
         }
 
+        _betMultiplier = JellyServiceLocator.WheelBetsController.CurrentWheelBetMultiplier;
         int spins = JellyServiceLocator.CkmClient.LatestPlayerImage != null ? JellyServiceLocator.CkmClient.LatestPlayerImage.Spins : 0;
         if (spins <= 0 || spins < _betMultiplier.SpinsCost)
         {
@@ -113,6 +115,7 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
 
         OnSpinStarterd.SafeInvoke(isAutoSpin);
         JellyServiceLocator.GetGameplaySignal<WheelSpinStartSignal>().Dispatch();
+        JellyServiceLocator.CkmClient.SpinWheel(_betMultiplier.Multiplier, OnSpinResponse);
         return true;
     }
 
@@ -146,6 +149,26 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
     #endregion
 
     #region Private
+
+    // The server took the spins and credited the segment's reward: show them, then stop on the segment
+    private void OnSpinResponse(SpinWheelResponse response)
+    {
+        if (response.IsConnectionFailure || !response.IsValid)
+        {
+            Debugger.Log("Wheel: the spin failed: " + response.ErrorCode, Debugger.LogLevelType.Error);
+            IsSpinning = false;
+            return;
+        }
+
+        Player player = response.PlayerState;
+        JellySingletonHolder<GameManager, GameManager>.Instance.Spins = player.Spins;
+        SpinBar.UpdateSpinsBarVisual(player.Spins, true);
+        GUIManager guiManager = JellySingletonHolder<GUIManager, GUIManager>.Instance;
+        guiManager.UpdateCash(player.Cash, true);
+        guiManager.UpdateShields(player.Shields, false);
+
+        StopOnSegment(response.Result);
+    }
 
     private WheelSegmentEconomy GetLastResultSegmentEconomy()
     {

@@ -76,6 +76,7 @@ namespace GameServerStandIn
                 ["GetAndClaimMiniGameAfterPurchase"] = GetAndClaimMiniGameAfterPurchase,
                 ["Purchase"] = (p, r) => Purchase(p, r, (string)r["ReceiptData"]),
                 ["AppStorePurchase"] = (p, r) => Purchase(p, r, (string)r["TransactionId"]),
+                ["SpinWheel"] = SpinWheel,
             };
         }
 
@@ -563,7 +564,7 @@ namespace GameServerStandIn
                     ["BasePrices"] = new JArray(5000L * player.IslandLevel, 6000L * player.IslandLevel, 7000L * player.IslandLevel, 8000L * player.IslandLevel, 9000L * player.IslandLevel),
                     ["PriceSteps"] = new JArray(1.5f, 1.5f, 1.5f, 1.5f, 1.5f),
                 },
-                ["BetWheelsData"] = new JObject(),
+                ["BetWheelsData"] = BetWheels(player.IslandLevel),
                 ["RepairItemPriceModifier"] = 0.5f,
                 ["OutOfSpinsPremiumPackage"] = SpinsPackage(),
                 ["OutOfCashPremiumPackage"] = CashPackage(),
@@ -956,7 +957,7 @@ namespace GameServerStandIn
                     ["BasePrices"] = new JArray(5000L * level, 6000L * level, 7000L * level, 8000L * level, 9000L * level),
                     ["PriceSteps"] = new JArray(1.5f, 1.5f, 1.5f, 1.5f, 1.5f),
                 },
-                ["BetWheelsData"] = new JObject(),
+                ["BetWheelsData"] = BetWheels(player.IslandLevel),
                 ["RepairItemPriceModifier"] = 0.5f,
             });
         }
@@ -1118,6 +1119,53 @@ namespace GameServerStandIn
                 ["TransactionId"] = request["TransactionId"],
                 ["ResponseCode"] = code,
             });
+        }
+
+        /// <summary>The wheel's segments (type, x1 amount) of an island level.</summary>
+        private static readonly Func<int, (string Type, long Amount)[]> WheelSegments = level => new (string, long)[]
+        {
+            ("Cash", 1000L * level), ("Spins", 10), ("Cash", 5000L * level), ("Shield", 1),
+            ("Cash", 2000L * level), ("Spins", 5), ("Cash", 10000L * level), ("Cash", 3000L * level),
+        };
+
+        /// <summary>The bet wheels of an island level: bets x1 up to x(level + 1), each costing its multiplier in spins.</summary>
+        private static JObject BetWheels(int level)
+        {
+            var bets = new JArray();
+            for (int multiplier = 1; multiplier <= level + 1; multiplier++)
+            {
+                bets.Add(new JObject { ["Multiplier"] = multiplier, ["SpinsCost"] = multiplier });
+            }
+            var segments = new JArray();
+            foreach (var segment in WheelSegments(level))
+            {
+                segments.Add(new JObject { ["EconomyType"] = segment.Type, ["Parameter1"] = segment.Amount });
+            }
+            return new JObject { ["Bets"] = bets, ["Segments"] = segments };
+        }
+
+        /// <summary>A spin at a bet the island allows: takes its spins, picks a segment and credits its reward times the bet.</summary>
+        private JObject SpinWheel(ServerPlayer player, JObject request)
+        {
+            int multiplier = (int?)request["Multiplier"] ?? 1;
+            if (multiplier < 1 || multiplier > player.IslandLevel + 1 || player.Spins < multiplier)
+            {
+                return Error(InvalidRequestCode);
+            }
+
+            player.Spins -= multiplier;
+            player.TotalSpins++;
+
+            var segments = WheelSegments(player.IslandLevel);
+            int result = _random.Next(segments.Length);
+            long amount = segments[result].Amount * multiplier;
+            switch (segments[result].Type)
+            {
+                case "Cash": player.Cash += amount; break;
+                case "Spins": player.Spins += (int)amount; break;
+                case "Shield": player.Shields = (int)Math.Min(3, player.Shields + amount); break;
+            }
+            return Answer(player, true, new JObject { ["Result"] = result });
         }
 
         #endregion

@@ -88,27 +88,55 @@ namespace PirateKings.Tests
             using (var server = GameServer.Start())
             {
                 LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                // the island shop's last purchase completes the island and dispatches the signal with the scene's objects
-                server.BuildIsland(loggedIn.Key);
                 int level = loggedIn.Island.Level;
-
-                var signal = JellyServiceLocator.GetGameplaySignal<PirateKings.Assets.Scripts.Framework.Signals.Gameplay.Islands.CompleteIslandSignal>();
-                var map = Engine.CreatePrefab("NextIslandMapPopup");
-                signal.NextIslandPopupPrefab = map.AddComponent<NextIslandMapPopup>();
-                signal.NextIslandPopupPrefab.NextIslandMap = map.AddComponent<NextIslandMap>();
-                signal.NextIslandPopupPrefab.MapAnimation = map.AddComponent<Animation>();
-                var ship = new GameObject("Ship");
-                ship.transform.SetParent(map.transform, false);
-                signal.NextIslandPopupPrefab.NextIslandMap.Ship = ship.AddComponent<Animation>();
-                signal.NextIslandPopupPrefab.NextIslandMap.Ship.clip = new AnimationClip();
-                signal.NextIslandPopupContainer = new GameObject("NextIslandPopupContainer").transform;
-                signal.TopRightMenuSlider = new GameObject("TopRightMenu").AddComponent<TopRightMenuSlider>();
-                signal.Dispatch();
+                CompleteIsland(server, loggedIn.Key);
 
                 Assert.True(Engine.RunUntil(() => IslandManager.Instance.PlayerIsland.CurrentLevel == level + 1, 120f), string.Join(", ", server.ReceivedCalls));
                 Assert.Contains("CompleteIsland", server.ReceivedCalls);
                 Assert.True(Engine.RunUntil(() => !FinishIslandTreasure.Instance.IsPlaying, 60f));
             }
+        }
+
+        // the island shop's last purchase completes the island and dispatches the signal with the scene's objects
+        private static void CompleteIsland(GameServer server, string key)
+        {
+            server.BuildIsland(key);
+            var signal = JellyServiceLocator.GetGameplaySignal<PirateKings.Assets.Scripts.Framework.Signals.Gameplay.Islands.CompleteIslandSignal>();
+            var map = Engine.CreatePrefab("NextIslandMapPopup");
+            signal.NextIslandPopupPrefab = map.AddComponent<NextIslandMapPopup>();
+            signal.NextIslandPopupPrefab.NextIslandMap = map.AddComponent<NextIslandMap>();
+            signal.NextIslandPopupPrefab.MapAnimation = map.AddComponent<Animation>();
+            var ship = new GameObject("Ship");
+            ship.transform.SetParent(map.transform, false);
+            signal.NextIslandPopupPrefab.NextIslandMap.Ship = ship.AddComponent<Animation>();
+            signal.NextIslandPopupPrefab.NextIslandMap.Ship.clip = new AnimationClip();
+            signal.NextIslandPopupContainer = new GameObject("NextIslandPopupContainer").transform;
+            signal.TopRightMenuSlider = new GameObject("TopRightMenu").AddComponent<TopRightMenuSlider>();
+            signal.Dispatch();
+        }
+
+        [Fact]
+        public void ARaisedBetMarksTheSegmentsAndTheNextIslandsNewMultiplierShowsInAPopup()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+                var view = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>();
+                view.BetControlsView.OnIncreaseClicked();
+                // the second segment is the server wheel's spins segment: its badge shows the bet
+                Assert.Equal("x2", Text(view.WheelView.Segments[1], "_multiplierBadgeText"));
+
+                CompleteIsland(server, loggedIn.Key);
+                PirateKings.Framework.Views.NewWheelBetMultiplierPopupView popup = null;
+                Assert.True(Engine.RunUntil(() => (popup = Object.FindObjectOfType<PirateKings.Framework.Views.NewWheelBetMultiplierPopupView>()) != null, 180f));
+                Assert.Equal("x3", Text(popup, "_multiplierText"));
+                Assert.Equal(1, JellyServiceLocator.WheelBetsController.CurrentBetMultiplier);
+            }
+        }
+
+        private static string Text(object view, string field)
+        {
+            return ((TMPro.TMP_Text)view.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view)).text;
         }
 
         [Fact]
@@ -156,6 +184,31 @@ namespace PirateKings.Tests
                 Assert.Contains("OpenChest", server.ReceivedCalls);
                 Assert.False(chest.IsReady);
                 Assert.True(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash);
+            }
+        }
+
+        [Fact]
+        public void TouchingTheSpinButtonSpinsAtTheRaisedBetAndTheWheelStopsOnTheServersSegment()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+                int spins = loggedIn.PlayerState.Spins;
+                long cash = loggedIn.PlayerState.Cash;
+                var view = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>();
+                view.BetControlsView.OnIncreaseClicked();
+
+                WheelSegmentEconomy won = null;
+                Wheel.Instance.OnFinishSpin += economy => won = economy;
+                ((ITouchable)view.PirateKingsButton).OnTouch();
+
+                Assert.True(Engine.RunUntil(() => won != null, 60f));
+                Assert.Contains("SpinWheel", server.ReceivedCalls);
+                Player player = JellyServiceLocator.CkmClient.LatestPlayerImage;
+                Assert.Equal(spins - 2 + (won.EconomyType == WheelEconomyType.Spins ? 2 * won.Parameter1 : 0), player.Spins);
+                Assert.Equal(cash + (won.EconomyType == WheelEconomyType.Cash ? 2 * won.Parameter1 : 0), player.Cash);
+                Assert.Equal(player.Spins, GameManager.Instance.Spins);
+                Assert.False(Wheel.Instance.IsSpinning);
             }
         }
 

@@ -58,14 +58,27 @@ namespace PirateKings.Framework.Services
             get { return _betWheelsData; }
         }
 
-        // The island's bets come with the login and with each completed island; the x1 bet (one spin a spin)
-        // is always there
+        // The island's bets and wheel segments come with the login and with each completed island; with none sent,
+        // the x1 bet (one spin a spin) is there
         public void SetNewWheelPrices(BetWheelsData betWheelsData)
         {
             _betWheelsData = betWheelsData;
             _bets.Clear();
-            _bets.Add(new WheelBetMultiplier(1, 1));
+            if (betWheelsData != null && betWheelsData.Bets != null)
+            {
+                _bets.AddRange(betWheelsData.Bets);
+            }
+            if (_bets.Count == 0)
+            {
+                _bets.Add(new WheelBetMultiplier(1, 1));
+            }
             _currentBetIndex = 0;
+
+            Wheel wheel = Wheel.Instance;
+            if (wheel != null && betWheelsData != null && betWheelsData.Segments != null)
+            {
+                wheel.SetSegmentsEconomy(betWheelsData.Segments);
+            }
         }
 
         public void SetBets(IEnumerable<WheelBetMultiplier> bets)
