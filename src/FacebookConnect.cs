@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The "connect to Facebook" message popup: either asks the player to connect (connecting reloads the game through
 /// the Facebook login), or, for a connected player without the friends permission, asks for that permission.
-/// Closing it lets the GUI show the next queued message popup.
+/// Closing it reports the close click (the out-of-spins funnel moves on) and lets the GUI show the next queued message popup.
 /// </summary>
 public class FacebookConnect : Popup
 {
@@ -84,6 +84,7 @@ public class FacebookConnect : Popup
 
     public void CloseClicked()
     {
+        JellyServiceLocator.GameplayEventBus.ReportPopupClosedClicked();
         CloseAndShowNext();
     }
 

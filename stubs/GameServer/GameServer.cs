@@ -141,6 +141,9 @@ namespace GameServerStandIn
         /// <summary>Seconds of a running tournament each new player is in (none when 0).</summary>
         public int NewPlayerTournamentSeconds { get; set; }
 
+        /// <summary>The out-of-spins funnel is on (a test's own call): the login turns it on and sends a spins package for each of its steps.</summary>
+        public bool OutOfSpinsFunnelEnabled { get; set; }
+
         /// <summary>Adds a player who never logged in (another pirate for a test); returns his secret key.</summary>
         public string AddPlayer(string name)
         {
@@ -413,10 +416,11 @@ namespace GameServerStandIn
             };
         }
 
-        private static JObject Variables()
+        private static JObject Variables(bool outOfSpinsFunnel)
         {
             return new JObject
             {
+                ["is_out_of_spins_funnel_enabled"] = outOfSpinsFunnel,
                 ["max_spins"] = MaxSpins,
                 ["new_player_starting_spins"] = StartingSpins,
                 ["spin_tick_amount"] = SpinTickAmount,
@@ -436,21 +440,15 @@ namespace GameServerStandIn
             };
         }
 
-        /// <summary>A plain package of the server's catalogue: one spins item.</summary>
+        /// <summary>A plain package of the server's catalogue: the spins items (the first is the out-of-spins offer, the funnel's first step offers the second).</summary>
         private static JObject SpinsPackage()
         {
-            return new JObject
+            var items = new JArray();
+            foreach (var amount in new[] { 100, 250 })
             {
-                ["ID"] = "spins_package",
-                ["Items"] = new JArray(new JObject
-                {
-                    ["ID"] = "spins_100",
-                    ["ExternalId"] = "pk.spins.100",
-                    ["Type"] = "Spins",
-                    ["Amount"] = 100,
-                    ["PriceTier"] = 1.99f,
-                }),
-            };
+                items.Add(new JObject { ["ID"] = "spins_" + amount, ["ExternalId"] = "pk.spins." + amount, ["Type"] = "Spins", ["Amount"] = amount, ["PriceTier"] = amount / 100 * 1.99f });
+            }
+            return new JObject { ["ID"] = "spins_package", ["Items"] = items };
         }
 
         /// <summary>The out-of-cash offers: two cash items.</summary>
@@ -556,7 +554,8 @@ namespace GameServerStandIn
                 ["IP"] = remote.Address.ToString(),
                 ["PlayerMetaData"] = player.MetaData(),
                 ["WorldVersions"] = worldVersions,
-                ["Variables"] = Variables(),
+                ["Variables"] = Variables(OutOfSpinsFunnelEnabled),
+                ["OutOfSpinsFunnelData"] = OutOfSpinsFunnelEnabled ? new JArray(new JObject { ["PremiumItemID"] = "spins_250" }, new JObject { ["PremiumItemID"] = "spins_100" }) : null,
                 ["DynamicParameters"] = new JArray(new JObject { ["Name"] = "ExpirationDelay", ["Value"] = "12960000" },
                                                    new JObject { ["Name"] = "SQSTrackingUrl", ["Value"] = SQSTrackingAddress }),
                 ["IslandShopPrice"] = new JObject

@@ -1,5 +1,6 @@
 // Stand-in for the IronSource SDK's IronSource (the rewarded-video ad service): init does nothing and no video is
-// ever available; asking to show one fails at once through IronSourceEvents.onRewardedVideoAdShowFailedEvent.
+// available unless a test's own call offers one (VideoAvailable); asking to show one fails at once through
+// IronSourceEvents.onRewardedVideoAdShowFailedEvent.
 public class IronSource
 {
     private static readonly IronSource AgentInstance = new IronSource();
@@ -21,9 +22,12 @@ public class IronSource
     {
     }
 
+    /// <summary>A test's own call: the service says a video is available (showing it still fails).</summary>
+    public static bool VideoAvailable { get; set; }
+
     public bool isRewardedVideoAvailable()
     {
-        return false;
+        return VideoAvailable;
     }
 
     public void showRewardedVideo()

@@ -134,9 +134,48 @@ namespace PirateKings.Tests
             }
         }
 
+        [Fact]
+        public void WithNoSpinsTheFunnelOffersItsPopupsInOrderAndTheEndUnlocksInput()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.SetNewPlayerSpins(0, 600);
+                server.OutOfSpinsFunnelEnabled = true;
+                PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
+                StartTests.LogInAsGuest(server);
+                Assert.True(Engine.RunUntil(() => ((PirateKings.Framework.Services.Billing.PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 60f));
+                IronSource.VideoAvailable = true;
+                try
+                {
+                    ((ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton).OnTouch();
+                    var outOfSpins = GUIManager.Instance.OutOfSpinsPopup;
+                    Assert.True(Engine.RunUntil(() => outOfSpins.IsOpen, 30f));
+                    Assert.NotEqual(PirateKings.Input.InputMode.All, JellyServiceLocator.InputManager.CurrentInputMode);
+                    // the funnel's first step offers its own package
+                    Assert.Equal("+250", Text(outOfSpins, "_amount"));
+                    Engine.RunSeconds(1f);
+                    outOfSpins.CloseClicked();
+
+                    PirateKings.Assets.Scripts.Framework.Views.Popups.WatchVideoPopupView video = null;
+                    Assert.True(Engine.RunUntil(() => (video = Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.Popups.WatchVideoPopupView>()) != null, 30f));
+                    video.OnCloseButtonClick();
+
+                    // no invite with Facebook logged out: the Facebook connect popup comes next, then the end
+                    Assert.True(Engine.RunUntil(() => GUIManager.Instance.FacebookConnectPopup.IsOpen, 30f));
+                    GUIManager.Instance.FacebookConnectPopup.CloseClicked();
+                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.InputManager.CurrentInputMode == PirateKings.Input.InputMode.All, 30f));
+                }
+                finally
+                {
+                    IronSource.VideoAvailable = false;
+                }
+            }
+        }
+
         private static string Text(object view, string field)
         {
-            return ((TMPro.TMP_Text)view.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view)).text;
+            object text = view.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+            return (string)text.GetType().GetProperty("text").GetValue(text);
         }
 
         [Fact]

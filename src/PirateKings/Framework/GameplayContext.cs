@@ -381,6 +381,9 @@ namespace PirateKings.Framework
       InjectionBinder.Bind<AttackTargetSignal>().ToSingleton();
       InjectionBinder.Bind<ReturnCrmNavButtonSignal>().ToSingleton();
       InjectionBinder.Bind<FailedToLoadPromoPopup>().ToSingleton();
+      // the out-of-spins funnel's watch-video popup (popup context) plays the video at the funnel's step
+      InjectionBinder.Bind<PlayIncentiveVideoSignal>().ToSingleton().CrossContext();
+      InjectionBinder.Bind<OutOfSpinsTriggerFunnelSignal>().ToSingleton().CrossContext();
     }
 
     private void BindSignalsToCommands()
