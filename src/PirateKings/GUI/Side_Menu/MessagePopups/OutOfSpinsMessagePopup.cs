@@ -178,7 +178,7 @@ namespace PirateKings.GUI.Side_Menu.MessagePopups
                 {
                     // For funnel popup
                     OutOfSpinsTriggerFunnelSignal outOfSpinsTriggerFunnelSignal = JellyServiceLocator.GetGameplaySignal<OutOfSpinsTriggerFunnelSignal>();
-                    string premiumItemId = funnelsData[Mathf.Clamp(outOfSpinsTriggerFunnelSignal.FunnelIndex, 0, funnelsData.Length - 1)].PremiumItemID;
+                    string premiumItemId = funnelsData[outOfSpinsTriggerFunnelSignal.FunnelIndex].PremiumItemID;
                     premiumItem = JellyServiceLocator.PirateKingsShop.GetPremiumItemByInternalId(premiumItemId);
                 }
                 //If there are enough spins , premiumItem = LoginResponseContainer.LoginResponse.OutOfSpinsPremiumPackage.Items[0] (inital defult value)
