@@ -162,6 +162,24 @@ namespace GameServerStandIn
             lock (_lock) { Attack(Find(attackerKey), new JObject { ["ItemType"] = itemType }, Find(victimKey)); }
         }
 
+        /// <summary>One player robs another of cash, as a steal does: the victim reads it in his news.</summary>
+        public void Steal(string thiefKey, string victimKey, long amount)
+        {
+            lock (_lock)
+            {
+                ServerPlayer thief = Find(thiefKey), victim = Find(victimKey);
+                victim.Cash -= amount;
+                thief.Cash += amount;
+                victim.PendingNews.Add(new JObject
+                {
+                    ["Type"] = "Steal",
+                    ["ByWhom"] = thief.SimplePlayer("Random"),
+                    ["StealData"] = new JObject { ["StolenAmount"] = amount },
+                    ["SecondsAgo"] = 0,
+                });
+            }
+        }
+
         /// <summary>Builds every item of the player's island to the top level, as buying them all does (a test's own call).</summary>
         public void BuildIsland(string key)
         {
