@@ -138,5 +138,43 @@ namespace PirateKings.Tests
                 Assert.Equal(loggedIn.PlayerState.Cash - 3000, GUIManager.Instance.TopMenuCash.DisplayedCash);
             }
         }
+    
+
+        [Fact]
+        public void ClaimingACompletedPirateQuestFromItsListItemPlaysTheClaimAndReplacesIt()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                var quests = JellyServiceLocator.QuestsManager;
+                Assert.True(Engine.RunUntil(() => quests.IsInitialized, 60f));
+
+                // a quest list item in the gameplay context's hierarchy, its animator playing the claim of a cash reward
+                var view = UnderGameplayContext<QuestItemView>("QuestItem", go =>
+                {
+                    var animator = go.AddComponent<Animator>();
+                    animator.AddState("Idle", 0f, null);
+                    animator.AddState("CompleteQuest", 0.5f, "Idle");
+                    animator.AddTransition("Idle", "ClaimCash", "CompleteQuest");
+                    SetField(go.GetComponent<QuestItemView>(), "_animator", animator);
+                });
+                Assert.True(Engine.RunUntil(() => view.GetComponent<QuestItemMediator>() != null, 10f));
+                PirateKings.Framework.DataTypes.PirateQuests.PirateQuest killer = quests.KillerQuest;
+                Assert.True(killer.IsCompleted);
+                view.GetComponent<QuestItemMediator>().InitiateQuestItem(killer);
+
+                PirateKings.Framework.DataTypes.PirateQuests.PirateQuestClaimResult claimed = null;
+                quests.EndClaimReward += result => claimed = result;
+                view.OnClaimClicked();
+
+                Assert.True(claimed.Success);
+                Assert.Same(killer.QuestReward, claimed.Valuable);
+                Assert.NotSame(killer, quests.KillerQuest);
+                var input = JellyServiceLocator.InputManager;
+                Assert.Equal(PirateKings.Input.InputMode.None, input.CurrentInputMode);
+                // the claim animation's end gives the input back
+                Assert.True(Engine.RunUntil(() => input.CurrentInputMode == PirateKings.Input.InputMode.All, 10f));
+            }
+        }
     }
 }
