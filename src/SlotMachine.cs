@@ -21,6 +21,7 @@ public class SlotMachine : JellySingleton<SlotMachine, SlotMachine>
     private Coin _insertedCoin;
     private Vector3 _cabinetStartPosition;
     private bool _isMoved;
+    private bool _isStackSet;
 
     #endregion
 
@@ -41,10 +42,18 @@ public class SlotMachine : JellySingleton<SlotMachine, SlotMachine>
 
     public override void Init()
     {
+        JellyServiceLocator.GameplayEventBus.OnLoggedIn += OnLoggedIn;
+
         if (_cabinet != null)
         {
             _cabinetStartPosition = _cabinet.localPosition;
         }
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        JellyServiceLocator.GameplayEventBus.OnLoggedIn -= OnLoggedIn;
     }
 
     #endregion
@@ -142,6 +151,28 @@ public class SlotMachine : JellySingleton<SlotMachine, SlotMachine>
         }
 
         ShowAndUpdateButton();
+    }
+
+    #endregion
+
+    #region Private
+
+    // The login tells the player's slot coins: the stack shows them (a login again rebuilds it)
+    private void OnLoggedIn(LoginResponse response)
+    {
+        SetCoins(response.SlotSpinTokens);
+        if (CoinStacks == null)
+        {
+            return;
+        }
+
+        while (_isStackSet && CoinStacks.HasCoins())
+        {
+            CoinStacks.DestroyCoin(CoinStacks.GetTopCoin());
+        }
+
+        CoinStacks.SetStartingCoins(CoinCount);
+        _isStackSet = true;
     }
 
     #endregion

@@ -588,6 +588,7 @@ namespace GameServerStandIn
                 ["PowerupsPremiumPackage"] = PowerupsPackage(),
                 ["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail },
                 ["MgapInfo"] = new JObject { ["MgapStatus"] = player.MgapStatus, ["MgapType"] = "MGAP_3chests" },
+                ["SlotSpinTokens"] = player.SlotSpinTokens,
             });
         }
 

@@ -32,6 +32,8 @@ namespace GameServerStandIn
         public int RankPoints;
         public int CacheIndex;
         public DateTime NextSpinTick;
+        // coins for the daily slot machine (a new player starts with a few)
+        public int SlotSpinTokens = 3;
         // news not yet sent to the player: the next answer carries them
         public readonly List<JObject> PendingNews = new List<JObject>();
 
