@@ -58,6 +58,7 @@ public class CKMClient : IDisposable
     private const string GET_AND_CLAIM_MINI_GAME_AFTER_PURCHASE = "GetAndClaimMiniGameAfterPurchase";
     private const string GOOGLE_PURCHASE = "Purchase";
     private const string APP_STORE_PURCHASE = "AppStorePurchase";
+    private const string VIDEO_BONUS_CLAIM = "VideoBonusClaim";
 
     #endregion
 
@@ -313,6 +314,14 @@ public class CKMClient : IDisposable
     public void AttackRevenge(int revengeIndex, IslandItemType item, Action<AttackResponse> callback)
     {
         Call(ATTACK_REVENGE, new AttackRevengeRequest(_secretKey, _sessionToken, _businessToken, revengeIndex.ToString(), item.ToString()), callback);
+    }
+
+    /// <summary>
+    /// Claims the reward of a watched rewarded video of this placement.
+    /// </summary>
+    public void VideoBonusClaim(RewardedVideoPlacementType placement, int? outOfSpinsFunnelIndex, Action<VideoBonusClaimResponse> callback)
+    {
+        Call(VIDEO_BONUS_CLAIM, new VideoBonusClaimRequest(_secretKey, _sessionToken, _businessToken, 0, placement, outOfSpinsFunnelIndex), callback);
     }
 
     #endregion

@@ -76,6 +76,7 @@ namespace GameServerStandIn
                 ["GetAndClaimMiniGameAfterPurchase"] = GetAndClaimMiniGameAfterPurchase,
                 ["Purchase"] = (p, r) => Purchase(p, r, (string)r["ReceiptData"]),
                 ["AppStorePurchase"] = (p, r) => Purchase(p, r, (string)r["TransactionId"]),
+                ["VideoBonusClaim"] = VideoBonusClaim,
             };
         }
 
@@ -1026,6 +1027,29 @@ namespace GameServerStandIn
                 ["PublicID"] = victim != null ? victim.Key : NewId(),
                 ["Multiplier"] = 1,
                 ["GoldGainedMultiplied"] = gold,
+            });
+        }
+
+        // the rewarded videos a player may claim a prize for
+        private const int VideoBonuses = 5;
+
+        /// <summary>A watched video's wooden chest: cash for the island level, while the player has videos left.</summary>
+        private JObject VideoBonusClaim(ServerPlayer player, JObject request)
+        {
+            if (player.VideosWatched >= VideoBonuses)
+            {
+                return Error(InvalidRequestCode);
+            }
+
+            player.VideosWatched++;
+            long cash = 5000L * player.IslandLevel;
+            player.Cash += cash;
+            return Answer(player, true, new JObject
+            {
+                ["RemainingVideoBonuses"] = VideoBonuses - player.VideosWatched,
+                ["Prize"] = new JObject { ["PrizeType"] = 1, ["Amount"] = cash, ["TotalReceived"] = cash },
+                ["TotalVideosWatched"] = player.VideosWatched,
+                ["PlacementType"] = request["PlacementType"],
             });
         }
 

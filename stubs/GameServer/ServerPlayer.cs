@@ -34,6 +34,8 @@ namespace GameServerStandIn
         public DateTime NextSpinTick;
         // coins for the daily slot machine (a new player starts with a few)
         public int SlotSpinTokens = 3;
+        // rewarded videos whose prize was claimed
+        public int VideosWatched;
         // news not yet sent to the player: the next answer carries them
         public readonly List<JObject> PendingNews = new List<JObject>();
 

@@ -1,7 +1,11 @@
 // Stand-in for the IronSource SDK's IronSource (the rewarded-video ad service): init does nothing and no video is
-// ever available; asking to show one fails at once through IronSourceEvents.onRewardedVideoAdShowFailedEvent.
+// available (unless a test's own call sets HasVideo); asking to show one fails at once through
+// IronSourceEvents.onRewardedVideoAdShowFailedEvent, or, with a video, plays it to its end (opened, rewarded, closed).
 public class IronSource
 {
+    /// <summary>A video is there to show, and is watched to its end (a test's own call).</summary>
+    public static bool HasVideo { get; set; }
+
     private static readonly IronSource AgentInstance = new IronSource();
 
     public static IronSource Agent
@@ -23,7 +27,7 @@ public class IronSource
 
     public bool isRewardedVideoAvailable()
     {
-        return false;
+        return HasVideo;
     }
 
     public void showRewardedVideo()
@@ -33,6 +37,12 @@ public class IronSource
 
     public void showRewardedVideo(string placementName)
     {
-        showRewardedVideo();
+        if (!HasVideo)
+        {
+            showRewardedVideo();
+            return;
+        }
+
+        IronSourceEvents.RaiseRewardedVideoWatched(new IronSourcePlacement(placementName, "Reward", 1));
     }
 }

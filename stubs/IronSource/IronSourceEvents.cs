@@ -1,5 +1,5 @@
-// Stand-in for the IronSource SDK's IronSourceEvents: the rewarded-video events. With no video ever available, only a
-// request to show one raises anything (onRewardedVideoAdShowFailedEvent).
+// Stand-in for the IronSource SDK's IronSourceEvents: the rewarded-video events. A request to show a video raises
+// onRewardedVideoAdShowFailedEvent, or, when the stand-in has one, the opened, rewarded and closed events.
 using System;
 
 public static class IronSourceEvents
@@ -17,5 +17,12 @@ public static class IronSourceEvents
         {
             handler(error);
         }
+    }
+
+    internal static void RaiseRewardedVideoWatched(IronSourcePlacement placement)
+    {
+        if (onRewardedVideoAdOpenedEvent != null) onRewardedVideoAdOpenedEvent();
+        if (onRewardedVideoAdRewardedEvent != null) onRewardedVideoAdRewardedEvent(placement);
+        if (onRewardedVideoAdClosedEvent != null) onRewardedVideoAdClosedEvent();
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the IronSource SDK's IronSourcePlacement: the placement (and its reward) of a rewarded video. The
-// stand-in never shows a video, so none is ever made by it.
+// Stand-in for the IronSource SDK's IronSourcePlacement: the placement (and its reward) of a rewarded video, made
+// by the stand-in when it plays a video to its end.
 public class IronSourcePlacement
 {
     public IronSourcePlacement(string placementName, string rewardName, int rewardAmount)

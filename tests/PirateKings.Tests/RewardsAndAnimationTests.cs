@@ -198,5 +198,48 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => lever.activeSelf, 10f)); // the coin's insert animation ended
             }
         }
+    
+
+        [Fact]
+        public void AVideoWatchedFromTheSideMenusFreeChestButtonGivesTheWoodenChestsCash()
+        {
+            // a phone (the desktop game has no free chest button), its ad service with a video to show
+            Application.platform = RuntimePlatform.Android;
+            IronSource.HasVideo = true;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+                    Transform button = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform.Find("MenuFreeChestVideoButtonView");
+                    Assert.True(Engine.RunUntil(() => button.GetComponent<MenuFreeChestVideoButtonMediator>() != null, 10f));
+                    Assert.True(button.gameObject.activeSelf);
+                    button.GetComponent<MenuFreeChestVideoButtonView>().ButtonClickedHandler();
+
+                    // the video plays to its end; the server's prize comes in the chest popup
+                    Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FreeChestPopupMediator>() != null, 30f));
+                    Assert.Contains("VideoBonusClaim", server.ReceivedCalls);
+                    long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
+                    Assert.True(cash > loggedIn.PlayerState.Cash);
+
+                    Assert.NotEqual(cash, GUIManager.Instance.TopMenuCash.DisplayedCash);
+                    // the chest animation's events: the "you won" text, then its coins reach the top bar
+                    var chest = Object.FindObjectOfType<ChestsTriggerController>();
+                    chest.SendMessage("TriggerUI");
+                    chest.CoinsAnimationHitsTopBar();
+                    Assert.True(Engine.RunUntil(() => GUIManager.Instance.TopMenuCash.DisplayedCash == cash, 10f));
+
+                    // the claim: the chest plays its cash claimed end
+                    Object.FindObjectOfType<FreeChestPopupView>().ClaimButtonClickedHandler();
+                    var chestAnimator = (Animator)typeof(ChestsTriggerController).GetField("_chestAnimator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chest);
+                    Assert.True(chestAnimator.IsTriggerSet("CashClaimed"));
+                }
+            }
+            finally
+            {
+                IronSource.HasVideo = false;
+                Application.platform = RuntimePlatform.LinuxPlayer;
+            }
+        }
     }
 }

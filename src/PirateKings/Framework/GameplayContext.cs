@@ -370,6 +370,10 @@ namespace PirateKings.Framework
       InjectionBinder.Bind<IncentivePirateAvatarRewardSequenceSignal>().ToSingleton().CrossContext();
       InjectionBinder.Bind<ChestRewardAnimationEndedSignal>().ToSingleton().CrossContext();
       InjectionBinder.Bind<WoodenChestIdleEndSignal>().ToSingleton().CrossContext();
+      InjectionBinder.Bind<WoodenChestIdleStartSignal>().ToSingleton().CrossContext();
+      InjectionBinder.Bind<IncentiveClaimButtonClickedSignal>().ToSingleton().CrossContext();
+      InjectionBinder.Bind<RewardedCoinsHitTopBarSignal>().ToSingleton().CrossContext();
+      InjectionBinder.Bind<UpdateIncetiveRewardSignal>().ToSingleton().CrossContext();
       InjectionBinder.Bind<ShareGameSignal>().ToSingleton();
       InjectionBinder.Bind<SideMenuOpenStartSignal>().ToSingleton();
       InjectionBinder.Bind<SideMenuClosedSignal>().ToSingleton();

@@ -1,4 +1,6 @@
 using JellyTools;
+using PirateKings.Framework.DataTypes;
+using PirateKings.Framework.Services;
 using PirateKings.Framework.Signals.IncentiveReward;
 using PirateKings.Managers.IncentiveManager;
 using strange.extensions.command.impl;
@@ -8,7 +10,8 @@ namespace PirateKings.Framework.Commands.IncentiveReward
     /// <summary>
     /// Plays a rewarded video for a placement (free chest on the main screen or wheel screen, out of spins, double
     /// hit powerup) and waits for its outcome: watched completely, closed, or failed to show (no video). A double hit
-    /// video reports its outcome on the gameplay event bus.
+    /// video reports its outcome on the gameplay event bus; a watched main screen video claims its free chest from the
+    /// server and shows it in the chest popup.
     /// </summary>
     public class PlayIncentiveVideoCommand : Command
     {
@@ -17,6 +20,12 @@ namespace PirateKings.Framework.Commands.IncentiveReward
 
         [Inject]
         public IIncentiveManager IncentiveManager { get; set; }
+
+        [Inject]
+        public CKMClient CkmClient { get; set; }
+
+        [Inject]
+        public IPopupManager PopupManager { get; set; }
 
         private RewardedVideoPlacementType _placement;
         private bool _watchedCompletely;
@@ -54,7 +63,28 @@ namespace PirateKings.Framework.Commands.IncentiveReward
                 JellyServiceLocator.GameplayEventBus.ReportDoubleHitPowerupRvWatched(false);
             }
 
+            if ((gotVideoCompletedCallback || _watchedCompletely) && _placement == RewardedVideoPlacementType.MainscreenRV)
+            {
+                ClaimFreeChest();
+                return;
+            }
+
             Finish();
+        }
+
+        // The server grants the chest's prize; the chest popup plays it
+        private void ClaimFreeChest()
+        {
+            CkmClient.VideoBonusClaim(_placement, null, response =>
+            {
+                if (response.IsValid)
+                {
+                    IncentiveManager.UpdateRemainingVideos(_placement, response.RemainingVideoBonuses);
+                    PopupManager.ShowPopup(PopupNamesType.IncentiveChestPopup, new VideoBonusClaimResponseData(response));
+                }
+
+                Finish();
+            });
         }
 
         private void OnVideoShowFailed(IronSourceError error)
