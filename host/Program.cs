@@ -194,6 +194,9 @@ namespace PirateKings.Host
                 if (touchable != null)
                 {
                     touchable.GetType().GetInterface("ITouchable").GetMethod("OnTouch").Invoke(touchable, null);
+                    // a tap: the finger lifts at once
+                    Engine.SetMouseButton(0, true);
+                    Engine.SetMouseButton(0, false);
                     return true;
                 }
                 if (behaviours.Any(b => HasMethod(b.GetType(), "OnMouseDown")))

@@ -89,6 +89,7 @@ public class SlotMachine : JellySingleton<SlotMachine, SlotMachine>
         }
 
         _insertedCoin = coin;
+        Debugger.Log("SlotMachine coin inserted, coins: " + CoinCount);
         return true;
     }
 
