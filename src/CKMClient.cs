@@ -59,6 +59,7 @@ public class CKMClient : IDisposable
     private const string GOOGLE_PURCHASE = "Purchase";
     private const string APP_STORE_PURCHASE = "AppStorePurchase";
     private const string SPIN_WHEEL = "SpinWheel";
+    private const string VIDEO_BONUS_CLAIM = "VideoBonusClaim";
 
     #endregion
 
@@ -328,6 +329,14 @@ public class CKMClient : IDisposable
         var request = new SpinWheelRequest(multiplier, _gameVersion, _secretKey, _sessionToken, _businessToken,
             SpinWheelRequest.DEFAULT_EXPECTED_RESULT, default(BetWheelCampaignType));
         Call(SPIN_WHEEL, request, callback);
+    }
+
+    /// <summary>
+    /// Claims the reward of a watched rewarded video of this placement.
+    /// </summary>
+    public void VideoBonusClaim(RewardedVideoPlacementType placement, int? outOfSpinsFunnelIndex, Action<VideoBonusClaimResponse> callback)
+    {
+        Call(VIDEO_BONUS_CLAIM, new VideoBonusClaimRequest(_secretKey, _sessionToken, _businessToken, 0, placement, outOfSpinsFunnelIndex), callback);
     }
 
     #endregion

@@ -77,6 +77,7 @@ namespace GameServerStandIn
                 ["Purchase"] = (p, r) => Purchase(p, r, (string)r["ReceiptData"]),
                 ["AppStorePurchase"] = (p, r) => Purchase(p, r, (string)r["TransactionId"]),
                 ["SpinWheel"] = SpinWheel,
+                ["VideoBonusClaim"] = VideoBonusClaim,
             };
         }
 
@@ -164,6 +165,24 @@ namespace GameServerStandIn
         public void Attack(string attackerKey, string victimKey, string itemType)
         {
             lock (_lock) { Attack(Find(attackerKey), new JObject { ["ItemType"] = itemType }, Find(victimKey)); }
+        }
+
+        /// <summary>One player robs another of cash, as a steal does: the victim reads it in his news.</summary>
+        public void Steal(string thiefKey, string victimKey, long amount)
+        {
+            lock (_lock)
+            {
+                ServerPlayer thief = Find(thiefKey), victim = Find(victimKey);
+                victim.Cash -= amount;
+                thief.Cash += amount;
+                victim.PendingNews.Add(new JObject
+                {
+                    ["Type"] = "Steal",
+                    ["ByWhom"] = thief.SimplePlayer("Random"),
+                    ["StealData"] = new JObject { ["StolenAmount"] = amount },
+                    ["SecondsAgo"] = 0,
+                });
+            }
         }
 
         /// <summary>Builds every item of the player's island to the top level, as buying them all does (a test's own call).</summary>
@@ -570,6 +589,7 @@ namespace GameServerStandIn
                 ["PowerupsPremiumPackage"] = PowerupsPackage(),
                 ["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail },
                 ["MgapInfo"] = new JObject { ["MgapStatus"] = player.MgapStatus, ["MgapType"] = "MGAP_3chests" },
+                ["SlotSpinTokens"] = player.SlotSpinTokens,
             });
         }
 
@@ -1007,6 +1027,29 @@ namespace GameServerStandIn
                 ["PublicID"] = victim != null ? victim.Key : NewId(),
                 ["Multiplier"] = 1,
                 ["GoldGainedMultiplied"] = gold,
+            });
+        }
+
+        // the rewarded videos a player may claim a prize for
+        private const int VideoBonuses = 5;
+
+        /// <summary>A watched video's wooden chest: cash for the island level, while the player has videos left.</summary>
+        private JObject VideoBonusClaim(ServerPlayer player, JObject request)
+        {
+            if (player.VideosWatched >= VideoBonuses)
+            {
+                return Error(InvalidRequestCode);
+            }
+
+            player.VideosWatched++;
+            long cash = 5000L * player.IslandLevel;
+            player.Cash += cash;
+            return Answer(player, true, new JObject
+            {
+                ["RemainingVideoBonuses"] = VideoBonuses - player.VideosWatched,
+                ["Prize"] = new JObject { ["PrizeType"] = 1, ["Amount"] = cash, ["TotalReceived"] = cash },
+                ["TotalVideosWatched"] = player.VideosWatched,
+                ["PlacementType"] = request["PlacementType"],
             });
         }
 

@@ -144,7 +144,7 @@ namespace PirateKings.Tests
                 PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
                 StartTests.LogInAsGuest(server);
                 Assert.True(Engine.RunUntil(() => ((PirateKings.Framework.Services.Billing.PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 60f));
-                IronSource.VideoAvailable = true;
+                IronSource.HasVideo = true;
                 try
                 {
                     ((ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton).OnTouch();
@@ -167,7 +167,7 @@ namespace PirateKings.Tests
                 }
                 finally
                 {
-                    IronSource.VideoAvailable = false;
+                    IronSource.HasVideo = false;
                 }
             }
         }

@@ -163,5 +163,134 @@ namespace PirateKings.Tests
                 Assert.Null(Object.FindObjectOfType<PirateKings.Framework.Views.FirstMenuPage.SideMenu.MenuOfferwallButtonView>());
             }
         }
+    
+
+        // --- issue 7: robbed while playing, quest claim, slot-machine coins, free chest for a video ---
+
+        [Fact]
+        public void ARobberyWhilePlayingShowsTheStolenByPopupAndTheLowerCash()
+        {
+            using (var server = GameServer.Start())
+            {
+                string thief = server.AddPlayer("Blackbeard");
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+                server.Steal(thief, loggedIn.Key, 3000);
+
+                // the next server answer (here the leaderboard's) brings the news
+                bool answered = false;
+                JellyServiceLocator.LeaderboardDataManager.GetLeaderboardData(data => answered = true);
+                Assert.True(Engine.RunUntil(() => answered, 60f));
+                var popups = Object.FindObjectOfType<ActionPopupManager>();
+                Assert.True(Engine.RunUntil(() => popups.CurrentPopup != null, 10f));
+
+                Assert.Equal(ActionQueueType.StolenBy, popups.CurrentPopup.Type);
+                Assert.Equal("Blackbeard", popups.CurrentPopup.Player.Name);
+                Assert.Equal(3000, popups.CurrentPopup.Amount);
+                Assert.Equal(loggedIn.PlayerState.Cash - 3000, GUIManager.Instance.TopMenuCash.DisplayedCash);
+            }
+        }
+    
+
+        [Fact]
+        public void ClaimingACompletedPirateQuestFromItsListItemPlaysTheClaimAndReplacesIt()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                var quests = JellyServiceLocator.QuestsManager;
+                Assert.True(Engine.RunUntil(() => quests.IsInitialized, 60f));
+
+                // a quest list item in the gameplay context's hierarchy, its animator playing the claim of a cash reward
+                var view = UnderGameplayContext<QuestItemView>("QuestItem", go =>
+                {
+                    var animator = go.AddComponent<Animator>();
+                    animator.AddState("Idle", 0f, null);
+                    animator.AddState("CompleteQuest", 0.5f, "Idle");
+                    animator.AddTransition("Idle", "ClaimCash", "CompleteQuest");
+                    SetField(go.GetComponent<QuestItemView>(), "_animator", animator);
+                });
+                Assert.True(Engine.RunUntil(() => view.GetComponent<QuestItemMediator>() != null, 10f));
+                PirateKings.Framework.DataTypes.PirateQuests.PirateQuest killer = quests.KillerQuest;
+                Assert.True(killer.IsCompleted);
+                view.GetComponent<QuestItemMediator>().InitiateQuestItem(killer);
+
+                PirateKings.Framework.DataTypes.PirateQuests.PirateQuestClaimResult claimed = null;
+                quests.EndClaimReward += result => claimed = result;
+                view.OnClaimClicked();
+
+                Assert.True(claimed.Success);
+                Assert.Same(killer.QuestReward, claimed.Valuable);
+                Assert.NotSame(killer, quests.KillerQuest);
+                var input = JellyServiceLocator.InputManager;
+                Assert.Equal(PirateKings.Input.InputMode.None, input.CurrentInputMode);
+                // the claim animation's end gives the input back
+                Assert.True(Engine.RunUntil(() => input.CurrentInputMode == PirateKings.Input.InputMode.All, 10f));
+            }
+        }
+    
+
+        [Fact]
+        public void TappingTheTopSlotCoinInsertsItIntoTheSlotMachineAndShowsTheLever()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                SlotMachine slot = SlotMachine.Instance;
+                Assert.Equal(3, slot.CoinCount); // the login's slot coins, stacked
+                var lever = (GameObject)typeof(SlotMachine).GetField("_spinButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(slot);
+                Assert.False(lever.activeSelf);
+
+                // the input manager hands the tap to the coin on top of the stack; the finger lifts at once
+                ((ITouchable)slot.CoinStacks.GetTopCoin()).OnTouch();
+                Engine.SetMouseButton(0, true);
+                Engine.SetMouseButton(0, false);
+
+                Assert.True(Engine.RunUntil(() => slot.IsCoinInserted, 5f));
+                Assert.True(Engine.RunUntil(() => lever.activeSelf, 10f)); // the coin's insert animation ended
+            }
+        }
+    
+
+        [Fact]
+        public void AVideoWatchedFromTheSideMenusFreeChestButtonGivesTheWoodenChestsCash()
+        {
+            // a phone (the desktop game has no free chest button), its ad service with a video to show
+            Application.platform = RuntimePlatform.Android;
+            IronSource.HasVideo = true;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+                    Transform button = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform.Find("MenuFreeChestVideoButtonView");
+                    Assert.True(Engine.RunUntil(() => button.GetComponent<MenuFreeChestVideoButtonMediator>() != null, 10f));
+                    Assert.True(button.gameObject.activeSelf);
+                    button.GetComponent<MenuFreeChestVideoButtonView>().ButtonClickedHandler();
+
+                    // the video plays to its end; the server's prize comes in the chest popup
+                    Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FreeChestPopupMediator>() != null, 30f));
+                    Assert.Contains("VideoBonusClaim", server.ReceivedCalls);
+                    long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
+                    Assert.True(cash > loggedIn.PlayerState.Cash);
+
+                    Assert.NotEqual(cash, GUIManager.Instance.TopMenuCash.DisplayedCash);
+                    // the chest animation's events: the "you won" text, then its coins reach the top bar
+                    var chest = Object.FindObjectOfType<ChestsTriggerController>();
+                    chest.SendMessage("TriggerUI");
+                    chest.CoinsAnimationHitsTopBar();
+                    Assert.True(Engine.RunUntil(() => GUIManager.Instance.TopMenuCash.DisplayedCash == cash, 10f));
+
+                    // the claim: the chest plays its cash claimed end
+                    Object.FindObjectOfType<FreeChestPopupView>().ClaimButtonClickedHandler();
+                    var chestAnimator = (Animator)typeof(ChestsTriggerController).GetField("_chestAnimator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chest);
+                    Assert.True(chestAnimator.IsTriggerSet("CashClaimed"));
+                }
+            }
+            finally
+            {
+                IronSource.HasVideo = false;
+                Application.platform = RuntimePlatform.LinuxPlayer;
+            }
+        }
     }
 }
