@@ -378,6 +378,12 @@ public class CKMClient : IDisposable
             return;
         }
 
+        // the session ended on the server (the player logged in elsewhere): the player is asked to log in again
+        if (response.ErrorCode == ErrorCodeType.SessionExpired)
+        {
+            JellySingletonHolder<GUIManager, GUIManager>.Instance.ShowSessionExpired();
+        }
+
         if (response.PlayerState != null)
         {
             LatestPlayerImage = response.PlayerState;

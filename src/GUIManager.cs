@@ -45,6 +45,7 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
     public FacebookConnect FacebookConnectPopup;
     public OutOfSpinsMessagePopup OutOfSpinsPopup;
     public OutOfCashMessagePopup OutOfCashPopup;
+    public SessionExpiredMessagePopup SessionExpiredPopup;
 
     #endregion
 
@@ -84,6 +85,8 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
         }
 
         ShowSideMenu();
+        // the top right menu's Init waits for the game manager to be initialized, as it is now
+        TopRightMenu.Init();
         ShowTopRightMenu();
         ShowNavigationButtons(false);
         UpdateCash(playerState.Cash);
@@ -249,6 +252,11 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
     public void ShowOutOfCash(PopupTrigger trigger)
     {
         ShowMessagePopup(() => OutOfCashPopup.Show(MessagePopup.PopupType.OutOfCash, true, -1f, trigger));
+    }
+
+    public void ShowSessionExpired()
+    {
+        ShowMessagePopup(() => SessionExpiredPopup.Show(MessagePopup.PopupType.SessionExpired, true));
     }
 
     public void ShowOutOfCashTheft(NewsItem theft)

@@ -122,6 +122,9 @@ namespace GameServerStandIn
         /// <summary>The CRM promo popup GetPromoPopupsList hands out as popup A (none unless a test sets one).</summary>
         public JObject PromoPopupA { get; set; }
 
+        /// <summary>The premium store's special offer bundle the login hands out (none unless a test sets one).</summary>
+        public JObject SpecialOfferPremiumPackage { get; set; }
+
         /// <summary>The promo images served at Address/PromoImages/NAME (by NAME); others are not found.</summary>
         public IDictionary<string, byte[]> PromoImages { get; } = new Dictionary<string, byte[]>();
 
@@ -568,6 +571,7 @@ namespace GameServerStandIn
                 ["OutOfSpinsPremiumPackage"] = SpinsPackage(),
                 ["OutOfCashPremiumPackage"] = CashPackage(),
                 ["PowerupsPremiumPackage"] = PowerupsPackage(),
+                ["SpecialOfferPremiumPackage"] = SpecialOfferPremiumPackage,
                 ["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail },
                 ["MgapInfo"] = new JObject { ["MgapStatus"] = player.MgapStatus, ["MgapType"] = "MGAP_3chests" },
             });
@@ -1107,6 +1111,16 @@ namespace GameServerStandIn
                 foreach (JObject item in (JArray)SpinsPackage()["Items"])
                 {
                     if ((string)item["ID"] == (string)request["ItemId"] && (string)item["Type"] == "Spins") player.Spins += (int)item["Amount"];
+                }
+                // a bundle (the store's special offer, promo popup A's offer) credits its cash and spins
+                foreach (var bundle in new[] { SpecialOfferPremiumPackage, PromoPopupA?["PromoPopupBundleOffer"] as JObject })
+                {
+                    if (bundle == null || (string)bundle["PremiumItemID"] != (string)request["ItemId"]) continue;
+                    foreach (JObject item in (JArray)bundle["BundleItems"])
+                    {
+                        if ((string)item["Valuable"] == "Cash") player.Cash += (long)item["Amount"];
+                        if ((string)item["Valuable"] == "Spins") player.Spins += (int)item["Amount"];
+                    }
                 }
                 player.MgapStatus = "UnClaimed"; // a purchase earns the 3-chests gift
             }

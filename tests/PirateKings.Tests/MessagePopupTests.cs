@@ -113,6 +113,38 @@ namespace PirateKings.Tests
             }
         }
 
+        [Fact]
+        public void ACallAfterTheSessionExpiredShowsTheSessionExpiredPopupWhoseOkLogsInAgain()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                // the player logs in on another device: this session is no longer the server's
+                using (var http = new System.Net.Http.HttpClient())
+                {
+                    http.PostAsync(server.Address + "/Login/", new System.Net.Http.StringContent("{\"UDID\":\"" + SystemInfo.deviceUniqueIdentifier + "\"}")).Wait();
+                }
+                Object.FindObjectOfType<SettingsMenu>().OnLanguageButton();
+                var popup = GUIManager.Instance.SessionExpiredPopup;
+                Assert.True(Engine.RunUntil(() => popup.IsOpen, 30f));
+                string token = LoginResponseContainer.LoginResponse.SessionToken;
+                popup.ConfirmAction();
+                Assert.True(Engine.RunUntil(() => LoginResponseContainer.LoginResponse != null && LoginResponseContainer.LoginResponse.SessionToken != token, 60f));
+            }
+        }
+
+        [Fact]
+        public void TheSettingsMenusCreditsButtonOpensTheCreditsPopup()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                Object.FindObjectOfType<SettingsMenu>().OpenCredits();
+                Assert.True(Engine.RunUntil(() => GUIManager.Instance.CreditsPopup.IsOpen, 30f));
+                Assert.False(GUIManager.Instance.SimpleTextPopup.IsOpen);
+            }
+        }
+
         /// <summary>The server takes the app store's receipts as paid.</summary>
         private static void PayReceipts(GameServer server)
         {

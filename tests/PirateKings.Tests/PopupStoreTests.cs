@@ -221,5 +221,76 @@ namespace PirateKings.Tests
                 Assert.True(PirateKings.Framework.Services.PopupManager.IsPopupOpened);
             }
         }
+
+        private static Newtonsoft.Json.Linq.JObject Bundle(string id)
+        {
+            return Newtonsoft.Json.Linq.JObject.Parse("{PremiumItemID:'" + id + "',ExternalId:'pk." + id + "',IsOneTimeOffer:true,BundleItems:[{Valuable:'Cash',Amount:50000},{Valuable:'Spins',Amount:30}]}");
+        }
+
+        [Fact]
+        public void TheStoresSpecialOfferBundlePaidIsCreditedAndItsChestAnimationEndsThePurchase()
+        {
+            NativeStoreBillingEngine.AnswersPaid = true;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    server.SpecialOfferPremiumPackage = Bundle("bundle_offer");
+                    LogIn(server);
+                    var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
+                    Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
+                    shop.BillingManager.ProductProgressUpdatedEvent += args => server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
+                    long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
+                    Object.FindObjectOfType<TopBarStoreButton>().OnButtonClicked();
+                    Engine.RunSeconds(2f);
+                    Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.PremiumStore.PremiumStoreView>().OnSpecialOfferPurchaseButtonClick();
+
+                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.SpecialOfferBundleBundleDataManager.IsOneTimeOfferBought, 60f));
+                    Assert.Equal(cash + 50000, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
+                    Assert.Equal(PirateKings.Input.InputMode.None, JellyServiceLocator.InputManager.CurrentInputMode);
+                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.InputManager.CurrentInputMode == PirateKings.Input.InputMode.All, 30f));
+                }
+            }
+            finally
+            {
+                NativeStoreBillingEngine.AnswersPaid = false;
+            }
+        }
+
+        [Fact]
+        public void APromoPopupsBundleTheServerRejectsShowsTheFailureToastThatHidesAfterItsTime()
+        {
+            NativeStoreBillingEngine.AnswersPaid = true;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    SetPromo(server, "content.png");
+                    server.PromoPopupA["PromotionalPopupType"] = "SpecialBundleSale";
+                    server.PromoPopupA["ExtraData"] = "bundle_promo";
+                    server.PromoPopupA["PromoPopupBundleOffer"] = Bundle("bundle_promo");
+                    LogIn(server);
+                    long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
+                    ShowPromoA();
+                    Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PromoPopupView>() != null, 30f));
+                    Object.FindObjectOfType<PromoPopupView>().ButtonClickHandler();
+
+                    var toast = Object.FindObjectOfType<PopupManagerView>();
+                    var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                    var text = (TMPro.TextMeshProUGUI)typeof(PopupManagerView).GetField("_textMessageText", flags).GetValue(toast);
+                    var animator = (Animator)typeof(PopupManagerView).GetField("_textMessageAnimator", flags).GetValue(toast);
+                    Assert.True(Engine.RunUntil(() => text.text == PirateKingStrings.SimpleTextPopup.PurchaseFailure, 60f));
+                    Assert.False(animator.IsTriggerSet("hide_text_message"));
+                    Engine.RunSeconds(2.5f);
+                    Assert.True(animator.IsTriggerSet("hide_text_message"));
+                    Assert.Equal(cash, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
+                    Assert.Contains("Purchase", server.ReceivedCalls);
+                }
+            }
+            finally
+            {
+                NativeStoreBillingEngine.AnswersPaid = false;
+            }
+        }
     }
 }
