@@ -70,8 +70,13 @@ namespace PirateKings.Tests
             {
                 LogIn(server);
                 var states = new System.Collections.Generic.List<PurchaseProgressStateType>();
+                var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
+                string transaction = null;
+                shop.BillingManager.ProductProgressUpdatedEvent += args => transaction = args.TransactionProduct.ExtraInfo;
                 Assert.Equal(BuyProductResultType.Canceled, Buy(server, states));
                 Assert.DoesNotContain("Purchase", server.ReceivedCalls);
+                // the ended transaction is not kept in the saved data
+                Assert.Equal(string.Empty, shop.GetInternalIdByTransactionId(transaction));
             }
         }
 

@@ -109,7 +109,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Billing
                     break;
                 case PurchaseProgressStateType.PurchaseConsumeSuccess:
                     OnPurchaseProgress(purchaseProgressEventArgs, BuyProductResultType.Success, AnalyticsManager.ComplexEventType.InApp_Purchase_Approved);
-                    JellySaveManager.DeleteKey(_lastTransactionId, saveToDisk: false);
+                    JellySaveManager.DeleteKey("InternalID" + _lastTransactionId, saveToDisk: false);
                     JellySaveManager.DeleteKey(_lastInternalId, saveToDisk: false);
                     break;
             }
@@ -118,7 +118,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Billing
         private void OnPurchaseCanceled(PurchaseProgressEventArgs purchaseProgressEventArgs)
         {
             OnPurchaseProgress(purchaseProgressEventArgs, BuyProductResultType.Canceled, AnalyticsManager.ComplexEventType.InApp_Purchase_Canceled);
-            JellySaveManager.DeleteKey(_lastTransactionId, saveToDisk: false);
+            JellySaveManager.DeleteKey("InternalID" + _lastTransactionId, saveToDisk: false);
             JellySaveManager.DeleteKey(_lastInternalId, saveToDisk: false);
         }
 
