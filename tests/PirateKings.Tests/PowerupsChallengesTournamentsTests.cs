@@ -53,6 +53,20 @@ namespace PirateKings.Tests
         }
 
         [Fact]
+        public void TheIndicatorShowsTheActiveSpinRegenerationAndTheSpinBarAddsItsSpins()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerPowerupSeconds["SpinsRegenerationPowerup"] = 600;
+                StartTests.LogInAsGuest(server);
+                var indicator = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.PowerupsIndicatorView>();
+
+                Assert.True(Engine.RunUntil(() => indicator.CurrentPowerupIcon == PirateKings.Framework.DataTypes.Powerups.PowerupIconType.SpinRegeneration, 30f));
+                Assert.True(Engine.RunUntil(() => SpinBar.Instance.ExtraSpinsAmount == 2 * GameServer.SpinTickAmount, 10f));
+            }
+        }
+
+        [Fact]
         public void BuyingAPowerupFromTheStoreGoesThroughTheShopAndFailsUnpaid()
         {
             using (var server = GameServer.Start())
