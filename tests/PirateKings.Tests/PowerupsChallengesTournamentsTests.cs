@@ -1,8 +1,10 @@
+using System.Linq;
 using System.Threading;
 using GameServerStandIn;
 using JellyTools;
 using PirateKings.Assets.Scripts.Framework.DataTypes.Powerups;
 using PirateKings.Assets.Scripts.Framework.Signals.Powerups;
+using PirateKings.Assets.Scripts.Framework.Views.Powerups;
 using PirateKings.Framework.DataTypes.Challenges;
 using PirateKings.Framework.Services;
 using PirateKings.Framework.Signals.Challenges;
@@ -64,6 +66,29 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => indicator.CurrentPowerupIcon == PirateKings.Framework.DataTypes.Powerups.PowerupIconType.SpinRegeneration, 30f));
                 Assert.True(Engine.RunUntil(() => SpinBar.Instance.ExtraSpinsAmount == 2 * GameServer.SpinTickAmount, 10f));
             }
+        }
+
+        [Fact]
+        public void APromosPowerupsButtonOpensTheStoreListingTheTimedPowerups()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                // what a crm promo popup's button of the powerups type dispatches
+                JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.Popups.PromoPopupButtonClickSignal>().Dispatch(
+                    new PromoPopupClickData { PopupType = global::Assets.Scripts.Web_Service.ServerObjects.PromotionalPopupType.Powerups });
+
+                PowerupStoreItemView[] items = null;
+                Assert.True(Engine.RunUntil(() => (items = UnityEngine.Object.FindObjectsOfType<PowerupStoreItemView>()).Length == 3 && items.All(item => Text(item, "Name") != ""), 30f));
+                // each item filled by its mediator: the timed powerup's name and its store price
+                Assert.Equal(new[] { "Cash Multiplier", "Spin Cap", "Spins Regeneration" }, items.Select(item => Text(item, "Name")).OrderBy(name => name));
+                Assert.All(items, item => Assert.Matches(@"^\d+\.\d\d USD$", Text(item, "Price")));
+            }
+        }
+
+        private static string Text(UnityEngine.Component item, string child)
+        {
+            return item.transform.Find(child).GetComponent<TMPro.TextMeshProUGUI>().text;
         }
 
         [Fact]

@@ -479,6 +479,7 @@ namespace PirateKings.Framework.Commands.Popups
 
 		private void OpenPowerupStore()
 		{
+			PopupManager.ShowPopup(PopupNamesType.PowerupsStore);
 			AnalyticsManager.LogPowerUpStoreOpen(PowerUpStoreOpenTrigger.PromoPopup);
 		}
 

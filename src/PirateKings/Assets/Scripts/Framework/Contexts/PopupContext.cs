@@ -58,6 +58,7 @@ namespace PirateKings.Assets.Scripts.Framework.Contexts
 			mediationBinder.Bind<Framework.Views.Challenges.GenericChallengePopupView>().To<PirateKings.Framework.Mediators.GenericChallengePopupMediator>();
 			mediationBinder.Bind<Framework.Views.Challenges.GenericChallengeResultsPopupView>().To<Mediators.Popups.GenericChallengeResultsPopupMediator>();
 			mediationBinder.Bind<Framework.Views.Challenges.RaffleChallengePopupView>().To<PirateKings.Framework.Mediators.RaffleChallengePopupMediator>();
+			MediationBinder.Bind<PowerupStoreView>().To<PirateKings.Framework.Mediators.PowerupStoreMediator>();
 			MediationBinder.Bind<Assets.Scripts.Framework.Views.Powerups.PowerupStoreItemView>().To<Mediators.Powerups.PowerupStoreItemMediator>();
 			MediationBinder.Bind<AddMatiesView>().To<AddMatiesMediator>();
 		}
