@@ -379,6 +379,7 @@ namespace GameServerStandIn
                 ["DidIncrementCacheIndex"] = changed,
             };
             player.PendingNews.Clear();
+            player.PendingChallengePoints.Clear();
             answer.Merge(fields);
             return answer;
         }
@@ -714,6 +715,7 @@ namespace GameServerStandIn
 
         // the challenge the player is in (one at most): its id, time left, score and whether its prizes were claimed
         private const string ChallengeId = "challenge_1";
+        public const int ChallengePointsPerAttack = 10;
 
         private static long ChallengeSecondsLeft(ServerPlayer player)
         {
@@ -998,6 +1000,11 @@ namespace GameServerStandIn
                 });
             }
 
+            // an attack earns points in the running challenge
+            if (player.ChallengeEnd > DateTime.UtcNow)
+            {
+                player.EarnChallengePoints(ChallengeId, ChallengePointsPerAttack, result == "Shield" ? "AttackShield" : "AttackDamage");
+            }
             long gold = (result == "Shield" ? 10000L : 50000L) * player.IslandLevel;
             player.Cash += gold;
             return Answer(player, true, new JObject

@@ -53,6 +53,8 @@ namespace GameServerStandIn
         public DateTime? ChallengeEnd;
         public long ChallengeScore;
         public bool ChallengeClaimed;
+        // challenge points earned and not yet told: the next answer's player state carries them (TournamentsData)
+        public readonly List<JObject> PendingChallengePoints = new List<JObject>();
 
         // the tournament the player is in, if any
         public DateTime? TournamentEnd;
@@ -146,7 +148,22 @@ namespace GameServerStandIn
                 ["CacheIndex"] = CacheIndex,
                 ["HasNewGifts"] = HasNewGifts,
                 ["HasNewFriendRequest"] = HasNewFriendRequest,
+                ["TournamentsData"] = new JArray(PendingChallengePoints),
             };
+        }
+
+        /// <summary>Adds the points an action earned in the running challenge.</summary>
+        public void EarnChallengePoints(string challengeId, int points, string action)
+        {
+            ChallengeScore += points;
+            PendingChallengePoints.Add(new JObject
+            {
+                ["TournamentId"] = challengeId,
+                ["RemaningTimeInSec"] = Math.Max(0, (long)(ChallengeEnd.Value - DateTime.UtcNow).TotalSeconds),
+                ["DetailedAction"] = action,
+                ["Score"] = ChallengeScore,
+                ["EarnedPoints"] = points,
+            });
         }
 
         public JObject Island()

@@ -192,6 +192,35 @@ namespace PirateKings.Tests
         }
 
         [Fact]
+        public void AnAttacksChallengePointsReachTheCounterWhenTheNextSpinEnds()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerChallengeSeconds = 3600;
+                UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+                var challengeService = JellyServiceLocator.GameplayContext.GetInstance<IChallengeService>();
+                Assert.True(Engine.RunUntil(() => challengeService.IsInitialized, 30f));
+                Challenge challenge = null;
+                challengeService.GetChallengeInfo().Then(c => challenge = c);
+
+                // an attack on a random pirate's ship: the server's answer carries the challenge points it earned
+                var target = new SimplePlayer { Name = "Blackbeard", SecretKey = server.AddPlayer("Blackbeard"), PlayerType = SimplePlayer.SimplePlayerType.Random, PirateAvatar = loggedIn.PlayerMetaData.PirateAvatar };
+                AttackManager.Instance.StartAttackSequence(new SpinWheelResponse { RandomAttackTarget = target, RandomAttackIsland = loggedIn.Island, RevengeList = new SimplePlayer[0] }, false);
+                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget == target, 60f));
+                AttackManager.Instance.AttackTarget(IslandItemType.Ships);
+                Assert.True(Engine.RunUntil(() => challenge.CurrentPlayerScore == GameServer.ChallengePointsPerAttack, 60f));
+                // held while on the attack screen; the next spin's end (a cash segment) hands them to the counter
+                Assert.True(challenge.HasUnconsumedPoints);
+                Wheel.Instance.SetSegmentsEconomy(new[] { new WheelSegmentEconomy { EconomyType = WheelEconomyType.Cash, Parameter1 = 1000 } });
+                Wheel.Instance.StopOnSegment(0);
+                var counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>();
+                Assert.True(Engine.RunUntil(() => Text(counter, "ScoreText") == GameServer.ChallengePointsPerAttack.ToString(), 30f));
+                Assert.False(challenge.HasUnconsumedPoints);
+            }
+        }
+
+        [Fact]
         public void TheChallengeCounterShowsForTheRunningChallenge()
         {
             using (var server = GameServer.Start())
