@@ -96,6 +96,7 @@ namespace PirateKings.Host
             servers.MgapServerAddress = server.Address;
             servers.PreloginDataAddress = server.PreloginDataAddress;
             servers.CloudAnalyticsServer = server.CloudAnalyticsAddress;
+            servers.ChallengeBundlesAddress = server.ChallengeBundlesAddress;
         }
 
         private static void Run()

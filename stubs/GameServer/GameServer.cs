@@ -107,6 +107,10 @@ namespace GameServerStandIn
         /// <summary>Address the cloud analytics events are posted to (ServersConfiguration.CloudAnalyticsServer).</summary>
         public string CloudAnalyticsAddress { get { return Address + "/CloudAnalytics"; } }
 
+        /// <summary>Address of the challenges' asset bundles (ServersConfiguration.ChallengeBundlesAddress):
+        /// Address/ChallengeBundles/PLATFORM/BUNDLE.unity3d, for the challenge the server runs.</summary>
+        public string ChallengeBundlesAddress { get { return Address + "/ChallengeBundles/"; } }
+
         /// <summary>Address the SQS tracking events are posted to (login dynamic parameter SQSTrackingUrl).</summary>
         public string SQSTrackingAddress { get { return Address + "/SQSTracking"; } }
 
@@ -288,6 +292,23 @@ namespace GameServerStandIn
                     else
                     {
                         Reply(context, 404, new JObject { ["Error"] = "No image" });
+                    }
+                    return;
+                }
+
+                if (function.Equals("ChallengeBundles", StringComparison.OrdinalIgnoreCase))
+                {
+                    if (segments.Length == 3 && segments[2].Equals(ChallengeId + ".unity3d", StringComparison.OrdinalIgnoreCase))
+                    {
+                        byte[] bundle = Encoding.UTF8.GetBytes("UnityFS " + ChallengeId);
+                        context.Response.StatusCode = 200;
+                        context.Response.ContentType = "application/octet-stream";
+                        context.Response.OutputStream.Write(bundle, 0, bundle.Length);
+                        context.Response.Close();
+                    }
+                    else
+                    {
+                        Reply(context, 404, new JObject { ["Error"] = "No bundle" });
                     }
                     return;
                 }

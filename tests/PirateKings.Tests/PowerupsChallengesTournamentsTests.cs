@@ -221,7 +221,7 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void TheChallengeCounterShowsForTheRunningChallenge()
+        public void TheChallengeCounterShowsForTheRunningChallengeAndATapOpensItsPopup()
         {
             using (var server = GameServer.Start())
             {
@@ -234,7 +234,11 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Challenge counter bar is set to RUNNING state. ChallengeId=challenge_1"), 30f));
 
                 Assert.True(counter.IsVisible);
-                // (a tap on it asks for the challenge's asset bundle, which no configured address serves yet)
+
+                // a tap opens the challenge's popup, dressed from its asset bundle (loaded from the configured address)
+                counter.OnCounterClick();
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.GenericChallenge, 30f));
+                Assert.Contains("ChallengeBundles", server.ReceivedCalls);
             }
         }
     }
