@@ -229,16 +229,31 @@ namespace PirateKings.Tests
                 // a player past the tutorial (the counter stays hidden during it)
                 UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
                 StartTests.LogInAsGuest(server);
-                var counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>();
-                Assert.NotNull(counter);
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Challenge counter bar is set to RUNNING state. ChallengeId=challenge_1"), 30f));
-
+                var counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>();
                 Assert.True(counter.IsVisible);
 
                 // a tap opens the challenge's popup, dressed from its asset bundle (loaded from the configured address)
                 counter.OnCounterClick();
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.GenericChallenge, 30f));
                 Assert.Contains("ChallengeBundles", server.ReceivedCalls);
+            }
+        }
+
+        [Fact]
+        public void TheTournamentCounterShowsTheRunningTournamentCountingDown()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerTournamentSeconds = 3600;
+                StartTests.LogInAsGuest(server);
+                PirateKings.Framework.Views.TournamentCounterView counter = null;
+                Assert.True(Engine.RunUntil(() => (counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>()) != null && counter.IsVisible, 30f));
+                Assert.Matches(@"^59m \d+s$", Text(counter, "TimerText"));
+
+                string shown = Text(counter, "TimerText");
+                Engine.RunUntil(() => false, 2f);
+                Assert.NotEqual(shown, Text(counter, "TimerText"));
             }
         }
     }

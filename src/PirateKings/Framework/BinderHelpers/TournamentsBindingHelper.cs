@@ -1,12 +1,14 @@
 using PirateKings.Framework.Commands.Tournaments;
+using PirateKings.Framework.Mediators;
 using PirateKings.Framework.Services;
 using PirateKings.Framework.Signals.Tournaments;
+using PirateKings.Framework.Views;
 
 namespace PirateKings.Framework.BinderHelpers
 {
     /// <summary>
     /// Binds the tournaments feature into the gameplay context: the prize effects of the context view
-    /// (also used when a challenge's prizes are claimed), the player's tournaments (loaded here), the crm popup's
+    /// (also used when a challenge's prizes are claimed), the player's tournaments (loaded here), their counter, the crm popup's
     /// leaderboard button and the claim of a tournament's prizes.
     /// </summary>
     public static class TournamentsBindingHelper
@@ -19,6 +21,8 @@ namespace PirateKings.Framework.BinderHelpers
             context.InjectionBinder.Unbind<ITournamentsService>();
             context.InjectionBinder.Bind<ITournamentsService>().To<TournamentsService>().ToSingleton();
             context.AddToDisposablesList<ITournamentsService>();
+
+            context.MediationBinder.Bind<TournamentCounterView>().To<TournamentCounterMediator>();
 
             context.CommandBinder.Bind<OpenTournamentLeaderboardFromCrmPopupSignal>().To<OpenTournamentLeaderboardFromCrmPopupCommand>();
             context.CommandBinder.Bind<ClaimTournamentPrizesSignal>().To<ClaimTournamentPrizesCommand>();

@@ -1,5 +1,6 @@
 using System;
 using PirateKings.Framework.DataTypes.Challenges;
+using PirateKings.Framework.DataTypes.Tournaments;
 using PirateKings.Framework.Services;
 using PirateKings.Framework.Signals.Tournaments;
 using PirateKings.Framework.Views;
@@ -8,8 +9,8 @@ using strange.extensions.mediation.impl;
 namespace PirateKings.Framework.Mediators
 {
     /// <summary>
-    /// Picks what the HUD's event slot shows: the counter of the player's unclaimed challenge, else the promo
-    /// nav button. When a claimed event gives the slot back (ReturnCrmNavButtonSignal) the promo nav button returns.
+    /// Picks what the HUD's event slot shows: the counter of the player's unclaimed challenge, else the running
+    /// tournament's counter, else the promo nav button. When a claimed event gives the slot back (ReturnCrmNavButtonSignal) the promo nav button returns.
     /// </summary>
     public class PromoOrTournamentIconMediator : Mediator
     {
@@ -20,6 +21,9 @@ namespace PirateKings.Framework.Mediators
         public IChallengeService ChallengeService { get; set; }
 
         [Inject]
+        public ITournamentsService TournamentsService { get; set; }
+
+        [Inject]
         public ReturnCrmNavButtonSignal ReturnCrmNavButtonSignal { get; set; }
 
         public override void OnRegister()
@@ -27,7 +31,7 @@ namespace PirateKings.Framework.Mediators
             base.OnRegister();
 
             ReturnCrmNavButtonSignal.AddListener(OnReturnCrmNavButton);
-            ChallengeService.GetChallengeInfo().Done(OnChallengeInfo, OnChallengeInfoError);
+            ChallengeService.GetChallengeInfo().Done(OnChallengeInfo, OnEventInfoError);
         }
 
         public override void OnRemove()
@@ -45,13 +49,25 @@ namespace PirateKings.Framework.Mediators
             }
             else
             {
+                TournamentsService.GetFirstTournament().Done(OnTournament, OnEventInfoError);
+            }
+        }
+
+        private void OnTournament(Tournament tournament)
+        {
+            if (tournament != null)
+            {
+                View.SetInTournamentsMode();
+            }
+            else
+            {
                 View.SetInPromoNavButtonMode();
             }
         }
 
-        private void OnChallengeInfoError(Exception e)
+        private void OnEventInfoError(Exception e)
         {
-            Debugger.Log("PromoOrTournamentIconMediator: no challenge info: " + e.Message, Debugger.LogLevelType.Error);
+            Debugger.Log("PromoOrTournamentIconMediator: no challenge or tournament info: " + e.Message, Debugger.LogLevelType.Error);
             View.SetInPromoNavButtonMode();
         }
 

@@ -1,0 +1,85 @@
+namespace PirateKings.Framework.Mediators
+{
+    using System;
+    using PirateKings.Framework.DataTypes.Tournaments;
+    using PirateKings.Framework.Services;
+    using PirateKings.Framework.Signals.Tournaments;
+    using PirateKings.Framework.Views;
+    using strange.extensions.mediation.impl;
+
+    /// <summary>
+    /// The HUD's counter of the running tournament: the player's points and the time left, counting down each
+    /// second to the "Ended" state. A tap opens the tournament popup. Without a tournament the counter goes.
+    /// </summary>
+    public class TournamentCounterMediator : Mediator
+    {
+        [Inject]
+        public TournamentCounterView View { get; set; }
+
+        [Inject]
+        public ITournamentsService TournamentsService { get; set; }
+
+        [Inject]
+        public ICoroutineService CoroutineService { get; set; }
+
+        [Inject]
+        public ShowTournamentPopupSignal ShowTournamentPopupSignal { get; set; }
+
+        private long _remainingSeconds;
+
+        public override void OnRegister()
+        {
+            base.OnRegister();
+
+            View.Click += OnViewClick;
+            TournamentsService.GetFirstTournament().Done(OnTournament, OnTournamentError);
+        }
+
+        public override void OnRemove()
+        {
+            View.Click -= OnViewClick;
+            CoroutineService.EachSecond -= OnEachSecond;
+
+            base.OnRemove();
+        }
+
+        private void OnTournament(Tournament tournament)
+        {
+            if (tournament == null)
+            {
+                UnityEngine.Object.Destroy(View.gameObject);
+                return;
+            }
+
+            _remainingSeconds = tournament.RemainingSeconds;
+            View.SetInitialState(tournament.CurrentPlayerScore);
+            View.Show();
+            OnEachSecond();
+            CoroutineService.EachSecond += OnEachSecond;
+        }
+
+        private void OnTournamentError(Exception e)
+        {
+            Debugger.Log("TournamentCounterMediator: no tournament: " + e.Message, Debugger.LogLevelType.Error);
+            UnityEngine.Object.Destroy(View.gameObject);
+        }
+
+        private void OnEachSecond()
+        {
+            if (_remainingSeconds <= 0)
+            {
+                CoroutineService.EachSecond -= OnEachSecond;
+                View.SetTournamentFinishedState();
+                return;
+            }
+
+            View.UpdateTimer(_remainingSeconds);
+            _remainingSeconds--;
+        }
+
+        private void OnViewClick()
+        {
+            ShowTournamentPopupSignal.Dispatch(default(TournamentPopupTrigger), false);
+        }
+    }
+}
