@@ -184,10 +184,13 @@ namespace PirateKings.Tests
                 JellyServiceLocator.GameplayContext.GetInstance<OpenTournamentLeaderboardFromCrmPopupSignal>().Dispatch();
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.Tournament, 30f));
 
+                Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>() != null, 30f));
                 // what the ended tournament's claim dispatches
                 JellyServiceLocator.GameplayContext.GetInstance<ClaimTournamentPrizesSignal>().Dispatch(new ClaimTournamentGiftSignalParam());
                 Assert.True(Engine.RunUntil(() => !tournaments.HasTournaments, 60f), string.Join(", ", server.ReceivedCalls));
                 Assert.Contains("ClaimTournament", server.ReceivedCalls);
+                // the HUD's tournament counter goes with it
+                Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>() == null, 5f));
             }
         }
 

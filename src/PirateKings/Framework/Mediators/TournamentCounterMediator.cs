@@ -9,7 +9,8 @@ namespace PirateKings.Framework.Mediators
 
     /// <summary>
     /// The HUD's counter of the running tournament: the player's points and the time left, counting down each
-    /// second to the "Ended" state. A tap opens the tournament popup. Without a tournament the counter goes.
+    /// second to the "Ended" state. A tap opens the tournament popup. Without a tournament the counter goes, and
+    /// when the claimed tournament gives the HUD's event slot back.
     /// </summary>
     public class TournamentCounterMediator : Mediator
     {
@@ -25,6 +26,9 @@ namespace PirateKings.Framework.Mediators
         [Inject]
         public ShowTournamentPopupSignal ShowTournamentPopupSignal { get; set; }
 
+        [Inject]
+        public ReturnCrmNavButtonSignal ReturnCrmNavButtonSignal { get; set; }
+
         private long _remainingSeconds;
 
         public override void OnRegister()
@@ -32,12 +36,14 @@ namespace PirateKings.Framework.Mediators
             base.OnRegister();
 
             View.Click += OnViewClick;
+            ReturnCrmNavButtonSignal.AddListener(DestroyCounter);
             TournamentsService.GetFirstTournament().Done(OnTournament, OnTournamentError);
         }
 
         public override void OnRemove()
         {
             View.Click -= OnViewClick;
+            ReturnCrmNavButtonSignal.RemoveListener(DestroyCounter);
             CoroutineService.EachSecond -= OnEachSecond;
 
             base.OnRemove();
@@ -47,7 +53,7 @@ namespace PirateKings.Framework.Mediators
         {
             if (tournament == null)
             {
-                UnityEngine.Object.Destroy(View.gameObject);
+                DestroyCounter();
                 return;
             }
 
@@ -61,6 +67,11 @@ namespace PirateKings.Framework.Mediators
         private void OnTournamentError(Exception e)
         {
             Debugger.Log("TournamentCounterMediator: no tournament: " + e.Message, Debugger.LogLevelType.Error);
+            DestroyCounter();
+        }
+
+        private void DestroyCounter()
+        {
             UnityEngine.Object.Destroy(View.gameObject);
         }
 
