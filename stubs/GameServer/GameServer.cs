@@ -109,6 +109,10 @@ namespace GameServerStandIn
         /// <summary>Address the cloud analytics events are posted to (ServersConfiguration.CloudAnalyticsServer).</summary>
         public string CloudAnalyticsAddress { get { return Address + "/CloudAnalytics"; } }
 
+        /// <summary>Address of the challenges' asset bundles (ServersConfiguration.ChallengeBundlesAddress):
+        /// Address/ChallengeBundles/PLATFORM/BUNDLE.unity3d, for the challenge the server runs.</summary>
+        public string ChallengeBundlesAddress { get { return Address + "/ChallengeBundles/"; } }
+
         /// <summary>Address the SQS tracking events are posted to (login dynamic parameter SQSTrackingUrl).</summary>
         public string SQSTrackingAddress { get { return Address + "/SQSTracking"; } }
 
@@ -318,6 +322,23 @@ namespace GameServerStandIn
                     return;
                 }
 
+                if (function.Equals("ChallengeBundles", StringComparison.OrdinalIgnoreCase))
+                {
+                    if (segments.Length == 3 && segments[2].Equals(ChallengeId + ".unity3d", StringComparison.OrdinalIgnoreCase))
+                    {
+                        byte[] bundle = Encoding.UTF8.GetBytes("UnityFS " + ChallengeId);
+                        context.Response.StatusCode = 200;
+                        context.Response.ContentType = "application/octet-stream";
+                        context.Response.OutputStream.Write(bundle, 0, bundle.Length);
+                        context.Response.Close();
+                    }
+                    else
+                    {
+                        Reply(context, 404, new JObject { ["Error"] = "No bundle" });
+                    }
+                    return;
+                }
+
                 if (function.Equals("PreloginData", StringComparison.OrdinalIgnoreCase))
                 {
                     answer = PreloginData();
@@ -405,6 +426,7 @@ namespace GameServerStandIn
                 ["DidIncrementCacheIndex"] = changed,
             };
             player.PendingNews.Clear();
+            player.PendingChallengePoints.Clear();
             answer.Merge(fields);
             return answer;
         }
@@ -738,6 +760,7 @@ namespace GameServerStandIn
 
         // the challenge the player is in (one at most): its id, time left, score and whether its prizes were claimed
         private const string ChallengeId = "challenge_1";
+        public const int ChallengePointsPerAttack = 10;
 
         private static long ChallengeSecondsLeft(ServerPlayer player)
         {
@@ -1022,6 +1045,11 @@ namespace GameServerStandIn
                 });
             }
 
+            // an attack earns points in the running challenge
+            if (player.ChallengeEnd > DateTime.UtcNow)
+            {
+                player.EarnChallengePoints(ChallengeId, ChallengePointsPerAttack, result == "Shield" ? "AttackShield" : "AttackDamage");
+            }
             long gold = (result == "Shield" ? 10000L : 50000L) * player.IslandLevel;
             player.Cash += gold;
             return Answer(player, true, new JObject

@@ -1,8 +1,10 @@
+using System.Linq;
 using System.Threading;
 using GameServerStandIn;
 using JellyTools;
 using PirateKings.Assets.Scripts.Framework.DataTypes.Powerups;
 using PirateKings.Assets.Scripts.Framework.Signals.Powerups;
+using PirateKings.Assets.Scripts.Framework.Views.Powerups;
 using PirateKings.Framework.DataTypes.Challenges;
 using PirateKings.Framework.Services;
 using PirateKings.Framework.Signals.Challenges;
@@ -50,6 +52,43 @@ namespace PirateKings.Tests
                 Assert.False(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.SpinCap));
                 Assert.Equal(GameServer.MaxSpins, SpinBar.Instance.MaxSpins);
             }
+        }
+
+        [Fact]
+        public void TheIndicatorShowsTheActiveSpinRegenerationAndTheSpinBarAddsItsSpins()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerPowerupSeconds["SpinsRegenerationPowerup"] = 600;
+                StartTests.LogInAsGuest(server);
+                var indicator = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.PowerupsIndicatorView>();
+
+                Assert.True(Engine.RunUntil(() => indicator.CurrentPowerupIcon == PirateKings.Framework.DataTypes.Powerups.PowerupIconType.SpinRegeneration, 30f));
+                Assert.True(Engine.RunUntil(() => SpinBar.Instance.ExtraSpinsAmount == 2 * GameServer.SpinTickAmount, 10f));
+            }
+        }
+
+        [Fact]
+        public void APromosPowerupsButtonOpensTheStoreListingTheTimedPowerups()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                // what a crm promo popup's button of the powerups type dispatches
+                JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.Popups.PromoPopupButtonClickSignal>().Dispatch(
+                    new PromoPopupClickData { PopupType = global::Assets.Scripts.Web_Service.ServerObjects.PromotionalPopupType.Powerups });
+
+                PowerupStoreItemView[] items = null;
+                Assert.True(Engine.RunUntil(() => (items = UnityEngine.Object.FindObjectsOfType<PowerupStoreItemView>()).Length == 3 && items.All(item => Text(item, "Name") != ""), 30f));
+                // each item filled by its mediator: the timed powerup's name and its store price
+                Assert.Equal(new[] { "Cash Multiplier", "Spin Cap", "Spins Regeneration" }, items.Select(item => Text(item, "Name")).OrderBy(name => name));
+                Assert.All(items, item => Assert.Matches(@"^\d+\.\d\d USD$", Text(item, "Price")));
+            }
+        }
+
+        private static string Text(UnityEngine.Component item, string child)
+        {
+            return item.transform.Find(child).GetComponent<TMPro.TextMeshProUGUI>().text;
         }
 
         [Fact]
@@ -145,15 +184,47 @@ namespace PirateKings.Tests
                 JellyServiceLocator.GameplayContext.GetInstance<OpenTournamentLeaderboardFromCrmPopupSignal>().Dispatch();
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.Tournament, 30f));
 
+                Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>() != null, 30f));
                 // what the ended tournament's claim dispatches
                 JellyServiceLocator.GameplayContext.GetInstance<ClaimTournamentPrizesSignal>().Dispatch(new ClaimTournamentGiftSignalParam());
                 Assert.True(Engine.RunUntil(() => !tournaments.HasTournaments, 60f), string.Join(", ", server.ReceivedCalls));
                 Assert.Contains("ClaimTournament", server.ReceivedCalls);
+                // the HUD's tournament counter goes with it
+                Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>() == null, 5f));
             }
         }
 
         [Fact]
-        public void TheChallengeCounterShowsForTheRunningChallenge()
+        public void AnAttacksChallengePointsReachTheCounterWhenTheNextSpinEnds()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerChallengeSeconds = 3600;
+                UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+                var challengeService = JellyServiceLocator.GameplayContext.GetInstance<IChallengeService>();
+                Assert.True(Engine.RunUntil(() => challengeService.IsInitialized, 30f));
+                Challenge challenge = null;
+                challengeService.GetChallengeInfo().Then(c => challenge = c);
+
+                // an attack on a random pirate's ship: the server's answer carries the challenge points it earned
+                var target = new SimplePlayer { Name = "Blackbeard", SecretKey = server.AddPlayer("Blackbeard"), PlayerType = SimplePlayer.SimplePlayerType.Random, PirateAvatar = loggedIn.PlayerMetaData.PirateAvatar };
+                AttackManager.Instance.StartAttackSequence(new SpinWheelResponse { RandomAttackTarget = target, RandomAttackIsland = loggedIn.Island, RevengeList = new SimplePlayer[0] }, false);
+                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget == target, 60f));
+                AttackManager.Instance.AttackTarget(IslandItemType.Ships);
+                Assert.True(Engine.RunUntil(() => challenge.CurrentPlayerScore == GameServer.ChallengePointsPerAttack, 60f));
+                // held while on the attack screen; the next spin's end (a cash segment) hands them to the counter
+                Assert.True(challenge.HasUnconsumedPoints);
+                Wheel.Instance.SetSegmentsEconomy(new[] { new WheelSegmentEconomy { EconomyType = WheelEconomyType.Cash, Parameter1 = 1000 } });
+                Wheel.Instance.StopOnSegment(0);
+                var counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>();
+                Assert.True(Engine.RunUntil(() => Text(counter, "ScoreText") == GameServer.ChallengePointsPerAttack.ToString(), 30f));
+                Assert.False(challenge.HasUnconsumedPoints);
+            }
+        }
+
+        [Fact]
+        public void TheChallengeCounterShowsForTheRunningChallengeAndATapOpensItsPopup()
         {
             using (var server = GameServer.Start())
             {
@@ -161,12 +232,31 @@ namespace PirateKings.Tests
                 // a player past the tutorial (the counter stays hidden during it)
                 UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
                 StartTests.LogInAsGuest(server);
-                var counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>();
-                Assert.NotNull(counter);
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Challenge counter bar is set to RUNNING state. ChallengeId=challenge_1"), 30f));
-
+                var counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>();
                 Assert.True(counter.IsVisible);
-                // (a tap on it asks for the challenge's asset bundle, which no configured address serves yet)
+
+                // a tap opens the challenge's popup, dressed from its asset bundle (loaded from the configured address)
+                counter.OnCounterClick();
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.GenericChallenge, 30f));
+                Assert.Contains("ChallengeBundles", server.ReceivedCalls);
+            }
+        }
+
+        [Fact]
+        public void TheTournamentCounterShowsTheRunningTournamentCountingDown()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.NewPlayerTournamentSeconds = 3600;
+                StartTests.LogInAsGuest(server);
+                PirateKings.Framework.Views.TournamentCounterView counter = null;
+                Assert.True(Engine.RunUntil(() => (counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>()) != null && counter.IsVisible, 30f));
+                Assert.Matches(@"^59m \d+s$", Text(counter, "TimerText"));
+
+                string shown = Text(counter, "TimerText");
+                Engine.RunUntil(() => false, 2f);
+                Assert.NotEqual(shown, Text(counter, "TimerText"));
             }
         }
     }
