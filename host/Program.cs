@@ -48,9 +48,11 @@ namespace PirateKings.Host
             {
                 if (args[i] == "--seconds" && i + 1 < args.Length) _endAt = float.Parse(args[++i], CultureInfo.InvariantCulture);
                 else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+                // a development build (the game logs everything, not only errors)
+                else if (args[i] == "--development") ConfigurationSettings.Instance.Data.GetConfigurable<JellyTools.Configuration.BuiltIn.BuildConfiguration>().IsProduction = false;
                 else
                 {
-                    Console.Error.WriteLine("usage: host [--seconds N] [--data DIR]   (input lines: click NAME, key KEYCODE, pause, resume, wait SECONDS, quit)");
+                    Console.Error.WriteLine("usage: host [--seconds N] [--data DIR] [--development]   (input lines: click NAME, key KEYCODE, pause, resume, wait SECONDS, quit)");
                     return 2;
                 }
             }
