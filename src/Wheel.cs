@@ -2,6 +2,9 @@ using System;
 using Assets.Scripts.Wheel.Interfaces;
 using JellyTools;
 using JellyTools.Extensions;
+using PirateKings.Framework.DataTypes.MiniGames;
+using PirateKings.Framework.DataTypes.MiniGames.PickUntilFail;
+using PirateKings.Framework.Helpers;
 using PirateKings.Framework.Signals.Gameplay.Wheel;
 using RSG;
 using UnityEngine;
@@ -168,6 +171,32 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
         guiManager.UpdateShields(player.Shields, false);
 
         StopOnSegment(response.Result);
+        HandOnResult(response);
+    }
+
+    // The spin's answer goes on to what it starts: the attack or the steal of its segment, the pick-until-fail teaser or game
+    private void HandOnResult(SpinWheelResponse response)
+    {
+        WheelSegmentEconomy economy = GetLastResultSegmentEconomy();
+        if (economy != null && economy.EconomyType == WheelEconomyType.Attack)
+        {
+            AttackManager.Instance.StartAttackSequence(response, false);
+        }
+        else if (economy != null && economy.EconomyType == WheelEconomyType.Steal)
+        {
+            JellySingletonHolder<GameManager, GameManager>.Instance.BeginStealSequence(false);
+        }
+
+        MiniGameNameType teaser = MiniGamesHelper.GetMiniGameTeaserToPlay(response);
+        if (teaser != MiniGameNameType.None)
+        {
+            JellyServiceLocator.MiniGameManager.PlayMiniGameTeaser(teaser);
+        }
+        else if (MiniGamesHelper.GetMiniGameToPlay(response) == MiniGameNameType.PickUntilFail)
+        {
+            MiniGamesHelper.PrintMiniGameData(MiniGameNameType.PickUntilFail, response);
+            JellyServiceLocator.MiniGameManager.StartMiniGame(new StartPickUntilFailRequest(new MiniGamePickUntilFailData(response.MgpufData.MgpufInfo)));
+        }
     }
 
     private WheelSegmentEconomy GetLastResultSegmentEconomy()

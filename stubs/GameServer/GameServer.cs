@@ -148,6 +148,12 @@ namespace GameServerStandIn
         /// <summary>The out-of-spins funnel is on (a test's own call): the login turns it on and sends a spins package for each of its steps.</summary>
         public bool OutOfSpinsFunnelEnabled { get; set; }
 
+        /// <summary>The segment type (e.g. "Attack", "Steal") spins stop on from now on (a test's own call); a random segment when null.</summary>
+        public string NextSegmentType { get; set; }
+
+        /// <summary>Spins until the one offering the pick-until-fail game, the spin before it teasing it (a test's own call; none when 0).</summary>
+        public int PickUntilFailInSpins { get; set; }
+
         /// <summary>Adds a player who never logged in (another pirate for a test); returns his secret key.</summary>
         public string AddPlayer(string name)
         {
@@ -556,10 +562,6 @@ namespace GameServerStandIn
             player.SessionNumber++;
             player.SessionToken = NewId();
             player.RegenerateSpins(now, MaxSpins, SpinTickAmount, SpinTickSeconds);
-            if (player.PickUntilFail == null)
-            {
-                player.PickUntilFail = NewPickUntilFail(player);
-            }
 
             var worldVersions = new JArray();
             for (int i = 0; i < player.IslandLevel + 4; i++) worldVersions.Add(1);
@@ -1181,7 +1183,7 @@ namespace GameServerStandIn
         private static readonly Func<int, (string Type, long Amount)[]> WheelSegments = level => new (string, long)[]
         {
             ("Cash", 1000L * level), ("Spins", 10), ("Cash", 5000L * level), ("Shield", 1),
-            ("Cash", 2000L * level), ("Spins", 5), ("Cash", 10000L * level), ("Cash", 3000L * level),
+            ("Attack", 1), ("Spins", 5), ("Cash", 10000L * level), ("Steal", 1),
         };
 
         /// <summary>The bet wheels of an island level: bets x1 up to x(level + 1), each costing its multiplier in spins.</summary>
@@ -1213,7 +1215,7 @@ namespace GameServerStandIn
             player.TotalSpins++;
 
             var segments = WheelSegments(player.IslandLevel);
-            int result = _random.Next(segments.Length);
+            int result = NextSegmentType != null ? Array.FindIndex(segments, s => s.Type == NextSegmentType) : _random.Next(segments.Length);
             long amount = segments[result].Amount * multiplier;
             switch (segments[result].Type)
             {
@@ -1221,7 +1223,23 @@ namespace GameServerStandIn
                 case "Spins": player.Spins += (int)amount; break;
                 case "Shield": player.Shields = (int)Math.Min(3, player.Shields + amount); break;
             }
-            return Answer(player, true, new JObject { ["Result"] = result });
+            var answer = new JObject { ["Result"] = result };
+            if (segments[result].Type == "Attack")
+            {
+                // a random pirate to attack, another player (a new one when the player is alone)
+                var others = _players.FindAll(p => p != player);
+                ServerPlayer target = others.Count > 0 ? others[_random.Next(others.Count)] : NewPlayer(null, null, DateTime.UtcNow);
+                answer["RandomAttackTarget"] = target.SimplePlayer("Random");
+                answer["RandomAttackIsland"] = target.Island();
+                answer["RevengeList"] = new JArray();
+            }
+            if (PickUntilFailInSpins > 0 && --PickUntilFailInSpins <= 1)
+            {
+                // the spin before the pick-until-fail game teases it
+                answer["MgpufData"] = PickUntilFailInSpins == 1 ? new JObject { ["IsTeaser"] = true }
+                    : new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail = NewPickUntilFail(player) };
+            }
+            return Answer(player, true, answer);
         }
 
         #endregion

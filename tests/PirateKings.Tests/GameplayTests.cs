@@ -183,13 +183,15 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
+                string target = server.AddPlayer("Blackbeard");
                 LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 long cash = loggedIn.PlayerState.Cash;
 
-                // the wheel's attack result: a random pirate and his island
-                var target = new SimplePlayer { Name = "Blackbeard", SecretKey = server.AddPlayer("Blackbeard"), PlayerType = SimplePlayer.SimplePlayerType.Random, PirateAvatar = loggedIn.PlayerMetaData.PirateAvatar };
-                AttackManager.Instance.StartAttackSequence(new SpinWheelResponse { RandomAttackTarget = target, RandomAttackIsland = loggedIn.Island, RevengeList = new SimplePlayer[0] }, false);
-                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget == target, 60f));
+                // the wheel stops on the attack: a random pirate and his island
+                server.NextSegmentType = "Attack";
+                ((ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton).OnTouch();
+                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget != null, 60f));
+                Assert.Equal(target, AttackManager.Instance.CurrentTarget.SecretKey);
 
                 // the player taps the ship on the target's island
                 AttackManager.Instance.AttackTarget(IslandItemType.Ships);
@@ -197,6 +199,21 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash, 60f));
                 Engine.RunUntil(() => false, 30f);
                 Assert.Contains("Attack complete:    gained gold: ", JellyServiceLocator.TraceLogManager.GetLog());
+            }
+        }
+
+        [Fact]
+        public void AStealSpinTakesThePlayerToTheStealScreen()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                server.NextSegmentType = "Steal";
+                ((ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton).OnTouch();
+
+                Assert.True(Engine.RunUntil(() => TransitionManager.Instance.CurrentState == TransitionManager.TransitionState.Steal, 60f));
+                Assert.Contains("Starting steal (after disconnect?    False)", JellyServiceLocator.TraceLogManager.GetLog());
+                Assert.False(IslandManager.Instance.AttackIsland.gameObject.activeSelf);
             }
         }
 

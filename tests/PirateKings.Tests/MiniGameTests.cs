@@ -34,13 +34,18 @@ namespace PirateKings.Tests
             return loggedIn;
         }
 
-        /// <summary>Launches the pick-until-fail game the server offered at login, as the game does (MiniGameManager).</summary>
-        private static MiniGamePickUntilFailData LaunchOfferedPickUntilFail(LoginResponse login)
+        /// <summary>Spins until the server offers the pick-until-fail game: the spin before teases it; returns the game's data.</summary>
+        private static MiniGamePickUntilFailData SpinToPickUntilFail(GameServer server)
         {
-            Assert.Equal(MiniGameNameType.PickUntilFail, MiniGamesHelper.GetMiniGameToPlay(login));
-            var data = new MiniGamePickUntilFailData(login.MgpufData.MgpufInfo);
-            JellyServiceLocator.MiniGameManager.StartMiniGame(new StartPickUntilFailRequest(data));
-            return data;
+            server.NextSegmentType = "Cash";
+            server.PickUntilFailInSpins = 2;
+            var button = (ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton;
+            button.OnTouch();
+            Assert.True(Engine.RunUntil(() => JellyServiceLocator.MiniGameManager.IsMiniGameTeaserRunning, 30f));
+            Assert.True(Engine.RunUntil(() => !JellyServiceLocator.MiniGameManager.IsMiniGameTeaserRunning && !Wheel.Instance.IsSpinning, 30f));
+            button.OnTouch();
+            Assert.True(Engine.RunUntil(() => JellyServiceLocator.MiniGameManager.IsMiniGameRunning, 30f));
+            return JellyServiceLocator.MiniGameLauncherContext.GetInstance<MiniGamePickUntilFailData>();
         }
 
         [Fact]
@@ -48,7 +53,8 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LaunchOfferedPickUntilFail(LogIn(server));
+                LogIn(server);
+                SpinToPickUntilFail(server);
 
                 Assert.True(Engine.RunUntil(() => Program.TryClick("StartMiniGameButton"), 30f));
                 Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByBuildIndex(6).isLoaded, 30f));
@@ -69,8 +75,8 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                LoginResponse login = LogIn(server);
-                LaunchOfferedPickUntilFail(login);
+                LogIn(server);
+                MiniGamePickUntilFailData game = SpinToPickUntilFail(server);
                 Assert.True(Engine.RunUntil(() => Program.TryClick("StartMiniGameButton"), 30f));
                 Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByBuildIndex(6).isLoaded, 30f));
                 long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
@@ -80,7 +86,7 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => Program.TryClick("ClaimButton"), 30f));
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash != cash, 30f));
 
-                Assert.Equal(cash + login.MgpufData.MgpufInfo.MultipliedPrizeAmount, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
+                Assert.Equal(cash + game.TotalWonAmountMultiplied, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
                 Assert.Contains("ClaimMiniGamePickUntilFail", server.ReceivedCalls);
             }
         }
