@@ -316,10 +316,7 @@ namespace GameServerStandIn
                     byte[] image;
                     if (segments.Length > 1 && PromoImages.TryGetValue(segments[1], out image))
                     {
-                        context.Response.StatusCode = 200;
-                        context.Response.ContentType = "image/png";
-                        context.Response.OutputStream.Write(image, 0, image.Length);
-                        context.Response.Close();
+                        ReplyBytes(context, "image/png", image);
                     }
                     else
                     {
@@ -333,10 +330,7 @@ namespace GameServerStandIn
                     if (segments.Length == 3 && segments[2].Equals(ChallengeId + ".unity3d", StringComparison.OrdinalIgnoreCase))
                     {
                         byte[] bundle = Encoding.UTF8.GetBytes("UnityFS " + ChallengeId);
-                        context.Response.StatusCode = 200;
-                        context.Response.ContentType = "application/octet-stream";
-                        context.Response.OutputStream.Write(bundle, 0, bundle.Length);
-                        context.Response.Close();
+                        ReplyBytes(context, "application/octet-stream", bundle);
                     }
                     else
                     {
@@ -382,9 +376,13 @@ namespace GameServerStandIn
 
         private static void Reply(HttpListenerContext context, int status, JObject answer)
         {
-            byte[] bytes = Encoding.UTF8.GetBytes(answer.ToString(Newtonsoft.Json.Formatting.None));
             context.Response.StatusCode = status;
-            context.Response.ContentType = "application/json";
+            ReplyBytes(context, "application/json", Encoding.UTF8.GetBytes(answer.ToString(Newtonsoft.Json.Formatting.None)));
+        }
+
+        private static void ReplyBytes(HttpListenerContext context, string contentType, byte[] bytes)
+        {
+            context.Response.ContentType = contentType;
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.OutputStream.Close();
