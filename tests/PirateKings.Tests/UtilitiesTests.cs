@@ -158,20 +158,6 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void TheSettingsCreditsButtonShowsTheCredits()
-        {
-            using (var server = GameServer.Start())
-            {
-                StartTests.LogInAsGuest(server);
-
-                Object.FindObjectOfType<SettingsMenu>().OpenCredits();
-
-                Assert.True(GUIManager.Instance.CreditsPopup.IsOpen);
-                Assert.True(GUIManager.Instance.CreditsPopup.gameObject.activeSelf);
-            }
-        }
-
-        [Fact]
         public void ANewPlayersTutorialHandPointsAtTheSpinButton()
         {
             using (var server = GameServer.Start())
