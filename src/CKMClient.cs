@@ -60,6 +60,7 @@ public class CKMClient : IDisposable
     private const string APP_STORE_PURCHASE = "AppStorePurchase";
     private const string SPIN_WHEEL = "SpinWheel";
     private const string VIDEO_BONUS_CLAIM = "VideoBonusClaim";
+    private const string STEAL = "Steal";
 
     #endregion
 
@@ -337,6 +338,14 @@ public class CKMClient : IDisposable
     public void VideoBonusClaim(RewardedVideoPlacementType placement, int? outOfSpinsFunnelIndex, Action<VideoBonusClaimResponse> callback)
     {
         Call(VIDEO_BONUS_CLAIM, new VideoBonusClaimRequest(_secretKey, _sessionToken, _businessToken, 0, placement, outOfSpinsFunnelIndex), callback);
+    }
+
+    /// <summary>
+    /// Steals from the island picked on the steal screen (its index among the screen's islands).
+    /// </summary>
+    public void Steal(byte stealIndex, string[] friendsFbIds, Action<StealResponse> callback)
+    {
+        Call(STEAL, new StealRequest(_secretKey, _sessionToken, _businessToken, stealIndex, friendsFbIds), callback);
     }
 
     #endregion

@@ -78,6 +78,7 @@ namespace GameServerStandIn
                 ["AppStorePurchase"] = (p, r) => Purchase(p, r, (string)r["TransactionId"]),
                 ["SpinWheel"] = SpinWheel,
                 ["VideoBonusClaim"] = VideoBonusClaim,
+                ["Steal"] = Steal,
             };
         }
 
@@ -196,6 +197,12 @@ namespace GameServerStandIn
                     ["SecondsAgo"] = 0,
                 });
             }
+        }
+
+        /// <summary>The cash a player has.</summary>
+        public long CashOf(string key)
+        {
+            lock (_lock) { return Find(key).Cash; }
         }
 
         /// <summary>Builds every item of the player's island to the top level, as buying them all does (a test's own call).</summary>
@@ -1250,6 +1257,7 @@ namespace GameServerStandIn
                 case "Cash": player.Cash += amount; break;
                 case "Spins": player.Spins += (int)amount; break;
                 case "Shield": player.Shields = (int)Math.Min(3, player.Shields + amount); break;
+                case "Steal": player.StealMultiplier = multiplier; break;
             }
             var answer = new JObject { ["Result"] = result };
             if (segments[result].Type == "Attack")
@@ -1268,6 +1276,58 @@ namespace GameServerStandIn
                     : new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail = NewPickUntilFail(player) };
             }
             return Answer(player, true, answer);
+        }
+
+        // the islands of the steal screen
+        private const int StealIslands = 3;
+
+        /// <summary>A steal spin's pick among the steal screen's islands: the richest other player (the Cash King) and
+        /// random others; the picked island's owner is robbed of a quarter of his cash times the spin's bet.</summary>
+        private JObject Steal(ServerPlayer player, JObject request)
+        {
+            int index = (int?)request["StealIndex"] ?? -1;
+            if (player.StealMultiplier == 0 || index < 0 || index >= StealIslands)
+            {
+                return Error(InvalidRequestCode);
+            }
+
+            var others = _players.FindAll(p => p != player);
+            while (others.Count < StealIslands) others.Add(NewPlayer(null, null, DateTime.UtcNow));
+            ServerPlayer king = others[0];
+            foreach (ServerPlayer other in others) if (other.Cash > king.Cash) king = other;
+            others.Remove(king);
+            var islands = new List<ServerPlayer>();
+            while (islands.Count < StealIslands - 1)
+            {
+                ServerPlayer other = others[_random.Next(others.Count)];
+                others.Remove(other);
+                islands.Add(other);
+            }
+            islands.Insert(_random.Next(StealIslands), king);
+
+            var identities = new JArray();
+            var cash = new JArray();
+            foreach (ServerPlayer island in islands)
+            {
+                identities.Add(island.SimplePlayer("Random"));
+                cash.Add(island.Cash);
+            }
+            ServerPlayer victim = islands[index];
+            int multiplier = player.StealMultiplier;
+            player.StealMultiplier = 0;
+            long stolen = victim.Cash / 4;
+            long multiplied = Math.Min(victim.Cash, stolen * multiplier);
+            Steal(player.Key, victim.Key, multiplied);
+            return Answer(player, true, new JObject
+            {
+                ["IslandIdentities"] = identities,
+                ["CashAmounts"] = cash,
+                ["StolenAmount"] = stolen,
+                ["CashKingIndex"] = islands.IndexOf(king),
+                ["PublicID"] = victim.Number.ToString(),
+                ["Multiplier"] = multiplier,
+                ["StolenAmountMultiplied"] = multiplied,
+            });
         }
 
         #endregion

@@ -38,6 +38,8 @@ namespace GameServerStandIn
         public int VideosWatched;
         // news not yet sent to the player: the next answer carries them
         public readonly List<JObject> PendingNews = new List<JObject>();
+        // the bet multiplier of the steal spin the player has yet to use (0: none)
+        public int StealMultiplier;
 
         // island: level and its five items (Animal, Artifact, Building, Nature, Ship)
         public int IslandLevel = 1;

@@ -203,17 +203,24 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void AStealSpinTakesThePlayerToTheStealScreen()
+        public void AStealSpinLetsThePlayerRobAPickedIslandAndSailsBackToTheWheel()
         {
             using (var server = GameServer.Start())
             {
-                StartTests.LogInAsGuest(server);
+                long cash = StartTests.LogInAsGuest(server).PlayerState.Cash;
+                StealResponse steal = null;
+                JellyServiceLocator.CkmClient.OnServerResponse += response => steal = steal ?? response as StealResponse;
                 server.NextSegmentType = "Steal";
                 ((ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton).OnTouch();
-
                 Assert.True(Engine.RunUntil(() => TransitionManager.Instance.CurrentState == TransitionManager.TransitionState.Steal, 60f));
-                Assert.Contains("Starting steal (after disconnect?    False)", JellyServiceLocator.TraceLogManager.GetLog());
-                Assert.False(IslandManager.Instance.AttackIsland.gameObject.activeSelf);
+
+                // the player taps the second island of the steal screen
+                IslandManager.Instance.StealIslands[1].OnTouch();
+                Assert.True(Engine.RunUntil(() => steal != null, 60f));
+                Assert.Equal(GameServer.StartingCash - steal.StolenAmountMultiplied, server.CashOf(steal.IslandIdentities[1].SecretKey));
+                Assert.Equal(cash + steal.StolenAmountMultiplied, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
+                Assert.True(Engine.RunUntil(() => TransitionManager.Instance.CurrentState == TransitionManager.TransitionState.Wheel, 60f));
+                Assert.Equal(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash, GUIManager.Instance.TopMenuCash.DisplayedCash);
             }
         }
 
