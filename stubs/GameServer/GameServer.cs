@@ -1261,8 +1261,8 @@ namespace GameServerStandIn
             if (segments[result].Type == "Attack")
             {
                 // a random pirate to attack, another player (a new one when the player is alone)
-                var others = _players.FindAll(p => p != player);
-                ServerPlayer target = others.Count > 0 ? others[_random.Next(others.Count)] : NewPlayer(null, null, DateTime.UtcNow);
+                var others = OtherPlayers(player, 1);
+                ServerPlayer target = others[_random.Next(others.Count)];
                 answer["RandomAttackTarget"] = target.SimplePlayer("Random");
                 answer["RandomAttackIsland"] = target.Island();
                 answer["RevengeList"] = new JArray();
@@ -1274,6 +1274,14 @@ namespace GameServerStandIn
                     : new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail = NewPickUntilFail(player) };
             }
             return Answer(player, true, answer);
+        }
+
+        /// <summary>The players other than this one, at least that many: new players make up the count.</summary>
+        private List<ServerPlayer> OtherPlayers(ServerPlayer player, int atLeast)
+        {
+            var others = _players.FindAll(p => p != player);
+            while (others.Count < atLeast) others.Add(NewPlayer(null, null, DateTime.UtcNow));
+            return others;
         }
 
         // the islands of the steal screen
@@ -1289,8 +1297,7 @@ namespace GameServerStandIn
                 return Error(InvalidRequestCode);
             }
 
-            var others = _players.FindAll(p => p != player);
-            while (others.Count < StealIslands) others.Add(NewPlayer(null, null, DateTime.UtcNow));
+            var others = OtherPlayers(player, StealIslands);
             ServerPlayer king = others[0];
             foreach (ServerPlayer other in others) if (other.Cash > king.Cash) king = other;
             others.Remove(king);
