@@ -1101,7 +1101,7 @@ namespace GameServerStandIn
             long prize = 0;
             for (int i = 0; i < 15; i++)
             {
-                bool isWin = _random.Next(3) > 0;
+                bool isWin = i == 0 || _random.Next(3) > 0; // every game pays something: the first pick wins
                 long amount = isWin ? 1000L * player.IslandLevel * _random.Next(1, 6) : 0;
                 var egg = new JObject { ["IsWin"] = isWin, ["PrizeAmount"] = amount };
                 if (fails >= 3 || wins >= 10)
@@ -1112,12 +1112,6 @@ namespace GameServerStandIn
                 picks.Add(egg);
                 prize += amount;
                 if (isWin) wins++; else fails++;
-            }
-            if (prize == 0)
-            {
-                // every game pays something: the first pick wins
-                picks[0]["IsWin"] = true;
-                picks[0]["PrizeAmount"] = prize = 1000L * player.IslandLevel;
             }
             int multiplier = 1;
             return new JObject

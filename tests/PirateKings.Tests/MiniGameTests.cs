@@ -14,6 +14,7 @@ using System.Linq;
 using JellyTools.Billing.Engines.NativeStoreEngine;
 using JellyTools.Billing.Misc;
 using PirateKings.Assets.Scripts.Framework.DataTypes.Billing;
+using PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses;
 
 namespace PirateKings.Tests
 {
@@ -101,8 +102,10 @@ namespace PirateKings.Tests
                 {
                     LogIn(server);
                     Assert.Equal(BuyProductResultType.Success, PopupStoreTests.Buy(server, new List<PurchaseProgressStateType>()));
-                    Player before = JellyServiceLocator.CkmClient.LatestPlayerImage;
+                    Player before = JellyServiceLocator.CkmClient.LatestPlayerImage, after = null;
                     long cash = before.Cash, spins = before.Spins;
+                    // the claim's answer (the game's spin timer later writes its own spin count back into the image)
+                    JellyServiceLocator.CkmClient.OnServerResponse += r => { if (r is Mgap3ChestsResponse) after = r.PlayerState; };
 
                     JellyServiceLocator.MiniGameManager.StartMiniGame(new StartMGAP3ChestsRequest());
                     Assert.True(Engine.RunUntil(() => Program.TryClick("Chest1"), 30f));
@@ -112,7 +115,6 @@ namespace PirateKings.Tests
                     Assert.True(Program.TryClick("ClaimButton"));
                     Assert.True(Engine.RunUntil(() => !SceneManager.GetSceneByBuildIndex(7).isLoaded, 30f));
 
-                    Player after = JellyServiceLocator.CkmClient.LatestPlayerImage;
                     Assert.True(after.Cash > cash || after.Spins > spins);
                     Assert.Contains("GetAndClaimMiniGameAfterPurchase", server.ReceivedCalls);
                 }
