@@ -20,25 +20,17 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Player
 
         public void SetCash(long cash)
         {
-            SetText(_cashText, cash.ToString("N0"));
+            _cashText.text = cash.ToString("N0");
         }
 
         public void SetSpins(int spins)
         {
-            SetText(_spinsText, spins.ToString("N0"));
+            _spinsText.text = spins.ToString("N0");
         }
 
         public void SetShields(int shields)
         {
-            SetText(_shieldsText, shields.ToString());
-        }
-
-        private static void SetText(Text text, string value)
-        {
-            if (text != null)
-            {
-                text.text = value;
-            }
+            _shieldsText.text = shields.ToString();
         }
     }
 }

@@ -19,9 +19,9 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Popups
 
         public void SetupView(string message, string price, string currencyCode, long amount, InAppType itemType)
         {
-            SetText(_messageText, message);
-            SetText(_priceText, string.Format("{0} {1}", price, currencyCode));
-            SetText(_amountText, string.Format("{0:N0} {1}", amount, itemType));
+            _messageText.text = message;
+            _priceText.text = string.Format("{0} {1}", price, currencyCode);
+            _amountText.text = string.Format("{0:N0} {1}", amount, itemType);
         }
 
         public void OnPurchaseButtonClick()
@@ -32,14 +32,6 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Popups
         public void OnCloseClick()
         {
             ReportCloseClicked();
-        }
-
-        private static void SetText(TextMeshProUGUI label, string text)
-        {
-            if (label != null)
-            {
-                label.text = text;
-            }
         }
     }
 }

@@ -20,10 +20,10 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Popups
 
         public void SetupView(string upsaleMessage, string upsalePrice, string currencyCode, string originalPrice, long amount, InAppType itemType)
         {
-            SetText(_messageText, upsaleMessage);
-            SetText(_upsalePriceText, string.Format("{0} {1}", upsalePrice, currencyCode));
-            SetText(_originalPriceText, originalPrice);
-            SetText(_amountText, string.Format("{0:N0} {1}", amount, itemType));
+            _messageText.text = upsaleMessage;
+            _upsalePriceText.text = string.Format("{0} {1}", upsalePrice, currencyCode);
+            _originalPriceText.text = originalPrice;
+            _amountText.text = string.Format("{0:N0} {1}", amount, itemType);
         }
 
         public void OnPurchaseButtonClick()
@@ -34,14 +34,6 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Popups
         public void OnCloseClick()
         {
             ReportCloseClicked();
-        }
-
-        private static void SetText(TextMeshProUGUI label, string text)
-        {
-            if (label != null)
-            {
-                label.text = text;
-            }
         }
     }
 }
