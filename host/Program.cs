@@ -4,6 +4,8 @@
 // The user's input comes as lines on standard input and is handed to the engine:
 //   click NAME      clicks the active Button, touchable (ITouchable) or OnMouseDown object of that name, as soon as
 //                   there is one (waiting up to 30 s of game time)
+//   type NAME TEXT  types TEXT into the active input field of that name (each character through its validator), as
+//                   soon as there is one; its change event follows
 //   key KEYCODE     presses a key (UnityEngine.KeyCode, e.g. Escape) for a frame
 //   pause, resume   the app goes to the background and comes back (OnApplicationPause); no frames run in between
 //                   and `wait` waits on the wall clock then, as the game measures a pause
@@ -52,7 +54,7 @@ namespace PirateKings.Host
                 else if (args[i] == "--development") ConfigurationSettings.Instance.Data.GetConfigurable<JellyTools.Configuration.BuiltIn.BuildConfiguration>().IsProduction = false;
                 else
                 {
-                    Console.Error.WriteLine("usage: host [--seconds N] [--data DIR] [--development]   (input lines: click NAME, key KEYCODE, pause, resume, wait SECONDS, quit)");
+                    Console.Error.WriteLine("usage: host [--seconds N] [--data DIR] [--development]   (input lines: click NAME, type NAME TEXT, key KEYCODE, pause, resume, wait SECONDS, quit)");
                     return 2;
                 }
             }
@@ -120,7 +122,8 @@ namespace PirateKings.Host
             }
         }
 
-        private static bool Handle(string line)
+        /// <summary>Handles one input line; false when it ends the run (quit).</summary>
+        public static bool Handle(string line)
         {
             if (line.Length == 0 || line.StartsWith("#")) return true;
             string[] words = line.Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -130,6 +133,10 @@ namespace PirateKings.Host
             {
                 case "click":
                     Click(arg);
+                    break;
+                case "type":
+                    string[] field = arg.Split(new[] { ' ' }, 2);
+                    TypeText(field[0], field.Length > 1 ? field[1] : string.Empty);
                     break;
                 case "key":
                     KeyCode key;
@@ -151,7 +158,7 @@ namespace PirateKings.Host
                 case "quit":
                     return false;
                 default:
-                    Say("commands: click NAME, key KEYCODE, pause, resume, wait SECONDS, quit");
+                    Say("commands: click NAME, type NAME TEXT, key KEYCODE, pause, resume, wait SECONDS, quit");
                     break;
             }
             return true;
@@ -180,6 +187,29 @@ namespace PirateKings.Host
                 }
                 Frame();
             }
+        }
+
+        private static void TypeText(string name, string text)
+        {
+            float until = Time.unscaledTime + ClickWaitSeconds;
+            InputField input;
+            while ((input = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(i => i.name == name && i.isActiveAndEnabled && i.interactable)) == null)
+            {
+                if (Engine.IsPaused || Time.unscaledTime >= until || Ended())
+                {
+                    Say("no active input field named " + name);
+                    return;
+                }
+                Frame();
+            }
+            string typed = string.Empty;
+            foreach (char c in text)
+            {
+                char added = input.onValidateInput == null ? c : input.onValidateInput(typed, typed.Length, c);
+                if (added != '\0') typed += added;
+            }
+            input.text = typed;
+            input.onValueChanged.Invoke(typed);
         }
 
         public static bool TryClick(string name)

@@ -1,11 +1,29 @@
-// Stand-in for Unity's UnityEngine.Events.UnityEvent: listeners added at run time, called in order by Invoke.
+// Stand-in for Unity's UnityEngine.Events.UnityEvent: the calls a scene sets (persistent: a target object and a method
+// name, kept by a clone with its target in the cloned tree) and the listeners added at run time, called in that order
+// by Invoke.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
+    [Serializable]
     public class UnityEvent
     {
+        [Serializable]
+        internal class PersistentCall
+        {
+            public Object Target;
+            public string Method;
+        }
+
+        private List<PersistentCall> _persistentCalls = new List<PersistentCall>();
         private readonly List<UnityAction> _listeners = new List<UnityAction>();
+
+        /// <summary>A call set in the scene (Unity's inspector): the host's scene builders use it.</summary>
+        public void AddPersistentListener(Object target, string methodName)
+        {
+            _persistentCalls.Add(new PersistentCall { Target = target, Method = methodName });
+        }
 
         public void AddListener(UnityAction call)
         {
@@ -24,8 +42,36 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent(_persistentCalls);
             foreach (var listener in _listeners.ToArray())
                 listener();
+        }
+
+        internal static void InvokePersistent(List<PersistentCall> calls, params object[] args)
+        {
+            foreach (var call in calls.ToArray())
+            {
+                if (call.Target == null) continue;
+                var types = Array.ConvertAll(args, a => a.GetType());
+                call.Target.GetType().GetMethod(call.Method, types).Invoke(call.Target, args);
+            }
+        }
+    }
+
+    /// <summary>An event with one argument (an input field's changed text): persistent calls get the argument too.</summary>
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        private List<UnityEvent.PersistentCall> _persistentCalls = new List<UnityEvent.PersistentCall>();
+
+        public void AddPersistentListener(Object target, string methodName)
+        {
+            _persistentCalls.Add(new UnityEvent.PersistentCall { Target = target, Method = methodName });
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            UnityEvent.InvokePersistent(_persistentCalls, arg0);
         }
     }
 }
