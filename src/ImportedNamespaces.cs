@@ -845,3 +845,7 @@ namespace PirateKings.Network
 namespace PirateKings.UI.Coupons.Offerwall
 {
 }
+
+namespace UnityEngine.Purchasing
+{
+}

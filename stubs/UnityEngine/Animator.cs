@@ -9,13 +9,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
 
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -29,23 +25,15 @@ namespace UnityEngine
         internal float stateLength;
         internal float stateTime;
         internal bool stateLoop;
-
-        public int shortNameHash { get { return Animator.StringToHash(stateName ?? ""); } }
-        public int fullPathHash { get { return Animator.StringToHash("Base Layer." + (stateName ?? "")); } }
-        public int nameHash { get { return fullPathHash; } }
-        public int tagHash { get { return 0; } }
         public float length { get { return stateLength; } }
         public float normalizedTime { get { return stateLength > 0f ? stateTime / stateLength : 1f; } }
         public float speed { get { return 1f; } }
-        public float speedMultiplier { get { return 1f; } }
         public bool loop { get { return stateLoop; } }
 
         public bool IsName(string name)
         {
             return stateName != null && (name == stateName || name == "Base Layer." + stateName);
         }
-
-        public bool IsTag(string tag) { return false; }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -53,10 +41,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, UnityEngine.Experimental.Director.AnimatorControllerPlayable controller) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, UnityEngine.Experimental.Director.AnimatorControllerPlayable controller) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, UnityEngine.Experimental.Director.AnimatorControllerPlayable controller) { }
@@ -101,22 +85,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public bool applyRootMotion { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
-        public bool isInitialized { get { return gameObject != null && gameObject.activeInHierarchy; } }
-        public bool hasBoundPlayables { get { return false; } }
-        public int layerCount { get { return 1; } }
-
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int h = (int)2166136261;
-                foreach (var ch in name) h = (h ^ ch) * 16777619;
-                return h;
-            }
-        }
 
         // ---- parameters ----
         public void SetTrigger(string name) { parameters[name] = true; }
@@ -155,12 +123,8 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer, float normalizedTime) { EnterState("#" + stateNameHash, -1f, normalizedTime); }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
         public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return current; }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-        public bool IsInTransition(int layerIndex) { return false; }
-        public bool HasState(int layerIndex, int stateID) { return true; }
 
         public void Rebind()
         {
@@ -233,19 +197,6 @@ namespace UnityEngine
             {
                 b.OnStateEnter(this, current, 0);
                 b.OnStateEnter(this, current, 0, null);
-            }
-        }
-
-        /// <summary>Stand-in (host/tests): the current state exits without entering another.</summary>
-        public void ExitState()
-        {
-            if (current.stateName == null) return;
-            var old = current;
-            current = new AnimatorStateInfo();
-            foreach (var b in For(old.stateName))
-            {
-                b.OnStateExit(this, old, 0);
-                b.OnStateExit(this, old, 0, null);
             }
         }
 
@@ -329,7 +280,6 @@ namespace UnityEngine
     public sealed class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; }
 
@@ -344,7 +294,6 @@ namespace UnityEngine
         public float time { get; set; }
         public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
         public float speed { get; set; } = 1f;
-        public float weight { get; set; } = 1f;
         public float length { get { return clip == null ? 0f : clip.length; } }
         public WrapMode wrapMode { get; set; }
     }
@@ -354,7 +303,6 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
 
         public AnimationState this[string name]
@@ -381,15 +329,11 @@ namespace UnityEngine
         public bool Play(string name, PlayMode mode) { return Play(name); }
         public void CrossFade(string name) { Play(name); }
         public void CrossFade(string name, float fadeLength) { Play(name); }
-        public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
         public void Stop() { foreach (var s in states.Values) s.enabled = false; }
         public void Stop(string name) { this[name].enabled = false; }
         public void Rewind() { foreach (var s in states.Values) s.time = 0f; }
         public void Rewind(string name) { this[name].time = 0f; }
-        public void Sample() { }
-        public void AddClip(AnimationClip c, string newName) { this[newName].clip = c; }
         public AnimationClip GetClip(string name) { return this[name].clip; }
-        public int GetClipCount() { return states.Count; }
         public IEnumerator GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
 
         void Update()
@@ -419,26 +363,11 @@ namespace UnityEngine
 
         public int length { get { return keys.Length; } }
         public Keyframe this[int index] { get { return keys[index]; } }
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
-
-        public int AddKey(float time, float value)
-        {
-            var list = keys.ToList();
-            list.Add(new Keyframe(time, value));
-            keys = list.OrderBy(k => k.time).ToArray();
-            return Array.FindIndex(keys, k => k.time == time);
-        }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             float t = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
         // Hermite interpolation between the two keys around time (clamped outside the keys).

@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; set; } = 1f;
-        public int samples { get { return (int)(length * frequency); } }
         public int frequency { get; set; } = 44100;
         public int channels { get; set; } = 2;
 
@@ -26,11 +25,8 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float spatialBlend { get; set; }
         public int priority { get; set; } = 128;
-        public bool ignoreListenerPause { get; set; }
 
         public bool isPlaying
         {
@@ -50,12 +46,10 @@ namespace UnityEngine
         public void Play() { playStart = Time.time; paused = false; }
         public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float delay) { playStart = Time.time + delay; paused = false; }
-        public void PlayScheduled(double time) { Play(); }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { playStart = -1f; paused = false; }
         public void Pause() { paused = true; }
-        public void UnPause() { paused = false; }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }

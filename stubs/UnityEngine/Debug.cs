@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
 
         public static void Log(object message) { Write(message, LogType.Log, null); }
         public static void Log(object message, Object context) { Write(message, LogType.Log, null); }
@@ -13,9 +12,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { Write(message, LogType.Warning, null); }
         public static void LogError(object message) { Write(message, LogType.Error, null); }
         public static void LogError(object message, Object context) { Write(message, LogType.Error, null); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
         public static void LogException(Exception exception) { LogException(exception, null); }
 
@@ -32,7 +28,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void Break() { }
 
         static void Write(object message, LogType type, string stackTrace)
         {

@@ -49,7 +49,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public Scene scene { get { return sceneHandle; } }
 
         public bool activeSelf { get { return activeFlag; } }
@@ -211,23 +210,9 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.AllGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString());
-            go.AddComponent<MeshRenderer>();
-            return go;
         }
 
         // ---- messages ----
@@ -333,8 +318,6 @@ namespace UnityEngine
             if (root.activeInHierarchy) Engine.Activate(root);
         }
     }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     // Copies a component's serialized state onto its clone, remapping references into the cloned tree.
     static class Cloning

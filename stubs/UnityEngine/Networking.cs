@@ -120,7 +120,6 @@ namespace UnityEngine.Networking
         public const string kHttpVerbPOST = "POST";
         public const string kHttpVerbPUT = "PUT";
         public const string kHttpVerbDELETE = "DELETE";
-        public const string kHttpVerbHEAD = "HEAD";
 
         public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
 
@@ -144,13 +143,8 @@ namespace UnityEngine.Networking
         public string url { get; set; }
         public string method { get; set; } = kHttpVerbGET;
         public int timeout { get; set; }
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; }
-        public int redirectLimit { get; set; } = 32;
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
-        public bool disposeUploadHandlerOnDispose { get; set; } = true;
 
         public static UnityWebRequest Get(string uri)
         {
@@ -185,7 +179,6 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Put(string uri, string bodyData) { return Put(uri, Encoding.UTF8.GetBytes(bodyData)); }
         public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
-        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, kHttpVerbHEAD); }
         public static UnityWebRequest GetTexture(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerTexture(), null); }
 
         static string WWWTranscoder(string s) { return s; }
@@ -194,7 +187,6 @@ namespace UnityEngine.Networking
         public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
 
         public void SetRequestHeader(string name, string value) { requestHeaders[name] = value; }
-        public string GetRequestHeader(string name) { string v; return requestHeaders.TryGetValue(name, out v) ? v : null; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -233,7 +225,6 @@ namespace UnityEngine.Networking
         public long responseCode { get { return Poll() ? finished.code : 0; } }
         public float downloadProgress { get { return Poll() ? 1f : 0f; } }
         public float uploadProgress { get { return task == null ? 0f : 1f; } }
-        public ulong downloadedBytes { get { return Poll() ? (ulong)finished.body.Length : 0; } }
         public Result result
         {
             get
@@ -243,19 +234,6 @@ namespace UnityEngine.Networking
                 return finished.code >= 400 ? Result.ProtocolError : Result.Success;
             }
         }
-
-        public string GetResponseHeader(string name)
-        {
-            string v;
-            return Poll() && finished.headers.TryGetValue(name, out v) ? v : null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return Poll() ? new Dictionary<string, string>(finished.headers) : null;
-        }
-
-        public void Abort() { }
         public void Dispose() { }
     }
 }
@@ -312,13 +290,11 @@ namespace UnityEngine
         public bool isDone { get { return request.isDone; } }
         public float progress { get { return request.downloadProgress; } }
         public float uploadProgress { get { return request.uploadProgress; } }
-        public int bytesDownloaded { get { return (int)request.downloadedBytes; } }
         public override bool keepWaiting { get { return !request.isDone; } }
 
         public string error { get { return request.isDone ? request.error : null; } }
         public byte[] bytes { get { return request.isDone ? request.downloadHandler.data ?? new byte[0] : new byte[0]; } }
         public string text { get { return request.isDone ? request.downloadHandler.text ?? "" : ""; } }
-        public Dictionary<string, string> responseHeaders { get { return request.GetResponseHeaders() ?? new Dictionary<string, string>(); } }
 
         public Texture2D texture
         {
@@ -329,9 +305,6 @@ namespace UnityEngine
                 return t;
             }
         }
-
-        public Texture2D textureNonReadable { get { return texture; } }
-        public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 
         public static string EscapeURL(string s) { return UnityWebRequest.EscapeURL(s); }
         public static string UnEscapeURL(string s) { return UnityWebRequest.UnEscapeURL(s); }

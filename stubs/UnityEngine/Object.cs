@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() { return instanceId; }
-
         public override int GetHashCode() { return instanceId; }
 
         public override bool Equals(object other)

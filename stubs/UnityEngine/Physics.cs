@@ -21,7 +21,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public struct LayerMask
@@ -32,23 +31,11 @@ namespace UnityEngine
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-
-        public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
@@ -75,10 +62,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public void AddForce(Vector3 force) { velocity += force / mass; }
     }
 
     public static class Physics
@@ -149,10 +132,7 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public int[] triangles { get; set; } = new int[0];
-        public Color[] colors { get; set; } = new Color[0];
         public Bounds bounds { get; set; }
-        public void RecalculateBounds() { }
-        public void RecalculateNormals() { }
         public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
     }
 
@@ -160,6 +140,5 @@ namespace UnityEngine
     {
         Mesh m;
         public Mesh mesh { get { return m ?? (m = new Mesh()); } set { m = value; } }
-        public Mesh sharedMesh { get { return mesh; } set { m = value; } }
     }
 }

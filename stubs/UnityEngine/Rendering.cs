@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
     public enum SpriteMeshType { FullRect = 0, Tight = 1 }
 
@@ -14,7 +13,6 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
         public TextureWrapMode wrapMode { get; set; }
     }
 
@@ -59,21 +57,10 @@ namespace UnityEngine
             h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
             return w > 0 && h > 0 && w < 16384 && h < 16384;
         }
-
-        public byte[] EncodeToPNG() { return encoded ?? new byte[0]; }
-        public byte[] EncodeToJPG() { return encoded ?? new byte[0]; }
         public Color GetPixel(int x, int y) { return pixels.Length == 0 ? Color.clear : (Color)pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-        public Color[] GetPixels() { return Array.ConvertAll(pixels, p => (Color)p); }
-        public void SetPixels(Color[] colors) { for (int i = 0; i < colors.Length && i < pixels.Length; i++) pixels[i] = colors[i]; }
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < colors.Length && i < pixels.Length; i++) pixels[i] = colors[i]; }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public void Resize(int w, int h) { width = w; height = h; pixels = new Color32[w * h]; }
-
-        public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
-        public static Texture2D blackTexture { get { return new Texture2D(4, 4); } }
     }
 
     public class RenderTexture : Texture
@@ -85,7 +72,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Vector4 border { get; private set; }
@@ -114,13 +100,6 @@ namespace UnityEngine
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 
         public static Shader Find(string name) { return new Shader { name = name }; }
-
-        public static int PropertyToID(string name)
-        {
-            int id;
-            if (!ids.TryGetValue(name, out id)) ids[name] = id = ids.Count + 1;
-            return id;
-        }
     }
 
     public class Material : Object
@@ -150,23 +129,7 @@ namespace UnityEngine
             get { return GetTexture("_MainTex"); }
             set { SetTexture("_MainTex", value); }
         }
-
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
-        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
         public void SetTextureOffset(string name, Vector2 value) { values[name + "_ST.offset"] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
-        public void SetTextureScale(string name, Vector2 value) { values[name + "_ST.scale"] = value; }
 
         T Get<T>(string key, T fallback)
         {
@@ -181,14 +144,8 @@ namespace UnityEngine
         public void SetFloat(int nameId, float value) { values["#" + nameId] = value; }
         public int GetInt(string name) { return Get(name, 0); }
         public void SetInt(string name, int value) { values[name] = value; }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-        public void SetVector(string name, Vector4 value) { values[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTexture(string name, Texture value) { values[name] = value; }
-        public bool HasProperty(string name) { return values.ContainsKey(name); }
-        public void EnableKeyword(string keyword) { values["kw:" + keyword] = true; }
-        public void DisableKeyword(string keyword) { values.Remove("kw:" + keyword); }
-        public bool IsKeywordEnabled(string keyword) { return values.ContainsKey("kw:" + keyword); }
     }
 
     public class Renderer : Component
@@ -224,26 +181,16 @@ namespace UnityEngine
             get { return (Material[])materials_.Clone(); }
             set { materials_ = (Material[])value.Clone(); }
         }
-
-        public Material[] sharedMaterials
-        {
-            get { return materials; }
-            set { materials = value; }
-        }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
     }
 
     public class MeshRenderer : Renderer { }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -262,21 +209,10 @@ namespace UnityEngine
         }
 
         public static Camera current { get { return main; } }
-
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = Color.black;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public RenderTexture targetTexture { get; set; }
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         // Orthographic mapping between world and screen: the camera's position is the screen centre.
         float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
@@ -293,19 +229,10 @@ namespace UnityEngine
             return new Vector3(c.x + (p.x - Screen.width / 2f) * UnitsPerPixel, c.y + (p.y - Screen.height / 2f) * UnitsPerPixel, c.z + p.z);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            var s = WorldToScreenPoint(p);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-
         public Vector3 ViewportToWorldPoint(Vector3 p)
         {
             return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
         }
-
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
 
         public Ray ScreenPointToRay(Vector3 p)
         {
@@ -322,32 +249,15 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public float planeDistance { get; set; } = 100f;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
-        public bool overrideSorting { get; set; }
-        public bool pixelPerfect { get; set; }
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
-        public Canvas rootCanvas
-        {
-            get
-            {
-                var all = GetComponentsInParent<Canvas>(true);
-                return all.Length > 0 ? all[all.Length - 1] : this;
-            }
-        }
-
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     public sealed class ParticleSystem : Component
@@ -358,8 +268,6 @@ namespace UnityEngine
             public Vector3 velocity { get; set; }
             public float remainingLifetime { get; set; }
             public float startLifetime { get; set; }
-            public float startSize { get; set; }
-            public Color32 startColor { get; set; }
             public float rotation { get; set; }
         }
 
@@ -368,14 +276,6 @@ namespace UnityEngine
             internal ParticleSystem system;
             public float duration { get { return system.duration; } set { system.duration = value; } }
             public bool loop { get { return system.loop; } set { system.loop = value; } }
-            public float simulationSpeed { get; set; }
-            public int maxParticles { get; set; }
-        }
-
-        public struct EmissionModule
-        {
-            internal ParticleSystem system;
-            public bool enabled { get { return system.emitting; } set { system.emitting = value; } }
         }
 
         float playStart = -1f;
@@ -386,11 +286,8 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public bool emitting { get; set; }
         public MainModule main { get { return new MainModule { system = this }; } }
-        public EmissionModule emission { get { return new EmissionModule { system = this }; } }
-        public int particleCount { get { return particles.Length; } }
         public float time { get { return playStart < 0f ? 0f : Time.time - playStart; } }
         public bool isPlaying { get { return playStart >= 0f && (loop || Time.time < playStart + duration); } }
-        public bool isStopped { get { return !isPlaying; } }
         public bool isPaused { get; private set; }
 
         public void Play() { Play(true); }
@@ -413,19 +310,11 @@ namespace UnityEngine
         public void Pause() { isPaused = true; }
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { particles = new Particle[0]; }
-        public void Simulate(float t) { }
         public void Emit(int count)
         {
             var list = new List<Particle>(particles);
             for (int i = 0; i < count; i++) list.Add(new Particle { position = transform.position, startLifetime = duration, remainingLifetime = duration });
             particles = list.ToArray();
-        }
-
-        public int GetParticles(Particle[] buffer)
-        {
-            int n = Math.Min(buffer.Length, particles.Length);
-            Array.Copy(particles, buffer, n);
-            return n;
         }
 
         public void SetParticles(Particle[] buffer, int size)

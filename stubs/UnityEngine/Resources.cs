@@ -51,7 +51,6 @@ namespace UnityEngine
 
         public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         static string FindFile(string path)
         {
@@ -106,7 +105,5 @@ namespace UnityEngine
     public static class Caching
     {
         public static int expirationDelay { get; set; } = 150 * 24 * 3600;
-        public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue;
-        public static bool ClearCache() { return true; }
     }
 }

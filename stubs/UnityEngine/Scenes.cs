@@ -17,8 +17,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { var e = Scenes.ByHandle(handle); return e == null ? null : e.name; } }
         public string path { get { return name == null ? null : "Assets/Scenes/" + name + ".unity"; } }
         public bool isLoaded { get { return Scenes.IsLoaded(handle); } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-        public int handleValue { get { return handle; } }
 
         public bool IsValid() { return handle != 0; }
 
@@ -40,22 +38,7 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount { get { return Scenes.LoadedHandles().Length; } }
-        public static int sceneCountInBuildSettings { get { return Scenes.RegisteredCount; } }
-
         public static Scene GetActiveScene() { return new Scene { handle = Scenes.ActiveHandle }; }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            var old = GetActiveScene();
-            Scenes.ActiveHandle = scene.handle;
-            var h = activeSceneChanged;
-            if (h != null) h(old, scene);
-            return true;
-        }
-
-        public static Scene GetSceneAt(int index) { return new Scene { handle = Scenes.LoadedHandles()[index] }; }
 
         public static Scene GetSceneByName(string name)
         {
@@ -84,8 +67,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return Scenes.Unload(GetSceneByBuildIndex(sceneBuildIndex)); }
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return Scenes.Unload(GetSceneByName(sceneName)); }
         public static AsyncOperation UnloadSceneAsync(Scene scene) { return Scenes.Unload(scene); }
-
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) { go.transform.root.gameObject.sceneHandle = scene; }
 
         internal static void ClearEvents()
         {

@@ -15,13 +15,8 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static float deltaTime { get { return FrameSeconds * scale; } }
         public static float unscaledDeltaTime { get { return FrameSeconds; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return time; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
         public static float timeScale
         {
@@ -65,8 +60,6 @@ namespace UnityEngine
         Hungarian = Hugarian
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Application
@@ -81,18 +74,11 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isFocused { get { return !Engine.IsPaused; } }
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static string version { get; set; } = "1.0";
-        public static string productName { get; set; } = "Pirate Kings";
-        public static string companyName { get; set; } = "Jelly Button";
         public static string identifier { get; set; } = "com.jellybtn.pirateking";
-        public static string bundleIdentifier { get { return identifier; } }
-        public static string unityVersion { get { return "2018.4.0f1"; } }
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static string persistentDataPath
         {
@@ -102,17 +88,13 @@ namespace UnityEngine
                 return persistentPath;
             }
         }
-
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static string dataPath { get { return Engine.DataPath ?? AppContext.BaseDirectory; } }
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
         public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
-        public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
 
         public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
         public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
-        public static void LoadLevelAdditive(int index) { SceneManager.LoadScene(index, LoadSceneMode.Additive); }
         public static AsyncOperation LoadLevelAsync(int index) { return SceneManager.LoadSceneAsync(index); }
         public static AsyncOperation LoadLevelAsync(string name) { return SceneManager.LoadSceneAsync(name); }
 
@@ -143,10 +125,7 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get; set; } = 320f;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool fullScreen { get; set; } = true;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
     }
 
     public static class SleepTimeout
@@ -155,20 +134,15 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
-
     public static class SystemInfo
     {
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static string deviceModel { get; set; } = "StandIn";
-        public static string deviceName { get { return Environment.MachineName; } }
         public static string deviceUniqueIdentifier { get; set; } = "standin-" + Environment.MachineName;
-        public static int systemMemorySize { get { return 4096; } }
     }
 
     public static class QualitySettings
     {
         public static int antiAliasing { get; set; }
-        public static int vSyncCount { get; set; }
     }
 }
