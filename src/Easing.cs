@@ -9,27 +9,12 @@ public static class Easing
     {
         Linear,
         EaseInQuad,
-        EaseOutQuad,
         EaseInOutQuad,
-        EaseInCubic,
         EaseOutCubic,
-        EaseInOutCubic,
-        QuinticEaseIn,
-        QuinticEaseOut,
         QuinticEaseInOut,
-        EaseInSine,
-        EaseOutSine,
-        EaseInOutSine,
-        EaseInCirc,
         EaseOutCirc,
-        EaseInOutCirc,
         EaseInBack,
-        EaseOutBack,
-        EaseInOutBack,
-        EaseInElastic,
         EaseOutElastic,
-        EaseInBounce,
-        EaseOutBounce,
         EaseInOutBounce
     }
 
@@ -43,50 +28,18 @@ public static class Easing
         {
             case EaseType.EaseInQuad:
                 return t * t;
-            case EaseType.EaseOutQuad:
-                return t * (2f - t);
             case EaseType.EaseInOutQuad:
                 return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-            case EaseType.EaseInCubic:
-                return t * t * t;
             case EaseType.EaseOutCubic:
                 return 1f + Pow(t - 1f, 3);
-            case EaseType.EaseInOutCubic:
-                return t < 0.5f ? 4f * t * t * t : 1f + 4f * Pow(t - 1f, 3);
-            case EaseType.QuinticEaseIn:
-                return Pow(t, 5);
-            case EaseType.QuinticEaseOut:
-                return 1f + Pow(t - 1f, 5);
             case EaseType.QuinticEaseInOut:
                 return t < 0.5f ? 16f * Pow(t, 5) : 1f + 16f * Pow(t - 1f, 5);
-            case EaseType.EaseInSine:
-                return 1f - Mathf.Cos(t * Mathf.PI * 0.5f);
-            case EaseType.EaseOutSine:
-                return Mathf.Sin(t * Mathf.PI * 0.5f);
-            case EaseType.EaseInOutSine:
-                return 0.5f * (1f - Mathf.Cos(Mathf.PI * t));
-            case EaseType.EaseInCirc:
-                return 1f - Mathf.Sqrt(1f - t * t);
             case EaseType.EaseOutCirc:
                 return Mathf.Sqrt(1f - (t - 1f) * (t - 1f));
-            case EaseType.EaseInOutCirc:
-                return t < 0.5f
-                    ? 0.5f * (1f - Mathf.Sqrt(1f - 4f * t * t))
-                    : 0.5f * (Mathf.Sqrt(1f - (2f * t - 2f) * (2f * t - 2f)) + 1f);
             case EaseType.EaseInBack:
                 return t * t * ((BACK_OVERSHOOT + 1f) * t - BACK_OVERSHOOT);
-            case EaseType.EaseOutBack:
-                return 1f + (t - 1f) * (t - 1f) * ((BACK_OVERSHOOT + 1f) * (t - 1f) + BACK_OVERSHOOT);
-            case EaseType.EaseInOutBack:
-                return t < 0.5f ? 0.5f * Ease(EaseType.EaseInBack, 2f * t) : 0.5f + 0.5f * Ease(EaseType.EaseOutBack, 2f * t - 1f);
-            case EaseType.EaseInElastic:
-                return t <= 0f || t >= 1f ? t : -Mathf.Pow(2f, 10f * t - 10f) * Mathf.Sin((t * 10f - 10.75f) * (2f * Mathf.PI / 3f));
             case EaseType.EaseOutElastic:
                 return t <= 0f || t >= 1f ? t : Mathf.Pow(2f, -10f * t) * Mathf.Sin((t * 10f - 0.75f) * (2f * Mathf.PI / 3f)) + 1f;
-            case EaseType.EaseInBounce:
-                return 1f - Ease(EaseType.EaseOutBounce, 1f - t);
-            case EaseType.EaseOutBounce:
-                return Bounce(t);
             case EaseType.EaseInOutBounce:
                 return t < 0.5f ? 0.5f * (1f - Bounce(1f - 2f * t)) : 0.5f * (1f + Bounce(2f * t - 1f));
             default:
