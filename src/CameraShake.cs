@@ -10,11 +10,6 @@ public class CameraShake : JellySingleton<CameraShake, CameraShake>
     private Coroutine _shakeRoutine;
     private bool _isShaking;
 
-    public bool IsShaking
-    {
-        get { return _isShaking; }
-    }
-
     public void Shake(float duration, float amount)
     {
         if (!_isShaking)

@@ -18,16 +18,6 @@ public class TimeCounter : MonoBehaviour
     private bool _isRunning;
     private bool _countsDown;
 
-    public bool IsRunning
-    {
-        get { return _isRunning; }
-    }
-
-    public float CurrentSeconds
-    {
-        get { return _currentSeconds; }
-    }
-
     public void Init(float startSeconds, float endSeconds)
     {
         _currentSeconds = startSeconds;
