@@ -3,18 +3,24 @@
 // (Scenes.cs), loads scene 0 and runs frames on game time; the game's log goes to the console (UnityEngine.Debug).
 // The user's input comes as lines on standard input and is handed to the engine:
 //   click NAME      clicks the active Button, touchable (ITouchable) or OnMouseDown object of that name, as soon as
-//                   there is one (waiting up to 30 s of game time)
+//                   there is one (waiting up to 30 s of game time); a touchable is touched through the game's input
+//                   manager (LegacyInputManager.TakesTouch: its input lock and modals) and the first collider on the
+//                   touch's way: a touch the game doesn't take is lost
 //   type NAME TEXT  types TEXT into the active input field of that name (each character through its validator), as
 //                   soon as there is one; its change event follows
 //   key KEYCODE     presses a key (UnityEngine.KeyCode, e.g. Escape) for a frame
 //   pause, resume   the app goes to the background and comes back (OnApplicationPause); no frames run in between
 //                   and `wait` waits on the wall clock then, as the game measures a pause
 //   wait SECONDS    runs SECONDS of game time before the next line
+//   server down     the game server stand-in stops answering (connections are refused)
+//   server up       it answers again at the same address, with the players it had
 //   quit            quits the game (OnApplicationQuit, PlayerPrefs saved)
-// Usage: dotnet run --project host [-- --seconds N] [--data DIR]. --seconds ends it after N seconds of game time;
+// Usage: dotnet run --project host [-- --seconds N] [--data DIR] [--development] [--min-game-version N]. --seconds ends
+// it after N seconds of game time;
 // without it, it ends 60 s of game time after the input ends. At a terminal, game time keeps to the wall clock; with
 // input from a file or pipe, frames run as fast as they can. --data is the folder PlayerPrefs are saved in
 // (Application.persistentDataPath; default: "persistent" beside the built host), where a saved login is kept between runs.
+// --min-game-version N: the game server answers a login from a game version below N with its error code (OldGameClient).
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -42,22 +48,37 @@ namespace PirateKings.Host
         private static float _wallClockStart;
         private static float? _endAt;
         private static bool _atTerminal;
+        private static string _data;
+        private static int _minGameVersion;
+        private static GameServer _server;
 
-        public static int Main(string[] args)
+        /// <summary>Reads the command line's options (each run starts from none); false on one it doesn't know.</summary>
+        public static bool ReadArguments(string[] args)
         {
-            string data = Path.Combine(AppContext.BaseDirectory, "persistent");
+            _endAt = null;
+            _data = Path.Combine(AppContext.BaseDirectory, "persistent");
+            _minGameVersion = 0;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--seconds" && i + 1 < args.Length) _endAt = float.Parse(args[++i], CultureInfo.InvariantCulture);
-                else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+                else if (args[i] == "--data" && i + 1 < args.Length) _data = args[++i];
+                // the game server answers a login from an older game version with its error code (OldGameClient)
+                else if (args[i] == "--min-game-version" && i + 1 < args.Length) _minGameVersion = int.Parse(args[++i], CultureInfo.InvariantCulture);
                 // a development build (the game logs everything, not only errors)
                 else if (args[i] == "--development") ConfigurationSettings.Instance.Data.GetConfigurable<JellyTools.Configuration.BuiltIn.BuildConfiguration>().IsProduction = false;
-                else
-                {
-                    Console.Error.WriteLine("usage: host [--seconds N] [--data DIR] [--development]   (input lines: click NAME, type NAME TEXT, key KEYCODE, pause, resume, wait SECONDS, quit)");
-                    return 2;
-                }
+                else return false;
             }
+            return true;
+        }
+
+        public static int Main(string[] args)
+        {
+            if (!ReadArguments(args))
+            {
+                Console.Error.WriteLine("usage: host [--seconds N] [--data DIR] [--development] [--min-game-version N]   (input lines: click NAME, type NAME TEXT, key KEYCODE, pause, resume, wait SECONDS, server down, server up, quit)");
+                return 2;
+            }
+            string data = _data;
             Directory.CreateDirectory(data);
             Engine.PersistentDataPath = data;
             _atTerminal = !Console.IsInputRedirected;
@@ -94,6 +115,8 @@ namespace PirateKings.Host
         /// Before scene 0 loads: the configuration is read when the game starts.</summary>
         public static void UseServer(GameServer server)
         {
+            _server = server;
+            server.MinGameVersion = _minGameVersion;
             var servers = ConfigurationSettings.Instance.Data.GetConfigurable<ServersConfiguration>();
             servers.ServerAddress = server.Address;
             servers.ChallengesServerAddress = server.Address;
@@ -155,10 +178,19 @@ namespace PirateKings.Host
                     if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Wait(seconds);
                     else Say("wait takes seconds, e.g. wait 5");
                     break;
+                case "server":
+                    // the game server goes down (stops answering) and comes back up at the same address
+                    if (_server != null && (arg == "down" || arg == "up"))
+                    {
+                        _server.IsUp = arg == "up";
+                        Say("game server stand-in " + (_server.IsUp ? "up at " + _server.Address : "down"));
+                    }
+                    else Say("server down, server up");
+                    break;
                 case "quit":
                     return false;
                 default:
-                    Say("commands: click NAME, type NAME TEXT, key KEYCODE, pause, resume, wait SECONDS, quit");
+                    Say("commands: click NAME, type NAME TEXT, key KEYCODE, pause, resume, wait SECONDS, server down, server up, quit");
                     break;
             }
             return true;
@@ -226,10 +258,18 @@ namespace PirateKings.Host
                 var touchable = behaviours.FirstOrDefault(b => b.GetType().GetInterface("ITouchable") != null);
                 if (touchable != null)
                 {
+                    string notTaken = TouchNotTaken(go);
+                    if (notTaken != null)
+                    {
+                        Say("the touch on " + name + " is not taken (" + notTaken + ")");
+                        return true;
+                    }
                     touchable.GetType().GetInterface("ITouchable").GetMethod("OnTouch").Invoke(touchable, null);
-                    // a tap: the finger lifts at once
+                    // a tap: the finger lifts at once (the dispatch tells a touchable that has OnRelease)
                     Engine.SetMouseButton(0, true);
                     Engine.SetMouseButton(0, false);
+                    var release = touchable.GetType().GetMethod("OnRelease", Type.EmptyTypes);
+                    if (release != null) release.Invoke(touchable, null);
                     return true;
                 }
                 if (behaviours.Any(b => HasMethod(b.GetType(), "OnMouseDown")))
@@ -239,6 +279,24 @@ namespace PirateKings.Host
                 }
             }
             return false;
+        }
+
+        // The game's touch dispatch: the touch reaches the first collider on its way (none when the object's own is off;
+        // an enabled collider of an object above covers its children, as the chest's covers its lock until the chest
+        // turns it off), and the input manager
+        // takes it or not (its lock and modals; an object on the UI layer is the legacy GUI's).
+        private static string TouchNotTaken(GameObject go)
+        {
+            var own = go.GetComponent<Collider>();
+            if (own != null && !own.enabled) return "its collider is off";
+            for (var t = go.transform.parent; t != null; t = t.parent)
+            {
+                var cover = t.GetComponent<Collider>();
+                if (cover != null && cover.enabled) return t.name + " is touched first";
+            }
+            var input = JellyTools.JellyServiceLocator.GameplayContext == null ? null : JellyTools.JellyServiceLocator.InputManager as PirateKings.Input.LegacyInputManager;
+            if (input == null || input.TakesTouch(go, go.layer == LayerMask.NameToLayer("UI"))) return null;
+            return "input " + (input.Enabled ? input.CurrentInputMode.ToString() : "disabled") + (input.HasModal ? ", modals set" : "");
         }
 
         private static bool HasMethod(Type type, string name)

@@ -258,6 +258,23 @@ namespace GameServerStandIn
             lock (_lock) { return Find(key).Gifts.FindAll(g => !(bool)g["IsClaimed"]).Count; }
         }
 
+        /// <summary>Whether the server answers: false, it stops answering (connections are refused); true again, it
+        /// answers at the same address with the players it had (the host's server down / server up).</summary>
+        public bool IsUp
+        {
+            get { return _listener.IsListening; }
+            set
+            {
+                if (value == _listener.IsListening) return;
+                if (value)
+                {
+                    _listener.Start();
+                    Task.Run(Listen);
+                }
+                else _listener.Stop();
+            }
+        }
+
         public void Stop()
         {
             if (_listener.IsListening)
@@ -466,6 +483,7 @@ namespace GameServerStandIn
                 ["JdpEventsUrl2"] = Address + "/jdp/events",
                 ["JdpPeopleUrl2"] = Address + "/jdp/people",
                 ["LangGlobalFeatureOn"] = true,
+                ["LangAndroidFeatureOn"] = true,
                 ["IsFriendsPermissionMandatory"] = false,
                 ["CloudAnalyticsOn"] = true,
             };

@@ -105,10 +105,8 @@ namespace PirateKings.Tests
                 LogIn(server);
                 var store = Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.TopWoodBar.TopWoodBarView>().GetContent(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.PremiumStore);
                 Assert.False(store.activeInHierarchy);
-                Object.FindObjectOfType<TopBarStoreButton>().OnButtonClicked();
-                var woodBar = JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Assets.Scripts.GUI.TopWoodBar.ITopWoodBar>();
-                Assert.True(Engine.RunUntil(() => woodBar.IsOpen, 30f));
-                Assert.Equal(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.PremiumStore, woodBar.LastContentType);
+                Program.Handle("click StoreButton");
+                Program.Handle("wait 2");
                 Assert.True(store.activeInHierarchy);
             }
         }
@@ -124,25 +122,37 @@ namespace PirateKings.Tests
                 {
                     http.PostAsync(server.Address + "/Login/", new System.Net.Http.StringContent("{\"UDID\":\"" + SystemInfo.deviceUniqueIdentifier + "\"}")).Wait();
                 }
-                Object.FindObjectOfType<SettingsMenu>().OnLanguageButton();
-                var popup = GUIManager.Instance.SessionExpiredPopup;
-                Assert.True(Engine.RunUntil(() => popup.IsOpen, 30f));
                 string token = LoginResponseContainer.LoginResponse.SessionToken;
-                popup.ConfirmAction();
-                Assert.True(Engine.RunUntil(() => LoginResponseContainer.LoginResponse != null && LoginResponseContainer.LoginResponse.SessionToken != token, 60f));
+                OpenSettings();
+                Program.Handle("click LanguageButton");
+                Program.Handle("wait 5");
+                Assert.True(GUIManager.Instance.SessionExpiredPopup.IsOpen);
+                Program.Handle("click ConfirmButton");
+                Program.Handle("wait 10");
+                Assert.NotEqual(token, LoginResponseContainer.LoginResponse.SessionToken);
             }
         }
 
         [Fact]
-        public void TheSettingsMenusCreditsButtonOpensTheCreditsPopup()
+        public void TheSideMenusSettingsButtonOpensTheSettingsMenuWhoseCreditsButtonOpensTheCredits()
         {
             using (var server = GameServer.Start())
             {
                 LogIn(server);
-                Object.FindObjectOfType<SettingsMenu>().OpenCredits();
-                Assert.True(Engine.RunUntil(() => GUIManager.Instance.CreditsPopup.IsOpen, 30f));
+                OpenSettings();
+                Assert.True(Object.FindObjectOfType<SettingsMenu>() != null);
+                Program.Handle("click CreditsButton");
+                Program.Handle("wait 1");
+                Assert.True(GUIManager.Instance.CreditsPopup.IsOpen);
                 Assert.False(GUIManager.Instance.SimpleTextPopup.IsOpen);
             }
+        }
+
+        private static void OpenSettings()
+        {
+            Program.Handle("click SideMenuTab");
+            Program.Handle("click SettingsButton");
+            Program.Handle("wait 1");
         }
 
         /// <summary>The server takes the app store's receipts as paid.</summary>

@@ -50,28 +50,102 @@ namespace PirateKings.Tests
     
 
         [Fact]
-        public void WithTheServerDownTheLoginOffersARetryThatReconnectsOnceItIsBack()
+        public void WithTheServerDownTheLoginOffersARetryThatLogsInOnceTheServerIsUp()
         {
-            int port;
-            using (var down = GameServer.Start())
+            using (var server = GameServer.Start())
             {
-                port = new System.Uri(down.Address).Port;
-                Program.UseServer(down);
+                StartGame(server);
+                LoginResponse loggedIn = null;
+                JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
+
+                Program.Handle("server down");
+                Program.Handle("click PlayAsGuestButton");
+                Program.Handle("wait 10");
+                Assert.NotNull(GameObject.Find("RetryConnectionMobile"));
+                Assert.Null(LoginResponseContainer.LoginResponse);
+
+                Program.Handle("server up");
+                Program.Handle("click OkButton");
+                Program.Handle("wait 10");
+                Assert.NotNull(loggedIn);
+                Assert.True(Object.FindObjectOfType<GameManager>().IsInit);
             }
-            Scenes.RegisterAll();
-            Engine.LoadFirstScene();
-            LoginResponse loggedIn = null;
-            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = response;
+        }
 
-            Assert.True(Engine.RunUntil(() => Program.TryClick("PlayAsGuestButton"), 30f));
-            Assert.True(Engine.RunUntil(() => GameObject.Find("OkButton") != null, 120f));
-            Assert.Null(LoginResponseContainer.LoginResponse);
-
-            using (var server = GameServer.Start(port))
+        [Fact]
+        public void AnOlderGameVersionIsShownTheUpdatePopupWhoseButtonOpensTheStorePage()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, trace, type) => log.Add(message);
+            Assert.True(Program.ReadArguments(new[] { "--min-game-version", "999" }));
+            try
             {
-                Assert.True(Engine.RunUntil(() => Program.TryClick("OkButton"), 30f));
-                Assert.True(Engine.RunUntil(() => loggedIn != null, 120f));
-                Assert.Contains("Login", server.ReceivedCalls);
+                using (var server = GameServer.Start())
+                {
+                    StartGame(server);
+                    Program.Handle("click PlayAsGuestButton");
+                    Program.Handle("wait 10");
+                    Assert.NotNull(GameObject.Find("UpdateClient"));
+                    Assert.Equal(ErrorCodeType.OldGameClient, LoginResponseContainer.LoginResponse.ErrorCode);
+
+                    Program.Handle("click OkButton");
+                    Assert.Contains("Application.OpenURL: market://details?id=com.jellybtn.pirateking", log);
+                    Assert.NotNull(GameObject.Find("UpdateClient"));
+                }
+            }
+            finally
+            {
+                Program.ReadArguments(new string[0]);
+            }
+        }
+
+        [Fact]
+        public void EscapeOpensTheExitPopupWhoseExitQuitsTheGame()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                Program.Handle("key Escape");
+                Program.Handle("wait 2");
+                Assert.NotNull(Object.FindObjectOfType<PirateKings.Framework.Views.ExitApplicationPopupView>());
+
+                Program.Handle("click ExitButton");
+                Assert.True(Engine.IsQuitting);
+            }
+        }
+
+        [Fact]
+        public void APauseShorterThanTheScenesReconnectTimeResumesWithoutANewLogin()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                Program.Handle("pause");
+                Program.Handle("resume");
+                Program.Handle("wait 5");
+                Assert.Single(server.ReceivedCalls, "Login");
+            }
+        }
+
+        /// <summary>A touch goes through the game's input lock: the wheel takes none while the exit popup is up.</summary>
+        [Fact]
+        public void ATouchOnTheWheelWhileTheExitPopupLocksTheInputIsLost()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogInAsGuest(server);
+                Program.Handle("wait 5");
+                Program.Handle("key Escape");
+                Program.Handle("wait 2");
+                Program.Handle("click PirateKingsButton");
+                Program.Handle("wait 2");
+                Assert.DoesNotContain("SpinWheel", server.ReceivedCalls);
+
+                Program.Handle("click PlayButton");
+                Program.Handle("wait 2");
+                Program.Handle("click PirateKingsButton");
+                Program.Handle("wait 2");
+                Assert.Contains("SpinWheel", server.ReceivedCalls);
             }
         }
     }

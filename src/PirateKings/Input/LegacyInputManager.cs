@@ -28,7 +28,7 @@ namespace PirateKings.Input
         public InputMode CurrentInputMode { get; private set; }
         public bool Enabled { get; set; }
 
-        private bool HasModal
+        public bool HasModal
         {
             get { return _modals.Count > 0 || _uguiModals.Count > 0; }
         }
@@ -138,6 +138,18 @@ namespace PirateKings.Input
             GetModals(isUguiModal).Remove(newObject);
 
             OnModalChange.SafeInvoke(HasModal);
+        }
+
+        /// <summary>
+        /// Whether the touch dispatch takes a touch on a scene object: input is enabled, the current mode takes it
+        /// (All; GuiOnly: a legacy GUI object only), and while modals are set it is one of them.
+        /// </summary>
+        public bool TakesTouch(GameObject touched, bool isGuiObject)
+        {
+            if (!Enabled || !(CurrentInputMode == InputMode.All || (CurrentInputMode == InputMode.GuiOnly && isGuiObject)))
+                return false;
+
+            return _modals.Count == 0 || _modals.Contains(touched);
         }
 
         private List<GameObject> GetModals(bool isUguiModal)
