@@ -2,8 +2,8 @@
 // in the game's configuration (ServersConfiguration, as the shipped settings would hold it), registers the scenes
 // (Scenes.cs), loads scene 0 and runs frames on game time; the game's log goes to the console (UnityEngine.Debug).
 // The user's input comes as lines on standard input and is handed to the engine:
-//   click NAME      clicks the active Button, touchable (ITouchable) or OnMouseDown object of that name, as soon as
-//                   there is one (waiting up to 30 s of game time); a touchable is touched through the game's input
+//   click NAME      clicks the active Button, touchable (ITouchable) or OnMouseDown object of that name (the newest of
+//                   several: a popup shown last is on top), as soon as there is one (waiting up to 30 s of game time); a touchable is touched through the game's input
 //                   manager (LegacyInputManager.TakesTouch: its input lock and modals) and the first collider on the
 //                   touch's way: a touch the game doesn't take is lost
 //   type NAME TEXT  types TEXT into the active input field of that name (each character through its validator), as
@@ -246,7 +246,8 @@ namespace PirateKings.Host
 
         public static bool TryClick(string name)
         {
-            foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name))
+            // the newest first: a popup shown last is on top
+            foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).Reverse())
             {
                 var button = go.GetComponent<Button>();
                 if (button != null && button.isActiveAndEnabled && button.interactable)

@@ -626,6 +626,8 @@ namespace GameServerStandIn
                 ["Variables"] = Variables(OutOfSpinsFunnelEnabled),
                 ["OutOfSpinsFunnelData"] = OutOfSpinsFunnelEnabled ? new JArray(new JObject { ["PremiumItemID"] = "spins_250" }, new JObject { ["PremiumItemID"] = "spins_100" }) : null,
                 ["DynamicParameters"] = new JArray(new JObject { ["Name"] = "ExpirationDelay", ["Value"] = "12960000" },
+                                                   new JObject { ["Name"] = "SupportPageUrl", ["Value"] = Address + "/Support" },
+                                                   new JObject { ["Name"] = "FAQPageUrl", ["Value"] = Address + "/FAQ" },
                                                    new JObject { ["Name"] = "SQSTrackingUrl", ["Value"] = SQSTrackingAddress }),
                 ["IslandShopPrice"] = new JObject
                 {
