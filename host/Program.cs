@@ -3,9 +3,9 @@
 // (Scenes.cs), loads scene 0 and runs frames on game time; the game's log goes to the console (UnityEngine.Debug).
 // The user's input comes as lines on standard input and is handed to the engine:
 //   click NAME      clicks the active Button, touchable (ITouchable) or OnMouseDown object of that name (the newest of
-//                   several: a popup shown last is on top), as soon as there is one (waiting up to 30 s of game time); a touchable is touched through the game's input
-//                   manager (LegacyInputManager.TakesTouch: its input lock and modals) and the first collider on the
-//                   touch's way: a touch the game doesn't take is lost
+//                   several: a popup shown last is on top), as soon as there is one (waiting up to 30 s of game time);
+//                   a touchable is touched through the game's input manager (LegacyInputManager.TakesTouch: its input
+//                   lock and modals) and the first collider on the touch's way: a touch the game doesn't take is lost
 //   type NAME TEXT  types TEXT into the active input field of that name (each character through its validator), as
 //                   soon as there is one; its change event follows
 //   key KEYCODE     presses a key (UnityEngine.KeyCode, e.g. Escape) for a frame
@@ -16,10 +16,10 @@
 //   server up       it answers again at the same address, with the players it had
 //   quit            quits the game (OnApplicationQuit, PlayerPrefs saved)
 // Usage: dotnet run --project host [-- --seconds N] [--data DIR] [--development] [--min-game-version N]. --seconds ends
-// it after N seconds of game time;
-// without it, it ends 60 s of game time after the input ends. At a terminal, game time keeps to the wall clock; with
-// input from a file or pipe, frames run as fast as they can. --data is the folder PlayerPrefs are saved in
-// (Application.persistentDataPath; default: "persistent" beside the built host), where a saved login is kept between runs.
+// it after N seconds of game time; without it, it ends 60 s of game time after the input ends. At a terminal, game time
+// keeps to the wall clock; with input from a file or pipe, frames run as fast as they can. --data is the folder
+// PlayerPrefs are saved in (Application.persistentDataPath; default: "persistent" beside the built host), where a saved
+// login is kept between runs.
 // --min-game-version N: the game server answers a login from a game version below N with its error code (OldGameClient).
 using System;
 using System.Collections.Concurrent;
@@ -284,8 +284,8 @@ namespace PirateKings.Host
 
         // The game's touch dispatch: the touch reaches the first collider on its way (none when the object's own is off;
         // an enabled collider of an object above covers its children, as the chest's covers its lock until the chest
-        // turns it off), and the input manager
-        // takes it or not (its lock and modals; an object on the UI layer is the legacy GUI's).
+        // turns it off), and the input manager takes it or not (its lock and modals; an object on the UI layer is the
+        // legacy GUI's). Null when taken, else why not.
         private static string TouchNotTaken(GameObject go)
         {
             var own = go.GetComponent<Collider>();

@@ -36,7 +36,7 @@ namespace PirateKings.Tests
                 server.SetNewPlayerSpins(0, 600);
                 LogIn(server);
                 Assert.True(Engine.RunUntil(() => ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 60f));
-                Assert.False(Wheel.Instance.Spin(false));
+                Program.Handle("click PirateKingsButton");
                 var popup = GUIManager.Instance.OutOfSpinsPopup;
                 Assert.True(Engine.RunUntil(() => popup.IsOpen, 30f));
                 Engine.RunSeconds(2f);
@@ -47,7 +47,7 @@ namespace PirateKings.Tests
                 try
                 {
                     PayReceipts(server);
-                    popup.ConfirmAction();
+                    Program.Handle("click ConfirmButton");
                     Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Spins == 100, 60f));
                     Assert.True(Engine.RunUntil(() => !popup.IsOpen, 30f));
                 }
@@ -92,7 +92,7 @@ namespace PirateKings.Tests
                 var text = (UnityEngine.UI.Text)view.GetType().GetField("_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
                 Assert.True(Engine.RunUntil(() => text.text != "", 30f));
                 Assert.Equal("Blackbeard stole $12,345 from you!", text.text);
-                view.OnCloseClick();
+                Program.Handle("click CloseButton");
                 Assert.True(Engine.RunUntil(() => !PirateKings.Framework.Services.PopupManager.IsPopupOpened, 30f));
             }
         }

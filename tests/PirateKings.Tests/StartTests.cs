@@ -107,7 +107,8 @@ namespace PirateKings.Tests
                 LogInAsGuest(server);
                 Program.Handle("key Escape");
                 Program.Handle("wait 2");
-                Assert.NotNull(Object.FindObjectOfType<PirateKings.Framework.Views.ExitApplicationPopupView>());
+                var popup = Object.FindObjectOfType<PirateKings.Framework.Views.ExitApplicationPopupView>();
+                Assert.True(popup.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Shown")); // faded in
 
                 Program.Handle("click ExitButton");
                 Assert.True(Engine.IsQuitting);
