@@ -36,7 +36,7 @@ namespace PirateKings.Tests
                 server.SetNewPlayerSpins(0, 600);
                 LogIn(server);
                 Assert.True(Engine.RunUntil(() => ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 60f));
-                Assert.False(Wheel.Instance.Spin(false));
+                Program.Handle("click PirateKingsButton");
                 var popup = GUIManager.Instance.OutOfSpinsPopup;
                 Assert.True(Engine.RunUntil(() => popup.IsOpen, 30f));
                 Engine.RunSeconds(2f);
@@ -47,7 +47,7 @@ namespace PirateKings.Tests
                 try
                 {
                     PayReceipts(server);
-                    popup.ConfirmAction();
+                    Program.Handle("click ConfirmButton");
                     Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Spins == 100, 60f));
                     Assert.True(Engine.RunUntil(() => !popup.IsOpen, 30f));
                 }
@@ -92,7 +92,7 @@ namespace PirateKings.Tests
                 var text = (UnityEngine.UI.Text)view.GetType().GetField("_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
                 Assert.True(Engine.RunUntil(() => text.text != "", 30f));
                 Assert.Equal("Blackbeard stole $12,345 from you!", text.text);
-                view.OnCloseClick();
+                Program.Handle("click CloseButton");
                 Assert.True(Engine.RunUntil(() => !PirateKings.Framework.Services.PopupManager.IsPopupOpened, 30f));
             }
         }
@@ -105,10 +105,8 @@ namespace PirateKings.Tests
                 LogIn(server);
                 var store = Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.TopWoodBar.TopWoodBarView>().GetContent(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.PremiumStore);
                 Assert.False(store.activeInHierarchy);
-                Object.FindObjectOfType<TopBarStoreButton>().OnButtonClicked();
-                var woodBar = JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Assets.Scripts.GUI.TopWoodBar.ITopWoodBar>();
-                Assert.True(Engine.RunUntil(() => woodBar.IsOpen, 30f));
-                Assert.Equal(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.PremiumStore, woodBar.LastContentType);
+                Program.Handle("click StoreButton");
+                Program.Handle("wait 2");
                 Assert.True(store.activeInHierarchy);
             }
         }
@@ -124,25 +122,37 @@ namespace PirateKings.Tests
                 {
                     http.PostAsync(server.Address + "/Login/", new System.Net.Http.StringContent("{\"UDID\":\"" + SystemInfo.deviceUniqueIdentifier + "\"}")).Wait();
                 }
-                Object.FindObjectOfType<SettingsMenu>().OnLanguageButton();
-                var popup = GUIManager.Instance.SessionExpiredPopup;
-                Assert.True(Engine.RunUntil(() => popup.IsOpen, 30f));
                 string token = LoginResponseContainer.LoginResponse.SessionToken;
-                popup.ConfirmAction();
-                Assert.True(Engine.RunUntil(() => LoginResponseContainer.LoginResponse != null && LoginResponseContainer.LoginResponse.SessionToken != token, 60f));
+                OpenSettings();
+                Program.Handle("click LanguageButton");
+                Program.Handle("wait 5");
+                Assert.True(GUIManager.Instance.SessionExpiredPopup.IsOpen);
+                Program.Handle("click ConfirmButton");
+                Program.Handle("wait 10");
+                Assert.NotEqual(token, LoginResponseContainer.LoginResponse.SessionToken);
             }
         }
 
         [Fact]
-        public void TheSettingsMenusCreditsButtonOpensTheCreditsPopup()
+        public void TheSideMenusSettingsButtonOpensTheSettingsMenuWhoseCreditsButtonOpensTheCredits()
         {
             using (var server = GameServer.Start())
             {
                 LogIn(server);
-                Object.FindObjectOfType<SettingsMenu>().OpenCredits();
-                Assert.True(Engine.RunUntil(() => GUIManager.Instance.CreditsPopup.IsOpen, 30f));
+                OpenSettings();
+                Assert.True(Object.FindObjectOfType<SettingsMenu>() != null);
+                Program.Handle("click CreditsButton");
+                Program.Handle("wait 1");
+                Assert.True(GUIManager.Instance.CreditsPopup.IsOpen);
                 Assert.False(GUIManager.Instance.SimpleTextPopup.IsOpen);
             }
+        }
+
+        private static void OpenSettings()
+        {
+            Program.Handle("click SideMenuTab");
+            Program.Handle("click SettingsButton");
+            Program.Handle("wait 1");
         }
 
         /// <summary>The server takes the app store's receipts as paid.</summary>
