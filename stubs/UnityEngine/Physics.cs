@@ -31,6 +31,8 @@ namespace UnityEngine
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+        public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
     }
 
     public class Collider : Component
