@@ -38,7 +38,6 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
     public GameObject Paytable;
 
     public GUIFader BreakTheLock;
-    public Popup CreditsPopup;
     public Popup TreasureChestPopup;
     public IslandMapPopup IslandMapPopup;
     public SimpleTextPopup SimpleTextPopup;
@@ -48,6 +47,9 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
     public SessionExpiredMessagePopup SessionExpiredPopup;
 
     #endregion
+
+    /// <summary>The settings menu's credits: the popup manager's credits popup (version and player key).</summary>
+    public readonly StrangePopupLink CreditsPopup = new StrangePopupLink(PopupNamesType.Credits);
 
     public event Action OnSuccessfulIAP;
 
@@ -281,7 +283,7 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
     }
 
     /// <summary>
-    /// A message popup closed: shows the next queued one, if any.
+    /// A message popup closed (or the game is up after login): shows the next queued one, else the next promo popup.
     /// </summary>
     public void ShowQueuedPopups()
     {
@@ -290,6 +292,11 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
         if (_queuedPopups.Count > 0)
         {
             ShowMessagePopup(_queuedPopups.Dequeue());
+        }
+        else
+        {
+            // no message popup waits: the promo popups queued at login come next
+            JellyServiceLocator.PromoService.TriggerPopupsQueue();
         }
     }
 

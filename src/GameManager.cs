@@ -234,6 +234,7 @@ public class GameManager : JellySingleton<GameManager, GameManager>
             WaitForIslandReady(() =>
             {
                 FindObjectOfType<GameMidLoad>().Show();
+                GUIManager.Instance.ShowQueuedPopups();
             }));
     }
 

@@ -4,6 +4,7 @@ public class PremiumStoreAnalytics
     public enum OpenStoreButton
     {
         PromoPopup,
+        CashBar,
         Challenge,
         Raffle
     }

@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -45,7 +46,7 @@ namespace GameServerStandIn
             _calls = new Dictionary<string, Func<ServerPlayer, JObject, JObject>>(StringComparer.OrdinalIgnoreCase)
             {
                 ["GetAvailablePirateAvatarsList"] = GetAvailablePirateAvatarsList,
-                ["GetPromoPopupsList"] = (p, r) => Answer(p, false, new JObject { ["PopupA"] = PromoPopupA, ["PopupB"] = null }),
+                ["GetPromoPopupsList"] = GetPromoPopupsList,
                 ["GetPowerups"] = GetPowerups,
                 ["GetLanguage"] = (p, r) => Answer(p, false, new JObject { ["Language"] = p.Language }),
                 ["SetLanguage"] = SetLanguage,
@@ -80,6 +81,7 @@ namespace GameServerStandIn
                 ["VideoBonusClaim"] = VideoBonusClaim,
                 ["Steal"] = Steal,
             };
+            PromoCampaigns = Campaigns();
         }
 
         #region Control
@@ -126,14 +128,21 @@ namespace GameServerStandIn
             get { lock (_lock) { return _receivedCalls.ToArray(); } }
         }
 
-        /// <summary>The CRM promo popup GetPromoPopupsList hands out as popup A (none unless a test sets one).</summary>
-        public JObject PromoPopupA { get; set; }
+        /// <summary>The CRM promo campaigns, one of each popup type the game acts on: GetPromoPopupsList hands a player's
+        /// second and later logins the next one in turn (popup A, the one after it popup B).</summary>
+        public List<JObject> PromoCampaigns { get; private set; }
 
-        /// <summary>The premium store's special offer bundle the login hands out (none unless a test sets one).</summary>
-        public JObject SpecialOfferPremiumPackage { get; set; }
+        /// <summary>The premium store's special offer bundle: a one-time offer each player is offered until he buys it.</summary>
+        public JObject SpecialOfferPremiumPackage { get; set; } = Bundle("bundle_offer", 50000, 30);
 
-        /// <summary>The promo images served at Address/PromoImages/NAME (by NAME); others are not found.</summary>
-        public IDictionary<string, byte[]> PromoImages { get; } = new Dictionary<string, byte[]>();
+        // a 1x1 PNG: the campaigns' images
+        private static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
+
+        /// <summary>The promo images served at Address/PromoImages/NAME (by NAME): the campaigns' content and button; others are not found.</summary>
+        public IDictionary<string, byte[]> PromoImages { get; } = new Dictionary<string, byte[]>
+        {
+            ["content.png"] = BlankPng, ["button.png"] = BlankPng,
+        };
 
         /// <summary>Makes the store receipt one the server accepts as paid (a test's own call).</summary>
         public void RegisterPaidReceipt(string receipt)
@@ -501,7 +510,7 @@ namespace GameServerStandIn
             var items = new JArray();
             foreach (var amount in new[] { 100, 250 })
             {
-                items.Add(new JObject { ["ID"] = "spins_" + amount, ["ExternalId"] = "pk.spins." + amount, ["Type"] = "Spins", ["Amount"] = amount, ["PriceTier"] = amount / 100 * 1.99f });
+                items.Add(new JObject { ["ID"] = "spins_" + amount, ["ExternalId"] = "spins_" + amount, ["Type"] = "Spins", ["Amount"] = amount, ["PriceTier"] = amount / 100 * 1.99f, ["MgapType"] = "MGAP_3chests" });
             }
             return new JObject { ["ID"] = "spins_package", ["Items"] = items };
         }
@@ -512,7 +521,7 @@ namespace GameServerStandIn
             var items = new JArray();
             foreach (var amount in new[] { 200000, 50000 })
             {
-                items.Add(new JObject { ["ID"] = "cash_" + amount, ["ExternalId"] = "pk.cash." + amount, ["Type"] = "Cash", ["Amount"] = amount, ["PriceTier"] = amount / 50000 * 0.99f });
+                items.Add(new JObject { ["ID"] = "cash_" + amount, ["ExternalId"] = "cash_" + amount, ["Type"] = "Cash", ["Amount"] = amount, ["PriceTier"] = amount / 50000 * 0.99f, ["MgapType"] = "MGAP_3chests" });
             }
             return new JObject { ["ID"] = "cash_package", ["Items"] = items };
         }
@@ -523,9 +532,27 @@ namespace GameServerStandIn
             var items = new JArray();
             foreach (var id in new[] { "powerup_cashmultiplier", "powerup_spincap", "powerup_spinregen", "powerup_doublehit", "powerup_fasterminers" })
             {
-                items.Add(new JObject { ["ID"] = id, ["ExternalId"] = "pk." + id, ["Type"] = "Powerup", ["Amount"] = 1, ["PriceTier"] = 0.99f });
+                items.Add(new JObject { ["ID"] = id, ["ExternalId"] = id, ["Type"] = "Powerup", ["Amount"] = 1, ["PriceTier"] = 0.99f });
             }
             return new JObject { ["ID"] = "powerups_package", ["Items"] = items };
+        }
+
+        /// <summary>A package of one item (the upsales, the slot coins): its id is its type and amount.</summary>
+        private static JObject OneItemPackage(string type, int amount, float priceTier)
+        {
+            string id = type.ToLowerInvariant() + "_" + amount;
+            var item = new JObject { ["ID"] = id, ["ExternalId"] = id, ["Type"] = type, ["Amount"] = amount, ["PriceTier"] = priceTier };
+            return new JObject { ["ID"] = id + "_package", ["Items"] = new JArray(item) };
+        }
+
+        /// <summary>A bundle of cash and spins sold as one item (the special offer, a promo's bundle).</summary>
+        private static JObject Bundle(string id, long cash, int spins)
+        {
+            return new JObject
+            {
+                ["PremiumItemID"] = id, ["ExternalId"] = id, ["PriceTier"] = 4, ["IsOneTimeOffer"] = true,
+                ["BundleItems"] = new JArray(new JObject { ["Valuable"] = "Cash", ["Amount"] = cash }, new JObject { ["Valuable"] = "Spins", ["Amount"] = spins }),
+            };
         }
 
         private ServerPlayer NewPlayer(string udid, string name, DateTime now)
@@ -618,8 +645,13 @@ namespace GameServerStandIn
                 ["RepairItemPriceModifier"] = 0.5f,
                 ["OutOfSpinsPremiumPackage"] = SpinsPackage(),
                 ["OutOfCashPremiumPackage"] = CashPackage(),
+                ["CashStorePremiumPackage"] = CashPackage(),
+                ["SpinStorePremiumPackage"] = SpinsPackage(),
+                ["SlotTokensPremiumPackage"] = OneItemPackage("SlotSpins", 10, 0.99f),
+                ["CashUpsalePremiumPackage"] = OneItemPackage("Cash", 500000, 9.99f),
+                ["SpinUpsalePremiumPackage"] = OneItemPackage("Spins", 600, 9.99f),
                 ["PowerupsPremiumPackage"] = PowerupsPackage(),
-                ["SpecialOfferPremiumPackage"] = SpecialOfferPremiumPackage,
+                ["SpecialOfferPremiumPackage"] = player.BoughtSpecialOffer ? null : SpecialOfferPremiumPackage,
                 ["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail },
                 ["MgapInfo"] = new JObject { ["MgapStatus"] = player.MgapStatus, ["MgapType"] = "MGAP_3chests" },
                 ["SlotSpinTokens"] = player.SlotSpinTokens,
@@ -1162,12 +1194,54 @@ namespace GameServerStandIn
             });
         }
 
-        /// <summary>Checks a store receipt: only receipts registered as paid pass, and each only once.</summary>
+        /// <summary>The campaigns, one of each popup type the game acts on, with the server's content and button images.</summary>
+        private List<JObject> Campaigns()
+        {
+            var campaigns = new List<JObject>();
+            var extraData = new Dictionary<string, string>
+            {
+                ["Redirect"] = "https://example.org/pirate-kings", ["InAppPurchase"] = "spins_250", ["SpecialBundleSale"] = "bundle_promo",
+                ["CashStore"] = "", ["SpinStore"] = "", ["Powerups"] = "", ["Challenge"] = "", ["Tournament"] = "", ["Gifts"] = "", ["ClosePopup"] = "",
+            };
+            foreach (var type in extraData)
+            {
+                campaigns.Add(new JObject
+                {
+                    ["PromotionId"] = "promo_" + type.Key.ToLowerInvariant(),
+                    ["PromotionalPopupType"] = type.Key,
+                    ["ExtraData"] = type.Value,
+                    ["ContentImageURL"] = Address + "/PromoImages/content.png",
+                    ["ActionButtonImageURL"] = Address + "/PromoImages/button.png",
+                    ["PromoPopupBundleOffer"] = type.Key == "SpecialBundleSale" ? Bundle("bundle_promo", 100000, 50) : null,
+                });
+            }
+            return campaigns;
+        }
+
+        /// <summary>From his second login on, a player is offered the campaigns in turn: each login the next one as popup A,
+        /// the one after it as popup B (none on his first login).</summary>
+        private JObject GetPromoPopupsList(ServerPlayer player, JObject request)
+        {
+            int turn = player.SessionNumber - 2;
+            bool offered = turn >= 0 && PromoCampaigns.Count > 0;
+            return Answer(player, false, new JObject
+            {
+                ["PopupA"] = offered ? PromoCampaigns[turn % PromoCampaigns.Count] : null,
+                ["PopupB"] = offered && PromoCampaigns.Count > 1 ? PromoCampaigns[(turn + 1) % PromoCampaigns.Count] : null,
+            });
+        }
+
+        /// <summary>Checks a store receipt: only receipts registered as paid pass, each only once and only for the product
+        /// it names; the item bought is credited (a store item also earns the 3-chests gift) and a store item bought
+        /// below its upsale names the upsale.</summary>
         private JObject Purchase(ServerPlayer player, JObject request, string receipt)
         {
             string code;
             bool changed = false;
-            if (string.IsNullOrEmpty(receipt) || !_paidReceipts.Contains(receipt))
+            string itemId = (string)request["ItemId"];
+            JObject item = CatalogueItem(itemId);
+            string upsaleId = null;
+            if (string.IsNullOrEmpty(receipt) || !_paidReceipts.Contains(receipt) || item == null || ReceiptProduct(receipt) != (string)item["ExternalId"])
             {
                 code = "TransactionIsNotValid";
             }
@@ -1179,31 +1253,77 @@ namespace GameServerStandIn
             {
                 code = "OK";
                 changed = true;
-                // the paid item is credited
-                foreach (JObject item in (JArray)SpinsPackage()["Items"])
+                Credit(player, item);
+                if ((string)item["MgapType"] == "MGAP_3chests")
                 {
-                    if ((string)item["ID"] == (string)request["ItemId"] && (string)item["Type"] == "Spins") player.Spins += (int)item["Amount"];
+                    player.MgapStatus = "UnClaimed";
+                    upsaleId = (string)item["Type"] == "Cash" ? "cash_500000" : "spins_600";
                 }
-                // a bundle (the store's special offer, promo popup A's offer) credits its cash and spins
-                foreach (var bundle in new[] { SpecialOfferPremiumPackage, PromoPopupA?["PromoPopupBundleOffer"] as JObject })
-                {
-                    if (bundle == null || (string)bundle["PremiumItemID"] != (string)request["ItemId"]) continue;
-                    foreach (JObject item in (JArray)bundle["BundleItems"])
-                    {
-                        if ((string)item["Valuable"] == "Cash") player.Cash += (long)item["Amount"];
-                        if ((string)item["Valuable"] == "Spins") player.Spins += (int)item["Amount"];
-                    }
-                }
-                player.MgapStatus = "UnClaimed"; // a purchase earns the 3-chests gift
             }
 
             return Answer(player, changed, new JObject
             {
-                ["PremiumItemId"] = request["ItemId"],
+                ["PremiumItemId"] = itemId,
                 ["PackageName"] = request["PackageName"],
                 ["TransactionId"] = request["TransactionId"],
+                ["UpsaleId"] = upsaleId,
                 ["ResponseCode"] = code,
             });
+        }
+
+        private static readonly Dictionary<string, string> PowerupFields = new Dictionary<string, string>
+        {
+            ["powerup_cashmultiplier"] = "CashMultiplierPowerup", ["powerup_spincap"] = "SpinBarCapPowerup",
+            ["powerup_spinregen"] = "SpinsRegenerationPowerup", ["powerup_doublehit"] = "DoubleHitPowerup",
+        };
+
+        /// <summary>The item of that id the server sells: a package's item or a bundle (the special offer, a campaign's).</summary>
+        private JObject CatalogueItem(string id)
+        {
+            var packages = new[] { SpinsPackage(), CashPackage(), PowerupsPackage(), OneItemPackage("SlotSpins", 10, 0.99f), OneItemPackage("Cash", 500000, 9.99f), OneItemPackage("Spins", 600, 9.99f) };
+            foreach (var package in packages)
+            {
+                foreach (JObject item in (JArray)package["Items"])
+                {
+                    if ((string)item["ID"] == id) return item;
+                }
+            }
+            var bundles = PromoCampaigns.Select(c => c["PromoPopupBundleOffer"] as JObject).Concat(new[] { SpecialOfferPremiumPackage });
+            return bundles.FirstOrDefault(b => b != null && (string)b["PremiumItemID"] == id);
+        }
+
+        private static string ReceiptProduct(string receipt)
+        {
+            try { return (string)JObject.Parse(receipt)["productId"]; }
+            catch (Newtonsoft.Json.JsonException) { return null; }
+        }
+
+        /// <summary>Credits an item bought: its cash, spins, slot coins or an hour more of its powerup; a bundle's items.</summary>
+        private void Credit(ServerPlayer player, JObject item)
+        {
+            int amount = (int?)item["Amount"] ?? 0;
+            switch ((string)item["Type"])
+            {
+                case "Cash": player.Cash += amount; break;
+                case "Spins": player.Spins += amount; break;
+                case "SlotSpins": player.SlotSpinTokens += amount; break;
+                case "Powerup":
+                    string field;
+                    if (PowerupFields.TryGetValue((string)item["ID"], out field))
+                    {
+                        DateTime end;
+                        DateTime from = player.PowerupEnds.TryGetValue(field, out end) && end > DateTime.UtcNow ? end : DateTime.UtcNow;
+                        player.PowerupEnds[field] = from.AddSeconds(3600);
+                    }
+                    break;
+            }
+            if (item["BundleItems"] == null) return;
+            foreach (JObject bundleItem in (JArray)item["BundleItems"])
+            {
+                if ((string)bundleItem["Valuable"] == "Cash") player.Cash += (long)bundleItem["Amount"];
+                if ((string)bundleItem["Valuable"] == "Spins") player.Spins += (int)bundleItem["Amount"];
+            }
+            if (item == SpecialOfferPremiumPackage) player.BoughtSpecialOffer = true;
         }
 
         /// <summary>The wheel's segments (type, x1 amount) of an island level.</summary>

@@ -74,6 +74,8 @@ namespace GameServerStandIn
         // MultipliedPrizeAmount }, null if none) and the state of the 3-chests gift a purchase earns (None, UnClaimed, Claimed)
         public JObject PickUntilFail;
         public string MgapStatus = "None";
+        // the store's one-time special offer was bought (it is no longer offered)
+        public bool BoughtSpecialOffer;
 
         /// <summary>The code others type in to find the player: the public id.</summary>
         public string Code

@@ -133,18 +133,6 @@ namespace PirateKings.Tests
             }
         }
 
-        [Fact]
-        public void TheSettingsMenusCreditsButtonOpensTheCreditsPopup()
-        {
-            using (var server = GameServer.Start())
-            {
-                LogIn(server);
-                Object.FindObjectOfType<SettingsMenu>().OpenCredits();
-                Assert.True(Engine.RunUntil(() => GUIManager.Instance.CreditsPopup.IsOpen, 30f));
-                Assert.False(GUIManager.Instance.SimpleTextPopup.IsOpen);
-            }
-        }
-
         /// <summary>The server takes the app store's receipts as paid.</summary>
         private static void PayReceipts(GameServer server)
         {

@@ -12,6 +12,9 @@ using PirateKings.InAppPurchase;
 using JellyTools.Billing.Engines.NativeStoreEngine;
 using PirateKings.Framework.Services.Billing;
 using PirateKings.Assets.Scripts.Framework.DataTypes.Billing;
+using PirateKings.Assets.Scripts.Framework.DataTypes.Powerups;
+using PirateKings.Assets.Scripts.Framework.Signals.Powerups;
+using PirateKings.Assets.Scripts.Framework.Views.PremiumStore;
 
 namespace PirateKings.Tests
 {
@@ -43,7 +46,7 @@ namespace PirateKings.Tests
         }
     
 
-        internal static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states, bool serverDown = false)
+        internal static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states, bool serverDown = false, string itemId = "spins_100")
         {
             var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
             Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
@@ -56,7 +59,7 @@ namespace PirateKings.Tests
                     if (serverDown) server.Stop();
                 }
             };
-            var item = shop.GetPremiumItemByInternalId("spins_100");
+            var item = shop.GetPremiumItemByInternalId(itemId);
             BuyProductResultType? result = null;
             shop.BuyProduct(new BuyProductRequest(item.ExternalId, item.ID, PurchaseTriggerType.Store)).Then(r => { result = r; });
             Engine.RunUntil(() => result != null, 60f);
@@ -64,16 +67,24 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void BuyingAProductTheStoreAnswersUnpaidEndsCanceledWithoutAServerCheck()
+        public void TheTopBarsStoreListsTheShopsItemsAndAnItemClickedEndsCanceledUnpaid()
         {
             using (var server = GameServer.Start())
             {
                 LogIn(server);
-                var states = new System.Collections.Generic.List<PurchaseProgressStateType>();
                 var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
+                var states = new System.Collections.Generic.List<PurchaseProgressStateType>();
                 string transaction = null;
-                shop.BillingManager.ProductProgressUpdatedEvent += args => transaction = args.TransactionProduct.ExtraInfo;
-                Assert.Equal(BuyProductResultType.Canceled, Buy(server, states));
+                shop.BillingManager.ProductProgressUpdatedEvent += args => { states.Add(args.ProgressState); transaction = args.TransactionProduct.ExtraInfo; };
+
+                Program.Handle("click TopBarStoreButton");
+                Program.Handle("wait 2");
+                var items = Object.FindObjectsOfType<PremiumStoreItemView>().Select(i => i.name).ToList();
+                Assert.Equal(new[] { "cash_200000", "cash_50000", "spins_100", "spins_250" }, items.OrderBy(i => i));
+                Program.Handle("click cash_50000");
+                Program.Handle("wait 2");
+
+                Assert.Equal(PurchaseProgressStateType.PurchaseCanceled, states.Last());
                 Assert.DoesNotContain("Purchase", server.ReceivedCalls);
                 // the ended transaction is not kept in the saved data
                 Assert.Equal(string.Empty, shop.GetInternalIdByTransactionId(transaction));
@@ -150,7 +161,7 @@ namespace PirateKings.Tests
                 var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
                 Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
                 var item = shop.GetPremiumItemByInternalId("spins_100");
-                Assert.Equal("pk.spins.100", shop.GetExternalIdByInternalId(item.ID));
+                Assert.Equal("spins_100", shop.GetExternalIdByInternalId(item.ID));
                 Assert.Contains(item.ExternalId, shop.ProductIds);
                 Assert.True(shop.DoesShopProductExistByExternalId(item.ExternalId));
                 Assert.False(string.IsNullOrEmpty(shop.GetFormattedPriceByExternalId(item.ExternalId)));
@@ -158,78 +169,64 @@ namespace PirateKings.Tests
         }
     
 
+        /// <summary>The player's next run (saved login, past the tutorial): the game logs him in again.</summary>
+        private void LogInAgain(GameServer server)
+        {
+            Engine.Reset();
+            Engine.PersistentDataPath = DataFolder;
+            SaveManager.LoadPlayerPrefs();
+            PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
+            StartTests.StartGame(server);
+            bool loggedIn = false;
+            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = true;
+            Assert.True(Engine.RunUntil(() => loggedIn, 120f));
+        }
+
+        private static System.Collections.Generic.List<string> Log()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, trace, type) => log.Add(message);
+            return log;
+        }
+
         [Fact]
-        public void APromoPopupsButtonDoesItsTypesAction()
+        public void AfterASecondLoginTheQueuedPromoPopupShowsAndItsButtonActsThenTheNextShows()
         {
             using (var server = GameServer.Start())
             {
                 LogIn(server);
-                var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
-                Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
-                var log = new System.Collections.Generic.List<string>();
-                Application.logMessageReceived += (message, trace, type) => log.Add(message);
+                Assert.Null(Object.FindObjectOfType<PromoPopupView>());
+                LogInAgain(server);
+                var log = Log();
+
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PromoPopupView>() != null, 30f));
+                Program.Handle("wait 2");
+                Program.Handle("click PromoButton");
+                Assert.Contains(log, m => m.Contains("OpenURL: https://example.org/pirate-kings"));
+                // popup B, the in-app purchase, comes next: its button buys its item (unpaid here)
                 var purchases = new System.Collections.Generic.List<string>();
-                shop.BillingManager.ProductProgressUpdatedEvent += args => purchases.Add(args.ProgressState + " " + args.TransactionProduct.ProductId);
-                var click = JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.Popups.PromoPopupButtonClickSignal>();
-
-                click.Dispatch(new PirateKings.Framework.DataTypes.PromoPopupClickData { PopupType = global::Assets.Scripts.Web_Service.ServerObjects.PromotionalPopupType.Redirect, ExtraData = "https://example.org/promo" });
-                click.Dispatch(new PirateKings.Framework.DataTypes.PromoPopupClickData { PopupType = global::Assets.Scripts.Web_Service.ServerObjects.PromotionalPopupType.InAppPurchase, PremiumItemId = "spins_100", PromotionId = "p1" });
-                Engine.RunSeconds(2f);
-
-                Assert.Contains(log, m => m.Contains("OpenURL: https://example.org/promo"));
-                Assert.Contains("PurchaseCanceled pk.spins.100", purchases);
+                ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).BillingManager.ProductProgressUpdatedEvent += args => purchases.Add(args.ProgressState + " " + args.TransactionProduct.ProductId);
+                Program.Handle("wait 2");
+                Program.Handle("click PromoButton");
+                Assert.True(Engine.RunUntil(() => purchases.Contains("PurchaseCanceled spins_250"), 30f));
             }
-        }
-    
-
-        private static void SetPromo(GameServer server, string contentImage)
-        {
-            // a player who finished the tutorial on an earlier run (promo popups wait until it ends)
-            PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
-            server.PromoImages["content.png"] = System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
-            server.PromoImages["button.png"] = server.PromoImages["content.png"];
-            server.PromoPopupA = new Newtonsoft.Json.Linq.JObject
-            {
-                ["PromotionId"] = "promo1",
-                ["PromotionalPopupType"] = "Redirect",
-                ["ExtraData"] = "https://example.org/promo",
-                ["ContentImageURL"] = server.Address + "/PromoImages/" + contentImage,
-                ["ActionButtonImageURL"] = server.Address + "/PromoImages/button.png",
-            };
-        }
-
-        private static void ShowPromoA()
-        {
-            var show = JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.Popups.ShowPromoPopupSignal>();
-            show.PopupToShow = PirateKings.Framework.DataTypes.PromoPopupSerialNumberType.PopupA;
-            show.Dispatch();
         }
 
         [Fact]
-        public void ACrmPromoPopupWhoseImageFailsToLoadIsSkippedAndShownOnceItsImagesLoad()
+        public void APromoPopupWhoseImageFailsToLoadIsSkippedForTheNext()
         {
             using (var server = GameServer.Start())
             {
-                SetPromo(server, "later.png");
+                server.PromoCampaigns[0]["ContentImageURL"] = server.Address + "/PromoImages/missing.png";
                 LogIn(server);
                 bool failed = false;
+                LogInAgain(server);
                 JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.Popups.FailedToLoadPromoPopup>().AddListener(popup => failed = true);
-                ShowPromoA();
+
                 Assert.True(Engine.RunUntil(() => failed, 30f));
-                Engine.RunSeconds(2f);
-                Assert.Null(Object.FindObjectOfType<PromoPopupView>());
-                Assert.False(PirateKings.Framework.Services.PopupManager.IsPopupOpened);
-
-                server.PromoImages["later.png"] = server.PromoImages["content.png"];
-                ShowPromoA();
                 Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PromoPopupView>() != null, 30f));
-                Assert.True(PirateKings.Framework.Services.PopupManager.IsPopupOpened);
+                Assert.Equal(global::Assets.Scripts.Web_Service.ServerObjects.PromotionalPopupType.InAppPurchase, JellyServiceLocator.PromoService.SourceDataPopupB.PromotionalPopupType);
             }
-        }
-
-        private static Newtonsoft.Json.Linq.JObject Bundle(string id)
-        {
-            return Newtonsoft.Json.Linq.JObject.Parse("{PremiumItemID:'" + id + "',ExternalId:'pk." + id + "',IsOneTimeOffer:true,BundleItems:[{Valuable:'Cash',Amount:50000},{Valuable:'Spins',Amount:30}]}");
         }
 
         [Fact]
@@ -240,15 +237,14 @@ namespace PirateKings.Tests
             {
                 using (var server = GameServer.Start())
                 {
-                    server.SpecialOfferPremiumPackage = Bundle("bundle_offer");
                     LogIn(server);
                     var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
                     Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
                     shop.BillingManager.ProductProgressUpdatedEvent += args => server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
                     long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
-                    Object.FindObjectOfType<TopBarStoreButton>().OnButtonClicked();
-                    Engine.RunSeconds(2f);
-                    Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.PremiumStore.PremiumStoreView>().OnSpecialOfferPurchaseButtonClick();
+                    Program.Handle("click TopBarStoreButton");
+                    Program.Handle("wait 2");
+                    Program.Handle("click SpecialOfferPurchaseButton");
 
                     Assert.True(Engine.RunUntil(() => JellyServiceLocator.SpecialOfferBundleBundleDataManager.IsOneTimeOfferBought, 60f));
                     Assert.Equal(cash + 50000, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
@@ -270,15 +266,15 @@ namespace PirateKings.Tests
             {
                 using (var server = GameServer.Start())
                 {
-                    SetPromo(server, "content.png");
-                    server.PromoPopupA["PromotionalPopupType"] = "SpecialBundleSale";
-                    server.PromoPopupA["ExtraData"] = "bundle_promo";
-                    server.PromoPopupA["PromoPopupBundleOffer"] = Bundle("bundle_promo");
+                    var bundle = server.PromoCampaigns.First(c => (string)c["PromotionalPopupType"] == "SpecialBundleSale");
+                    server.PromoCampaigns.Remove(bundle);
+                    server.PromoCampaigns.Insert(0, bundle);
                     LogIn(server);
+                    LogInAgain(server);
                     long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
-                    ShowPromoA();
                     Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PromoPopupView>() != null, 30f));
-                    Object.FindObjectOfType<PromoPopupView>().ButtonClickHandler();
+                    Program.Handle("wait 2");
+                    Program.Handle("click PromoButton");
 
                     var toast = Object.FindObjectOfType<PopupManagerView>();
                     var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
@@ -295,6 +291,50 @@ namespace PirateKings.Tests
             finally
             {
                 NativeStoreBillingEngine.AnswersPaid = false;
+            }
+        }
+
+        [Fact]
+        public void APaidPowerupIsCreditedByTheServerAndSwitchesOnInTheGame()
+        {
+            NativeStoreBillingEngine.AnswersPaid = true;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    LogIn(server);
+                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized && JellyServiceLocator.PirateKingsShop.IsInitialized, 60f));
+                    ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).BillingManager.ProductProgressUpdatedEvent += args => server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
+                    PowerupType? activated = null;
+                    JellyServiceLocator.PowerupManager.PowerupActivated += type => activated = type;
+                    // what a powerup store item's buy button dispatches
+                    JellyServiceLocator.GameplayContext.GetInstance<BuyPowerupButtonClickSignal>().Dispatch(new BuyPowerupButtonClickSignalData
+                    {
+                        PowerupType = PowerupType.CashMultiplier,
+                        PurchaseTriggerType = PurchaseTriggerType.PowerupNavButton,
+                    });
+
+                    Assert.True(Engine.RunUntil(() => activated != null, 60f));
+                    Assert.Equal(PowerupType.CashMultiplier, activated);
+                    Assert.True(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.CashMultiplier));
+                }
+            }
+            finally
+            {
+                NativeStoreBillingEngine.AnswersPaid = false;
+            }
+        }
+
+        [Fact]
+        public void TheSettingsMenusCreditsButtonShowsTheCreditsPopupWithTheVersionAndPlayerKey()
+        {
+            using (var server = GameServer.Start())
+            {
+                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+                Program.Handle("click CreditsButton");
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<CreditsPopupView>() != null, 30f));
+                Assert.Equal(loggedIn.Key, Object.FindObjectOfType<CreditsPopupView>().PlayerSecretKey);
+                Assert.False(string.IsNullOrEmpty(Object.FindObjectOfType<CreditsPopupView>().GameVersion));
             }
         }
     }

@@ -209,7 +209,7 @@ namespace PirateKings.Framework.Mediators
             string currencyCode = PirateKingsShop.GetCurrencyCodeByExternalId(externalProductId);
             View.DisplayDynamicButton(buttonColor, priceText, currencyCode);
 
-            bool shouldDisplayDiscount = PirateKingsShop.ProductIds.Contains(externalProductId) && PopupData.ShowDiscountAmount;
+            bool shouldDisplayDiscount = PirateKingsShop.ProductIds.Contains(internalProductId) && PopupData.ShowDiscountAmount;
 
             if (shouldDisplayDiscount)
             {

@@ -25,5 +25,6 @@ namespace PirateKings.Framework.Services
         IPromise ActivatePowerup(SpinRegenerationPowerup spinRegenerationPowerup);
         IPromise<List<PowerupBase>> GetActivePowerupsAsList();
         IPromise<IDictionary<PowerupType, PowerupBase>> GetActivePowerupsAsDictionary();
+        IPromise ReloadPowerups();
     }
 }

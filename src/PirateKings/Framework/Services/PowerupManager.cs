@@ -157,6 +157,32 @@ namespace PirateKings.Framework.Services
             return GetActivePowerupsAsList().Then((List<PowerupBase> powerups) => _powerupsDictionary as IDictionary<PowerupType, PowerupBase>);
         }
 
+        /// <summary>
+        /// A powerup was bought: reads the powerups from the server again; those now running switch on and tell the game.
+        /// </summary>
+        public IPromise ReloadPowerups()
+        {
+            var promise = new Promise();
+            CkmClient.GetPowerups((PowerupsDataResponse response) =>
+            {
+                if (response == null || !response.IsValid)
+                {
+                    promise.Reject(new Exception("Unable to reload the powerups. Response is invalid"));
+                    return;
+                }
+                Dispose();
+                AddCashMultiplierPowerup(response);
+                AddSpinCapPowerup(response);
+                AddSpinRegenerationPowerup(response);
+                AddMinersSpeedPowerup(response);
+                AddDoubleHitPowerup(response);
+                SubscribeToPowerupsEvents();
+                RunActivePowerUps(true);
+                promise.Resolve();
+            });
+            return promise;
+        }
+
         private void RequestActivePowerups(Promise<List<PowerupBase>> promise)
         {
             _powerupsDictionary = new Dictionary<PowerupType, PowerupBase>();

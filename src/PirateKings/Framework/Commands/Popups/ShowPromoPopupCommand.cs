@@ -248,9 +248,8 @@ namespace PirateKings.Framework.Commands.Popups
 
     private bool IsBillingItemExists(string premiumItemId)
     {
-      string externalId = PirateKingsShop.GetExternalIdByInternalId(premiumItemId);
-      bool isBillingItemExists = PirateKingsShop.ProductIds.Contains(externalId)
-        && PirateKingsShop.DoesShopProductExistByExternalId(externalId);
+      bool isBillingItemExists = PirateKingsShop.ProductIds.Contains(premiumItemId)
+        && PirateKingsShop.DoesShopProductExistByExternalId(premiumItemId);
       return isBillingItemExists;
     }
 

@@ -42,5 +42,9 @@ namespace PirateKings.Framework.Services.Billing
 		List<string> GetMgapShopItems();
 
 		bool HasMgapShopItems();
+
+		void UpdateUpsaleByInternalId(string internalId, string upsaleId);
+
+		string TryGetUpsaleIdByInternalId(string internalId);
 	}
 }

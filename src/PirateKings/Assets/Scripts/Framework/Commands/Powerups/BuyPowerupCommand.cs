@@ -97,6 +97,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Powerups
       PopupManager.HideLoader();
       if (result == DataTypes.Billing.BuyProductResultType.Success)
       {
+        PowerupManager.ReloadPowerups();
         switch (_powerupData.PowerupType)
         {
           case DataTypes.Powerups.PowerupType.MinersSpeed:

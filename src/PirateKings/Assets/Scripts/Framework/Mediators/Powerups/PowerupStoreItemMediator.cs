@@ -39,8 +39,8 @@ namespace PirateKings.Assets.Scripts.Framework.Mediators.Powerups
         private void SetView()
         {
             View.SetView(_powerup, PowerupIconsData[_powerup.Type]);
-            string currencyCode = PirateKingsShop.GetCurrencyCodeByExternalId(PirateKingsShop.GetExternalIdByInternalId(_powerup.PremiumItemID));
-            string price = PirateKingsShop.GetFormattedPriceByExternalId(PirateKingsShop.GetExternalIdByInternalId(_powerup.PremiumItemID));
+            string currencyCode = PirateKingsShop.GetCurrencyCodeByExternalId(_powerup.PremiumItemID);
+            string price = PirateKingsShop.GetFormattedPriceByExternalId(_powerup.PremiumItemID);
             var premiumItem = PirateKingsShop.GetPremiumItemByInternalId(_powerup.PremiumItemID);
             View.SetItemPrice(price, currencyCode, premiumItem);
             if (_powerup.IsActive)

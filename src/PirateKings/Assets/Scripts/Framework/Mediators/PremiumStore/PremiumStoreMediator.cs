@@ -181,7 +181,26 @@ namespace PirateKings.Assets.Scripts.Framework.Mediators.PremiumStore {
 	        base.OnEnabled();
             TopWoodBar.RibbonButtonClicked += OnWoodBarRibbonClicked;
             UpdateStatusBarInfo();
+            ShowStoreItems();
             ProcceedSpecialOfferData();
+        }
+
+        private void ShowStoreItems()
+        {
+            View.ClearItems();
+            LoginResponse loginResponse = LoginResponseContainer.LoginResponse;
+            foreach (ClientPremiumPackage package in new[] { loginResponse.CashStorePremiumPackage, loginResponse.SpinStorePremiumPackage })
+            {
+                if (package == null || package.Items == null)
+                {
+                    continue;
+                }
+
+                foreach (PremiumItem premiumItem in package.Items)
+                {
+                    View.AddItem(premiumItem, PirateKingsShop.GetFormattedPriceByExternalId(premiumItem.ExternalId), PirateKingsShop.GetCurrencyCodeByExternalId(premiumItem.ExternalId));
+                }
+            }
         }
 
         private void ProcceedSpecialOfferData()
@@ -348,6 +367,14 @@ namespace PirateKings.Assets.Scripts.Framework.Mediators.PremiumStore {
 
         private void OnPremiumItemClicked(PremiumItem premiumItem)
         {
+	        PremiumItem upsaleItem = PirateKingsShop.GetPremiumItemByInternalId(PirateKingsShop.TryGetUpsaleIdByInternalId(premiumItem.ID));
+	        if (upsaleItem != null)
+	        {
+		        var upsaleData = new UpsalePopupData(upsaleItem, PirateKingsShop.GetShopProductByExternalId(upsaleItem.ExternalId), PirateKingsShop.GetShopProductByExternalId(premiumItem.ExternalId));
+		        PopupManager.ShowPopup(PopupNamesType.Upsale, upsaleData);
+		        return;
+	        }
+
 	        var request = GetBuyProductRequest(premiumItem.ExternalId, premiumItem.ID,
 	                                                   View.OpenStoreTriggerButton);
 	        PirateKingsShop.BuyProduct(request).Then(resultType => OnPurchaseResponse(premiumItem, resultType));

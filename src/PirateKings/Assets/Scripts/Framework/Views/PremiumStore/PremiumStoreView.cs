@@ -13,8 +13,8 @@ using UnityEngine.UI;
 namespace PirateKings.Assets.Scripts.Framework.Views.PremiumStore
 {
     /// <summary>
-    /// The premium store page of the top wood bar: the player's status bar and the special offer bundle (a banner
-    /// image, or the fallback layout of its items) with its purchase button, price and timer.
+    /// The premium store page of the top wood bar: the player's status bar, the special offer bundle (a banner
+    /// image, or the fallback layout of its items) with its purchase button, price and timer, and the store's items.
     /// </summary>
     public class PremiumStoreView : View
     {
@@ -26,15 +26,17 @@ namespace PirateKings.Assets.Scripts.Framework.Views.PremiumStore
         [SerializeField] private Sprite _bundleFallbackSprite;
         [SerializeField] private StoreBundleItemsLayout[] _fallbackLayouts = new StoreBundleItemsLayout[0];
         [SerializeField] private GameObject _oneTimeOfferLabel;
-        [SerializeField] private Button _purchaseButton;
-        [SerializeField] private Image _purchaseButtonImage;
-        [SerializeField] private TextMeshProUGUI _purchaseButtonText;
+        [SerializeField] private Button _specialOfferPurchaseButton;
+        [SerializeField] private Image _specialOfferPurchaseButtonImage;
+        [SerializeField] private TextMeshProUGUI _specialOfferPurchaseButtonText;
         [SerializeField] private Color _defaultButtonColor = Color.white;
         [SerializeField] private Color _defaultButtonTextColor = Color.black;
         [SerializeField] private ShopTimer _bundleTimer;
         [SerializeField] private Button _bannerButton;
         [SerializeField] private Animator _animator;
         [SerializeField] private float _showHideSeconds = 0.3f;
+        [SerializeField] private Transform _itemsRoot;
+        [SerializeField] private PremiumStoreItemView _itemPrefab;
 
         public event Action SpecialOfferPurchaseButtonClick;
 
@@ -49,6 +51,28 @@ namespace PirateKings.Assets.Scripts.Framework.Views.PremiumStore
         public PremiumStoreAnalytics.OpenStoreButton OpenStoreTriggerButton { get; set; }
 
         public bool IsShown { get; private set; }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            _specialOfferPurchaseButton.onClick.AddListener(OnSpecialOfferPurchaseButtonClick);
+            _bannerButton.onClick.AddListener(OnSpecialOfferPurchaseButtonClick);
+        }
+
+        public void ClearItems()
+        {
+            foreach (PremiumStoreItemView item in _itemsRoot.GetComponentsInChildren<PremiumStoreItemView>(true))
+            {
+                Destroy(item.gameObject);
+            }
+        }
+
+        public void AddItem(PremiumItem item, string price, string currencyCode)
+        {
+            PremiumStoreItemView itemView = Instantiate(_itemPrefab, _itemsRoot, false);
+            itemView.SetItem(item, price, currencyCode);
+            Debugger.Log(string.Format("Premium store: {0} ({1} {2}) for {3} {4}", item.ID, item.Amount, item.Type, price, currencyCode));
+        }
 
         public void InitializeStatusBar(long cash, int spins, int slotCoins, int shields)
         {
@@ -117,13 +141,13 @@ namespace PirateKings.Assets.Scripts.Framework.Views.PremiumStore
 
         public void ConfigurePurchaseButtonColors(Color lightestColor, Color darkestColor, Color textColor)
         {
-            if (_purchaseButtonImage != null)
+            if (_specialOfferPurchaseButtonImage != null)
             {
-                _purchaseButtonImage.color = Color.Lerp(lightestColor, darkestColor, 0.5f);
+                _specialOfferPurchaseButtonImage.color = Color.Lerp(lightestColor, darkestColor, 0.5f);
             }
-            if (_purchaseButtonText != null)
+            if (_specialOfferPurchaseButtonText != null)
             {
-                _purchaseButtonText.color = textColor;
+                _specialOfferPurchaseButtonText.color = textColor;
             }
         }
 
@@ -134,9 +158,9 @@ namespace PirateKings.Assets.Scripts.Framework.Views.PremiumStore
 
         public void SetPurchaseButtonData(string price, string currencyCode)
         {
-            if (_purchaseButtonText != null)
+            if (_specialOfferPurchaseButtonText != null)
             {
-                _purchaseButtonText.text = string.Format("{0} {1}", price, currencyCode);
+                _specialOfferPurchaseButtonText.text = string.Format("{0} {1}", price, currencyCode);
             }
         }
 
@@ -172,9 +196,9 @@ namespace PirateKings.Assets.Scripts.Framework.Views.PremiumStore
         /// </summary>
         public void ConfigureBannerOnly()
         {
-            if (_purchaseButton != null)
+            if (_specialOfferPurchaseButton != null)
             {
-                _purchaseButton.gameObject.SetActive(false);
+                _specialOfferPurchaseButton.gameObject.SetActive(false);
             }
         }
 

@@ -107,7 +107,7 @@ namespace PirateKings.Assets.Scripts.Framework.Services.Billing.PurchaseVerifier
 			PremiumItem premiumItem;
 			if (transactionProduct.ProductId != null)
 			{
-				internalId = JellyServiceLocator.PirateKingsShop.GetInternalIdByTransactionId(transactionProduct.ExtraInfo);
+				internalId = transactionProduct.ProductId;
 				premiumItem = JellyServiceLocator.PirateKingsShop.GetPremiumItemByInternalId(internalId);
 			}
 			else
@@ -138,6 +138,7 @@ namespace PirateKings.Assets.Scripts.Framework.Services.Billing.PurchaseVerifier
 				return;
 			}
 
+			JellyServiceLocator.PirateKingsShop.UpdateUpsaleByInternalId(response.PremiumItemId, response.UpsaleId);
 			purchaseVerificationPromise.Resolve(new VerificationResult(transactionProduct, PurchaseProgressStateType.VerificationSuccess, string.Empty));
 			ReportInAppPurchase(transactionProduct.ExtraInfo);
 
