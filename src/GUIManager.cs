@@ -295,9 +295,17 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
         }
         else
         {
-            // no message popup waits: the promo popups queued at login come next
-            JellyServiceLocator.PromoService.TriggerPopupsQueue();
+            StartCoroutine(TriggerPromoPopupsQueue());
         }
+    }
+
+    /// <summary>
+    /// No message popup waits: the promo popups queued at login come next, once a closing popup is gone.
+    /// </summary>
+    private IEnumerator TriggerPromoPopupsQueue()
+    {
+        yield return null;
+        JellyServiceLocator.PromoService.TriggerPopupsQueue();
     }
 
     private void ShowMessagePopup(Func<IEnumerator> showPopup)

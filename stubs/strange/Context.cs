@@ -273,6 +273,7 @@ namespace strange.extensions.context.impl
         public override void OnRemove()
         {
             commandBinder?.OnRemove();
+            (mediationBinder as strange.extensions.mediation.impl.MediationBinder)?.OnRemove();
             base.OnRemove();
         }
     }

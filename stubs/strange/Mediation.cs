@@ -188,6 +188,21 @@ namespace strange.extensions.mediation.impl
             _bindings.Remove(typeof(T));
         }
 
+        /// <summary>The context is removed (its scene unloaded): its views' mediators go with it, those of views that never
+        /// woke too (they get no OnDestroy of their own).</summary>
+        public void OnRemove()
+        {
+            foreach (List<Mediator> mediators in new List<List<Mediator>>(_mediators.Values))
+            {
+                foreach (Mediator mediator in mediators)
+                {
+                    mediator.OnRemove();
+                    UnityEngine.Object.Destroy(mediator);
+                }
+            }
+            _mediators.Clear();
+        }
+
         public void Trigger(MediationEvent evt, object target)
         {
             var view = target as View;

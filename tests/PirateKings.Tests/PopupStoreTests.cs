@@ -169,16 +169,14 @@ namespace PirateKings.Tests
         }
     
 
-        /// <summary>The player's next run (saved login, past the tutorial): the game logs him in again.</summary>
-        private void LogInAgain(GameServer server)
+        /// <summary>The player (past the tutorial) leaves the game and comes back to it: the game logs him in again.</summary>
+        private static void LogInAgain()
         {
-            Engine.Reset();
-            Engine.PersistentDataPath = DataFolder;
-            SaveManager.LoadPlayerPrefs();
             PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
-            StartTests.StartGame(server);
             bool loggedIn = false;
             JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = true;
+            Program.Handle("pause");
+            Program.Handle("resume");
             Assert.True(Engine.RunUntil(() => loggedIn, 120f));
         }
 
@@ -190,23 +188,51 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void AfterASecondLoginTheQueuedPromoPopupShowsAndItsButtonActsThenTheNextShows()
+        public void AfterASecondLoginTheQueuedPromoPopupShowsAndItsButtonActs()
         {
             using (var server = GameServer.Start())
             {
                 LogIn(server);
                 Assert.Null(Object.FindObjectOfType<PromoPopupView>());
-                LogInAgain(server);
+                LogInAgain();
                 var log = Log();
 
                 Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PromoPopupView>() != null, 30f));
                 Program.Handle("wait 2");
                 Program.Handle("click PromoButton");
                 Assert.Contains(log, m => m.Contains("OpenURL: https://example.org/pirate-kings"));
-                // popup B, the in-app purchase, comes next: its button buys its item (unpaid here)
+            }
+        }
+
+        [Fact]
+        public void AfterALoginAgainAStoreItemClickedIsBoughtOnceNotAlsoByTheFormerSessionsStore()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                LogInAgain();
+                int started = 0;
+                ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).BillingManager.ProductProgressUpdatedEvent += args => started += args.ProgressState == PurchaseProgressStateType.PurchaseStart ? 1 : 0;
+                Program.Handle("click PromoCloseButton");
+                Program.Handle("click TopBarStoreButton");
+                Program.Handle("click spins_100");
+                Program.Handle("wait 2");
+                Assert.Equal(1, started);
+            }
+        }
+
+        [Fact]
+        public void AClosedPromoPopupGivesWayToTheNextQueued()
+        {
+            using (var server = GameServer.Start())
+            {
+                LogIn(server);
+                LogInAgain();
                 var purchases = new System.Collections.Generic.List<string>();
                 ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).BillingManager.ProductProgressUpdatedEvent += args => purchases.Add(args.ProgressState + " " + args.TransactionProduct.ProductId);
+                Program.Handle("click PromoCloseButton");
                 Program.Handle("wait 2");
+                // popup B, the in-app purchase, shows: its button buys its item
                 Program.Handle("click PromoButton");
                 Assert.True(Engine.RunUntil(() => purchases.Contains("PurchaseCanceled spins_250"), 30f));
             }
@@ -220,7 +246,7 @@ namespace PirateKings.Tests
                 server.PromoCampaigns[0]["ContentImageURL"] = server.Address + "/PromoImages/missing.png";
                 LogIn(server);
                 bool failed = false;
-                LogInAgain(server);
+                LogInAgain();
                 JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.Popups.FailedToLoadPromoPopup>().AddListener(popup => failed = true);
 
                 Assert.True(Engine.RunUntil(() => failed, 30f));
@@ -270,7 +296,7 @@ namespace PirateKings.Tests
                     server.PromoCampaigns.Remove(bundle);
                     server.PromoCampaigns.Insert(0, bundle);
                     LogIn(server);
-                    LogInAgain(server);
+                    LogInAgain();
                     long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
                     Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PromoPopupView>() != null, 30f));
                     Program.Handle("wait 2");
@@ -317,6 +343,36 @@ namespace PirateKings.Tests
                     Assert.True(Engine.RunUntil(() => activated != null, 60f));
                     Assert.Equal(PowerupType.CashMultiplier, activated);
                     Assert.True(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.CashMultiplier));
+                }
+            }
+            finally
+            {
+                NativeStoreBillingEngine.AnswersPaid = false;
+            }
+        }
+
+        [Fact]
+        public void AStoreItemBoughtPaidIsCreditedAndItsNextClickOffersItsUpsale()
+        {
+            NativeStoreBillingEngine.AnswersPaid = true;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    LogIn(server);
+                    var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
+                    Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
+                    shop.BillingManager.ProductProgressUpdatedEvent += args => server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
+                    long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
+                    Program.Handle("click TopBarStoreButton");
+                    Program.Handle("click cash_50000");
+                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash == cash + 50000, 60f));
+                    Assert.Equal("cash_500000", shop.TryGetUpsaleIdByInternalId("cash_50000"));
+
+                    Program.Handle("wait 3");
+                    Program.Handle("click TopBarStoreButton");
+                    Program.Handle("click cash_50000");
+                    Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.Popups.UpsalePopupView>() != null, 30f));
                 }
             }
             finally
