@@ -9,6 +9,7 @@ using JellyTools.Billing;
 using JellyTools.Billing.Misc;
 using PirateKings.Framework.Services.Billing;
 using JellyTools.Billing.Engines.NativeStoreEngine;
+using PirateKings.Framework.Views;
 
 namespace PirateKings.Tests
 {
@@ -134,7 +135,7 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void TheSideMenusSettingsButtonOpensTheSettingsMenuWhoseCreditsButtonOpensTheCredits()
+        public void TheSideMenusSettingsButtonOpensTheSettingsMenuWhoseCreditsButtonShowsVersionAndPlayerKey()
         {
             using (var server = GameServer.Start())
             {
@@ -142,9 +143,9 @@ namespace PirateKings.Tests
                 OpenSettings();
                 Assert.True(Object.FindObjectOfType<SettingsMenu>() != null);
                 Program.Handle("click CreditsButton");
-                Program.Handle("wait 1");
-                Assert.True(GUIManager.Instance.CreditsPopup.IsOpen);
-                Assert.False(GUIManager.Instance.SimpleTextPopup.IsOpen);
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<CreditsPopupView>() != null, 30f));
+                Assert.Equal(SaveManager.RegularSecretKey, Object.FindObjectOfType<CreditsPopupView>().PlayerSecretKey);
+                Assert.False(string.IsNullOrEmpty(Object.FindObjectOfType<CreditsPopupView>().GameVersion));
             }
         }
 
