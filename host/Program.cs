@@ -51,6 +51,8 @@ namespace PirateKings.Host
                 if (args[i] == "--seconds" && i + 1 < args.Length) _endAt = float.Parse(args[++i], CultureInfo.InvariantCulture);
                 else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
                 // a development build (the game logs everything, not only errors)
+                else if (args[i] == "--videos") IronSource.HasVideo = true; // rewarded videos are there to watch (the ad service has them)
+                else if (args[i] == "--events" && i + 1 < args.Length) GameServer.DefaultEventSeconds = int.Parse(args[++i], CultureInfo.InvariantCulture); // the challenge and tournament last N seconds
                 else if (args[i] == "--development") ConfigurationSettings.Instance.Data.GetConfigurable<JellyTools.Configuration.BuiltIn.BuildConfiguration>().IsProduction = false;
                 else
                 {

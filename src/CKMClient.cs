@@ -49,6 +49,7 @@ public class CKMClient : IDisposable
     private const string CLAIM_CHALLENGE = "ClaimChallenge";
     private const string GET_TOURNAMENTS = "GetTournaments";
     private const string CLAIM_TOURNAMENT = "ClaimTournament";
+    private const string GET_TOURNAMENT_LEADERBOARD = "GetTournamentLeaderboard";
     private const string OPEN_CHEST = "OpenChest";
     private const string COMPLETE_ISLAND = "CompleteIsland";
     private const string ATTACK_RANDOM = "AttackRandom";
@@ -284,6 +285,11 @@ public class CKMClient : IDisposable
     public void GetTournaments(Action<GetTournamentsResponse> callback)
     {
         Call(GET_TOURNAMENTS, new GetTournamentsRequest(_secretKey, _sessionToken, _businessToken), callback);
+    }
+
+    public void GetTournamentLeaderboard(string tournamentId, Action<GetTournamentLeaderboardResponse> callback)
+    {
+        Call(GET_TOURNAMENT_LEADERBOARD, new GetTournamentLeaderboardRequest(_secretKey, _sessionToken, _businessToken, tournamentId), callback);
     }
 
     public void ClaimTournament(string tournamentId, Action<BaseServerResponse> callback)

@@ -11,6 +11,9 @@ using PirateKings;
 using PirateKings.Assets.Scripts;
 using PirateKings.Assets.Scripts.Framework.DataTypes.Powerups;
 using PirateKings.CloudAnalytics.EventTypes;
+using PirateKings.Framework.DataTypes.MiniGames;
+using PirateKings.Framework.DataTypes.MiniGames.PickUntilFail;
+using PirateKings.Framework.Helpers;
 using PirateKings.Framework.Signals.Attribution;
 using PirateKings.Game.Gameplay;
 using PirateKings.Managers.Analytics;
@@ -176,7 +179,22 @@ public class GameManager : JellySingleton<GameManager, GameManager>
         JellyServiceLocator.UserTrackingManager.ReportAppOpen();
         JellyServiceLocator.GameplayEventBus.ReportLoggedIn(loginResponse);
         JellyServiceLocator.CloudAnalytics.SendEvent(new GameLoadedEvent());
+        StartLoginMiniGame(loginResponse);
         StartCoroutine(JellyServiceLocator.ResourceManager.LoadAllIslands());
+    }
+
+    // the mini game the login answer offers: the pick-until-fail game, or the three chests a purchase earned
+    private void StartLoginMiniGame(LoginResponse loginResponse)
+    {
+        MiniGameNameType miniGame = MiniGamesHelper.GetMiniGameToPlay(loginResponse);
+        if (miniGame == MiniGameNameType.None)
+        {
+            return;
+        }
+        MiniGamesHelper.PrintMiniGameData(miniGame, loginResponse);
+        JellyServiceLocator.MiniGameManager.StartMiniGame(miniGame == MiniGameNameType.PickUntilFail
+            ? (StartMiniGameRequest)new StartPickUntilFailRequest(new MiniGamePickUntilFailData(loginResponse.MgpufData.MgpufInfo))
+            : new StartMGAP3ChestsRequest());
     }
 
     public void OnReceivedSpinResult(WheelSegmentEconomy resultEconomy)

@@ -67,6 +67,7 @@ namespace GameServerStandIn
                 ["ClaimChallenge"] = ClaimChallenge,
                 ["GetTournaments"] = GetTournaments,
                 ["ClaimTournament"] = ClaimTournament,
+                ["GetTournamentLeaderboard"] = GetTournamentLeaderboard,
                 ["OpenChest"] = OpenChest,
                 ["CompleteIsland"] = CompleteIsland,
                 ["AttackRandom"] = (p, r) => Attack(p, r, null),
@@ -144,20 +145,17 @@ namespace GameServerStandIn
         /// <summary>Seconds of each timed powerup (by its response field, e.g. "SpinBarCapPowerup") a new player starts with.</summary>
         public IDictionary<string, int> NewPlayerPowerupSeconds { get; } = new Dictionary<string, int>();
 
-        /// <summary>Seconds of the challenge a new player joins (0: no challenge is running).</summary>
-        public int NewPlayerChallengeSeconds { get; set; }
+        /// <summary>The length of the events (the challenge and the tournament) servers started from now on run (the host's --events).</summary>
+        public static int DefaultEventSeconds { get; set; } = 3 * 24 * 3600;
 
-        /// <summary>Seconds of a running tournament each new player is in (none when 0).</summary>
-        public int NewPlayerTournamentSeconds { get; set; }
+        /// <summary>The length of the running challenge and tournament a new player joins; each ends that long after he joins.</summary>
+        public int EventSeconds { get; set; } = DefaultEventSeconds;
 
         /// <summary>The out-of-spins funnel is on (a test's own call): the login turns it on and sends a spins package for each of its steps.</summary>
         public bool OutOfSpinsFunnelEnabled { get; set; }
 
         /// <summary>The segment type (e.g. "Attack", "Steal") spins stop on from now on (a test's own call); a random segment when null.</summary>
         public string NextSegmentType { get; set; }
-
-        /// <summary>Spins until the one offering the pick-until-fail game, the spin before it teasing it (a test's own call; none when 0).</summary>
-        public int PickUntilFailInSpins { get; set; }
 
         /// <summary>Adds a player who never logged in (another pirate for a test); returns his secret key.</summary>
         public string AddPlayer(string name)
@@ -501,7 +499,7 @@ namespace GameServerStandIn
             var items = new JArray();
             foreach (var amount in new[] { 100, 250 })
             {
-                items.Add(new JObject { ["ID"] = "spins_" + amount, ["ExternalId"] = "pk.spins." + amount, ["Type"] = "Spins", ["Amount"] = amount, ["PriceTier"] = amount / 100 * 1.99f });
+                items.Add(new JObject { ["ID"] = "spins_" + amount, ["ExternalId"] = "pk.spins." + amount, ["Type"] = "Spins", ["Amount"] = amount, ["PriceTier"] = amount / 100 * 1.99f, ["MgapType"] = "MGAP_3chests" });
             }
             return new JObject { ["ID"] = "spins_package", ["Items"] = items };
         }
@@ -541,14 +539,9 @@ namespace GameServerStandIn
                 NextSpinTick = now.AddSeconds(_newPlayerSecondsToSpinTick),
                 LastLogin = now,
             };
-            if (NewPlayerChallengeSeconds > 0)
-            {
-                player.ChallengeEnd = now.AddSeconds(NewPlayerChallengeSeconds);
-            }
-            if (NewPlayerTournamentSeconds > 0)
-            {
-                player.TournamentEnd = now.AddSeconds(NewPlayerTournamentSeconds);
-            }
+            // he joins the running challenge and tournament
+            player.ChallengeEnd = now.AddSeconds(EventSeconds);
+            player.TournamentEnd = now.AddSeconds(EventSeconds);
             foreach (var powerup in NewPlayerPowerupSeconds)
             {
                 player.PowerupEnds[powerup.Key] = now.AddSeconds(powerup.Value);
@@ -587,6 +580,8 @@ namespace GameServerStandIn
             int daysSinceLastLogin = (int)(now - player.LastLogin).TotalDays;
             player.LastLogin = now;
             player.SessionNumber++;
+            // every third session of a player opens with the pick-until-fail game (the one offered before, if unplayed)
+            if (player.SessionNumber % 3 == 0 && player.PickUntilFail == null) player.PickUntilFail = NewPickUntilFail(player);
             player.SessionToken = NewId();
             player.RegenerateSpins(now, MaxSpins, SpinTickAmount, SpinTickSeconds);
 
@@ -804,14 +799,66 @@ namespace GameServerStandIn
                 ["ChallengeId"] = ChallengeId,
                 ["PlayerScore"] = player.ChallengeScore,
                 ["RemaningTimeInSec"] = ChallengeSecondsLeft(player),
-                ["ChallengePositionPrize"] = new JArray(),
-                ["GiftInformation"] = new JObject { ["EndedTournamentPrize"] = new JArray() },
+                ["ChallengePositionPrize"] = PrizeTiers(1),
+                ["GiftInformation"] = new JObject { ["EndedTournamentPrize"] = EndedPrize(player.ChallengeEnd, player.ChallengeClaimed, player.ChallengeScore, 1) },
             });
+        }
+
+        // the prize tiers of an event (the tournament's pay twice as much): the score each needs (taking part is enough for
+        // the first) and its gifts
+        private static readonly (string Name, long Score, long Cash, long Spins)[] Tiers =
+        {
+            ("Bronze", 0, 10000, 0), ("Silver", ChallengePointsPerAttack, 50000, 10), ("Gold", 5 * ChallengePointsPerAttack, 150000, 25),
+        };
+
+        private static JArray PrizeTiers(int factor)
+        {
+            var tiers = new JArray();
+            for (int i = Tiers.Length - 1; i >= 0; i--)
+            {
+                tiers.Add(new JObject
+                {
+                    ["Name"] = Tiers[i].Name,
+                    ["PositionOperator"] = "GreaterThanOrEqual",
+                    ["PositionOperatorValue1"] = Tiers[i].Score,
+                    ["GiftValuablesAmount"] = Gifts(Tiers[i].Cash * factor, Tiers[i].Spins * factor),
+                });
+            }
+            return tiers;
+        }
+
+        private static JArray Gifts(long cash, long spins)
+        {
+            var gifts = new JArray(new JObject { ["Valuable"] = "Cash", ["Amount"] = cash });
+            if (spins > 0) gifts.Add(new JObject { ["Valuable"] = "Spins", ["Amount"] = spins });
+            return gifts;
+        }
+
+        /// <summary>The gifts of the highest tier a score reached in an ended, unclaimed event (none otherwise).</summary>
+        private static JArray EndedPrize(DateTime? end, bool claimed, long score, int factor)
+        {
+            if (!end.HasValue || end > DateTime.UtcNow || claimed) return new JArray();
+            for (int i = Tiers.Length - 1; i >= 0; i--)
+            {
+                if (score >= Tiers[i].Score) return Gifts(Tiers[i].Cash * factor, Tiers[i].Spins * factor);
+            }
+            return new JArray();
+        }
+
+        /// <summary>Credits an ended event's prize; false when there is none to claim (still running or claimed).</summary>
+        private static bool CreditEndedPrize(ServerPlayer player, DateTime? end, bool claimed, long score, int factor)
+        {
+            if (!end.HasValue || end > DateTime.UtcNow || claimed) return false;
+            foreach (JObject gift in EndedPrize(end, false, score, factor))
+            {
+                if ((string)gift["Valuable"] == "Cash") player.Cash += (long)gift["Amount"]; else player.Spins += (int)gift["Amount"];
+            }
+            return true;
         }
 
         private static JObject ClaimChallenge(ServerPlayer player, JObject request)
         {
-            if (!player.ChallengeEnd.HasValue || player.ChallengeClaimed || (string)request["ChallengeId"] != ChallengeId)
+            if ((string)request["ChallengeId"] != ChallengeId || !CreditEndedPrize(player, player.ChallengeEnd, player.ChallengeClaimed, player.ChallengeScore, 1))
             {
                 return Error(InvalidRequestCode);
             }
@@ -820,6 +867,7 @@ namespace GameServerStandIn
         }
 
         public const string TournamentId = "tournament_1";
+        public const int TournamentPointsPerAttack = 10;
 
         private static JObject GetTournaments(ServerPlayer player, JObject request)
         {
@@ -840,9 +888,33 @@ namespace GameServerStandIn
             return Answer(player, false, new JObject { ["Tournaments"] = tournaments });
         }
 
+        /// <summary>The tournament's leaderboard: its players by score, its prize tiers and the player's prize once it ended.</summary>
+        private JObject GetTournamentLeaderboard(ServerPlayer player, JObject request)
+        {
+            if (!player.TournamentEnd.HasValue || (string)request["TournamentId"] != TournamentId)
+            {
+                return Error(InvalidRequestCode);
+            }
+            var ranked = _players.FindAll(p => p.TournamentEnd.HasValue);
+            ranked.Sort((a, b) => b.TournamentScore.CompareTo(a.TournamentScore));
+            var positions = new JArray();
+            foreach (ServerPlayer p in ranked)
+            {
+                positions.Add(new JObject { ["PlayerId"] = p.Key, ["PlayerName"] = p.Name, ["Score"] = p.TournamentScore, ["Avatar"] = p.PirateAvatar });
+            }
+            return Answer(player, false, new JObject
+            {
+                ["TournamentId"] = TournamentId,
+                ["PlayerScore"] = player.TournamentScore,
+                ["RemaningTimeInSec"] = Math.Max(0, (long)(player.TournamentEnd.Value - DateTime.UtcNow).TotalSeconds),
+                ["Leaderboard"] = new JObject { ["LeaderboardId"] = TournamentId + "_lb", ["Positions"] = positions, ["LeaderBoardPositionPrize"] = PrizeTiers(2) },
+                ["GiftInformation"] = new JObject { ["EndedTournamentPrize"] = EndedPrize(player.TournamentEnd, player.TournamentClaimed, player.TournamentScore, 2) },
+            });
+        }
+
         private static JObject ClaimTournament(ServerPlayer player, JObject request)
         {
-            if (!player.TournamentEnd.HasValue || player.TournamentClaimed || (string)request["TournamentId"] != TournamentId)
+            if ((string)request["TournamentId"] != TournamentId || !CreditEndedPrize(player, player.TournamentEnd, player.TournamentClaimed, player.TournamentScore, 2))
             {
                 return Error(InvalidRequestCode);
             }
@@ -863,7 +935,7 @@ namespace GameServerStandIn
                 },
                 ["SpinBarCapPowerup"] = TimedPowerup(player, "SpinBarCapPowerup", "Spin Cap", "powerup_spincap", 1, "Cap", 2 * MaxSpins),
                 ["SpinsRegenerationPowerup"] = TimedPowerup(player, "SpinsRegenerationPowerup", "Spins Regeneration", "powerup_spinregen", 2, "SpinsToAdd", SpinTickAmount),
-                ["DoubleHitPowerup"] = TimedPowerup(player, "DoubleHitPowerup", "Double Hit", "powerup_doublehit", 3, "DoubleCashOnAttack", false),
+                ["DoubleHitPowerup"] = TimedPowerup(player, "DoubleHitPowerup", "Double Hit", "powerup_doublehit", 3, "DoubleCashOnAttack", player.DoubleHit),
             });
         }
 
@@ -1052,29 +1124,44 @@ namespace GameServerStandIn
                 });
             }
 
-            // an attack earns points in the running challenge
+            // an attack earns points in the running challenge and tournament
             if (player.ChallengeEnd > DateTime.UtcNow)
             {
                 player.EarnChallengePoints(ChallengeId, ChallengePointsPerAttack, result == "Shield" ? "AttackShield" : "AttackDamage");
             }
+            if (player.TournamentEnd > DateTime.UtcNow)
+            {
+                player.TournamentScore += TournamentPointsPerAttack;
+            }
             long gold = (result == "Shield" ? 10000L : 50000L) * player.IslandLevel;
-            player.Cash += gold;
+            // a double hit (won by a video) doubles this attack's gold, once
+            int multiplier = player.DoubleHit ? 2 : 1;
+            player.DoubleHit = false;
+            player.Cash += gold * multiplier;
             return Answer(player, true, new JObject
             {
                 ["GoldGained"] = gold,
                 ["Result"] = result,
                 ["PublicID"] = victim != null ? victim.Key : NewId(),
-                ["Multiplier"] = 1,
-                ["GoldGainedMultiplied"] = gold,
+                ["Multiplier"] = multiplier,
+                ["GoldGainedMultiplied"] = gold * multiplier,
             });
         }
 
         // the rewarded videos a player may claim a prize for
         private const int VideoBonuses = 5;
 
-        /// <summary>A watched video's wooden chest: cash for the island level, while the player has videos left.</summary>
+        private const int DoubleHitPlacement = 2;
+
+        /// <summary>A watched video's wooden chest (a double hit for the double hit's video): cash for the island level, while the player has videos left.</summary>
         private JObject VideoBonusClaim(ServerPlayer player, JObject request)
         {
+            // the double hit's video (placement DoubleHitPowerupRV) wins the double hit for the next attack
+            if ((int?)request["PlacementType"] == DoubleHitPlacement)
+            {
+                player.DoubleHit = true;
+                return Answer(player, true, new JObject { ["RemainingVideoBonuses"] = VideoBonuses - player.VideosWatched, ["PlacementType"] = request["PlacementType"] });
+            }
             if (player.VideosWatched >= VideoBonuses)
             {
                 return Error(InvalidRequestCode);
@@ -1194,7 +1281,7 @@ namespace GameServerStandIn
                         if ((string)item["Valuable"] == "Spins") player.Spins += (int)item["Amount"];
                     }
                 }
-                player.MgapStatus = "UnClaimed"; // a purchase earns the 3-chests gift
+                player.MgapStatus = "UnClaimed"; // a purchase earns the 3-chests gift (the spins items say so: MgapType)
             }
 
             return Answer(player, changed, new JObject
@@ -1261,11 +1348,16 @@ namespace GameServerStandIn
                 answer["RandomAttackIsland"] = target.Island();
                 answer["RevengeList"] = new JArray();
             }
-            if (PickUntilFailInSpins > 0 && --PickUntilFailInSpins <= 1)
+            // the pick-until-fail game: a spin past the player's first ten teases it by a chance of one in eight, the next offers it
+            if (player.PickUntilFailTeased)
             {
-                // the spin before the pick-until-fail game teases it
-                answer["MgpufData"] = PickUntilFailInSpins == 1 ? new JObject { ["IsTeaser"] = true }
-                    : new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail = NewPickUntilFail(player) };
+                player.PickUntilFailTeased = false;
+                answer["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail = NewPickUntilFail(player) };
+            }
+            else if (player.PickUntilFail == null && player.TotalSpins > 10 && _random.Next(8) == 0)
+            {
+                player.PickUntilFailTeased = true;
+                answer["MgpufData"] = new JObject { ["IsTeaser"] = true };
             }
             return Answer(player, true, answer);
         }

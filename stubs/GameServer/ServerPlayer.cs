@@ -36,6 +36,8 @@ namespace GameServerStandIn
         public int SlotSpinTokens = 3;
         // rewarded videos whose prize was claimed
         public int VideosWatched;
+        // a double hit won by a video: the next attack's gold is doubled
+        public bool DoubleHit;
         // news not yet sent to the player: the next answer carries them
         public readonly List<JObject> PendingNews = new List<JObject>();
         // the bet multiplier of the steal spin the player has yet to use (0: none)
@@ -73,6 +75,8 @@ namespace GameServerStandIn
         // mini games: the pick-until-fail game offered and not yet claimed ({ Multiplier, Picks, Remaining, PrizeAmount,
         // MultipliedPrizeAmount }, null if none) and the state of the 3-chests gift a purchase earns (None, UnClaimed, Claimed)
         public JObject PickUntilFail;
+        // the last spin teased the pick-until-fail game: the next one offers it
+        public bool PickUntilFailTeased;
         public string MgapStatus = "None";
 
         /// <summary>The code others type in to find the player: the public id.</summary>

@@ -1,9 +1,9 @@
 // Stand-in for the IronSource SDK's IronSource (the rewarded-video ad service): init does nothing and no video is
-// available (unless a test's own call sets HasVideo); asking to show one fails at once through
+// available unless HasVideo is set (the host's --videos, or a test); asking to show one fails at once through
 // IronSourceEvents.onRewardedVideoAdShowFailedEvent, or, with a video, plays it to its end (opened, rewarded, closed).
 public class IronSource
 {
-    /// <summary>A video is there to show, and is watched to its end (a test's own call).</summary>
+    /// <summary>A video is there to show, and is watched to its end (the host's --videos).</summary>
     public static bool HasVideo { get; set; }
 
     private static readonly IronSource AgentInstance = new IronSource();

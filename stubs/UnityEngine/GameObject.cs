@@ -166,10 +166,17 @@ namespace UnityEngine
             return result.ToArray();
         }
 
+        bool ActiveInAsset()
+        {
+            var p = transformComp.parent;
+            return !destroyed && activeFlag && (p == null ? isAsset : p.gameObject.ActiveInAsset());
+        }
+
         static void CollectInChildren(GameObject go, Type type, bool includeInactive, List<Component> result)
         {
             if (go.destroyed) return;
-            if (!includeInactive && !go.activeInHierarchy) return;
+            // a prefab asset's tree is searched by its objects' own active flags, as Unity does
+            if (!includeInactive && !(go.activeInHierarchy || go.ActiveInAsset())) return;
             result.AddRange(go.GetComponents(type));
             foreach (var child in go.transform.children.ToArray()) CollectInChildren(child.gameObject, type, includeInactive, result);
         }

@@ -35,58 +35,24 @@ namespace PirateKings.Tests
             return loggedIn;
         }
 
-        /// <summary>Spins until the server offers the pick-until-fail game: the spin before teases it; returns the game's data.</summary>
-        private static MiniGamePickUntilFailData SpinToPickUntilFail(GameServer server)
-        {
-            server.NextSegmentType = "Cash";
-            server.PickUntilFailInSpins = 2;
-            var button = (ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton;
-            button.OnTouch();
-            Assert.True(Engine.RunUntil(() => JellyServiceLocator.MiniGameManager.IsMiniGameTeaserRunning, 30f));
-            Assert.True(Engine.RunUntil(() => !JellyServiceLocator.MiniGameManager.IsMiniGameTeaserRunning && !Wheel.Instance.IsSpinning, 30f));
-            button.OnTouch();
-            Assert.True(Engine.RunUntil(() => JellyServiceLocator.MiniGameManager.IsMiniGameRunning, 30f));
-            return JellyServiceLocator.MiniGameLauncherContext.GetInstance<MiniGamePickUntilFailData>();
-        }
-
         [Fact]
-        public void LaunchingAMiniGameLoadsItsSceneAdditivelyAfterTheStartPopupAndUnloadsItAfterTheEndPopup()
+        public void TheEggGameTheLoginOffersIsPlayedToItsEndPopupWhoseClaimPaysThePrizeAndUnloadsItsScene()
         {
             using (var server = GameServer.Start())
             {
                 LogIn(server);
-                SpinToPickUntilFail(server);
-
-                Assert.True(Engine.RunUntil(() => Program.TryClick("StartMiniGameButton"), 30f));
+                // the third session opens with the egg game
+                PowerupsChallengesTournamentsTests.ComeBackLater(server, 0);
+                PowerupsChallengesTournamentsTests.ComeBackLater(server, 0);
+                Program.Handle("click StartMiniGameButton");
                 Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByBuildIndex(6).isLoaded, 30f));
-                Assert.True(SceneManager.GetSceneByBuildIndex(5).isLoaded);
-                Assert.True(JellyServiceLocator.MiniGameManager.IsMiniGameRunning);
-
-                // the mini game reports its end as its mediator does; the end popup's claim closes it
-                JellyServiceLocator.MiniGameLauncherContext.GetInstance<PickUntilFailMiniGamePlayedSignal>().Dispatch();
-                Assert.True(Engine.RunUntil(() => Program.TryClick("ClaimButton"), 30f));
-                Assert.True(Engine.RunUntil(() => !JellyServiceLocator.MiniGameManager.IsMiniGameRunning, 30f));
-                Assert.False(SceneManager.GetSceneByBuildIndex(6).isLoaded);
-                Assert.True(SceneManager.GetSceneByBuildIndex(5).isLoaded);
-            }
-        }
-
-        [Fact]
-        public void PickingEggsUntilTheGameEndsThenClaimingPaysTheServersPrize()
-        {
-            using (var server = GameServer.Start())
-            {
-                LogIn(server);
-                MiniGamePickUntilFailData game = SpinToPickUntilFail(server);
-                Assert.True(Engine.RunUntil(() => Program.TryClick("StartMiniGameButton"), 30f));
-                Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByBuildIndex(6).isLoaded, 30f));
+                var game = JellyServiceLocator.MiniGameLauncherContext.GetInstance<MiniGamePickUntilFailData>();
                 long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
 
                 int picks = 0;
                 while (picks < 15 && Engine.RunUntil(() => Program.TryClick("ItemButton"), 10f)) picks++;
-                Assert.True(Engine.RunUntil(() => Program.TryClick("ClaimButton"), 30f));
-                Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash != cash, 30f));
-
+                Program.Handle("click ClaimButton");
+                Assert.True(Engine.RunUntil(() => !JellyServiceLocator.MiniGameManager.IsMiniGameRunning && !SceneManager.GetSceneByBuildIndex(6).isLoaded, 30f));
                 Assert.Equal(cash + game.TotalWonAmountMultiplied, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
                 Assert.Contains("ClaimMiniGamePickUntilFail", server.ReceivedCalls);
             }
@@ -107,7 +73,7 @@ namespace PirateKings.Tests
                     // the claim's answer (the game's spin timer later writes its own spin count back into the image)
                     JellyServiceLocator.CkmClient.OnServerResponse += r => { if (r is Mgap3ChestsResponse) after = r.PlayerState; };
 
-                    JellyServiceLocator.MiniGameManager.StartMiniGame(new StartMGAP3ChestsRequest());
+                    // the paid item earns the three chests: they open at once
                     Assert.True(Engine.RunUntil(() => Program.TryClick("Chest1"), 30f));
                     // the picked chest's reward (shown on it and on the picked-chest display) and the two missed ones, one reward each
                     var contents = Object.FindObjectsOfType<MGAPChestContentsView>();

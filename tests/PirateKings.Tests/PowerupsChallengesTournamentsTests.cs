@@ -115,82 +115,78 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void TheDoubleHitPowerupIsOfferedForARewardedVideo()
+        public void WithVideosTheDoubleHitsWatchButtonPlaysAVideoToItsEndAndTheServerGrantsTheDoubleHit()
         {
-            using (var server = GameServer.Start())
+            IronSource.HasVideo = true; // the host's --videos
+            try
             {
-                StartTests.LogInAsGuest(server);
-                Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized, 10f));
-
-                bool? watched = null;
-                JellyServiceLocator.GameplayEventBus.DoubleHitPowerupRvWatched += success => watched = success;
-                // what the double hit view's watch button dispatches
-                JellyServiceLocator.GameplayContext.GetInstance<GetDoubleHitPowerupSignal>().Dispatch(new BuyPowerupButtonClickSignalData
+                using (var server = GameServer.Start())
                 {
-                    PowerupType = PowerupType.DoubleHit,
-                    PurchaseTriggerType = PurchaseTriggerType.PowerupNavButton,
-                });
+                    StartTests.LogInAsGuest(server);
+                    bool? watched = null;
+                    JellyServiceLocator.GameplayEventBus.DoubleHitPowerupRvWatched += success => watched = success;
 
-                Assert.True(Engine.RunUntil(() => watched != null, 60f));
-                // no video to show here: the double hit stays off
-                Assert.False(watched.Value);
-                Assert.False(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.DoubleHit));
+                    Program.Handle("click WatchButton");
+                    Assert.True(Engine.RunUntil(() => watched != null, 60f));
+                    Assert.True(watched.Value);
+                    Assert.Contains("VideoBonusClaim", server.ReceivedCalls);
+                }
+            }
+            finally
+            {
+                IronSource.HasVideo = false;
+            }
+        }
+
+        /// <summary>The app goes to the background for a while and comes back: the game logs in again.</summary>
+        internal static void ComeBackLater(GameServer server, int seconds)
+        {
+            int logins = server.ReceivedCalls.Count(call => call == "Login");
+            Program.Handle("pause");
+            Program.Handle("wait " + seconds);
+            Program.Handle("resume");
+            Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Count(call => call == "Login") > logins
+                && UnityEngine.Object.FindObjectOfType<GameManager>() != null && UnityEngine.Object.FindObjectOfType<GameManager>().IsInit, 120f));
+        }
+
+        [Fact]
+        public void AnEndedChallengeIsClaimedFromItsCountersTapAndItsPrizeCredited()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.EventSeconds = 1;
+                UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
+                StartTests.LogInAsGuest(server);
+                ComeBackLater(server, 1);
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Challenge counter bar is set to FINISHED state"), 30f));
+                long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
+
+                Program.Handle("click ChallengeCounterButton");
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.GenericChallengeResults, 30f));
+                Program.Handle("click BottomButton");
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Challenge gifts claimed"), 30f));
+                // the participation tier's prize
+                Assert.Equal(cash + 10000, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
+                Assert.Null(UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>());
             }
         }
 
         [Fact]
-        public void TheRunningChallengeIsLoadedCountsDownAndItsPrizesAreClaimed()
+        public void TheTournamentCountersTapShowsTheLeaderboardAndOnceEndedItsClaimCreditsThePrize()
         {
             using (var server = GameServer.Start())
             {
-                server.NewPlayerChallengeSeconds = 3600;
+                server.EventSeconds = 1;
                 StartTests.LogInAsGuest(server);
-                var challengeService = JellyServiceLocator.GameplayContext.GetInstance<IChallengeService>();
-                Assert.True(Engine.RunUntil(() => challengeService.IsInitialized, 30f));
-                Assert.True(challengeService.HasChallenge);
+                ComeBackLater(server, 1);
+                long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
 
-                Challenge challenge = null;
-                challengeService.GetChallengeInfo().Then(c => challenge = c);
-                Assert.Equal("challenge_1", challenge.Id);
-                Assert.Equal(ChallengeStateType.Running, challenge.State);
-                long remaining = challenge.RemainingSeconds;
-                Engine.RunUntil(() => false, 5f);
-                Assert.InRange(challenge.RemainingSeconds, remaining - 6, remaining - 4);
-
-                // what the challenge popup's claim button dispatches
-                JellyServiceLocator.GameplayContext.GetInstance<ClaimChallengePrizesSignal>().Dispatch(new ChallengeGiftInfo());
-                Assert.True(Engine.RunUntil(() => !challengeService.HasChallenge, 60f), string.Join(", ", server.ReceivedCalls));
-                Assert.Contains("ClaimChallenge", server.ReceivedCalls);
-                Assert.Equal(ChallengeStateType.FinishedAndClaimed, challenge.State);
-            }
-        }
-
-        [Fact]
-        public void TheRunningTournamentIsLoadedItsLeaderboardOpensFromTheCrmPopupAndItsPrizesAreClaimed()
-        {
-            using (var server = GameServer.Start())
-            {
-                server.NewPlayerTournamentSeconds = 3600;
-                StartTests.LogInAsGuest(server);
-                var tournaments = JellyServiceLocator.GameplayContext.GetInstance<ITournamentsService>();
-                Assert.True(Engine.RunUntil(() => tournaments.IsInitialized, 30f), string.Join(", ", server.ReceivedCalls));
-                Assert.True(tournaments.HasTournaments);
-                Tournament tournament = null;
-                tournaments.GetFirstTournament().Then(t => tournament = t);
-                Assert.Equal(GameServer.TournamentId, tournament.TournamentId);
-                Assert.InRange(tournament.RemainingSeconds, 3500, 3600);
-
-                // what the crm popup's tournament button dispatches
-                JellyServiceLocator.GameplayContext.GetInstance<OpenTournamentLeaderboardFromCrmPopupSignal>().Dispatch();
-                Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.Tournament, 30f));
-
-                Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>() != null, 30f));
-                // what the ended tournament's claim dispatches
-                JellyServiceLocator.GameplayContext.GetInstance<ClaimTournamentPrizesSignal>().Dispatch(new ClaimTournamentGiftSignalParam());
-                Assert.True(Engine.RunUntil(() => !tournaments.HasTournaments, 60f), string.Join(", ", server.ReceivedCalls));
+                Program.Handle("click TournamentCounterButton");
+                Assert.True(Engine.RunUntil(() => Program.TryClick("ClaimButton"), 30f));
+                Assert.Contains("GetTournamentLeaderboard", server.ReceivedCalls);
+                Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>() == null, 30f));
                 Assert.Contains("ClaimTournament", server.ReceivedCalls);
-                // the HUD's tournament counter goes with it
-                Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>() == null, 5f));
+                Assert.Equal(cash + 20000, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
             }
         }
 
@@ -199,7 +195,6 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                server.NewPlayerChallengeSeconds = 3600;
                 UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
                 LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 var challengeService = JellyServiceLocator.GameplayContext.GetInstance<IChallengeService>();
@@ -228,7 +223,6 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                server.NewPlayerChallengeSeconds = 3600;
                 // a player past the tutorial (the counter stays hidden during it)
                 UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
                 StartTests.LogInAsGuest(server);
@@ -237,7 +231,7 @@ namespace PirateKings.Tests
                 Assert.True(counter.IsVisible);
 
                 // a tap opens the challenge's popup, dressed from its asset bundle (loaded from the configured address)
-                counter.OnCounterClick();
+                Program.Handle("click ChallengeCounterButton");
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.GenericChallenge, 30f));
                 Assert.Contains("ChallengeBundles", server.ReceivedCalls);
             }
@@ -248,7 +242,7 @@ namespace PirateKings.Tests
         {
             using (var server = GameServer.Start())
             {
-                server.NewPlayerTournamentSeconds = 3600;
+                server.EventSeconds = 3600; // the host's --events 3600
                 StartTests.LogInAsGuest(server);
                 PirateKings.Framework.Views.TournamentCounterView counter = null;
                 Assert.True(Engine.RunUntil(() => (counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>()) != null && counter.IsVisible, 30f));

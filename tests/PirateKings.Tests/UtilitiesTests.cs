@@ -136,23 +136,24 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void OnceLoggedInTheGameAsksAppsFlyerForTheInstallAttribution()
+        public void OnceLoggedInTheOrganicInstallsAttributionFromAppsFlyerIsLogged()
         {
             var log = new System.Collections.Generic.List<string>();
             System.Action<JellyTools.Logs.LogLevelType, string> listener = (level, text) => log.Add(text);
             JellyTools.Logs.JellyLog.ReceivedLog += listener;
+            var build = JellyTools.Configuration.Data.ConfigurationSettings.Instance.Data.GetConfigurable<JellyTools.Configuration.BuiltIn.BuildConfiguration>();
+            build.IsProduction = false; // the host's --development: the game logs its steps
             try
             {
                 using (var server = GameServer.Start())
                 {
                     StartTests.LogInAsGuest(server);
-
-                    // no AppsFlyer SDK runs here: no conversion data comes, and the attribution command reports it once AppsFlyer times out
-                    Assert.True(Engine.RunUntil(() => log.Any(text => text.Contains(">>> AppsFlyer | initialization error")), 30f));
+                    Assert.Contains(log, text => text.Contains(">>> AppsFlyer | Attribution data received: [{\"af_status\":\"Organic\""));
                 }
             }
             finally
             {
+                build.IsProduction = true;
                 JellyTools.Logs.JellyLog.ReceivedLog -= listener;
             }
         }

@@ -8,15 +8,16 @@ namespace JellyTools.Appsflyer
 {
     /// <summary>
     /// Starts the AppsFlyer SDK with the build's dev key and app id, reports the app launch and marketing events,
-    /// and hands the install attribution (conversion data) to whoever asks for it; when AppsFlyer gives none within
-    /// the timeout, the answer is an error.
+    /// and hands the install attribution (conversion data AppsFlyer delivers) to whoever asks for it; when AppsFlyer gives
+    /// none within the timeout, the answer is an error.
     /// </summary>
-    public class AppsflyerManager : IAppsflyerManager
+    public class AppsflyerManager : IAppsflyerManager, IAppsFlyerConversionData
     {
         private const float CONVERSION_DATA_TIMEOUT_SECONDS = 15f;
 
         private readonly List<Action<AppsflyerConversionData>> _conversionDataCallbacks = new List<Action<AppsflyerConversionData>>();
         private bool _isWaitingForConversionData;
+        private AppsflyerConversionData _conversionData;
 
         [Inject]
         public IPirateKingsConfigurationManager GameConfig { get; set; }
@@ -37,6 +38,7 @@ namespace JellyTools.Appsflyer
             global::AppsFlyer.setAppsFlyerKey(GameConfig.AppsFlyerId);
             global::AppsFlyer.setAppID(Application.platform == RuntimePlatform.IPhonePlayer ? GameConfig.AppleId : GameConfig.BuildBundleId);
             global::AppsFlyer.trackAppLaunch();
+            global::AppsFlyer.getConversionData(this);
             IsInitialized = true;
             Debugger.Log("AppsflyerManager | initialized");
         }
@@ -49,6 +51,11 @@ namespace JellyTools.Appsflyer
 
         public void ProcessConversionData(Action<AppsflyerConversionData> callback)
         {
+            if (_conversionData != null)
+            {
+                callback(_conversionData);
+                return;
+            }
             _conversionDataCallbacks.Add(callback);
             if (!_isWaitingForConversionData)
             {
@@ -57,8 +64,23 @@ namespace JellyTools.Appsflyer
             }
         }
 
+        public void onConversionDataSuccess(string conversionData)
+        {
+            _conversionData = new AppsflyerConversionData { RawConversionData = conversionData };
+            HandOut(_conversionData);
+        }
+
+        public void onConversionDataFail(string error)
+        {
+            HandOut(new AppsflyerConversionData { IsError = true, Error = error });
+        }
+
         private void OnConversionDataTimeout()
         {
+            if (!_isWaitingForConversionData)
+            {
+                return;
+            }
             _isWaitingForConversionData = false;
             var timeoutData = new AppsflyerConversionData
             {
@@ -66,11 +88,17 @@ namespace JellyTools.Appsflyer
                 Error = "No conversion data from AppsFlyer after " + CONVERSION_DATA_TIMEOUT_SECONDS + " seconds"
             };
 
+            HandOut(timeoutData);
+        }
+
+        private void HandOut(AppsflyerConversionData data)
+        {
+            _isWaitingForConversionData = false;
             var callbacks = new List<Action<AppsflyerConversionData>>(_conversionDataCallbacks);
             _conversionDataCallbacks.Clear();
             foreach (var callback in callbacks)
             {
-                callback(timeoutData);
+                callback(data);
             }
         }
     }

@@ -19,12 +19,15 @@ namespace PirateKings.Framework.BinderHelpers
             context.InjectionBinder.Bind<ITournamentsFxManager>().ToValue(tournamentsFxManager).ToSingleton();
 
             context.InjectionBinder.Unbind<ITournamentsService>();
-            context.InjectionBinder.Bind<ITournamentsService>().To<TournamentsService>().ToSingleton();
+            context.InjectionBinder.Bind<ITournamentsService>().To<TournamentsService>().ToSingleton().CrossContext();
             context.AddToDisposablesList<ITournamentsService>();
 
             context.MediationBinder.Bind<TournamentCounterView>().To<TournamentCounterMediator>();
 
             context.CommandBinder.Bind<OpenTournamentLeaderboardFromCrmPopupSignal>().To<OpenTournamentLeaderboardFromCrmPopupCommand>();
+            // the tournament popup (popup context) dispatches the claim signal: one instance for every context
+            context.InjectionBinder.Unbind<ClaimTournamentPrizesSignal>();
+            context.InjectionBinder.Bind<ClaimTournamentPrizesSignal>().ToSingleton().CrossContext();
             context.CommandBinder.Bind<ClaimTournamentPrizesSignal>().To<ClaimTournamentPrizesCommand>();
 
             ((TournamentsService)context.InjectionBinder.GetInstance<ITournamentsService>()).Initialize();

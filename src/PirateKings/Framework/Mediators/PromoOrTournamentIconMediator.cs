@@ -9,8 +9,8 @@ using strange.extensions.mediation.impl;
 namespace PirateKings.Framework.Mediators
 {
     /// <summary>
-    /// Picks what the HUD's event slot shows: the counter of the player's unclaimed challenge, else the running
-    /// tournament's counter, else the promo nav button. When a claimed event gives the slot back (ReturnCrmNavButtonSignal) the promo nav button returns.
+    /// Picks what the HUD's event slot shows: the counter of the player's unclaimed challenge and the running
+    /// tournament's counter (each in its container), else the promo nav button. When a claimed event gives the slot back (ReturnCrmNavButtonSignal) the promo nav button returns.
     /// </summary>
     public class PromoOrTournamentIconMediator : Mediator
     {
@@ -43,23 +43,21 @@ namespace PirateKings.Framework.Mediators
 
         private void OnChallengeInfo(Challenge challenge)
         {
-            if (challenge != null && !challenge.IsClaimed)
+            bool hasChallenge = challenge != null && !challenge.IsClaimed;
+            if (hasChallenge)
             {
                 View.SetInChallengeMode();
             }
-            else
-            {
-                TournamentsService.GetFirstTournament().Done(OnTournament, OnEventInfoError);
-            }
+            TournamentsService.GetFirstTournament().Done(tournament => OnTournament(tournament, hasChallenge), OnEventInfoError);
         }
 
-        private void OnTournament(Tournament tournament)
+        private void OnTournament(Tournament tournament, bool hasChallenge)
         {
             if (tournament != null)
             {
                 View.SetInTournamentsMode();
             }
-            else
+            else if (!hasChallenge)
             {
                 View.SetInPromoNavButtonMode();
             }

@@ -36,14 +36,14 @@ namespace PirateKings.Framework.Mediators
             base.OnRegister();
 
             View.Click += OnViewClick;
-            ReturnCrmNavButtonSignal.AddListener(DestroyCounter);
+            ReturnCrmNavButtonSignal.AddListener(OnEventClaimed);
             TournamentsService.GetFirstTournament().Done(OnTournament, OnTournamentError);
         }
 
         public override void OnRemove()
         {
             View.Click -= OnViewClick;
-            ReturnCrmNavButtonSignal.RemoveListener(DestroyCounter);
+            ReturnCrmNavButtonSignal.RemoveListener(OnEventClaimed);
             CoroutineService.EachSecond -= OnEachSecond;
 
             base.OnRemove();
@@ -68,6 +68,15 @@ namespace PirateKings.Framework.Mediators
         {
             Debugger.Log("TournamentCounterMediator: no tournament: " + e.Message, Debugger.LogLevelType.Error);
             DestroyCounter();
+        }
+
+        // a claimed event gave the slot back: the counter goes once its tournament was claimed (not a challenge)
+        private void OnEventClaimed()
+        {
+            if (!TournamentsService.HasTournaments)
+            {
+                DestroyCounter();
+            }
         }
 
         private void DestroyCounter()

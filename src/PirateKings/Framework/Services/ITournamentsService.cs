@@ -1,4 +1,5 @@
 using PirateKings.Framework.DataTypes.Tournaments;
+using PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses;
 using RSG;
 
 namespace PirateKings.Framework.Services
@@ -12,6 +13,8 @@ namespace PirateKings.Framework.Services
         bool HasTournaments { get; }
 
         IPromise<Tournament> GetFirstTournament();
+
+        IPromise<GetTournamentLeaderboardResponse> GetLeaderboard();
 
         IPromise Claim();
     }

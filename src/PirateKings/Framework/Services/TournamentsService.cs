@@ -1,4 +1,5 @@
 using System;
+using PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses;
 using PirateKings.Framework.DataTypes.Tournaments;
 using RSG;
 using Web_Service.ServerObjects.DataObjects;
@@ -61,6 +62,27 @@ namespace PirateKings.Framework.Services
                 }
                 IsInitialized = true;
                 promise.Resolve(_tournament);
+            });
+            return promise;
+        }
+
+        /// <summary>The running tournament's leaderboard, its prize tiers and the player's prize once it ended.</summary>
+        public IPromise<GetTournamentLeaderboardResponse> GetLeaderboard()
+        {
+            if (!HasTournaments)
+            {
+                return Promise<GetTournamentLeaderboardResponse>.Rejected(new Exception("No tournament"));
+            }
+
+            var promise = new Promise<GetTournamentLeaderboardResponse>();
+            CkmClient.GetTournamentLeaderboard(_tournament.TournamentId, response =>
+            {
+                if (response == null || !response.IsValid)
+                {
+                    promise.Reject(new Exception("Invalid GetTournamentLeaderboard response"));
+                    return;
+                }
+                promise.Resolve(response);
             });
             return promise;
         }

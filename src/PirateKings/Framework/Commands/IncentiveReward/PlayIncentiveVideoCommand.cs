@@ -52,7 +52,8 @@ namespace PirateKings.Framework.Commands.IncentiveReward
             // The reward itself is granted by the server's video bonus claim for this placement
             if (_placement == RewardedVideoPlacementType.DoubleHitPowerupRV)
             {
-                JellyServiceLocator.GameplayEventBus.ReportDoubleHitPowerupRvWatched(true);
+                CkmClient.VideoBonusClaim(_placement, null, response =>
+                    JellyServiceLocator.GameplayEventBus.ReportDoubleHitPowerupRvWatched(response.IsValid));
             }
         }
 

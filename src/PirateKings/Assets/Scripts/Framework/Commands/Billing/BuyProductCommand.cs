@@ -2,7 +2,10 @@ using System;
 using JellyTools.Billing.BillingEventArgs;
 using JellyTools.Billing.Interfaces;
 using JellyTools.Billing.Misc;
+using JellyTools;
 using JellyTools.SaveManger;
+using PirateKings.Assets.Scripts.Framework.DataTypes.MiniGames;
+using PirateKings.Framework.DataTypes.MiniGames;
 using PirateKings.Assets.Scripts.Framework.DataTypes.Billing;
 using PirateKings.Assets.Scripts.Managers.Analytics;
 using PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses;
@@ -111,7 +114,18 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Billing
                     OnPurchaseProgress(purchaseProgressEventArgs, BuyProductResultType.Success, AnalyticsManager.ComplexEventType.InApp_Purchase_Approved);
                     JellySaveManager.DeleteKey("InternalID" + _lastTransactionId, saveToDisk: false);
                     JellySaveManager.DeleteKey(_lastInternalId, saveToDisk: false);
+                    StartMiniGameAfterPurchase();
                     break;
+            }
+        }
+
+        // an item that earns the three chests (its MgapType) opens them once it is paid
+        private void StartMiniGameAfterPurchase()
+        {
+            PremiumItem premiumItem = Shop.GetPremiumItemByInternalId(_sourceRequest.ProductInternalId);
+            if (premiumItem != null && premiumItem.MgapType == MgapType.MGAP_3chests)
+            {
+                JellyServiceLocator.MiniGameManager.StartMiniGame(new StartMGAP3ChestsRequest());
             }
         }
 
