@@ -332,9 +332,9 @@ namespace GameServerStandIn
 
                 if (function.Equals("ChallengeBundles", StringComparison.OrdinalIgnoreCase))
                 {
-                    if (segments.Length == 3 && segments[2].Equals(ChallengeId + ".unity3d", StringComparison.OrdinalIgnoreCase))
+                    if (segments.Length == 3 && segments[2].StartsWith("challenge_", StringComparison.OrdinalIgnoreCase) && segments[2].EndsWith(".unity3d", StringComparison.OrdinalIgnoreCase))
                     {
-                        byte[] bundle = Encoding.UTF8.GetBytes("UnityFS " + ChallengeId);
+                        byte[] bundle = Encoding.UTF8.GetBytes("UnityFS " + segments[2].Substring(0, segments[2].Length - ".unity3d".Length));
                         ReplyBytes(context, "application/octet-stream", bundle);
                     }
                     else
@@ -540,6 +540,7 @@ namespace GameServerStandIn
                 LastLogin = now,
             };
             // he joins the running challenge and tournament
+            player.EventSeconds = EventSeconds;
             player.ChallengeEnd = now.AddSeconds(EventSeconds);
             player.TournamentEnd = now.AddSeconds(EventSeconds);
             foreach (var powerup in NewPlayerPowerupSeconds)
@@ -760,9 +761,14 @@ namespace GameServerStandIn
             return Answer(player, false, new JObject { ["InvitedPlayer"] = found.SimplePlayer(found.Friends.Contains(player) ? "Friend" : "Random") });
         }
 
-        // the challenge the player is in (one at most): its id, time left, score and whether its prizes were claimed
-        private const string ChallengeId = "challenge_1";
+        // the challenge the player is in (one at most): its id, time left, score and whether its prizes were claimed; a
+        // claimed challenge is followed by the next, the generic ones and the raffles taking turns
         public const int ChallengePointsPerAttack = 10;
+
+        private static string ChallengeId(ServerPlayer player)
+        {
+            return "challenge_" + player.ChallengeNumber;
+        }
 
         private static long ChallengeSecondsLeft(ServerPlayer player)
         {
@@ -776,13 +782,16 @@ namespace GameServerStandIn
             {
                 challenges.Add(new JObject
                 {
-                    ["ChallengeId"] = ChallengeId,
-                    ["ChallengeName"] = "Spin Challenge",
+                    ["ChallengeId"] = ChallengeId(player),
+                    ["ChallengeName"] = player.ChallengeNumber % 2 == 0 ? "Raffle" : "Attack Challenge",
                     ["RemaningTimeInSec"] = ChallengeSecondsLeft(player),
                     ["PlayerScore"] = player.ChallengeScore,
-                    ["IsChallengeClaimed"] = player.ChallengeClaimed,
+                    ["IsChallengeClaimed"] = false,
                     ["ShowTimerBeforeChallengeEndedInSec"] = 3600,
-                    ["ChallengeDynamicData"] = new JObject { ["AssetBundleId"] = ChallengeId, ["AssetBundleVersion"] = 1 },
+                    ["ChallengeDynamicData"] = new JObject
+                    {
+                        ["AssetBundleId"] = ChallengeId(player), ["AssetBundleVersion"] = 1, ["ChallengeType"] = player.ChallengeNumber % 2 == 0 ? "Raffle" : "Generic",
+                    },
                 });
             }
             return Answer(player, false, new JObject { ["Challenges"] = challenges });
@@ -790,17 +799,17 @@ namespace GameServerStandIn
 
         private static JObject GetChallenge(ServerPlayer player, JObject request)
         {
-            if (!player.ChallengeEnd.HasValue || (string)request["ChallengeId"] != ChallengeId)
+            if (!player.ChallengeEnd.HasValue || (string)request["ChallengeId"] != ChallengeId(player))
             {
                 return Error(InvalidRequestCode);
             }
             return Answer(player, false, new JObject
             {
-                ["ChallengeId"] = ChallengeId,
+                ["ChallengeId"] = ChallengeId(player),
                 ["PlayerScore"] = player.ChallengeScore,
                 ["RemaningTimeInSec"] = ChallengeSecondsLeft(player),
                 ["ChallengePositionPrize"] = PrizeTiers(1),
-                ["GiftInformation"] = new JObject { ["EndedTournamentPrize"] = EndedPrize(player.ChallengeEnd, player.ChallengeClaimed, player.ChallengeScore, 1) },
+                ["GiftInformation"] = new JObject { ["EndedTournamentPrize"] = EndedPrize(player.ChallengeEnd, false, player.ChallengeScore, 1) },
             });
         }
 
@@ -856,13 +865,16 @@ namespace GameServerStandIn
             return true;
         }
 
-        private static JObject ClaimChallenge(ServerPlayer player, JObject request)
+        private JObject ClaimChallenge(ServerPlayer player, JObject request)
         {
-            if ((string)request["ChallengeId"] != ChallengeId || !CreditEndedPrize(player, player.ChallengeEnd, player.ChallengeClaimed, player.ChallengeScore, 1))
+            if ((string)request["ChallengeId"] != ChallengeId(player) || !CreditEndedPrize(player, player.ChallengeEnd, false, player.ChallengeScore, 1))
             {
                 return Error(InvalidRequestCode);
             }
-            player.ChallengeClaimed = true;
+            // the next challenge starts
+            player.ChallengeNumber++;
+            player.ChallengeScore = 0;
+            player.ChallengeEnd = DateTime.UtcNow.AddSeconds(player.EventSeconds);
             return Answer(player, true, new JObject());
         }
 
@@ -1127,7 +1139,7 @@ namespace GameServerStandIn
             // an attack earns points in the running challenge and tournament
             if (player.ChallengeEnd > DateTime.UtcNow)
             {
-                player.EarnChallengePoints(ChallengeId, ChallengePointsPerAttack, result == "Shield" ? "AttackShield" : "AttackDamage");
+                player.EarnChallengePoints(ChallengeId(player), ChallengePointsPerAttack, result == "Shield" ? "AttackShield" : "AttackDamage");
             }
             if (player.TournamentEnd > DateTime.UtcNow)
             {

@@ -57,10 +57,13 @@ namespace GameServerStandIn
         public long FriendsTimeStamp;
         public readonly List<JObject> FriendRequests = new List<JObject>();
 
-        // the challenge the player is in, if any
+        // the length of the events he takes part in
+        public int EventSeconds;
+
+        // the challenge the player is in (the how-manieth of his), if any
+        public int ChallengeNumber = 1;
         public DateTime? ChallengeEnd;
         public long ChallengeScore;
-        public bool ChallengeClaimed;
         // challenge points earned and not yet told: the next answer's player state carries them (TournamentsData)
         public readonly List<JObject> PendingChallengePoints = new List<JObject>();
 

@@ -122,7 +122,8 @@ namespace PirateKings.Tests
             {
                 using (var server = GameServer.Start())
                 {
-                    StartTests.LogInAsGuest(server);
+                    UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
+                    LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                     bool? watched = null;
                     JellyServiceLocator.GameplayEventBus.DoubleHitPowerupRvWatched += success => watched = success;
 
@@ -130,6 +131,13 @@ namespace PirateKings.Tests
                     Assert.True(Engine.RunUntil(() => watched != null, 60f));
                     Assert.True(watched.Value);
                     Assert.Contains("VideoBonusClaim", server.ReceivedCalls);
+
+                    // the next attack's gold is doubled by the server
+                    var target = new SimplePlayer { Name = "Blackbeard", SecretKey = server.AddPlayer("Blackbeard"), PlayerType = SimplePlayer.SimplePlayerType.Random, PirateAvatar = loggedIn.PlayerMetaData.PirateAvatar };
+                    AttackManager.Instance.StartAttackSequence(new SpinWheelResponse { RandomAttackTarget = target, RandomAttackIsland = loggedIn.Island, RevengeList = new SimplePlayer[0] }, false);
+                    Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget == target, 60f));
+                    AttackManager.Instance.AttackTarget(IslandItemType.Ships);
+                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Attack complete:    gained gold: 100000"), 60f));
                 }
             }
             finally
