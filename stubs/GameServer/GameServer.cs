@@ -112,7 +112,7 @@ namespace GameServerStandIn
         public string CloudAnalyticsAddress { get { return Address + "/CloudAnalytics"; } }
 
         /// <summary>Address of the challenges' asset bundles (ServersConfiguration.ChallengeBundlesAddress):
-        /// Address/ChallengeBundles/PLATFORM/BUNDLE.unity3d, for the challenge the server runs.</summary>
+        /// Address/ChallengeBundles/PLATFORM/BUNDLE.unity3d, for the challenges and the tournament the server runs.</summary>
         public string ChallengeBundlesAddress { get { return Address + "/ChallengeBundles/"; } }
 
         /// <summary>Address the SQS tracking events are posted to (login dynamic parameter SQSTrackingUrl).</summary>
@@ -332,7 +332,8 @@ namespace GameServerStandIn
 
                 if (function.Equals("ChallengeBundles", StringComparison.OrdinalIgnoreCase))
                 {
-                    if (segments.Length == 3 && segments[2].StartsWith("challenge_", StringComparison.OrdinalIgnoreCase) && segments[2].EndsWith(".unity3d", StringComparison.OrdinalIgnoreCase))
+                    if (segments.Length == 3 && (segments[2].StartsWith("challenge_", StringComparison.OrdinalIgnoreCase) || segments[2].StartsWith(TournamentId + ".", StringComparison.OrdinalIgnoreCase))
+                        && segments[2].EndsWith(".unity3d", StringComparison.OrdinalIgnoreCase))
                     {
                         byte[] bundle = Encoding.UTF8.GetBytes("UnityFS " + segments[2].Substring(0, segments[2].Length - ".unity3d".Length));
                         ReplyBytes(context, "application/octet-stream", bundle);

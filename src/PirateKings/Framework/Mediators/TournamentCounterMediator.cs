@@ -24,6 +24,9 @@ namespace PirateKings.Framework.Mediators
         public ICoroutineService CoroutineService { get; set; }
 
         [Inject]
+        public PirateKings.Game.Tournaments.ITournamentBundleLoader TournamentBundleLoader { get; set; }
+
+        [Inject]
         public ShowTournamentPopupSignal ShowTournamentPopupSignal { get; set; }
 
         [Inject]
@@ -57,6 +60,7 @@ namespace PirateKings.Framework.Mediators
                 return;
             }
 
+            TournamentBundleLoader.LoadTournamentAssets(tournament.AssetBundleId, tournament.AssetBundleVersion).Done(View.UpdateAssets);
             _remainingSeconds = tournament.RemainingSeconds;
             View.SetInitialState(tournament.CurrentPlayerScore);
             View.Show();

@@ -56,7 +56,8 @@ namespace PirateKings.Framework.Services
                         if (info == null || info.IsTournamentClaimed) continue;
                         var leaderboard = info.LeaderboardStatus;
                         _tournament = new Tournament(info.TournamentId, leaderboard != null ? leaderboard.LeaderboardId : null,
-                            leaderboard != null ? leaderboard.PlayerScore : 0, info.RemaningTimeInSec);
+                            leaderboard != null ? leaderboard.PlayerScore : 0, info.RemaningTimeInSec,
+                            info.TournamentDynamicData != null ? info.TournamentDynamicData.AssetBundleId : null, info.TournamentDynamicData != null ? info.TournamentDynamicData.AssetBundleVer : 0);
                         break;
                     }
                 }

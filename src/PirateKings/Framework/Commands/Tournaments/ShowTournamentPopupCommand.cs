@@ -2,13 +2,14 @@ using JellyTools;
 using PirateKings.Framework.DataTypes;
 using PirateKings.Framework.DataTypes.Tournaments;
 using PirateKings.Framework.Services;
+using PirateKings.Game.Tournaments;
 using strange.extensions.command.impl;
 
 namespace PirateKings.Framework.Commands.Tournaments
 {
     /// <summary>
-    /// Opens the tournament popup when the player has a running tournament (the tournaments service of the
-    /// gameplay context); fails otherwise.
+    /// Opens the tournament popup, dressed from the tournament's visual bundle, when the player has a running tournament
+    /// (the tournaments service of the gameplay context); fails otherwise.
     /// </summary>
     public class ShowTournamentPopupCommand : Command
     {
@@ -23,6 +24,9 @@ namespace PirateKings.Framework.Commands.Tournaments
         [Inject]
         public IPopupManager PopupManager { get; set; }
 
+        [Inject]
+        public ITournamentBundleLoader TournamentBundleLoader { get; set; }
+
         public override void Execute()
         {
             var tournamentsService = JellyServiceLocator.GameplayContext.GetInstance<ITournamentsService>();
@@ -33,7 +37,15 @@ namespace PirateKings.Framework.Commands.Tournaments
                 return;
             }
 
-            PopupManager.ShowPopup(PopupNamesType.Tournament, new TournamentPopupData(_trigger, null));
+            // the popup is dressed from the tournament's bundle (without one it shows undressed)
+            Retain();
+            tournamentsService.GetFirstTournament()
+                .Then(tournament => TournamentBundleLoader.LoadTournamentAssets(tournament.AssetBundleId, tournament.AssetBundleVersion))
+                .Done(visualData =>
+                {
+                    PopupManager.ShowPopup(PopupNamesType.Tournament, new TournamentPopupData(_trigger, visualData));
+                    Release();
+                }, e => Fail());
         }
     }
 }

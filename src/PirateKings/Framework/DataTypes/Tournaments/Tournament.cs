@@ -5,8 +5,10 @@ namespace PirateKings.Framework.DataTypes.Tournaments
     /// </summary>
     public class Tournament
     {
-        public Tournament(string tournamentId, string leaderboardId, long currentPlayerScore, long remainingSeconds)
+        public Tournament(string tournamentId, string leaderboardId, long currentPlayerScore, long remainingSeconds, string assetBundleId, int assetBundleVersion)
         {
+            AssetBundleId = assetBundleId;
+            AssetBundleVersion = assetBundleVersion;
             TournamentId = tournamentId;
             LeaderboardId = leaderboardId;
             CurrentPlayerScore = currentPlayerScore;
@@ -17,5 +19,7 @@ namespace PirateKings.Framework.DataTypes.Tournaments
         public string LeaderboardId { get; private set; }
         public long CurrentPlayerScore { get; private set; }
         public long RemainingSeconds { get; private set; }
+        public string AssetBundleId { get; private set; }
+        public int AssetBundleVersion { get; private set; }
     }
 }
