@@ -9,8 +9,9 @@ using strange.extensions.mediation.impl;
 namespace PirateKings.Framework.Mediators
 {
     /// <summary>
-    /// Picks what the HUD's event slot shows: the counter of the player's unclaimed challenge and the running
-    /// tournament's counter (each in its container), else the promo nav button. When a claimed event gives the slot back (ReturnCrmNavButtonSignal) the promo nav button returns.
+    /// Picks what the HUD's event slot shows: the counter of the player's unclaimed challenge (in its container), and the
+    /// running tournament's counter, else the promo nav button. When a claimed event gives the slot back (ReturnCrmNavButtonSignal) with no
+    /// tournament running, the promo nav button returns.
     /// </summary>
     public class PromoOrTournamentIconMediator : Mediator
     {
@@ -43,21 +44,20 @@ namespace PirateKings.Framework.Mediators
 
         private void OnChallengeInfo(Challenge challenge)
         {
-            bool hasChallenge = challenge != null && !challenge.IsClaimed;
-            if (hasChallenge)
+            if (challenge != null && !challenge.IsClaimed)
             {
                 View.SetInChallengeMode();
             }
-            TournamentsService.GetFirstTournament().Done(tournament => OnTournament(tournament, hasChallenge), OnEventInfoError);
+            TournamentsService.GetFirstTournament().Done(OnTournament, OnEventInfoError);
         }
 
-        private void OnTournament(Tournament tournament, bool hasChallenge)
+        private void OnTournament(Tournament tournament)
         {
             if (tournament != null)
             {
                 View.SetInTournamentsMode();
             }
-            else if (!hasChallenge)
+            else
             {
                 View.SetInPromoNavButtonMode();
             }
@@ -71,7 +71,11 @@ namespace PirateKings.Framework.Mediators
 
         private void OnReturnCrmNavButton()
         {
-            View.SetInPromoNavButtonModeAfterReturn(true);
+            // the tournament's counter keeps the slot while it runs
+            if (!TournamentsService.HasTournaments)
+            {
+                View.SetInPromoNavButtonModeAfterReturn(true);
+            }
         }
     }
 }
