@@ -122,8 +122,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Billing
         // an item that earns the three chests (its MgapType) opens them once it is paid
         private void StartMiniGameAfterPurchase()
         {
-            PremiumItem premiumItem = Shop.GetPremiumItemByInternalId(_sourceRequest.ProductInternalId);
-            if (premiumItem != null && premiumItem.MgapType == MgapType.MGAP_3chests)
+            if (Shop.GetPremiumItemByInternalId(_sourceRequest.ProductInternalId).MgapType == MgapType.MGAP_3chests)
             {
                 JellyServiceLocator.MiniGameManager.StartMiniGame(new StartMGAP3ChestsRequest());
             }
