@@ -35,7 +35,7 @@ namespace PirateKings.Game.Tournaments
 
         public string BuildUrl(string serverUrl, string bundleName, int bundleVersion)
         {
-            return string.Format("{0}{1}/{2}.unity3d", serverUrl, "android", bundleName);
+            return string.Format("{0}{1}/{2}.unity3d", serverUrl, UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer ? "ios" : "android", bundleName);
         }
 
         public void Dispose()
