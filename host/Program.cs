@@ -65,6 +65,8 @@ namespace PirateKings.Host
                 // the game server answers a login from an older game version with its error code (OldGameClient)
                 else if (args[i] == "--min-game-version" && i + 1 < args.Length) _minGameVersion = int.Parse(args[++i], CultureInfo.InvariantCulture);
                 // a development build (the game logs everything, not only errors)
+                else if (args[i] == "--videos") IronSource.HasVideo = true; // rewarded videos are there to watch (the ad service has them)
+                else if (args[i] == "--events" && i + 1 < args.Length) GameServer.DefaultEventSeconds = int.Parse(args[++i], CultureInfo.InvariantCulture); // the challenge and tournament last N seconds
                 else if (args[i] == "--development") ConfigurationSettings.Instance.Data.GetConfigurable<JellyTools.Configuration.BuiltIn.BuildConfiguration>().IsProduction = false;
                 else return false;
             }

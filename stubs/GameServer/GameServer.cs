@@ -68,6 +68,7 @@ namespace GameServerStandIn
                 ["ClaimChallenge"] = ClaimChallenge,
                 ["GetTournaments"] = GetTournaments,
                 ["ClaimTournament"] = ClaimTournament,
+                ["GetTournamentLeaderboard"] = GetTournamentLeaderboard,
                 ["OpenChest"] = OpenChest,
                 ["CompleteIsland"] = CompleteIsland,
                 ["AttackRandom"] = (p, r) => Attack(p, r, null),
@@ -113,7 +114,7 @@ namespace GameServerStandIn
         public string CloudAnalyticsAddress { get { return Address + "/CloudAnalytics"; } }
 
         /// <summary>Address of the challenges' asset bundles (ServersConfiguration.ChallengeBundlesAddress):
-        /// Address/ChallengeBundles/PLATFORM/BUNDLE.unity3d, for the challenge the server runs.</summary>
+        /// Address/ChallengeBundles/PLATFORM/BUNDLE.unity3d, for the challenges and the tournament the server runs.</summary>
         public string ChallengeBundlesAddress { get { return Address + "/ChallengeBundles/"; } }
 
         /// <summary>Address the SQS tracking events are posted to (login dynamic parameter SQSTrackingUrl).</summary>
@@ -153,20 +154,17 @@ namespace GameServerStandIn
         /// <summary>Seconds of each timed powerup (by its response field, e.g. "SpinBarCapPowerup") a new player starts with.</summary>
         public IDictionary<string, int> NewPlayerPowerupSeconds { get; } = new Dictionary<string, int>();
 
-        /// <summary>Seconds of the challenge a new player joins (0: no challenge is running).</summary>
-        public int NewPlayerChallengeSeconds { get; set; }
+        /// <summary>The length of the events (the challenge and the tournament) servers started from now on run (the host's --events).</summary>
+        public static int DefaultEventSeconds { get; set; } = 3 * 24 * 3600;
 
-        /// <summary>Seconds of a running tournament each new player is in (none when 0).</summary>
-        public int NewPlayerTournamentSeconds { get; set; }
+        /// <summary>The length of the running challenge and tournament a new player joins; each ends that long after he joins.</summary>
+        public int EventSeconds { get; set; } = DefaultEventSeconds;
 
         /// <summary>The out-of-spins funnel is on (a test's own call): the login turns it on and sends a spins package for each of its steps.</summary>
         public bool OutOfSpinsFunnelEnabled { get; set; }
 
         /// <summary>The segment type (e.g. "Attack", "Steal") spins stop on from now on (a test's own call); a random segment when null.</summary>
         public string NextSegmentType { get; set; }
-
-        /// <summary>Spins until the one offering the pick-until-fail game, the spin before it teasing it (a test's own call; none when 0).</summary>
-        public int PickUntilFailInSpins { get; set; }
 
         /// <summary>Adds a player who never logged in (another pirate for a test); returns his secret key.</summary>
         public string AddPlayer(string name)
@@ -360,9 +358,10 @@ namespace GameServerStandIn
 
                 if (function.Equals("ChallengeBundles", StringComparison.OrdinalIgnoreCase))
                 {
-                    if (segments.Length == 3 && segments[2].Equals(ChallengeId + ".unity3d", StringComparison.OrdinalIgnoreCase))
+                    if (segments.Length == 3 && (segments[2].StartsWith("challenge_", StringComparison.OrdinalIgnoreCase) || segments[2].StartsWith(TournamentId + ".", StringComparison.OrdinalIgnoreCase))
+                        && segments[2].EndsWith(".unity3d", StringComparison.OrdinalIgnoreCase))
                     {
-                        byte[] bundle = Encoding.UTF8.GetBytes("UnityFS " + ChallengeId);
+                        byte[] bundle = Encoding.UTF8.GetBytes("UnityFS " + segments[2].Substring(0, segments[2].Length - ".unity3d".Length));
                         ReplyBytes(context, "application/octet-stream", bundle);
                     }
                     else
@@ -586,14 +585,10 @@ namespace GameServerStandIn
                 NextSpinTick = now.AddSeconds(_newPlayerSecondsToSpinTick),
                 LastLogin = now,
             };
-            if (NewPlayerChallengeSeconds > 0)
-            {
-                player.ChallengeEnd = now.AddSeconds(NewPlayerChallengeSeconds);
-            }
-            if (NewPlayerTournamentSeconds > 0)
-            {
-                player.TournamentEnd = now.AddSeconds(NewPlayerTournamentSeconds);
-            }
+            // he joins the running challenge and tournament
+            player.EventSeconds = EventSeconds;
+            player.ChallengeEnd = now.AddSeconds(EventSeconds);
+            player.TournamentEnd = now.AddSeconds(EventSeconds);
             foreach (var powerup in NewPlayerPowerupSeconds)
             {
                 player.PowerupEnds[powerup.Key] = now.AddSeconds(powerup.Value);
@@ -632,6 +627,8 @@ namespace GameServerStandIn
             int daysSinceLastLogin = (int)(now - player.LastLogin).TotalDays;
             player.LastLogin = now;
             player.SessionNumber++;
+            // every third session of a player opens with the pick-until-fail game (the one offered before, if unplayed)
+            if (player.SessionNumber % 3 == 0 && player.PickUntilFail == null) player.PickUntilFail = NewPickUntilFail(player);
             player.SessionToken = NewId();
             player.RegenerateSpins(now, MaxSpins, SpinTickAmount, SpinTickSeconds);
 
@@ -817,9 +814,14 @@ namespace GameServerStandIn
             return Answer(player, false, new JObject { ["InvitedPlayer"] = found.SimplePlayer(found.Friends.Contains(player) ? "Friend" : "Random") });
         }
 
-        // the challenge the player is in (one at most): its id, time left, score and whether its prizes were claimed
-        private const string ChallengeId = "challenge_1";
+        // the challenge the player is in (one at most): its id, time left, score and whether its prizes were claimed; a
+        // claimed challenge is followed by the next, the generic ones and the raffles taking turns
         public const int ChallengePointsPerAttack = 10;
+
+        private static string ChallengeId(ServerPlayer player)
+        {
+            return "challenge_" + player.ChallengeNumber;
+        }
 
         private static long ChallengeSecondsLeft(ServerPlayer player)
         {
@@ -833,13 +835,16 @@ namespace GameServerStandIn
             {
                 challenges.Add(new JObject
                 {
-                    ["ChallengeId"] = ChallengeId,
-                    ["ChallengeName"] = "Spin Challenge",
+                    ["ChallengeId"] = ChallengeId(player),
+                    ["ChallengeName"] = player.ChallengeNumber % 2 == 0 ? "Raffle" : "Attack Challenge",
                     ["RemaningTimeInSec"] = ChallengeSecondsLeft(player),
                     ["PlayerScore"] = player.ChallengeScore,
-                    ["IsChallengeClaimed"] = player.ChallengeClaimed,
+                    ["IsChallengeClaimed"] = false,
                     ["ShowTimerBeforeChallengeEndedInSec"] = 3600,
-                    ["ChallengeDynamicData"] = new JObject { ["AssetBundleId"] = ChallengeId, ["AssetBundleVersion"] = 1 },
+                    ["ChallengeDynamicData"] = new JObject
+                    {
+                        ["AssetBundleId"] = ChallengeId(player), ["AssetBundleVersion"] = 1, ["ChallengeType"] = player.ChallengeNumber % 2 == 0 ? "Raffle" : "Generic",
+                    },
                 });
             }
             return Answer(player, false, new JObject { ["Challenges"] = challenges });
@@ -847,31 +852,87 @@ namespace GameServerStandIn
 
         private static JObject GetChallenge(ServerPlayer player, JObject request)
         {
-            if (!player.ChallengeEnd.HasValue || (string)request["ChallengeId"] != ChallengeId)
+            if (!player.ChallengeEnd.HasValue || (string)request["ChallengeId"] != ChallengeId(player))
             {
                 return Error(InvalidRequestCode);
             }
             return Answer(player, false, new JObject
             {
-                ["ChallengeId"] = ChallengeId,
+                ["ChallengeId"] = ChallengeId(player),
                 ["PlayerScore"] = player.ChallengeScore,
                 ["RemaningTimeInSec"] = ChallengeSecondsLeft(player),
-                ["ChallengePositionPrize"] = new JArray(),
-                ["GiftInformation"] = new JObject { ["EndedTournamentPrize"] = new JArray() },
+                ["ChallengePositionPrize"] = PrizeTiers(1),
+                ["GiftInformation"] = new JObject { ["EndedTournamentPrize"] = EndedPrize(player.ChallengeEnd, false, player.ChallengeScore, 1) },
             });
         }
 
-        private static JObject ClaimChallenge(ServerPlayer player, JObject request)
+        // the prize tiers of an event (the tournament's pay twice as much): the score each needs (taking part is enough for
+        // the first) and its gifts
+        private static readonly (string Name, long Score, long Cash, long Spins)[] Tiers =
         {
-            if (!player.ChallengeEnd.HasValue || player.ChallengeClaimed || (string)request["ChallengeId"] != ChallengeId)
+            ("Bronze", 0, 10000, 0), ("Silver", ChallengePointsPerAttack, 50000, 10), ("Gold", 5 * ChallengePointsPerAttack, 150000, 25),
+        };
+
+        private static JArray PrizeTiers(int factor)
+        {
+            var tiers = new JArray();
+            for (int i = Tiers.Length - 1; i >= 0; i--)
+            {
+                tiers.Add(new JObject
+                {
+                    ["Name"] = Tiers[i].Name,
+                    ["PositionOperator"] = "GreaterThanOrEqual",
+                    ["PositionOperatorValue1"] = Tiers[i].Score,
+                    ["GiftValuablesAmount"] = Gifts(Tiers[i].Cash * factor, Tiers[i].Spins * factor),
+                });
+            }
+            return tiers;
+        }
+
+        private static JArray Gifts(long cash, long spins)
+        {
+            var gifts = new JArray(new JObject { ["Valuable"] = "Cash", ["Amount"] = cash });
+            if (spins > 0) gifts.Add(new JObject { ["Valuable"] = "Spins", ["Amount"] = spins });
+            return gifts;
+        }
+
+        /// <summary>The gifts of the highest tier a score reached in an ended, unclaimed event (none otherwise).</summary>
+        private static JArray EndedPrize(DateTime? end, bool claimed, long score, int factor)
+        {
+            if (!end.HasValue || end > DateTime.UtcNow || claimed) return new JArray();
+            for (int i = Tiers.Length - 1; i >= 0; i--)
+            {
+                if (score >= Tiers[i].Score) return Gifts(Tiers[i].Cash * factor, Tiers[i].Spins * factor);
+            }
+            return new JArray();
+        }
+
+        /// <summary>Credits an ended event's prize; false when there is none to claim (still running or claimed).</summary>
+        private static bool CreditEndedPrize(ServerPlayer player, DateTime? end, bool claimed, long score, int factor)
+        {
+            if (!end.HasValue || end > DateTime.UtcNow || claimed) return false;
+            foreach (JObject gift in EndedPrize(end, false, score, factor))
+            {
+                if ((string)gift["Valuable"] == "Cash") player.Cash += (long)gift["Amount"]; else player.Spins += (int)gift["Amount"];
+            }
+            return true;
+        }
+
+        private JObject ClaimChallenge(ServerPlayer player, JObject request)
+        {
+            if ((string)request["ChallengeId"] != ChallengeId(player) || !CreditEndedPrize(player, player.ChallengeEnd, false, player.ChallengeScore, 1))
             {
                 return Error(InvalidRequestCode);
             }
-            player.ChallengeClaimed = true;
+            // the next challenge starts
+            player.ChallengeNumber++;
+            player.ChallengeScore = 0;
+            player.ChallengeEnd = DateTime.UtcNow.AddSeconds(player.EventSeconds);
             return Answer(player, true, new JObject());
         }
 
         public const string TournamentId = "tournament_1";
+        public const int TournamentPointsPerAttack = 10;
 
         private static JObject GetTournaments(ServerPlayer player, JObject request)
         {
@@ -892,9 +953,33 @@ namespace GameServerStandIn
             return Answer(player, false, new JObject { ["Tournaments"] = tournaments });
         }
 
+        /// <summary>The tournament's leaderboard: its players by score, its prize tiers and the player's prize once it ended.</summary>
+        private JObject GetTournamentLeaderboard(ServerPlayer player, JObject request)
+        {
+            if (!player.TournamentEnd.HasValue || (string)request["TournamentId"] != TournamentId)
+            {
+                return Error(InvalidRequestCode);
+            }
+            var ranked = _players.FindAll(p => p.TournamentEnd.HasValue);
+            ranked.Sort((a, b) => b.TournamentScore.CompareTo(a.TournamentScore));
+            var positions = new JArray();
+            foreach (ServerPlayer p in ranked)
+            {
+                positions.Add(new JObject { ["PlayerId"] = p.Key, ["PlayerName"] = p.Name, ["Score"] = p.TournamentScore, ["Avatar"] = p.PirateAvatar });
+            }
+            return Answer(player, false, new JObject
+            {
+                ["TournamentId"] = TournamentId,
+                ["PlayerScore"] = player.TournamentScore,
+                ["RemaningTimeInSec"] = Math.Max(0, (long)(player.TournamentEnd.Value - DateTime.UtcNow).TotalSeconds),
+                ["Leaderboard"] = new JObject { ["LeaderboardId"] = TournamentId + "_lb", ["Positions"] = positions, ["LeaderBoardPositionPrize"] = PrizeTiers(2) },
+                ["GiftInformation"] = new JObject { ["EndedTournamentPrize"] = EndedPrize(player.TournamentEnd, player.TournamentClaimed, player.TournamentScore, 2) },
+            });
+        }
+
         private static JObject ClaimTournament(ServerPlayer player, JObject request)
         {
-            if (!player.TournamentEnd.HasValue || player.TournamentClaimed || (string)request["TournamentId"] != TournamentId)
+            if ((string)request["TournamentId"] != TournamentId || !CreditEndedPrize(player, player.TournamentEnd, player.TournamentClaimed, player.TournamentScore, 2))
             {
                 return Error(InvalidRequestCode);
             }
@@ -915,7 +1000,7 @@ namespace GameServerStandIn
                 },
                 ["SpinBarCapPowerup"] = TimedPowerup(player, "SpinBarCapPowerup", "Spin Cap", "powerup_spincap", 1, "Cap", 2 * MaxSpins),
                 ["SpinsRegenerationPowerup"] = TimedPowerup(player, "SpinsRegenerationPowerup", "Spins Regeneration", "powerup_spinregen", 2, "SpinsToAdd", SpinTickAmount),
-                ["DoubleHitPowerup"] = TimedPowerup(player, "DoubleHitPowerup", "Double Hit", "powerup_doublehit", 3, "DoubleCashOnAttack", false),
+                ["DoubleHitPowerup"] = TimedPowerup(player, "DoubleHitPowerup", "Double Hit", "powerup_doublehit", 3, "DoubleCashOnAttack", player.DoubleHit),
             });
         }
 
@@ -1104,29 +1189,44 @@ namespace GameServerStandIn
                 });
             }
 
-            // an attack earns points in the running challenge
+            // an attack earns points in the running challenge and tournament
             if (player.ChallengeEnd > DateTime.UtcNow)
             {
-                player.EarnChallengePoints(ChallengeId, ChallengePointsPerAttack, result == "Shield" ? "AttackShield" : "AttackDamage");
+                player.EarnChallengePoints(ChallengeId(player), ChallengePointsPerAttack, result == "Shield" ? "AttackShield" : "AttackDamage");
+            }
+            if (player.TournamentEnd > DateTime.UtcNow)
+            {
+                player.TournamentScore += TournamentPointsPerAttack;
             }
             long gold = (result == "Shield" ? 10000L : 50000L) * player.IslandLevel;
-            player.Cash += gold;
+            // a double hit (won by a video) doubles this attack's gold, once
+            int multiplier = player.DoubleHit ? 2 : 1;
+            player.DoubleHit = false;
+            player.Cash += gold * multiplier;
             return Answer(player, true, new JObject
             {
                 ["GoldGained"] = gold,
                 ["Result"] = result,
                 ["PublicID"] = victim != null ? victim.Key : NewId(),
-                ["Multiplier"] = 1,
-                ["GoldGainedMultiplied"] = gold,
+                ["Multiplier"] = multiplier,
+                ["GoldGainedMultiplied"] = gold * multiplier,
             });
         }
 
         // the rewarded videos a player may claim a prize for
         private const int VideoBonuses = 5;
 
-        /// <summary>A watched video's wooden chest: cash for the island level, while the player has videos left.</summary>
+        private const int DoubleHitPlacement = 2;
+
+        /// <summary>A watched video's wooden chest (a double hit for the double hit's video): cash for the island level, while the player has videos left.</summary>
         private JObject VideoBonusClaim(ServerPlayer player, JObject request)
         {
+            // the double hit's video (placement DoubleHitPowerupRV) wins the double hit for the next attack
+            if ((int?)request["PlacementType"] == DoubleHitPlacement)
+            {
+                player.DoubleHit = true;
+                return Answer(player, true, new JObject { ["RemainingVideoBonuses"] = VideoBonuses - player.VideosWatched, ["PlacementType"] = request["PlacementType"] });
+            }
             if (player.VideosWatched >= VideoBonuses)
             {
                 return Error(InvalidRequestCode);
@@ -1401,11 +1501,16 @@ namespace GameServerStandIn
                 answer["RandomAttackIsland"] = target.Island();
                 answer["RevengeList"] = new JArray();
             }
-            if (PickUntilFailInSpins > 0 && --PickUntilFailInSpins <= 1)
+            // the pick-until-fail game: a spin past the player's first ten teases it by a chance of one in eight, the next offers it
+            if (player.PickUntilFailTeased)
             {
-                // the spin before the pick-until-fail game teases it
-                answer["MgpufData"] = PickUntilFailInSpins == 1 ? new JObject { ["IsTeaser"] = true }
-                    : new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail = NewPickUntilFail(player) };
+                player.PickUntilFailTeased = false;
+                answer["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail = NewPickUntilFail(player) };
+            }
+            else if (player.PickUntilFail == null && player.TotalSpins > 10 && _random.Next(8) == 0)
+            {
+                player.PickUntilFailTeased = true;
+                answer["MgpufData"] = new JObject { ["IsTeaser"] = true };
             }
             return Answer(player, true, answer);
         }

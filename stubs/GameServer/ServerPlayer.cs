@@ -36,6 +36,8 @@ namespace GameServerStandIn
         public int SlotSpinTokens = 3;
         // rewarded videos whose prize was claimed
         public int VideosWatched;
+        // a double hit won by a video: the next attack's gold is doubled
+        public bool DoubleHit;
         // news not yet sent to the player: the next answer carries them
         public readonly List<JObject> PendingNews = new List<JObject>();
         // the bet multiplier of the steal spin the player has yet to use (0: none)
@@ -55,10 +57,13 @@ namespace GameServerStandIn
         public long FriendsTimeStamp;
         public readonly List<JObject> FriendRequests = new List<JObject>();
 
-        // the challenge the player is in, if any
+        // the length of the events he takes part in
+        public int EventSeconds;
+
+        // the challenge the player is in (the how-manieth of his), if any
+        public int ChallengeNumber = 1;
         public DateTime? ChallengeEnd;
         public long ChallengeScore;
-        public bool ChallengeClaimed;
         // challenge points earned and not yet told: the next answer's player state carries them (TournamentsData)
         public readonly List<JObject> PendingChallengePoints = new List<JObject>();
 
@@ -73,6 +78,8 @@ namespace GameServerStandIn
         // mini games: the pick-until-fail game offered and not yet claimed ({ Multiplier, Picks, Remaining, PrizeAmount,
         // MultipliedPrizeAmount }, null if none) and the state of the 3-chests gift a purchase earns (None, UnClaimed, Claimed)
         public JObject PickUntilFail;
+        // the last spin teased the pick-until-fail game: the next one offers it
+        public bool PickUntilFailTeased;
         public string MgapStatus = "None";
         // the store's one-time special offer was bought (it is no longer offered)
         public bool BoughtSpecialOffer;

@@ -169,18 +169,11 @@ namespace PirateKings.Tests
         }
     
 
-        /// <summary>The player (past the tutorial) leaves the game for longer than the scene's reconnect pause and comes
-        /// back to it: the game logs him in again. (The game times the pause on the wall clock, which a test doesn't wait
-        /// out: the pause counts as long enough.)</summary>
-        private static void LogInAgain()
+        /// <summary>The player (past the tutorial) leaves the game for a while and comes back: the game logs him in again.</summary>
+        private static void LogInAgain(GameServer server)
         {
             PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
-            Object.FindObjectOfType<GameManager>().MinPauseMinutesReconnect = 0f;
-            bool loggedIn = false;
-            JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => loggedIn = true;
-            Program.Handle("pause");
-            Program.Handle("resume");
-            Assert.True(Engine.RunUntil(() => loggedIn, 120f));
+            PowerupsChallengesTournamentsTests.ComeBackLater(server, 0);
         }
 
         private static System.Collections.Generic.List<string> Log()
@@ -197,7 +190,7 @@ namespace PirateKings.Tests
             {
                 LogIn(server);
                 Assert.Null(Object.FindObjectOfType<PromoPopupView>());
-                LogInAgain();
+                LogInAgain(server);
                 var log = Log();
 
                 Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PromoPopupView>() != null, 30f));
@@ -213,7 +206,7 @@ namespace PirateKings.Tests
             using (var server = GameServer.Start())
             {
                 LogIn(server);
-                LogInAgain();
+                LogInAgain(server);
                 int started = 0;
                 ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).BillingManager.ProductProgressUpdatedEvent += args => started += args.ProgressState == PurchaseProgressStateType.PurchaseStart ? 1 : 0;
                 Program.Handle("click PromoCloseButton");
@@ -230,7 +223,7 @@ namespace PirateKings.Tests
             using (var server = GameServer.Start())
             {
                 LogIn(server);
-                LogInAgain();
+                LogInAgain(server);
                 var purchases = new System.Collections.Generic.List<string>();
                 ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).BillingManager.ProductProgressUpdatedEvent += args => purchases.Add(args.ProgressState + " " + args.TransactionProduct.ProductId);
                 Program.Handle("click PromoCloseButton");
@@ -248,11 +241,9 @@ namespace PirateKings.Tests
             {
                 server.PromoCampaigns[0]["ContentImageURL"] = server.Address + "/PromoImages/missing.png";
                 LogIn(server);
-                bool failed = false;
-                LogInAgain();
-                JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.Popups.FailedToLoadPromoPopup>().AddListener(popup => failed = true);
+                LogInAgain(server);
 
-                Assert.True(Engine.RunUntil(() => failed, 30f));
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Recived Promo popup: Content is null"), 30f));
                 Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PromoPopupView>() != null, 30f));
                 Assert.Equal(global::Assets.Scripts.Web_Service.ServerObjects.PromotionalPopupType.InAppPurchase, JellyServiceLocator.PromoService.SourceDataPopupB.PromotionalPopupType);
             }
@@ -299,7 +290,7 @@ namespace PirateKings.Tests
                     server.PromoCampaigns.Remove(bundle);
                     server.PromoCampaigns.Insert(0, bundle);
                     LogIn(server);
-                    LogInAgain();
+                    LogInAgain(server);
                     long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
                     Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PromoPopupView>() != null, 30f));
                     Program.Handle("wait 2");

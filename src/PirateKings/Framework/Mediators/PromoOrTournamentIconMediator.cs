@@ -9,8 +9,9 @@ using strange.extensions.mediation.impl;
 namespace PirateKings.Framework.Mediators
 {
     /// <summary>
-    /// Picks what the HUD's event slot shows: the counter of the player's unclaimed challenge, else the running
-    /// tournament's counter, else the promo nav button. When a claimed event gives the slot back (ReturnCrmNavButtonSignal) the promo nav button returns.
+    /// Picks what the HUD's event slot shows: the counter of the player's unclaimed challenge (in its container), and the
+    /// running tournament's counter, else the promo nav button. When a claimed event gives the slot back (ReturnCrmNavButtonSignal) with no
+    /// tournament running, the promo nav button returns.
     /// </summary>
     public class PromoOrTournamentIconMediator : Mediator
     {
@@ -47,10 +48,7 @@ namespace PirateKings.Framework.Mediators
             {
                 View.SetInChallengeMode();
             }
-            else
-            {
-                TournamentsService.GetFirstTournament().Done(OnTournament, OnEventInfoError);
-            }
+            TournamentsService.GetFirstTournament().Done(OnTournament, OnEventInfoError);
         }
 
         private void OnTournament(Tournament tournament)
@@ -73,7 +71,11 @@ namespace PirateKings.Framework.Mediators
 
         private void OnReturnCrmNavButton()
         {
-            View.SetInPromoNavButtonModeAfterReturn(true);
+            // the tournament's counter keeps the slot while it runs
+            if (!TournamentsService.HasTournaments)
+            {
+                View.SetInPromoNavButtonModeAfterReturn(true);
+            }
         }
     }
 }

@@ -24,6 +24,9 @@ namespace PirateKings.Framework.Mediators
         public ICoroutineService CoroutineService { get; set; }
 
         [Inject]
+        public PirateKings.Game.Tournaments.ITournamentBundleLoader TournamentBundleLoader { get; set; }
+
+        [Inject]
         public ShowTournamentPopupSignal ShowTournamentPopupSignal { get; set; }
 
         [Inject]
@@ -36,14 +39,14 @@ namespace PirateKings.Framework.Mediators
             base.OnRegister();
 
             View.Click += OnViewClick;
-            ReturnCrmNavButtonSignal.AddListener(DestroyCounter);
+            ReturnCrmNavButtonSignal.AddListener(OnEventClaimed);
             TournamentsService.GetFirstTournament().Done(OnTournament, OnTournamentError);
         }
 
         public override void OnRemove()
         {
             View.Click -= OnViewClick;
-            ReturnCrmNavButtonSignal.RemoveListener(DestroyCounter);
+            ReturnCrmNavButtonSignal.RemoveListener(OnEventClaimed);
             CoroutineService.EachSecond -= OnEachSecond;
 
             base.OnRemove();
@@ -57,6 +60,7 @@ namespace PirateKings.Framework.Mediators
                 return;
             }
 
+            TournamentBundleLoader.LoadTournamentAssets(tournament.AssetBundleId, tournament.AssetBundleVersion).Done(View.UpdateAssets);
             _remainingSeconds = tournament.RemainingSeconds;
             View.SetInitialState(tournament.CurrentPlayerScore);
             View.Show();
@@ -68,6 +72,15 @@ namespace PirateKings.Framework.Mediators
         {
             Debugger.Log("TournamentCounterMediator: no tournament: " + e.Message, Debugger.LogLevelType.Error);
             DestroyCounter();
+        }
+
+        // a claimed event gave the slot back: the counter goes once its tournament was claimed (not a challenge)
+        private void OnEventClaimed()
+        {
+            if (!TournamentsService.HasTournaments)
+            {
+                DestroyCounter();
+            }
         }
 
         private void DestroyCounter()

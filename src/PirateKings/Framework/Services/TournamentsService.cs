@@ -1,4 +1,5 @@
 using System;
+using PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses;
 using PirateKings.Framework.DataTypes.Tournaments;
 using RSG;
 using Web_Service.ServerObjects.DataObjects;
@@ -55,12 +56,34 @@ namespace PirateKings.Framework.Services
                         if (info == null || info.IsTournamentClaimed) continue;
                         var leaderboard = info.LeaderboardStatus;
                         _tournament = new Tournament(info.TournamentId, leaderboard != null ? leaderboard.LeaderboardId : null,
-                            leaderboard != null ? leaderboard.PlayerScore : 0, info.RemaningTimeInSec);
+                            leaderboard != null ? leaderboard.PlayerScore : 0, info.RemaningTimeInSec,
+                            info.TournamentDynamicData != null ? info.TournamentDynamicData.AssetBundleId : null, info.TournamentDynamicData != null ? info.TournamentDynamicData.AssetBundleVer : 0);
                         break;
                     }
                 }
                 IsInitialized = true;
                 promise.Resolve(_tournament);
+            });
+            return promise;
+        }
+
+        /// <summary>The running tournament's leaderboard, its prize tiers and the player's prize once it ended.</summary>
+        public IPromise<GetTournamentLeaderboardResponse> GetLeaderboard()
+        {
+            if (!HasTournaments)
+            {
+                return Promise<GetTournamentLeaderboardResponse>.Rejected(new Exception("No tournament"));
+            }
+
+            var promise = new Promise<GetTournamentLeaderboardResponse>();
+            CkmClient.GetTournamentLeaderboard(_tournament.TournamentId, response =>
+            {
+                if (response == null || !response.IsValid)
+                {
+                    promise.Reject(new Exception("Invalid GetTournamentLeaderboard response"));
+                    return;
+                }
+                promise.Resolve(response);
             });
             return promise;
         }
