@@ -69,9 +69,9 @@ namespace GameServerStandIn
                 ["ClaimTournament"] = ClaimTournament,
                 ["OpenChest"] = OpenChest,
                 ["CompleteIsland"] = CompleteIsland,
-                ["AttackRandom"] = (p, r) => Attack(p, r, null),
-                ["AttackFriend"] = (p, r) => Attack(p, r, Find((string)r["PlayerId"])),
-                ["AttackRevenge"] = (p, r) => Attack(p, r, null),
+                ["AttackRandom"] = (p, r) => AttackSpin(p, r, p.AttackTarget),
+                ["AttackFriend"] = (p, r) => AttackSpin(p, r, Find((string)r["PlayerId"])),
+                ["AttackRevenge"] = (p, r) => AttackSpin(p, r, Revenge(p, (int?)r["RevengeIndex"] ?? -1)),
                 ["ClaimMiniGamePickUntilFail"] = ClaimMiniGamePickUntilFail,
                 ["GetAndClaimMiniGameAfterPurchase"] = GetAndClaimMiniGameAfterPurchase,
                 ["Purchase"] = (p, r) => Purchase(p, r, (string)r["ReceiptData"]),
@@ -203,6 +203,12 @@ namespace GameServerStandIn
         public long CashOf(string key)
         {
             lock (_lock) { return Find(key).Cash; }
+        }
+
+        /// <summary>A player's island as the server keeps it (each item's level and damage).</summary>
+        public JObject IslandOf(string key)
+        {
+            lock (_lock) { return Find(key).Island(); }
         }
 
         /// <summary>Builds every item of the player's island to the top level, as buying them all does (a test's own call).</summary>
@@ -1042,6 +1048,8 @@ namespace GameServerStandIn
             }
             if (victim != null)
             {
+                victim.RevengeList.Remove(player);
+                victim.RevengeList.Insert(0, player);
                 // another's attack leaves the victim's cache index: his client stays in sync and reads it in his news
                 victim.PendingNews.Add(new JObject
                 {
@@ -1067,6 +1075,22 @@ namespace GameServerStandIn
                 ["Multiplier"] = 1,
                 ["GoldGainedMultiplied"] = gold,
             });
+        }
+
+        /// <summary>The player's attack spin spent on a pirate (the wheel's pick, a friend or one to take revenge on).</summary>
+        private JObject AttackSpin(ServerPlayer player, JObject request, ServerPlayer victim)
+        {
+            if (player.AttackTarget == null || victim == null)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.AttackTarget = null;
+            return Attack(player, request, victim);
+        }
+
+        private static ServerPlayer Revenge(ServerPlayer player, int index)
+        {
+            return index >= 0 && index < player.RevengeList.Count ? player.RevengeList[index] : null;
         }
 
         // the rewarded videos a player may claim a prize for
@@ -1257,9 +1281,10 @@ namespace GameServerStandIn
                 // a random pirate to attack, another player (a new one when the player is alone)
                 var others = OtherPlayers(player, 1);
                 ServerPlayer target = others[_random.Next(others.Count)];
+                player.AttackTarget = target;
                 answer["RandomAttackTarget"] = target.SimplePlayer("Random");
                 answer["RandomAttackIsland"] = target.Island();
-                answer["RevengeList"] = new JArray();
+                answer["RevengeList"] = new JArray(player.RevengeList.ConvertAll(p => p.SimplePlayer("Revenge")));
             }
             if (PickUntilFailInSpins > 0 && --PickUntilFailInSpins <= 1)
             {

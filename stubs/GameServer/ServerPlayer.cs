@@ -40,6 +40,10 @@ namespace GameServerStandIn
         public readonly List<JObject> PendingNews = new List<JObject>();
         // the bet multiplier of the steal spin the player has yet to use (0: none)
         public int StealMultiplier;
+        // the attack spin the player has yet to use: the pirate the wheel picked (null: none), and those who attacked the
+        // player, whom he may take revenge on (the latest first)
+        public ServerPlayer AttackTarget;
+        public readonly List<ServerPlayer> RevengeList = new List<ServerPlayer>();
 
         // island: level and its five items (Animal, Artifact, Building, Nature, Ship)
         public int IslandLevel = 1;

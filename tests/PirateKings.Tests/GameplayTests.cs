@@ -179,25 +179,25 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void AnAttackSpinLetsThePlayerFireAtAnIslandItemAndGainGold()
+        public void AnAttackSpinLetsThePlayerFireAtAnIslandItemFromItsButtonAndDamageIt()
         {
             using (var server = GameServer.Start())
             {
                 string target = server.AddPlayer("Blackbeard");
                 LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                long cash = loggedIn.PlayerState.Cash;
 
-                // the wheel stops on the attack: a random pirate and his island
+                // the wheel stops on the attack: the pirate the server picked and his island
                 server.NextSegmentType = "Attack";
-                ((ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton).OnTouch();
+                Program.Handle("click PirateKingsButton");
                 Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget != null, 60f));
                 Assert.Equal(target, AttackManager.Instance.CurrentTarget.SecretKey);
 
                 // the player taps the ship on the target's island
-                AttackManager.Instance.AttackTarget(IslandItemType.Ships);
-                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("AttackRandom"), 60f));
-                Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash, 60f));
-                Engine.RunUntil(() => false, 30f);
+                Program.Handle("click ShipsTargetButton");
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > loggedIn.PlayerState.Cash, 60f));
+                Assert.Contains("AttackRandom", server.ReceivedCalls);
+                Assert.True((bool)server.IslandOf(target)["Ship"]["IsDamaged"]);
+                Program.Handle("wait 30");
                 Assert.Contains("Attack complete:    gained gold: ", JellyServiceLocator.TraceLogManager.GetLog());
             }
         }
