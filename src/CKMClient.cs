@@ -51,6 +51,8 @@ public class CKMClient : IDisposable
     private const string CLAIM_TOURNAMENT = "ClaimTournament";
     private const string OPEN_CHEST = "OpenChest";
     private const string COMPLETE_ISLAND = "CompleteIsland";
+    private const string BUILD_ITEM = "BuildItem";
+    private const string REPAIR_ITEM = "RepairItem";
     private const string ATTACK_RANDOM = "AttackRandom";
     private const string ATTACK_FRIEND = "AttackFriend";
     private const string ATTACK_REVENGE = "AttackRevenge";
@@ -305,6 +307,14 @@ public class CKMClient : IDisposable
         var promise = new Promise<FinishIslandResponse>();
         Call<FinishIslandResponse>(COMPLETE_ISLAND, new FriendsListRequest(_secretKey, _sessionToken, _businessToken, friendsFbIds), promise.Resolve);
         return promise;
+    }
+
+    /// <summary>
+    /// Builds the island item's next level (or repairs it when damaged): the server charges its price or answers NotEnoughCash.
+    /// </summary>
+    public void BuildItem(IslandItemType item, bool repair, Action<BuildResponse> callback)
+    {
+        Call(repair ? REPAIR_ITEM : BUILD_ITEM, new IslandItemRequest(_secretKey, _sessionToken, _businessToken, item.ToString()), callback);
     }
 
     public void AttackRandom(IslandItemType item, Action<AttackResponse> callback)

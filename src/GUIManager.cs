@@ -198,6 +198,18 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
         }
     }
 
+    // Button handler: the island button sails to the player's island
+    public void OnIslandNavButtonClick()
+    {
+        StartCoroutine(TransitionManager.Instance.TransitionTo(TransitionManager.TransitionState.MyIslandView));
+    }
+
+    // Button handler: the wheel button sails back to the wheel
+    public void OnWheelNavButtonClick()
+    {
+        StartCoroutine(TransitionManager.Instance.TransitionTo(TransitionManager.TransitionState.Wheel));
+    }
+
     public void HideNavigationButtons()
     {
         WheelNavButton.SetActive(false);

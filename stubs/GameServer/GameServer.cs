@@ -69,6 +69,8 @@ namespace GameServerStandIn
                 ["ClaimTournament"] = ClaimTournament,
                 ["OpenChest"] = OpenChest,
                 ["CompleteIsland"] = CompleteIsland,
+                ["BuildItem"] = (p, r) => BuildItem(p, r, false),
+                ["RepairItem"] = (p, r) => BuildItem(p, r, true),
                 ["AttackRandom"] = (p, r) => AttackSpin(p, r, p.AttackTarget),
                 ["AttackFriend"] = (p, r) => AttackSpin(p, r, Find((string)r["PlayerId"])),
                 ["AttackRevenge"] = (p, r) => AttackSpin(p, r, Revenge(p, (int?)r["RevengeIndex"] ?? -1)),
@@ -211,13 +213,14 @@ namespace GameServerStandIn
             lock (_lock) { return Find(key).Island(); }
         }
 
-        /// <summary>Builds every item of the player's island to the top level, as buying them all does (a test's own call).</summary>
+        /// <summary>Builds every item of the player's island to the top level but the animal's last, as buying them does (a test's own call).</summary>
         public void BuildIsland(string key)
         {
             lock (_lock)
             {
                 ServerPlayer player = Find(key);
                 for (int i = 0; i < player.ItemLevels.Length; i++) player.ItemLevels[i] = ServerPlayer.ItemMaxLevel;
+                player.ItemLevels[0]--;
             }
         }
 
@@ -615,11 +618,7 @@ namespace GameServerStandIn
                 ["OutOfSpinsFunnelData"] = OutOfSpinsFunnelEnabled ? new JArray(new JObject { ["PremiumItemID"] = "spins_250" }, new JObject { ["PremiumItemID"] = "spins_100" }) : null,
                 ["DynamicParameters"] = new JArray(new JObject { ["Name"] = "ExpirationDelay", ["Value"] = "12960000" },
                                                    new JObject { ["Name"] = "SQSTrackingUrl", ["Value"] = SQSTrackingAddress }),
-                ["IslandShopPrice"] = new JObject
-                {
-                    ["BasePrices"] = new JArray(5000L * player.IslandLevel, 6000L * player.IslandLevel, 7000L * player.IslandLevel, 8000L * player.IslandLevel, 9000L * player.IslandLevel),
-                    ["PriceSteps"] = new JArray(1.5f, 1.5f, 1.5f, 1.5f, 1.5f),
-                },
+                ["IslandShopPrice"] = ShopPrices(player.IslandLevel),
                 ["BetWheelsData"] = BetWheels(player.IslandLevel),
                 ["RepairItemPriceModifier"] = 0.5f,
                 ["OutOfSpinsPremiumPackage"] = SpinsPackage(),
@@ -993,6 +992,47 @@ namespace GameServerStandIn
             return Answer(player, true, new JObject { ["WonAmount"] = wonAmount });
         }
 
+        /// <summary>The island shop's prices of an island level: each item's first level, each next level costing 1.5 times more.</summary>
+        private static JObject ShopPrices(int level)
+        {
+            var prices = new JArray();
+            for (int item = 0; item < ServerPlayer.ItemNames.Length; item++) prices.Add(ItemBasePrice(level, item));
+            return new JObject { ["BasePrices"] = prices, ["PriceSteps"] = new JArray(1.5f, 1.5f, 1.5f, 1.5f, 1.5f) };
+        }
+
+        private static long ItemBasePrice(int level, int item)
+        {
+            return (1000L + 250L * item) * level;
+        }
+
+        /// <summary>The price of an item's next level on the player's island (a repair: half its last level's).</summary>
+        private static long ItemPrice(ServerPlayer player, int item, bool repair)
+        {
+            double price = ItemBasePrice(player.IslandLevel, item) * Math.Pow(1.5, repair ? player.ItemLevels[item] - 1 : player.ItemLevels[item]);
+            return (long)(repair ? price * 0.5 : price);
+        }
+
+        /// <summary>Builds an island item's next level or repairs it, for its price, when the player has the cash.</summary>
+        private JObject BuildItem(ServerPlayer player, JObject request, bool repair)
+        {
+            int item = ServerPlayer.ItemIndex((string)request["ItemType"]);
+            if (item < 0 || repair != player.ItemDamaged[item] || (!repair && player.ItemLevels[item] >= ServerPlayer.ItemMaxLevel))
+            {
+                return Error(InvalidRequestCode);
+            }
+            long price = ItemPrice(player, item, repair);
+            if (player.Cash < price)
+            {
+                var refused = Answer(player, false, new JObject());
+                refused["ErrorCode"] = "NotEnoughCash";
+                return refused;
+            }
+            player.Cash -= price;
+            if (repair) player.ItemDamaged[item] = false;
+            else player.ItemLevels[item]++;
+            return Answer(player, true, new JObject { ["CashSpent"] = price });
+        }
+
         private JObject CompleteIsland(ServerPlayer player, JObject request)
         {
             if (!player.IsIslandComplete)
@@ -1008,14 +1048,9 @@ namespace GameServerStandIn
             }
             player.RankPoints += 10;
 
-            long level = player.IslandLevel;
             return Answer(player, true, new JObject
             {
-                ["NewIslandShopPrice"] = new JObject
-                {
-                    ["BasePrices"] = new JArray(5000L * level, 6000L * level, 7000L * level, 8000L * level, 9000L * level),
-                    ["PriceSteps"] = new JArray(1.5f, 1.5f, 1.5f, 1.5f, 1.5f),
-                },
+                ["NewIslandShopPrice"] = ShopPrices(player.IslandLevel),
                 ["BetWheelsData"] = BetWheels(player.IslandLevel),
                 ["RepairItemPriceModifier"] = 0.5f,
             });

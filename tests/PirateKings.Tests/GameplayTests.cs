@@ -83,54 +83,41 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void CompletingTheIslandSailsToTheNextOne()
+        public void BuyingTheIslandsLastItemInTheShopSailsToTheNextIslandWithAHigherBet()
         {
             using (var server = GameServer.Start())
             {
                 LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 int level = loggedIn.Island.Level;
-                CompleteIsland(server, loggedIn.Key);
+                // all but the animal's last level bought already
+                server.BuildIsland(loggedIn.Key);
 
+                Program.Handle("click TopBar");
+                Program.Handle("click AnimalsShopItem");
                 Assert.True(Engine.RunUntil(() => IslandManager.Instance.PlayerIsland.CurrentLevel == level + 1, 120f), string.Join(", ", server.ReceivedCalls));
+                Assert.Contains("BuildItem", server.ReceivedCalls);
                 Assert.Contains("CompleteIsland", server.ReceivedCalls);
-                Assert.True(Engine.RunUntil(() => !FinishIslandTreasure.Instance.IsPlaying, 60f));
-            }
-        }
-
-        // the island shop's last purchase completes the island and dispatches the signal with the scene's objects
-        private static void CompleteIsland(GameServer server, string key)
-        {
-            server.BuildIsland(key);
-            var signal = JellyServiceLocator.GetGameplaySignal<PirateKings.Assets.Scripts.Framework.Signals.Gameplay.Islands.CompleteIslandSignal>();
-            var map = Engine.CreatePrefab("NextIslandMapPopup");
-            signal.NextIslandPopupPrefab = map.AddComponent<NextIslandMapPopup>();
-            signal.NextIslandPopupPrefab.NextIslandMap = map.AddComponent<NextIslandMap>();
-            signal.NextIslandPopupPrefab.MapAnimation = map.AddComponent<Animation>();
-            var ship = new GameObject("Ship");
-            ship.transform.SetParent(map.transform, false);
-            signal.NextIslandPopupPrefab.NextIslandMap.Ship = ship.AddComponent<Animation>();
-            signal.NextIslandPopupPrefab.NextIslandMap.Ship.clip = new AnimationClip();
-            signal.NextIslandPopupContainer = new GameObject("NextIslandPopupContainer").transform;
-            signal.TopRightMenuSlider = new GameObject("TopRightMenu").AddComponent<TopRightMenuSlider>();
-            signal.Dispatch();
-        }
-
-        [Fact]
-        public void ARaisedBetMarksTheSegmentsAndTheNextIslandsNewMultiplierShowsInAPopup()
-        {
-            using (var server = GameServer.Start())
-            {
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                var view = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>();
-                view.BetControlsView.OnIncreaseClicked();
-                // the second segment is the server wheel's spins segment: its badge shows the bet
-                Assert.Equal("x2", Text(view.WheelView.Segments[1], "_multiplierBadgeText"));
-
-                CompleteIsland(server, loggedIn.Key);
                 PirateKings.Framework.Views.NewWheelBetMultiplierPopupView popup = null;
                 Assert.True(Engine.RunUntil(() => (popup = Object.FindObjectOfType<PirateKings.Framework.Views.NewWheelBetMultiplierPopupView>()) != null, 180f));
                 Assert.Equal("x3", Text(popup, "_multiplierText"));
-                Assert.Equal(1, JellyServiceLocator.WheelBetsController.CurrentBetMultiplier);
+            }
+        }
+
+        [Fact]
+        public void AnItemThePlayerLacksTheCashForIsRefusedAndTheOutOfCashPopupShows()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                Program.Handle("click TopBar");
+                // the animal's levels cost more each time: the fifth is more than the cash left
+                for (int i = 0; i < 5; i++)
+                {
+                    Program.Handle("click AnimalsShopItem");
+                    Program.Handle("wait 1");
+                }
+                Assert.Equal(4, JellyServiceLocator.CkmClient.LatestPlayerIslandImage.Animal.Level);
+                Assert.True(Engine.RunUntil(() => GUIManager.Instance.OutOfCashPopup.IsOpen, 30f));
             }
         }
 

@@ -4,12 +4,12 @@ namespace PirateKings.Assets.Scripts.GUI.IslandShop
 {
     /// <summary>
     /// One item of the island shop: the island item type it builds and its state (built to the top, the next to build,
-    /// locked, damaged).
+    /// locked, damaged); tapping it buys it.
     /// </summary>
     public class IslandShopItem : MonoBehaviour
     {
         // An island item is built up in five levels
-        private const int MAX_ITEM_LEVEL = 5;
+        public const int MaxItemLevel = 5;
 
         public IslandItemType IslandItemType;
 
@@ -23,6 +23,12 @@ namespace PirateKings.Assets.Scripts.GUI.IslandShop
         }
 
         public IslandItem Item { get; private set; }
+
+        // Button handler: buys the item (its next level, or its repair)
+        public void OnClick()
+        {
+            GetComponentInParent<IslandShop>().BuyItem(this);
+        }
 
         public void SetItem(IslandItem item)
         {
@@ -38,7 +44,7 @@ namespace PirateKings.Assets.Scripts.GUI.IslandShop
         {
             if (item == null) return IslandShopItemState.Locked;
             if (item.IsDamaged) return IslandShopItemState.Damaged;
-            return item.Level >= MAX_ITEM_LEVEL ? IslandShopItemState.Owned : IslandShopItemState.Current;
+            return item.Level >= MaxItemLevel ? IslandShopItemState.Owned : IslandShopItemState.Current;
         }
     }
 }
