@@ -50,6 +50,7 @@ public class CKMClient : IDisposable
     private const string GET_TOURNAMENTS = "GetTournaments";
     private const string CLAIM_TOURNAMENT = "ClaimTournament";
     private const string OPEN_CHEST = "OpenChest";
+    private const string SLOT_SPIN = "SlotSpin";
     private const string COMPLETE_ISLAND = "CompleteIsland";
     private const string BUILD_ITEM = "BuildItem";
     private const string REPAIR_ITEM = "RepairItem";
@@ -300,6 +301,15 @@ public class CKMClient : IDisposable
     public void OpenChest(Action<OpenChestResponse> callback)
     {
         Call(OPEN_CHEST, new BasePlayerRequest(_secretKey, _sessionToken, _businessToken), callback);
+    }
+
+    /// <summary>
+    /// Spends a slot coin on a pull of the slot machine's lever: the server pays the win and counts the free slot spins
+    /// towards the treasure chest.
+    /// </summary>
+    public void SlotSpin(Action<SlotSpinResponse> callback)
+    {
+        Call(SLOT_SPIN, new SlotSpinRequest(_secretKey, _sessionToken, _businessToken, default(SlotMachineResultType), false), callback);
     }
 
     public IPromise<FinishIslandResponse> CompleteIslandRequest(string[] friendsFbIds)

@@ -204,6 +204,12 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
         StartCoroutine(TransitionManager.Instance.TransitionTo(TransitionManager.TransitionState.MyIslandView));
     }
 
+    // Button handler: the slot button turns to the slot machine
+    public void OnSlotNavButtonClick()
+    {
+        StartCoroutine(TransitionManager.Instance.TransitionTo(TransitionManager.TransitionState.SlotMachine));
+    }
+
     // Button handler: the wheel button sails back to the wheel
     public void OnWheelNavButtonClick()
     {
@@ -253,6 +259,7 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
 
     public void ShowTreasureChestPopup()
     {
+        Debugger.Log("GUIManager: the treasure chest is locked, " + TreasureChest.Instance.Lock.DaysLeft + " days left");
         StartCoroutine(TreasureChestPopup.Show(false, 3f));
     }
 

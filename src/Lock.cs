@@ -56,7 +56,7 @@ public class Lock : MonoBehaviour, ITouchable
             LockCracksRenderer.enabled = true;
         }
 
-        if (_hits >= _hitsToBreak && OnBrokeLock != null)
+        if (_hits == _hitsToBreak && OnBrokeLock != null)
         {
             OnBrokeLock();
         }

@@ -43,6 +43,7 @@ public class SlotMachine : JellySingleton<SlotMachine, SlotMachine>
     public override void Init()
     {
         JellyServiceLocator.GameplayEventBus.OnLoggedIn += OnLoggedIn;
+        TransitionManager.Instance.OnTransitionEnd += OnTransitionEnd;
 
         if (_cabinet != null)
         {
@@ -54,6 +55,10 @@ public class SlotMachine : JellySingleton<SlotMachine, SlotMachine>
     {
         base.OnDestroy();
         JellyServiceLocator.GameplayEventBus.OnLoggedIn -= OnLoggedIn;
+        if (TransitionManager.Instance != null)
+        {
+            TransitionManager.Instance.OnTransitionEnd -= OnTransitionEnd;
+        }
     }
 
     #endregion
@@ -118,6 +123,15 @@ public class SlotMachine : JellySingleton<SlotMachine, SlotMachine>
         }
     }
 
+    // Button handler: the lever pulled with a coin inserted spins the slot machine on the server
+    public void OnSpinButtonClick()
+    {
+        if (StartSpin())
+        {
+            JellyServiceLocator.CkmClient.SlotSpin(EndSpin);
+        }
+    }
+
     /// <summary>
     /// The lever was pulled with a coin inserted: the coin is spent.
     /// </summary>
@@ -149,6 +163,9 @@ public class SlotMachine : JellySingleton<SlotMachine, SlotMachine>
         if (response != null && response.IsValid)
         {
             CoinCount = response.SlotSpinTokens;
+            Debugger.Log("SlotMachine won " + response.WonAmount + ", coins: " + CoinCount + ", free slot spins: " + response.FreeSlotSpinsCount);
+            TreasureChest.Instance.UpdateTreasureChestState(response.FreeSlotSpinsCount);
+            GUIManager.Instance.UpdateCash(response.PlayerState.Cash, true, true);
         }
 
         ShowAndUpdateButton();
@@ -157,6 +174,15 @@ public class SlotMachine : JellySingleton<SlotMachine, SlotMachine>
     #endregion
 
     #region Private
+
+    // The coins can be tapped on the slot machine's screen only
+    private void OnTransitionEnd(TransitionManager.TransitionState state)
+    {
+        if (CoinStacks != null)
+        {
+            CoinStacks.Usable = state == TransitionManager.TransitionState.SlotMachine;
+        }
+    }
 
     // The login tells the player's slot coins: the stack shows them (a login again rebuilds it)
     private void OnLoggedIn(LoginResponse response)

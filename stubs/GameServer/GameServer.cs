@@ -23,6 +23,7 @@ namespace GameServerStandIn
         public const long StartingCash = 10000;
         public const int SpinTickAmount = 5;
         public const int SpinTickSeconds = 3600;
+        public const int ChestOpenSlotSpins = 3;
 
         // an error the client has no name for: reads as an invalid response
         private const int InvalidRequestCode = 99;
@@ -68,6 +69,7 @@ namespace GameServerStandIn
                 ["GetTournaments"] = GetTournaments,
                 ["ClaimTournament"] = ClaimTournament,
                 ["OpenChest"] = OpenChest,
+                ["SlotSpin"] = SlotSpin,
                 ["CompleteIsland"] = CompleteIsland,
                 ["BuildItem"] = (p, r) => BuildItem(p, r, false),
                 ["RepairItem"] = (p, r) => BuildItem(p, r, true),
@@ -497,6 +499,7 @@ namespace GameServerStandIn
                 ["quests_enabled"] = false,
                 ["friends_connector"] = true,
                 ["premium_slot_tokens_amount"] = 3,
+                ["slot_treasure_open_free_spin_amount"] = ChestOpenSlotSpins,
                 ["rate_us_popup_level"] = 2,
                 ["completed_island_unlock_level"] = 2,
                 ["is_wooden_chest_enabled_v277"] = true, // the free wooden chest for a rewarded video
@@ -628,6 +631,7 @@ namespace GameServerStandIn
                 ["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail },
                 ["MgapInfo"] = new JObject { ["MgapStatus"] = player.MgapStatus, ["MgapType"] = "MGAP_3chests" },
                 ["SlotSpinTokens"] = player.SlotSpinTokens,
+                ["FreeSlotSpinsCount"] = player.FreeSlotSpins,
             });
         }
 
@@ -985,8 +989,14 @@ namespace GameServerStandIn
             });
         }
 
+        /// <summary>The treasure chest opens, once ready (enough slot spins since it last opened), for cash.</summary>
         private JObject OpenChest(ServerPlayer player, JObject request)
         {
+            if (player.FreeSlotSpins < ChestOpenSlotSpins)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.FreeSlotSpins = 0;
             long wonAmount = 1000L * player.IslandLevel * _random.Next(5, 21);
             player.Cash += wonAmount;
             return Answer(player, true, new JObject { ["WonAmount"] = wonAmount });
@@ -1031,6 +1041,27 @@ namespace GameServerStandIn
             if (repair) player.ItemDamaged[item] = false;
             else player.ItemLevels[item]++;
             return Answer(player, true, new JObject { ["CashSpent"] = price });
+        }
+
+        /// <summary>A pull of the slot machine's lever: spends a slot coin, pays cash for the island level and counts
+        /// towards the treasure chest.</summary>
+        private JObject SlotSpin(ServerPlayer player, JObject request)
+        {
+            if (player.SlotSpinTokens <= 0)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.SlotSpinTokens--;
+            player.FreeSlotSpins++;
+            long wonAmount = 500L * player.IslandLevel * _random.Next(1, 11);
+            player.Cash += wonAmount;
+            return Answer(player, true, new JObject
+            {
+                ["WonAmount"] = wonAmount,
+                ["Result"] = 0,
+                ["SlotSpinTokens"] = player.SlotSpinTokens,
+                ["FreeSlotSpinsCount"] = player.FreeSlotSpins,
+            });
         }
 
         private JObject CompleteIsland(ServerPlayer player, JObject request)

@@ -34,6 +34,8 @@ namespace GameServerStandIn
         public DateTime NextSpinTick;
         // coins for the daily slot machine (a new player starts with a few)
         public int SlotSpinTokens = 3;
+        // slot spins since the treasure chest last opened: enough of them make it ready
+        public int FreeSlotSpins;
         // rewarded videos whose prize was claimed
         public int VideosWatched;
         // news not yet sent to the player: the next answer carries them

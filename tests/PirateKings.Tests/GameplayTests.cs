@@ -212,28 +212,51 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void TouchingTheReadyChestAndBreakingItsLockOpensItForCash()
+        public void PullingTheLeverWithACoinInsertedSpendsItOnASlotSpinForCash()
         {
             using (var server = GameServer.Start())
             {
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                long cash = loggedIn.PlayerState.Cash;
-                TreasureChest chest = TreasureChest.Instance;
-                Assert.True(chest.IsReady);
+                long cash = StartTests.LogInAsGuest(server).PlayerState.Cash;
+                Assert.Equal(3, SlotMachine.Instance.CoinCount); // the login's slot coins, stacked
 
-                // the input manager hands touches to the touchable under the finger: the chest, then its lock
-                ((ITouchable)chest).OnTouch();
-                Assert.True(Engine.RunUntil(() => chest.CurrentState == TreasureChest.ChestState.BreakingLock, 60f));
-                for (int i = 0; i < 10 && !server.ReceivedCalls.Contains("OpenChest"); i++)
-                {
-                    chest.Lock.OnTouch();
-                    Engine.RunUntil(() => false, 0.2f);
-                }
-
-                Assert.True(Engine.RunUntil(() => chest.CurrentState == TreasureChest.ChestState.NoInteraction, 60f));
-                Assert.Contains("OpenChest", server.ReceivedCalls);
-                Assert.False(chest.IsReady);
+                Program.Handle("click SlotNavButton");
+                Program.Handle("wait 2");
+                Program.Handle("click CoinStacks");
+                Program.Handle("click SpinButton"); // the lever shows once the coin is in
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("SlotSpin") && !SlotMachine.Instance.IsSpinning, 30f));
+                Assert.Equal(2, SlotMachine.Instance.CoinCount);
                 Assert.True(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash);
+                Assert.False(TreasureChest.Instance.IsReady);
+            }
+        }
+
+        [Fact]
+        public void TheTreasureChestStaysLockedUntilTheSlotSpinsMakeItReadyAndItsLockBreaksOnce()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                Program.Handle("click TreasureChest");
+                Assert.True(Engine.RunUntil(() => GUIManager.Instance.TreasureChestPopup.IsOpen, 10f));
+                Program.Handle("click SlotNavButton");
+                Program.Handle("wait 2");
+                for (int i = 0; i < GameServer.ChestOpenSlotSpins; i++)
+                {
+                    Program.Handle("click CoinStacks");
+                    Program.Handle("click SpinButton");
+                    Program.Handle("wait 2");
+                }
+                Assert.True(TreasureChest.Instance.IsReady);
+                Program.Handle("wait 5");
+                Program.Handle("click TreasureChest");
+                Assert.True(Engine.RunUntil(() => TreasureChest.Instance.CurrentState == TreasureChest.ChestState.BreakingLock, 60f));
+                for (int i = 0; i < 5; i++)
+                {
+                    Program.Handle("click Lock");
+                }
+                Assert.True(Engine.RunUntil(() => TreasureChest.Instance.CurrentState == TreasureChest.ChestState.NoInteraction, 60f));
+                Assert.Equal(1, server.ReceivedCalls.Count(call => call == "OpenChest"));
+                Assert.False(TreasureChest.Instance.IsReady);
             }
         }
 

@@ -230,28 +230,6 @@ namespace PirateKings.Tests
     
 
         [Fact]
-        public void TappingTheTopSlotCoinInsertsItIntoTheSlotMachineAndShowsTheLever()
-        {
-            using (var server = GameServer.Start())
-            {
-                StartTests.LogInAsGuest(server);
-                SlotMachine slot = SlotMachine.Instance;
-                Assert.Equal(3, slot.CoinCount); // the login's slot coins, stacked
-                var lever = (GameObject)typeof(SlotMachine).GetField("_spinButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(slot);
-                Assert.False(lever.activeSelf);
-
-                // the input manager hands the tap to the coin on top of the stack; the finger lifts at once
-                ((ITouchable)slot.CoinStacks.GetTopCoin()).OnTouch();
-                Engine.SetMouseButton(0, true);
-                Engine.SetMouseButton(0, false);
-
-                Assert.True(Engine.RunUntil(() => slot.IsCoinInserted, 5f));
-                Assert.True(Engine.RunUntil(() => lever.activeSelf, 10f)); // the coin's insert animation ended
-            }
-        }
-    
-
-        [Fact]
         public void AVideoWatchedFromTheSideMenusFreeChestButtonGivesTheWoodenChestsCash()
         {
             // a phone (the desktop game has no free chest button), its ad service with a video to show
