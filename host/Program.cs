@@ -50,6 +50,7 @@ namespace PirateKings.Host
             {
                 if (args[i] == "--seconds" && i + 1 < args.Length) _endAt = float.Parse(args[++i], CultureInfo.InvariantCulture);
                 else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+                else if (args[i] == "--spin-tick" && i + 1 < args.Length) GameServer.SpinTickSeconds = int.Parse(args[++i], CultureInfo.InvariantCulture); // seconds between spin ticks
                 // a development build (the game logs everything, not only errors)
                 else if (args[i] == "--development") ConfigurationSettings.Instance.Data.GetConfigurable<JellyTools.Configuration.BuiltIn.BuildConfiguration>().IsProduction = false;
                 else

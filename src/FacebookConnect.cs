@@ -95,7 +95,8 @@ public class FacebookConnect : Popup
             return false;
         }
 
-        CloseAndShowNext();
+        // the back key closes it as its close button does
+        CloseClicked();
         return true;
     }
 

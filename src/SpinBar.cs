@@ -13,12 +13,8 @@ public class SpinBar : JellySingleton<SpinBar, SpinBar>
 {
     #region Constants
 
-    private const string MAX_SPINS_PARAMETER = "MaxSpins";
-    private const string SPINS_PER_PERIOD_PARAMETER = "SpinsRegenerationAmount";
-    private const string SPIN_PERIOD_SECONDS_PARAMETER = "SpinsRegenerationSeconds";
     private const int DEFAULT_MAX_SPINS = 50;
     private const int DEFAULT_SPINS_PER_PERIOD = 5;
-    private const int DEFAULT_SPIN_PERIOD_SECONDS = 3600;
     private const float NO_MORE_SPINS_EFFECT_SECONDS = 1f;
     private const float EXIT_EFFECT_SECONDS = 0.5f;
 
@@ -70,9 +66,9 @@ public class SpinBar : JellySingleton<SpinBar, SpinBar>
 
     public void Initialize(LoginResponse loginResponse)
     {
-        _baseMaxSpins = ReadParameter(loginResponse, MAX_SPINS_PARAMETER, DEFAULT_MAX_SPINS);
-        _baseSpinsPerPeriod = ReadParameter(loginResponse, SPINS_PER_PERIOD_PARAMETER, DEFAULT_SPINS_PER_PERIOD);
-        NextSpinSeconds = ReadParameter(loginResponse, SPIN_PERIOD_SECONDS_PARAMETER, DEFAULT_SPIN_PERIOD_SECONDS);
+        _baseMaxSpins = loginResponse.Variables.max_spins;
+        _baseSpinsPerPeriod = loginResponse.Variables.spin_tick_amount;
+        NextSpinSeconds = loginResponse.Variables.spin_tick_duration_seconds;
 
         int spins = loginResponse.PlayerState != null ? loginResponse.PlayerState.Spins : 0;
         UpdateSpinsBarVisual(spins, false);
@@ -92,6 +88,7 @@ public class SpinBar : JellySingleton<SpinBar, SpinBar>
         {
             SpinsText.text = string.Format("{0}/{1}", spins, MaxSpins);
         }
+        Debugger.Log(string.Format("SpinBar: {0}/{1} spins", spins, MaxSpins));
 
         if (MoreInText != null)
         {
@@ -197,12 +194,6 @@ public class SpinBar : JellySingleton<SpinBar, SpinBar>
         {
             _barRenderer.material.mainTexture = texture;
         }
-    }
-
-    private static int ReadParameter(LoginResponse loginResponse, string name, int defaultValue)
-    {
-        int value;
-        return int.TryParse(loginResponse.GetDynamicParameterByName(name, defaultValue.ToString()), out value) ? value : defaultValue;
     }
 
     #endregion

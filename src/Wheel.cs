@@ -78,6 +78,11 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
         }
 
         Debugger.Log(string.Format("Wheel adjusted to island {0}, bet {1}, first: {2}", _islandLevel, _betMultiplier, isFirstAdjustment));
+        if (isFirstAdjustment)
+        {
+            // the segments show the island's economies from the start
+            JellyServiceLocator.WheelBetsController.SyncWheelVisualAfterSwitch();
+        }
 
         if (promise != null)
         {
@@ -141,6 +146,7 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
         }
 
         WheelSegmentEconomy economy = GetLastResultSegmentEconomy();
+        Debugger.Log("Wheel stops on segment " + segmentIndex + " (" + economy.EconomyType + ")");
         JellySingletonHolder<GameManager, GameManager>.Instance.OnReceivedSpinResult(economy);
         AnalyticsManager.LogSpin(_betMultiplier.SpinsCost, _spinId, economy);
 
@@ -208,6 +214,7 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
     {
         if (LoginResponseContainer.LoginResponse != null && LoginResponseContainer.LoginResponse.Variables.is_out_of_spins_funnel_enabled)
         {
+            Debugger.Log("Wheel: out of spins, the out-of-spins funnel starts");
             JellyServiceLocator.GetGameplaySignal<OutOfSpinsTriggerFunnelSignal>().Dispatch();
             return;
         }

@@ -22,7 +22,8 @@ namespace GameServerStandIn
         public const int StartingSpins = 50;
         public const long StartingCash = 10000;
         public const int SpinTickAmount = 5;
-        public const int SpinTickSeconds = 3600;
+        /// <summary>Seconds between spin ticks (the host's --spin-tick sets a short one, so regeneration is seen).</summary>
+        public static int SpinTickSeconds = 3600;
         public const int ChestOpenSlotSpins = 3;
 
         // an error the client has no name for: reads as an invalid response
@@ -73,7 +74,7 @@ namespace GameServerStandIn
                 ["CompleteIsland"] = CompleteIsland,
                 ["BuildItem"] = (p, r) => BuildItem(p, r, false),
                 ["RepairItem"] = (p, r) => BuildItem(p, r, true),
-                ["AttackRandom"] = (p, r) => AttackSpin(p, r, p.AttackTarget),
+                ["AttackRandom"] = (p, r) => AttackSpin(p, r, p.AttackTarget ?? RandomOther(p)),
                 ["AttackFriend"] = (p, r) => AttackSpin(p, r, Find((string)r["PlayerId"])),
                 ["AttackRevenge"] = (p, r) => AttackSpin(p, r, Revenge(p, (int?)r["RevengeIndex"] ?? -1)),
                 ["ClaimMiniGamePickUntilFail"] = ClaimMiniGamePickUntilFail,
@@ -153,9 +154,6 @@ namespace GameServerStandIn
 
         /// <summary>Seconds of a running tournament each new player is in (none when 0).</summary>
         public int NewPlayerTournamentSeconds { get; set; }
-
-        /// <summary>The out-of-spins funnel is on (a test's own call): the login turns it on and sends a spins package for each of its steps.</summary>
-        public bool OutOfSpinsFunnelEnabled { get; set; }
 
         /// <summary>The segment type (e.g. "Attack", "Steal") spins stop on from now on (a test's own call); a random segment when null.</summary>
         public string NextSegmentType { get; set; }
@@ -617,8 +615,8 @@ namespace GameServerStandIn
                 ["IP"] = remote.Address.ToString(),
                 ["PlayerMetaData"] = player.MetaData(),
                 ["WorldVersions"] = worldVersions,
-                ["Variables"] = Variables(OutOfSpinsFunnelEnabled),
-                ["OutOfSpinsFunnelData"] = OutOfSpinsFunnelEnabled ? new JArray(new JObject { ["PremiumItemID"] = "spins_250" }, new JObject { ["PremiumItemID"] = "spins_100" }) : null,
+                ["Variables"] = Variables(InOutOfSpinsFunnel(player)),
+                ["OutOfSpinsFunnelData"] = InOutOfSpinsFunnel(player) ? new JArray(new JObject { ["PremiumItemID"] = "spins_250" }, new JObject { ["PremiumItemID"] = "spins_100" }) : null,
                 ["DynamicParameters"] = new JArray(new JObject { ["Name"] = "ExpirationDelay", ["Value"] = "12960000" },
                                                    new JObject { ["Name"] = "SQSTrackingUrl", ["Value"] = SQSTrackingAddress }),
                 ["IslandShopPrice"] = ShopPrices(player.IslandLevel),
@@ -633,6 +631,13 @@ namespace GameServerStandIn
                 ["SlotSpinTokens"] = player.SlotSpinTokens,
                 ["FreeSlotSpinsCount"] = player.FreeSlotSpins,
             });
+        }
+
+        /// <summary>The out-of-spins funnel is on for a returning player (his second session on): the login turns it on and
+        /// sends a spins package for each of its steps.</summary>
+        private static bool InOutOfSpinsFunnel(ServerPlayer player)
+        {
+            return player.SessionNumber > 1;
         }
 
         private JObject GetAvailablePirateAvatarsList(ServerPlayer player, JObject request)
@@ -1143,15 +1148,21 @@ namespace GameServerStandIn
             });
         }
 
-        /// <summary>The player's attack spin spent on a pirate (the wheel's pick, a friend or one to take revenge on).</summary>
+        /// <summary>The player's attack spent on a pirate (the wheel's pick, a friend or one to take revenge on).</summary>
         private JObject AttackSpin(ServerPlayer player, JObject request, ServerPlayer victim)
         {
-            if (player.AttackTarget == null || victim == null)
+            if (victim == null)
             {
                 return Error(InvalidRequestCode);
             }
             player.AttackTarget = null;
             return Attack(player, request, victim);
+        }
+
+        private ServerPlayer RandomOther(ServerPlayer player)
+        {
+            var others = OtherPlayers(player, 1);
+            return others[_random.Next(others.Count)];
         }
 
         private static ServerPlayer Revenge(ServerPlayer player, int index)
@@ -1296,11 +1307,12 @@ namespace GameServerStandIn
             });
         }
 
-        /// <summary>The wheel's segments (type, x1 amount) of an island level.</summary>
+        /// <summary>The wheel's segments (type, x1 amount) of an island level: on the whole a spin pays back less than its
+        /// cost in spins, so a playing player runs out.</summary>
         private static readonly Func<int, (string Type, long Amount)[]> WheelSegments = level => new (string, long)[]
         {
-            ("Cash", 1000L * level), ("Spins", 10), ("Cash", 5000L * level), ("Shield", 1),
-            ("Attack", 1), ("Spins", 5), ("Cash", 10000L * level), ("Steal", 1),
+            ("Cash", 1000L * level), ("Spins", 3), ("Cash", 5000L * level), ("Shield", 1),
+            ("Attack", 1), ("Cash", 2000L * level), ("Cash", 10000L * level), ("Steal", 1),
         };
 
         /// <summary>The bet wheels of an island level: bets x1 up to x(level + 1), each costing its multiplier in spins.</summary>
@@ -1345,9 +1357,7 @@ namespace GameServerStandIn
             if (segments[result].Type == "Attack")
             {
                 // a random pirate to attack, another player (a new one when the player is alone)
-                var others = OtherPlayers(player, 1);
-                ServerPlayer target = others[_random.Next(others.Count)];
-                player.AttackTarget = target;
+                ServerPlayer target = player.AttackTarget = RandomOther(player);
                 answer["RandomAttackTarget"] = target.SimplePlayer("Random");
                 answer["RandomAttackIsland"] = target.Island();
                 answer["RevengeList"] = new JArray(player.RevengeList.ConvertAll(p => p.SimplePlayer("Revenge")));

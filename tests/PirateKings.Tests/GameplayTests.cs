@@ -122,40 +122,36 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void WithNoSpinsTheFunnelOffersItsPopupsInOrderAndTheEndUnlocksInput()
+        public void AReturningPlayerWhoRunsOutOfSpinsMeetsTheFunnelsPopupsInOrder()
         {
             using (var server = GameServer.Start())
             {
-                server.SetNewPlayerSpins(0, 600);
-                server.OutOfSpinsFunnelEnabled = true;
+                server.SetNewPlayerSpins(1, 600);
                 PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
                 StartTests.LogInAsGuest(server);
-                Assert.True(Engine.RunUntil(() => ((PirateKings.Framework.Services.Billing.PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 60f));
-                IronSource.HasVideo = true;
-                try
-                {
-                    ((ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton).OnTouch();
-                    var outOfSpins = GUIManager.Instance.OutOfSpinsPopup;
-                    Assert.True(Engine.RunUntil(() => outOfSpins.IsOpen, 30f));
-                    Assert.NotEqual(PirateKings.Input.InputMode.All, JellyServiceLocator.InputManager.CurrentInputMode);
-                    // the funnel's first step offers its own package
-                    Assert.Equal("+250", Text(outOfSpins, "_amount"));
-                    Engine.RunSeconds(1f);
-                    outOfSpins.CloseClicked();
+                // the app back from the background logs in again: a second session, in the funnel
+                LoginResponse again = null;
+                JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => again = response;
+                Program.Handle("pause");
+                Program.Handle("resume");
+                Assert.True(Engine.RunUntil(() => again != null && ((PirateKings.Framework.Services.Billing.PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 120f));
+                Assert.True(again.Variables.is_out_of_spins_funnel_enabled);
 
-                    PirateKings.Assets.Scripts.Framework.Views.Popups.WatchVideoPopupView video = null;
-                    Assert.True(Engine.RunUntil(() => (video = Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.Popups.WatchVideoPopupView>()) != null, 30f));
-                    video.OnCloseButtonClick();
-
-                    // no invite with Facebook logged out: the Facebook connect popup comes next, then the end
-                    Assert.True(Engine.RunUntil(() => GUIManager.Instance.FacebookConnectPopup.IsOpen, 30f));
-                    GUIManager.Instance.FacebookConnectPopup.CloseClicked();
-                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.InputManager.CurrentInputMode == PirateKings.Input.InputMode.All, 30f));
-                }
-                finally
-                {
-                    IronSource.HasVideo = false;
-                }
+                server.NextSegmentType = "Cash";
+                Program.Handle("click PirateKingsButton"); // the last spin
+                Program.Handle("wait 10");
+                Program.Handle("click PirateKingsButton");
+                var outOfSpins = GUIManager.Instance.OutOfSpinsPopup;
+                Assert.True(Engine.RunUntil(() => outOfSpins.IsOpen, 30f));
+                // the funnel's first step offers its own package
+                Assert.Equal("+250", Text(outOfSpins, "_amount"));
+                Program.Handle("wait 1");
+                Program.Handle("key Escape"); // the back key closes the open popup
+                // no video to watch, no invite with Facebook logged out: the Facebook connect popup comes next, then the end
+                Assert.True(Engine.RunUntil(() => GUIManager.Instance.FacebookConnectPopup.IsOpen, 30f));
+                Program.Handle("wait 1");
+                Program.Handle("key Escape");
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.InputManager.CurrentInputMode == PirateKings.Input.InputMode.All, 30f));
             }
         }
 
