@@ -1342,6 +1342,10 @@ namespace GameServerStandIn
 
             player.Spins -= multiplier;
             player.TotalSpins++;
+            if (player.TotalSpins % SpinsBetweenStrikes == 0)
+            {
+                StrikeBack(player);
+            }
 
             var segments = WheelSegments(player.IslandLevel);
             int result = NextSegmentType != null ? Array.FindIndex(segments, s => s.Type == NextSegmentType) : _random.Next(segments.Length);
@@ -1369,6 +1373,24 @@ namespace GameServerStandIn
                     : new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail = NewPickUntilFail(player) };
             }
             return Answer(player, true, answer);
+        }
+
+        // now and then (every so many spins of a player) another pirate attacks or robs him: the news comes in the answer
+        private const int SpinsBetweenStrikes = 10;
+
+        /// <summary>Another pirate attacks one of the player's island items (or breaks a shield), or, every other time, robs
+        /// him of a tenth of his cash.</summary>
+        private void StrikeBack(ServerPlayer player)
+        {
+            ServerPlayer other = RandomOther(player);
+            if (player.TotalSpins / SpinsBetweenStrikes % 2 == 1)
+            {
+                Attack(other, new JObject { ["ItemType"] = ServerPlayer.ItemNames[_random.Next(ServerPlayer.ItemNames.Length)] }, player);
+            }
+            else
+            {
+                Steal(other.Key, player.Key, player.Cash / 10);
+            }
         }
 
         /// <summary>The players other than this one, at least that many: new players make up the count.</summary>

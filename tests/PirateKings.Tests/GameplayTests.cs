@@ -58,27 +58,23 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void AnAttackWhilePlayingComesAsLiveNewsAndDamagesTheIslandItem()
+        public void NowAndThenAnotherPirateAttacksThePlayerWhilePlayingAndTheNewsComesLive()
         {
             using (var server = GameServer.Start())
             {
-                string attacker = server.AddPlayer("Blackbeard");
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                server.Attack(attacker, loggedIn.Key, "Ship");
-
-                // the next server answer (here the leaderboard's) brings the news
-                bool answered = false;
-                JellyServiceLocator.LeaderboardDataManager.GetLeaderboardData(data => answered = true);
-                Assert.True(Engine.RunUntil(() => answered, 60f));
-                Engine.RunUntil(() => false, 2f);
+                StartTests.LogInAsGuest(server);
+                server.NextSegmentType = "Cash";
+                // the tenth spin's answer brings another pirate's attack
+                for (int i = 0; i < 10; i++)
+                {
+                    Program.Handle("click PirateKingsButton");
+                    Program.Handle("wait 6");
+                }
 
                 INewsItem news = NewsManager.Instance.AllNews.Single();
                 Assert.Equal(NewsType.Attack, news.Type);
-                Assert.Equal("Blackbeard", news.ByWhom.Name);
                 Assert.True(NewsManager.Instance.ReceivedWhilePlaying);
-                Assert.Equal(AttackResult.DamagedItem, news.AttackData.Result);
-                Assert.True(JellyServiceLocator.CkmClient.LatestPlayerIslandImage[IslandItemType.Ships].IsDamaged);
-                Assert.Contains("Attacked While Online, By: Blackbeard", JellyServiceLocator.TraceLogManager.GetLog());
+                Assert.Contains("Attacked While Online, By: " + news.ByWhom.Name, JellyServiceLocator.TraceLogManager.GetLog());
             }
         }
 
