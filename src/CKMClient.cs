@@ -31,6 +31,7 @@ public class CKMClient : IDisposable
     private const string GET_POWERUPS = "GetPowerups";
     private const string GET_LANGUAGE = "GetLanguage";
     private const string SET_LANGUAGE = "SetLanguage";
+    private const string CHANGE_NAME = "ChangeName";
     private const string GET_FRIENDS = "GetFriends";
     private const string GET_FRIEND_REQUESTS = "GetFriendRequests";
     private const string APPROVE_FRIEND = "ApproveFriend";
@@ -188,6 +189,14 @@ public class CKMClient : IDisposable
     #endregion
 
     #region Friends and leaderboard
+
+    /// <summary>
+    /// Sets the player's pirate name and his avatar (the first-avatar choice).
+    /// </summary>
+    public void ChangeName(string newName, string newAvatar, Action<EnterNameResponse> callback)
+    {
+        Call(CHANGE_NAME, new ChangeNameRequest(_secretKey, _sessionToken, _businessToken, newName, newAvatar), callback);
+    }
 
     public void GetFriends(long lastTimeStamp, Action<GetFriendsResponse> callback)
     {

@@ -87,7 +87,7 @@ public class TutorialManager : JellySingleton<TutorialManager, TutorialManager>
     }
 
     /// <summary>
-    /// The tutorial-end reward was claimed: the tutorial is over for good.
+    /// The tutorial-end reward was claimed: the tutorial is over for good, and the player names his pirate.
     /// </summary>
     public void EndTutorial()
     {
@@ -104,6 +104,8 @@ public class TutorialManager : JellySingleton<TutorialManager, TutorialManager>
         if (TutorialAssets.Instance != null)
         {
             TutorialAssets.Instance.FadeHand();
+            // the new pirate's name and first avatar
+            TutorialAssets.Instance.ShowEnterNamePopup();
         }
 
         SetState(TutorialState.Ended);

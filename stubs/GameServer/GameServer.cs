@@ -51,6 +51,7 @@ namespace GameServerStandIn
                 ["GetPowerups"] = GetPowerups,
                 ["GetLanguage"] = (p, r) => Answer(p, false, new JObject { ["Language"] = p.Language }),
                 ["SetLanguage"] = SetLanguage,
+                ["ChangeName"] = ChangeName,
                 ["GetFriends"] = GetFriends,
                 ["GetFriendRequests"] = GetFriendRequests,
                 ["ApproveFriend"] = ApproveFriend,
@@ -649,6 +650,19 @@ namespace GameServerStandIn
                 ["CanBuyChest"] = false,
                 ["PirateCreditsAmount"] = 0,
             });
+        }
+
+        /// <summary>The player's pirate name and avatar (a name is needed).</summary>
+        private JObject ChangeName(ServerPlayer player, JObject request)
+        {
+            string name = ((string)request["NewName"] ?? string.Empty).Trim();
+            if (name.Length == 0)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.Name = name;
+            if (!string.IsNullOrEmpty((string)request["NewAvatar"])) player.PirateAvatar = (string)request["NewAvatar"];
+            return Answer(player, true, new JObject());
         }
 
         private JObject SetLanguage(ServerPlayer player, JObject request)

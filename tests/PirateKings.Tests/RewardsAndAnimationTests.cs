@@ -58,6 +58,25 @@ namespace PirateKings.Tests
                 Assert.Equal(avatar, sequence.CurrentSequence.PirateAvatar);
             }
         }
+        [Fact]
+        public void AtTheTutorialsEndTheNewPirateTakesANameAndPicksAFirstAvatar()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                // the tutorial: to the island and back, its end popup's claim
+                foreach (var line in new[] { "click IslandNavButton", "wait 3", "click WheelNavButton", "wait 3", "click ClaimButton", "wait 3",
+                    "click RightPirate", "type NameInput Blackbeard", "click ConfirmButton" })
+                {
+                    Program.Handle(line);
+                }
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PirateKings.Framework.Views.AvatarEnterNamePopupView>() == null, 30f));
+                Assert.Contains("ChangeName", server.ReceivedCalls);
+                Assert.Equal("Blackbeard", GameManager.Instance.PlayerMetadata.Name);
+                Assert.Equal("2_common_pirate_avatar", GameManager.Instance.PlayerMetadata.PirateAvatar);
+            }
+        }
+
         private static T UnderGameplayContext<T>(string name, System.Action<GameObject> before = null) where T : Component
         {
             var go = new GameObject(name);
