@@ -177,6 +177,26 @@ public class GameManager : JellySingleton<GameManager, GameManager>
         JellyServiceLocator.GameplayEventBus.ReportLoggedIn(loginResponse);
         JellyServiceLocator.CloudAnalytics.SendEvent(new GameLoadedEvent());
         StartCoroutine(JellyServiceLocator.ResourceManager.LoadAllIslands());
+        ResumeStoredAttackOrSteal(loginResponse.StoredAttackOrSteal);
+    }
+
+    // An attack or steal spin not spent before a disconnection: the game goes on with it
+    private void ResumeStoredAttackOrSteal(SpinWheelResponse stored)
+    {
+        if (stored == null)
+        {
+            return;
+        }
+
+        WheelEconomyType economyType = Wheel.Instance.Segments[stored.Result].EconomyType;
+        if (economyType == WheelEconomyType.Attack)
+        {
+            AttackManager.Instance.StartAttackSequence(stored, true);
+        }
+        else if (economyType == WheelEconomyType.Steal)
+        {
+            BeginStealSequence(true);
+        }
     }
 
     public void OnReceivedSpinResult(WheelSegmentEconomy resultEconomy)

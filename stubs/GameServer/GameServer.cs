@@ -631,6 +631,7 @@ namespace GameServerStandIn
                 ["MgapInfo"] = new JObject { ["MgapStatus"] = player.MgapStatus, ["MgapType"] = "MGAP_3chests" },
                 ["SlotSpinTokens"] = player.SlotSpinTokens,
                 ["FreeSlotSpinsCount"] = player.FreeSlotSpins,
+                ["StoredAttackOrSteal"] = StoredAttackOrSteal(player),
             });
         }
 
@@ -1405,6 +1406,23 @@ namespace GameServerStandIn
             {
                 Steal(other.Key, player.Key, player.Cash / 10);
             }
+        }
+
+        /// <summary>The attack or steal spin the player has yet to spend (a disconnection came between), as its spin's answer.</summary>
+        private static JObject StoredAttackOrSteal(ServerPlayer player)
+        {
+            var segments = WheelSegments(player.IslandLevel);
+            if (player.AttackTarget != null)
+            {
+                return new JObject
+                {
+                    ["Result"] = Array.FindIndex(segments, s => s.Type == "Attack"),
+                    ["RandomAttackTarget"] = player.AttackTarget.SimplePlayer("Random"),
+                    ["RandomAttackIsland"] = player.AttackTarget.Island(),
+                    ["RevengeList"] = new JArray(player.RevengeList.ConvertAll(p => p.SimplePlayer("Revenge"))),
+                };
+            }
+            return player.StealMultiplier > 0 ? new JObject { ["Result"] = Array.FindIndex(segments, s => s.Type == "Steal") } : null;
         }
 
         /// <summary>The players other than this one, at least that many: new players make up the count.</summary>

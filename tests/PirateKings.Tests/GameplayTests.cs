@@ -182,6 +182,30 @@ namespace PirateKings.Tests
         }
 
         [Fact]
+        public void AnAttackSpinUnspentBeforeADisconnectionResumesAtTheNextLogin()
+        {
+            using (var server = GameServer.Start())
+            {
+                string target = server.AddPlayer("Blackbeard");
+                StartTests.LogInAsGuest(server);
+                server.NextSegmentType = "Attack";
+                Program.Handle("click PirateKingsButton");
+                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget != null, 60f));
+
+                // the app leaves and comes back before the attack: the login brings the attack back
+                LoginResponse again = null;
+                JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => again = response;
+                Program.Handle("pause");
+                Program.Handle("resume");
+                Assert.True(Engine.RunUntil(() => again != null && AttackManager.Instance.CurrentTarget != null, 120f));
+                Assert.True(AttackManager.Instance.ForcedAfterDisconnection);
+                Assert.Equal(target, AttackManager.Instance.CurrentTarget.SecretKey);
+                Program.Handle("click ShipsTargetButton");
+                Assert.True(Engine.RunUntil(() => (bool)server.IslandOf(target)["Ship"]["IsDamaged"], 60f));
+            }
+        }
+
+        [Fact]
         public void AStealSpinLetsThePlayerRobAPickedIslandAndSailsBackToTheWheel()
         {
             using (var server = GameServer.Start())
