@@ -210,6 +210,12 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
         StartCoroutine(TransitionManager.Instance.TransitionTo(TransitionManager.TransitionState.SlotMachine));
     }
 
+    // Button handler: the leaderboard button shows the leaderboard on the wood bar
+    public void OnLeaderboardButtonClick()
+    {
+        JellyServiceLocator.TopWoodBar.Show(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.Leaderboard);
+    }
+
     // Button handler: the wheel button sails back to the wheel
     public void OnWheelNavButtonClick()
     {

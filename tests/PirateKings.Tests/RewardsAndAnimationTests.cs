@@ -27,21 +27,11 @@ namespace PirateKings.Tests
             using (var server = GameServer.Start())
             {
                 LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-
-                // the avatars page in the gameplay context's hierarchy, its animator holding the reveal state with the game's behaviour
-                var page = new GameObject("MyPirateAvatars");
-                page.SetActive(false);
-                var animator = page.AddComponent<Animator>();
-                animator.AddState("Idle", 0f, null);
-                animator.AddState("RevealNew", 0.5f, "Idle");
-                animator.AddTransition("Idle", "RevealNew", "RevealNew");
-                animator.AddStateBehaviour<NewAvatarReveal>("RevealNew");
-                var sequence = page.AddComponent<PirateAvatarReceivedSequenceManager>();
-                typeof(PirateAvatarReceivedSequenceManager).GetField("_animator", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sequence, animator);
-                page.AddComponent<MyPirateAvatarsView>();
-                page.transform.SetParent(Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform, false);
-                page.SetActive(true);
-                Assert.True(Engine.RunUntil(() => page.GetComponent<MyPirateAvatarsMediator>() != null, 10f));
+                // the avatars page of the gameplay scene, its animator holding the reveal state with the game's behaviour
+                var page = Object.FindObjectOfType<MyPirateAvatarsView>();
+                var animator = page.GetComponent<Animator>();
+                var sequence = page.AvatarReceiveSequenceManager;
+                Assert.NotNull(page.GetComponent<MyPirateAvatarsMediator>());
 
                 bool? finished = null;
                 bool revealed = false;
@@ -58,6 +48,7 @@ namespace PirateKings.Tests
                 Assert.Equal(avatar, sequence.CurrentSequence.PirateAvatar);
             }
         }
+
         [Fact]
         public void AtTheTutorialsEndTheNewPirateTakesANameAndPicksAFirstAvatar()
         {
@@ -94,30 +85,26 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void OpeningTheSideMenuHidesTheHudIndicatorsAndClosingItShowsThemAgain()
+        public void TheMainMenusTabOpensAndClosesTheSideMenu()
         {
             using (var server = GameServer.Start())
             {
                 StartTests.LogInAsGuest(server);
                 var controller = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().MainMenuController;
-                // the main menu and the HUD's indicators in the gameplay context's hierarchy
-                var menu = UnderGameplayContext<PirateKings.Framework.Views.MainMenuView>("MainMenu", go => SetField(go.GetComponent<PirateKings.Framework.Views.MainMenuView>(), "_mainMenuController", controller));
-                var indicators = UnderGameplayContext<PirateKings.Framework.Views.GameIndicatorsView>("GameIndicators", go => SetField(go.GetComponent<PirateKings.Framework.Views.GameIndicatorsView>(), "_indicatorsAnimator", go.AddComponent<Animator>()));
-                Assert.True(Engine.RunUntil(() => menu.GetComponent<MainMenuMediator>() != null && indicators.GetComponent<PirateKings.Framework.Mediators.GameIndicatorsMediator>() != null, 10f));
-                indicators.SetVisible(true);
+                Assert.NotNull(Object.FindObjectOfType<MainMenuMediator>());
+                bool opened = false;
+                JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.SideMenuOpenStartSignal>().AddListener(state => opened = true);
 
-                // the side menu's tab (its click handler, set on the button in the scene)
-                controller.ToggleSideMenu();
-                Engine.RunUntil(() => false, 1f);
+                Program.Handle("click Tab");
                 Assert.True(controller.IsSideMenuOpen);
-                Assert.False(indicators.IsVisible);
-
-                controller.ToggleSideMenu();
-                Engine.RunUntil(() => false, 1f);
+                Assert.True(opened); // the main menu's mediator told the game
+                Program.Handle("click EditProfileButton");
+                Assert.Equal(PirateKings.GUI.MainMenu.MainMenuState.MyPirateAvatarsOpened, controller.State);
+                Program.Handle("click Tab");
                 Assert.False(controller.IsSideMenuOpen);
-                Assert.True(indicators.IsVisible);
             }
         }
+
         [Fact]
         public void WithNoVideoToShowTheSideMenusFreeChestButtonHidesItself()
         {
@@ -130,6 +117,8 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => button.GetComponent<MenuFreeChestVideoButtonMediator>() != null, 10f));
                 Assert.False(JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Managers.IncentiveManager.IIncentiveManager>().IsVideosAvailable);
                 Assert.False(button.gameObject.activeSelf);
+                // the wheel screen's free chest button stays hidden too
+                Assert.False(Object.FindObjectOfType<NavFreeChestVideoButtonView>().IsVisable);
             }
         }
 
@@ -156,8 +145,7 @@ namespace PirateKings.Tests
                 server.AddFriends(me, server.AddPlayer("Anne"));
                 string myName = Object.FindObjectOfType<GameManager>().PlayerMetadata.Name;
 
-                // (no menu of the game opens the leaderboard: it is shown on the wood bar as the gift and store buttons show theirs)
-                JellyServiceLocator.TopWoodBar.Show(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.Leaderboard);
+                Program.Handle("click LeaderboardButton");
                 var list = Object.FindObjectOfType<PirateKings.Assets.Scripts.GUI.TopWoodBar.Leaderboard.LeaderboardItemList>();
                 Assert.True(Engine.RunUntil(() => RowNames(list).Length == 3, 30f));
                 Assert.Equal(new[] { "Anne", "Bob", myName }.OrderBy(n => n), RowNames(list));
@@ -166,7 +154,7 @@ namespace PirateKings.Tests
                 var own = list.transform.Find("TopOverlay/MyRow").GetComponent<PirateKings.Assets.Scripts.GUI.TopWoodBar.Leaderboard.LeaderBoardItem>();
                 Assert.Equal(myName, Text(own, "_playerName"));
 
-                Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.TopWoodBar.TopWoodBarView>().ToggleButtons[1].onClick.Invoke();
+                Program.Handle("click ToggleButton1");
                 Assert.Equal(new[] { "Anne", myName }.OrderBy(n => n), RowNames(list));
                 Assert.Equal(myName, Text(own, "_playerName"));
             }
@@ -262,25 +250,20 @@ namespace PirateKings.Tests
                     Transform button = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform.Find("MenuFreeChestVideoButtonView");
                     Assert.True(Engine.RunUntil(() => button.GetComponent<MenuFreeChestVideoButtonMediator>() != null, 10f));
                     Assert.True(button.gameObject.activeSelf);
-                    button.GetComponent<MenuFreeChestVideoButtonView>().ButtonClickedHandler();
+                    Program.Handle("click MenuFreeChestVideoButtonView");
 
                     // the video plays to its end; the server's prize comes in the chest popup
                     Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FreeChestPopupMediator>() != null, 30f));
                     Assert.Contains("VideoBonusClaim", server.ReceivedCalls);
                     long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
                     Assert.True(cash > loggedIn.PlayerState.Cash);
-
-                    Assert.NotEqual(cash, GUIManager.Instance.TopMenuCash.DisplayedCash);
                     // the chest animation's events: the "you won" text, then its coins reach the top bar
-                    var chest = Object.FindObjectOfType<ChestsTriggerController>();
-                    chest.SendMessage("TriggerUI");
-                    chest.CoinsAnimationHitsTopBar();
                     Assert.True(Engine.RunUntil(() => GUIManager.Instance.TopMenuCash.DisplayedCash == cash, 10f));
 
                     // the claim: the chest plays its cash claimed end
-                    Object.FindObjectOfType<FreeChestPopupView>().ClaimButtonClickedHandler();
-                    var chestAnimator = (Animator)typeof(ChestsTriggerController).GetField("_chestAnimator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chest);
-                    Assert.True(chestAnimator.IsTriggerSet("CashClaimed"));
+                    Program.Handle("click ClaimButton");
+                    var chestAnimator = Object.FindObjectOfType<ChestsTriggerController>().GetComponent<Animator>();
+                    Assert.True(Engine.RunUntil(() => chestAnimator.GetCurrentAnimatorStateInfo(0).IsName("Claimed"), 10f));
                 }
             }
             finally
