@@ -1188,7 +1188,11 @@ namespace GameServerStandIn
         // the rewarded videos a player may claim a prize for
         private const int VideoBonuses = 5;
 
-        /// <summary>A watched video's wooden chest: cash for the island level, while the player has videos left.</summary>
+        // the pirate avatars a video's chest may hold
+        private static readonly string[] ChestAvatars = { "2_common_pirate_avatar", "3_common_pirate_avatar", "4_common_pirate_avatar" };
+
+        /// <summary>A watched video's wooden chest, while the player has videos left: every second one a pirate avatar he
+        /// has not got yet (while there is one), else cash for the island level.</summary>
         private JObject VideoBonusClaim(ServerPlayer player, JObject request)
         {
             if (player.VideosWatched >= VideoBonuses)
@@ -1197,6 +1201,18 @@ namespace GameServerStandIn
             }
 
             player.VideosWatched++;
+            string avatar = player.VideosWatched % 2 == 0 ? Array.Find(ChestAvatars, a => a != player.PirateAvatar && !player.Avatars.Contains(a)) : null;
+            if (avatar != null)
+            {
+                player.Avatars.Add(avatar);
+                return Answer(player, true, new JObject
+                {
+                    ["RemainingVideoBonuses"] = VideoBonuses - player.VideosWatched,
+                    ["Prize"] = new JObject { ["PrizeType"] = 6, ["BuyChestResponse"] = new JObject { ["ErrorCode"] = "OK", ["IsNew"] = true, ["PirateAvatar"] = avatar } },
+                    ["TotalVideosWatched"] = player.VideosWatched,
+                    ["PlacementType"] = request["PlacementType"],
+                });
+            }
             long cash = 5000L * player.IslandLevel;
             player.Cash += cash;
             return Answer(player, true, new JObject

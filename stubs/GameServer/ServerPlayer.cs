@@ -20,6 +20,8 @@ namespace GameServerStandIn
         public string Fbid;
         public string Name;
         public string PirateAvatar = "default";
+        // the pirate avatars the player won
+        public readonly List<string> Avatars = new List<string>();
         public string Language = "en";
         public int SessionNumber;
         public DateTime LastLogin;

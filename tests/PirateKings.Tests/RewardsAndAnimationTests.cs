@@ -22,30 +22,40 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void ARewardedPirateAvatarIsRevealedAndTheAnimatorsRevealStateEndsTheSequence()
+        public void TheSecondVideosChestHoldsAPirateAvatarRevealedOnTheAvatarsPageUntilItsRevealStateEnds()
         {
-            using (var server = GameServer.Start())
+            // a phone, its ad service with a video to show
+            Application.platform = RuntimePlatform.Android;
+            IronSource.HasVideo = true;
+            try
             {
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                // the avatars page of the gameplay scene, its animator holding the reveal state with the game's behaviour
-                var page = Object.FindObjectOfType<MyPirateAvatarsView>();
-                var animator = page.GetComponent<Animator>();
-                var sequence = page.AvatarReceiveSequenceManager;
-                Assert.NotNull(page.GetComponent<MyPirateAvatarsMediator>());
+                using (var server = GameServer.Start())
+                {
+                    StartTests.LogInAsGuest(server);
+                    var page = Object.FindObjectOfType<MyPirateAvatarsView>();
+                    var animator = page.GetComponent<Animator>();
+                    bool? finished = null;
+                    bool revealed = false;
+                    page.AvatarReceiveSequenceManager.AvatarRevealAnimationFinished += success => { finished = success; revealed = animator.GetCurrentAnimatorStateInfo(0).IsName("RevealNew"); };
 
-                bool? finished = null;
-                bool revealed = false;
-                sequence.AvatarRevealAnimationFinished += success => { finished = success; revealed = animator.GetCurrentAnimatorStateInfo(0).IsName("RevealNew"); };
-                // the free chest popup's claim: the video prize is an avatar
-                string avatar = loggedIn.PlayerMetaData.PirateAvatar;
-                var signal = JellyServiceLocator.GameplayContext.GetInstance<IncentivePirateAvatarRewardSequenceSignal>();
-                signal.Configure(new VideoBonusClaimResponse { Prize = new ChestPrizeResponse { BuyChestResponse = new global::Assets.Scripts.Web_Service.ServerObjects.Responses.BuyPirateAvatarResponse { IsNew = true, PirateAvatar = avatar } } });
-                signal.Dispatch();
-
-                Assert.True(Engine.RunUntil(() => finished != null, 60f));
-                Assert.True(finished.Value);
-                Assert.True(revealed); // the end came from the reveal state exiting: its behaviour reported it
-                Assert.Equal(avatar, sequence.CurrentSequence.PirateAvatar);
+                    // the first video's chest: cash, claimed
+                    Program.Handle("click MenuFreeChestVideoButtonView");
+                    Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FreeChestPopupMediator>() != null, 30f));
+                    Program.Handle("wait 3");
+                    Program.Handle("click ClaimButton");
+                    Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FreeChestPopupMediator>() == null, 30f));
+                    // the second one's: an avatar
+                    Program.Handle("click MenuFreeChestVideoButtonView");
+                    Assert.True(Engine.RunUntil(() => finished != null, 60f));
+                    Assert.True(finished.Value);
+                    Assert.True(revealed); // the end came from the reveal state exiting: its behaviour reported it
+                    Assert.Equal("2_common_pirate_avatar", page.AvatarReceiveSequenceManager.CurrentSequence.PirateAvatar);
+                }
+            }
+            finally
+            {
+                IronSource.HasVideo = false;
+                Application.platform = RuntimePlatform.LinuxPlayer;
             }
         }
 

@@ -14,6 +14,7 @@ namespace PirateKings.Framework.Mediators
     public class BasePopupMediator<TData> : Mediator where TData : PopupData
     {
         private bool _isClosed;
+        private bool _isRegistering;
 
         [Inject]
         public TData PopupData { get; set; }
@@ -28,7 +29,9 @@ namespace PirateKings.Framework.Mediators
         {
             base.OnRegister();
             ClosePopupRequestSignal.AddListener(OnClosePopupRequest);
+            _isRegistering = true;
             Initialize();
+            _isRegistering = false;
         }
 
         public override void OnRemove()
@@ -83,6 +86,12 @@ namespace PirateKings.Framework.Mediators
             {
                 return;
             }
+            if (_isRegistering)
+            {
+                // closed as it is made (its data says there is nothing to show): once the popup manager has taken it in
+                StartCoroutine(CloseAfterRegistering(view));
+                return;
+            }
             _isClosed = true;
 
             PopupNamesType popupName = PopupData != null ? PopupData.PopupName : default(PopupNamesType);
@@ -94,6 +103,12 @@ namespace PirateKings.Framework.Mediators
             }
 
             PopupClosedSignal.Dispatch(popupName);
+        }
+
+        private System.Collections.IEnumerator CloseAfterRegistering(BasePopupView view)
+        {
+            yield return null;
+            CloseView(view);
         }
 
         private void OnClosePopupRequest(PopupNamesType popupName)
