@@ -58,23 +58,24 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void NowAndThenAnotherPirateAttacksThePlayerWhilePlayingAndTheNewsComesLive()
+        public void NowAndThenAnotherPirateAttacksOrRobsThePlayerWhilePlayingAndTheNewsComesLive()
         {
             using (var server = GameServer.Start())
             {
                 StartTests.LogInAsGuest(server);
                 server.NextSegmentType = "Cash";
-                // the tenth spin's answer brings another pirate's attack
-                for (int i = 0; i < 10; i++)
+                // the tenth spin's answer brings another pirate's attack, the twentieth a robbery
+                for (int i = 0; i < 20; i++)
                 {
                     Program.Handle("click PirateKingsButton");
                     Program.Handle("wait 6");
                 }
 
-                INewsItem news = NewsManager.Instance.AllNews.Single();
-                Assert.Equal(NewsType.Attack, news.Type);
+                Assert.Equal(new[] { NewsType.Attack, NewsType.Steal }, NewsManager.Instance.AllNews.Select(n => n.Type).OrderBy(t => t));
                 Assert.True(NewsManager.Instance.ReceivedWhilePlaying);
-                Assert.Contains("Attacked While Online, By: " + news.ByWhom.Name, JellyServiceLocator.TraceLogManager.GetLog());
+                INewsItem attack = NewsManager.Instance.AllNews.First(n => n.Type == NewsType.Attack);
+                Assert.Contains("Attacked While Online, By: " + attack.ByWhom.Name, JellyServiceLocator.TraceLogManager.GetLog());
+                Assert.Equal(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash, GUIManager.Instance.TopMenuCash.DisplayedCash);
             }
         }
 

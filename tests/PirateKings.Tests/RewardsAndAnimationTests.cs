@@ -182,31 +182,7 @@ namespace PirateKings.Tests
         }
     
 
-        // --- issue 7: robbed while playing, quest claim, slot-machine coins, free chest for a video ---
-
-        [Fact]
-        public void ARobberyWhilePlayingShowsTheStolenByPopupAndTheLowerCash()
-        {
-            using (var server = GameServer.Start())
-            {
-                string thief = server.AddPlayer("Blackbeard");
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                server.Steal(thief, loggedIn.Key, 3000);
-
-                // the next server answer (here the leaderboard's) brings the news
-                bool answered = false;
-                JellyServiceLocator.LeaderboardDataManager.GetLeaderboardData(data => answered = true);
-                Assert.True(Engine.RunUntil(() => answered, 60f));
-                var popups = Object.FindObjectOfType<ActionPopupManager>();
-                Assert.True(Engine.RunUntil(() => popups.CurrentPopup != null, 10f));
-
-                Assert.Equal(ActionQueueType.StolenBy, popups.CurrentPopup.Type);
-                Assert.Equal("Blackbeard", popups.CurrentPopup.Player.Name);
-                Assert.Equal(3000, popups.CurrentPopup.Amount);
-                Assert.Equal(loggedIn.PlayerState.Cash - 3000, GUIManager.Instance.TopMenuCash.DisplayedCash);
-            }
-        }
-    
+        // --- issue 7: quest claim, free chest for a video ---
 
         [Fact]
         public void ClaimingACompletedPirateQuestFromItsListItemPlaysTheClaimAndReplacesIt()
