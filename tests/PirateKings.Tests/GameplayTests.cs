@@ -119,6 +119,21 @@ namespace PirateKings.Tests
         }
 
         [Fact]
+        public void TheWheelsSegmentsShowTheIslandsRewardsFromTheStartAndARaisedBetMarksThem()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                var wheel = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().WheelView;
+                // the first segment is the server wheel's x1 cash of island 1
+                Assert.Equal("1,000", Text(wheel.Segments[0], "_cashText"));
+                Program.Handle("click IncreaseButton");
+                // the second is its spins segment: its badge shows the bet
+                Assert.Equal("x2", Text(wheel.Segments[1], "_multiplierBadgeText"));
+            }
+        }
+
+        [Fact]
         public void AReturningPlayerWhoRunsOutOfSpinsMeetsTheFunnelsPopupsInOrder()
         {
             using (var server = GameServer.Start())
