@@ -97,6 +97,10 @@ namespace PirateKings.Tests
                 PirateKings.Framework.Views.NewWheelBetMultiplierPopupView popup = null;
                 Assert.True(Engine.RunUntil(() => (popup = Object.FindObjectOfType<PirateKings.Framework.Views.NewWheelBetMultiplierPopupView>()) != null, 180f));
                 Assert.Equal("x3", Text(popup, "_multiplierText"));
+                // the shop sells the next island's items
+                Program.Handle("click TopBar");
+                Program.Handle("click AnimalsShopItem");
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerIslandImage.Animal.Level == 1, 30f));
             }
         }
 

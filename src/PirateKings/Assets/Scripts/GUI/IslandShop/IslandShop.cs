@@ -33,6 +33,25 @@ namespace PirateKings.Assets.Scripts.GUI.IslandShop
 
         public bool IsOpen { get; private set; }
 
+        // the shop follows the server's image of the island (a purchase, an attack in the news, the next island)
+        private void Start()
+        {
+            JellyServiceLocator.CkmClient.OnServerResponse += OnServerResponse;
+        }
+
+        private void OnDestroy()
+        {
+            JellyServiceLocator.CkmClient.OnServerResponse -= OnServerResponse;
+        }
+
+        private void OnServerResponse(BaseServerResponse response)
+        {
+            if (response.Island != null && isActiveAndEnabled)
+            {
+                StartCoroutine(UpdateShop(response.Island));
+            }
+        }
+
         public IEnumerator UpdateShop(PlayerIsland island)
         {
             _island = island;
@@ -120,7 +139,6 @@ namespace PirateKings.Assets.Scripts.GUI.IslandShop
             Debugger.Log("IslandShop: " + type + " built to level " + response.Island[type].Level + " for " + response.CashSpent);
             GUIManager.Instance.UpdateCash(response.PlayerState.Cash, true, true);
             StartCoroutine(IslandManager.Instance.UpdatePlayerIsland(response.Island, null));
-            StartCoroutine(UpdateShop(response.Island));
 
             foreach (IslandItem islandItem in response.Island)
             {
