@@ -105,6 +105,28 @@ namespace PirateKings.Tests
         }
 
         [Fact]
+        public void AnItemAnotherPirateDamagedIsRepairedFromTheShop()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                server.NextSegmentType = "Cash";
+                // the tenth spin brings another pirate's attack on one of the items
+                for (int i = 0; i < 10; i++)
+                {
+                    Program.Handle("click PirateKingsButton");
+                    Program.Handle("wait 6");
+                }
+                IslandItemType damaged = System.Enum.GetValues(typeof(IslandItemType)).Cast<IslandItemType>().Single(t => JellyServiceLocator.CkmClient.LatestPlayerIslandImage[t].IsDamaged);
+
+                Program.Handle("click TopBar");
+                Program.Handle("click " + damaged + "ShopItem");
+                Assert.True(Engine.RunUntil(() => !JellyServiceLocator.CkmClient.LatestPlayerIslandImage[damaged].IsDamaged, 30f));
+                Assert.Contains("RepairItem", server.ReceivedCalls);
+            }
+        }
+
+        [Fact]
         public void AnItemThePlayerLacksTheCashForIsRefusedAndTheOutOfCashPopupShows()
         {
             using (var server = GameServer.Start())
