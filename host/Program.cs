@@ -64,6 +64,7 @@ namespace PirateKings.Host
                 else if (args[i] == "--data" && i + 1 < args.Length) _data = args[++i];
                 // the game server answers a login from an older game version with its error code (OldGameClient)
                 else if (args[i] == "--min-game-version" && i + 1 < args.Length) _minGameVersion = int.Parse(args[++i], CultureInfo.InvariantCulture);
+                else if (args[i] == "--spin-tick" && i + 1 < args.Length) GameServer.SpinTickSeconds = int.Parse(args[++i], CultureInfo.InvariantCulture); // seconds between spin ticks
                 // a development build (the game logs everything, not only errors)
                 else if (args[i] == "--videos") IronSource.HasVideo = true; // rewarded videos are there to watch (the ad service has them)
                 else if (args[i] == "--events" && i + 1 < args.Length) GameServer.DefaultEventSeconds = int.Parse(args[++i], CultureInfo.InvariantCulture); // the challenge and tournament last N seconds
@@ -77,7 +78,7 @@ namespace PirateKings.Host
         {
             if (!ReadArguments(args))
             {
-                Console.Error.WriteLine("usage: host [--seconds N] [--data DIR] [--development] [--min-game-version N]   (input lines: click NAME, type NAME TEXT, key KEYCODE, pause, resume, wait SECONDS, server down, server up, quit)");
+                Console.Error.WriteLine("usage: host [--seconds N] [--data DIR] [--development] [--min-game-version N] [--spin-tick SECONDS] [--videos] [--events SECONDS]   (input lines: click NAME, type NAME TEXT, key KEYCODE, pause, resume, wait SECONDS, server down, server up, quit)");
                 return 2;
             }
             string data = _data;

@@ -31,6 +31,7 @@ public class CKMClient : IDisposable
     private const string GET_POWERUPS = "GetPowerups";
     private const string GET_LANGUAGE = "GetLanguage";
     private const string SET_LANGUAGE = "SetLanguage";
+    private const string CHANGE_NAME = "ChangeName";
     private const string GET_FRIENDS = "GetFriends";
     private const string GET_FRIEND_REQUESTS = "GetFriendRequests";
     private const string APPROVE_FRIEND = "ApproveFriend";
@@ -51,7 +52,10 @@ public class CKMClient : IDisposable
     private const string CLAIM_TOURNAMENT = "ClaimTournament";
     private const string GET_TOURNAMENT_LEADERBOARD = "GetTournamentLeaderboard";
     private const string OPEN_CHEST = "OpenChest";
+    private const string SLOT_SPIN = "SlotSpin";
     private const string COMPLETE_ISLAND = "CompleteIsland";
+    private const string BUILD_ITEM = "BuildItem";
+    private const string REPAIR_ITEM = "RepairItem";
     private const string ATTACK_RANDOM = "AttackRandom";
     private const string ATTACK_FRIEND = "AttackFriend";
     private const string ATTACK_REVENGE = "AttackRevenge";
@@ -187,6 +191,14 @@ public class CKMClient : IDisposable
 
     #region Friends and leaderboard
 
+    /// <summary>
+    /// Sets the player's pirate name and his avatar (the first-avatar choice).
+    /// </summary>
+    public void ChangeName(string newName, string newAvatar, Action<EnterNameResponse> callback)
+    {
+        Call(CHANGE_NAME, new ChangeNameRequest(_secretKey, _sessionToken, _businessToken, newName, newAvatar), callback);
+    }
+
     public void GetFriends(long lastTimeStamp, Action<GetFriendsResponse> callback)
     {
         Call(GET_FRIENDS, new GetFriendsRequest(_secretKey, _sessionToken, _businessToken, lastTimeStamp), callback);
@@ -306,11 +318,28 @@ public class CKMClient : IDisposable
         Call(OPEN_CHEST, new BasePlayerRequest(_secretKey, _sessionToken, _businessToken), callback);
     }
 
+    /// <summary>
+    /// Spends a slot coin on a pull of the slot machine's lever: the server pays the win and counts the free slot spins
+    /// towards the treasure chest.
+    /// </summary>
+    public void SlotSpin(Action<SlotSpinResponse> callback)
+    {
+        Call(SLOT_SPIN, new SlotSpinRequest(_secretKey, _sessionToken, _businessToken, default(SlotMachineResultType), false), callback);
+    }
+
     public IPromise<FinishIslandResponse> CompleteIslandRequest(string[] friendsFbIds)
     {
         var promise = new Promise<FinishIslandResponse>();
         Call<FinishIslandResponse>(COMPLETE_ISLAND, new FriendsListRequest(_secretKey, _sessionToken, _businessToken, friendsFbIds), promise.Resolve);
         return promise;
+    }
+
+    /// <summary>
+    /// Builds the island item's next level (or repairs it when damaged): the server charges its price or answers NotEnoughCash.
+    /// </summary>
+    public void BuildItem(IslandItemType item, bool repair, Action<BuildResponse> callback)
+    {
+        Call(repair ? REPAIR_ITEM : BUILD_ITEM, new IslandItemRequest(_secretKey, _sessionToken, _businessToken, item.ToString()), callback);
     }
 
     public void AttackRandom(IslandItemType item, Action<AttackResponse> callback)

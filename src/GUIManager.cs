@@ -200,6 +200,30 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
         }
     }
 
+    // Button handler: the island button sails to the player's island
+    public void OnIslandNavButtonClick()
+    {
+        StartCoroutine(TransitionManager.Instance.TransitionTo(TransitionManager.TransitionState.MyIslandView));
+    }
+
+    // Button handler: the slot button turns to the slot machine
+    public void OnSlotNavButtonClick()
+    {
+        StartCoroutine(TransitionManager.Instance.TransitionTo(TransitionManager.TransitionState.SlotMachine));
+    }
+
+    // Button handler: the leaderboard button shows the leaderboard on the wood bar
+    public void OnLeaderboardButtonClick()
+    {
+        JellyServiceLocator.TopWoodBar.Show(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.Leaderboard);
+    }
+
+    // Button handler: the wheel button sails back to the wheel
+    public void OnWheelNavButtonClick()
+    {
+        StartCoroutine(TransitionManager.Instance.TransitionTo(TransitionManager.TransitionState.Wheel));
+    }
+
     public void HideNavigationButtons()
     {
         WheelNavButton.SetActive(false);
@@ -243,6 +267,7 @@ public class GUIManager : JellySingleton<GUIManager, GUIManager>
 
     public void ShowTreasureChestPopup()
     {
+        Debugger.Log("GUIManager: the treasure chest is locked, " + TreasureChest.Instance.Lock.DaysLeft + " days left");
         StartCoroutine(TreasureChestPopup.Show(false, 3f));
     }
 

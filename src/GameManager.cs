@@ -181,6 +181,26 @@ public class GameManager : JellySingleton<GameManager, GameManager>
         JellyServiceLocator.CloudAnalytics.SendEvent(new GameLoadedEvent());
         StartLoginMiniGame(loginResponse);
         StartCoroutine(JellyServiceLocator.ResourceManager.LoadAllIslands());
+        ResumeStoredAttackOrSteal(loginResponse.StoredAttackOrSteal);
+    }
+
+    // An attack or steal spin not spent before a disconnection: the game goes on with it
+    private void ResumeStoredAttackOrSteal(SpinWheelResponse stored)
+    {
+        if (stored == null)
+        {
+            return;
+        }
+
+        WheelEconomyType economyType = Wheel.Instance.Segments[stored.Result].EconomyType;
+        if (economyType == WheelEconomyType.Attack)
+        {
+            AttackManager.Instance.StartAttackSequence(stored, true);
+        }
+        else if (economyType == WheelEconomyType.Steal)
+        {
+            BeginStealSequence(true);
+        }
     }
 
     // the mini game the login answer offers: the pick-until-fail game, or the three chests a purchase earned

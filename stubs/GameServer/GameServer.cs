@@ -23,7 +23,9 @@ namespace GameServerStandIn
         public const int StartingSpins = 50;
         public const long StartingCash = 10000;
         public const int SpinTickAmount = 5;
-        public const int SpinTickSeconds = 3600;
+        /// <summary>Seconds between spin ticks (the host's --spin-tick sets a short one, so regeneration is seen).</summary>
+        public static int SpinTickSeconds = 3600;
+        public const int ChestOpenSlotSpins = 3;
 
         // an error the client has no name for: reads as an invalid response
         private const int InvalidRequestCode = 99;
@@ -50,6 +52,7 @@ namespace GameServerStandIn
                 ["GetPowerups"] = GetPowerups,
                 ["GetLanguage"] = (p, r) => Answer(p, false, new JObject { ["Language"] = p.Language }),
                 ["SetLanguage"] = SetLanguage,
+                ["ChangeName"] = ChangeName,
                 ["GetFriends"] = GetFriends,
                 ["GetFriendRequests"] = GetFriendRequests,
                 ["ApproveFriend"] = ApproveFriend,
@@ -70,10 +73,13 @@ namespace GameServerStandIn
                 ["ClaimTournament"] = ClaimTournament,
                 ["GetTournamentLeaderboard"] = GetTournamentLeaderboard,
                 ["OpenChest"] = OpenChest,
+                ["SlotSpin"] = SlotSpin,
                 ["CompleteIsland"] = CompleteIsland,
-                ["AttackRandom"] = (p, r) => Attack(p, r, null),
-                ["AttackFriend"] = (p, r) => Attack(p, r, Find((string)r["PlayerId"])),
-                ["AttackRevenge"] = (p, r) => Attack(p, r, null),
+                ["BuildItem"] = (p, r) => BuildItem(p, r, false),
+                ["RepairItem"] = (p, r) => BuildItem(p, r, true),
+                ["AttackRandom"] = (p, r) => AttackSpin(p, r, p.AttackTarget ?? RandomOther(p)),
+                ["AttackFriend"] = (p, r) => AttackSpin(p, r, Find((string)r["PlayerId"])),
+                ["AttackRevenge"] = (p, r) => AttackSpin(p, r, Revenge(p, (int?)r["RevengeIndex"] ?? -1)),
                 ["ClaimMiniGamePickUntilFail"] = ClaimMiniGamePickUntilFail,
                 ["GetAndClaimMiniGameAfterPurchase"] = GetAndClaimMiniGameAfterPurchase,
                 ["Purchase"] = (p, r) => Purchase(p, r, (string)r["ReceiptData"]),
@@ -160,9 +166,6 @@ namespace GameServerStandIn
         /// <summary>The length of the running challenge and tournament a new player joins; each ends that long after he joins.</summary>
         public int EventSeconds { get; set; } = DefaultEventSeconds;
 
-        /// <summary>The out-of-spins funnel is on (a test's own call): the login turns it on and sends a spins package for each of its steps.</summary>
-        public bool OutOfSpinsFunnelEnabled { get; set; }
-
         /// <summary>The segment type (e.g. "Attack", "Steal") spins stop on from now on (a test's own call); a random segment when null.</summary>
         public string NextSegmentType { get; set; }
 
@@ -212,13 +215,20 @@ namespace GameServerStandIn
             lock (_lock) { return Find(key).Cash; }
         }
 
-        /// <summary>Builds every item of the player's island to the top level, as buying them all does (a test's own call).</summary>
+        /// <summary>A player's island as the server keeps it (each item's level and damage).</summary>
+        public JObject IslandOf(string key)
+        {
+            lock (_lock) { return Find(key).Island(); }
+        }
+
+        /// <summary>Builds every item of the player's island to the top level but the animal's last, as buying them does (a test's own call).</summary>
         public void BuildIsland(string key)
         {
             lock (_lock)
             {
                 ServerPlayer player = Find(key);
                 for (int i = 0; i < player.ItemLevels.Length; i++) player.ItemLevels[i] = ServerPlayer.ItemMaxLevel;
+                player.ItemLevels[0]--;
             }
         }
 
@@ -514,6 +524,7 @@ namespace GameServerStandIn
                 ["quests_enabled"] = false,
                 ["friends_connector"] = true,
                 ["premium_slot_tokens_amount"] = 3,
+                ["slot_treasure_open_free_spin_amount"] = ChestOpenSlotSpins,
                 ["rate_us_popup_level"] = 2,
                 ["completed_island_unlock_level"] = 2,
                 ["is_wooden_chest_enabled_v277"] = true, // the free wooden chest for a rewarded video
@@ -647,17 +658,13 @@ namespace GameServerStandIn
                 ["IP"] = remote.Address.ToString(),
                 ["PlayerMetaData"] = player.MetaData(),
                 ["WorldVersions"] = worldVersions,
-                ["Variables"] = Variables(OutOfSpinsFunnelEnabled),
-                ["OutOfSpinsFunnelData"] = OutOfSpinsFunnelEnabled ? new JArray(new JObject { ["PremiumItemID"] = "spins_250" }, new JObject { ["PremiumItemID"] = "spins_100" }) : null,
+                ["Variables"] = Variables(InOutOfSpinsFunnel(player)),
+                ["OutOfSpinsFunnelData"] = InOutOfSpinsFunnel(player) ? new JArray(new JObject { ["PremiumItemID"] = "spins_250" }, new JObject { ["PremiumItemID"] = "spins_100" }) : null,
                 ["DynamicParameters"] = new JArray(new JObject { ["Name"] = "ExpirationDelay", ["Value"] = "12960000" },
                                                    new JObject { ["Name"] = "SupportPageUrl", ["Value"] = Address + "/Support" },
                                                    new JObject { ["Name"] = "FAQPageUrl", ["Value"] = Address + "/FAQ" },
                                                    new JObject { ["Name"] = "SQSTrackingUrl", ["Value"] = SQSTrackingAddress }),
-                ["IslandShopPrice"] = new JObject
-                {
-                    ["BasePrices"] = new JArray(5000L * player.IslandLevel, 6000L * player.IslandLevel, 7000L * player.IslandLevel, 8000L * player.IslandLevel, 9000L * player.IslandLevel),
-                    ["PriceSteps"] = new JArray(1.5f, 1.5f, 1.5f, 1.5f, 1.5f),
-                },
+                ["IslandShopPrice"] = ShopPrices(player.IslandLevel),
                 ["BetWheelsData"] = BetWheels(player.IslandLevel),
                 ["RepairItemPriceModifier"] = 0.5f,
                 ["OutOfSpinsPremiumPackage"] = SpinsPackage(),
@@ -672,7 +679,16 @@ namespace GameServerStandIn
                 ["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail },
                 ["MgapInfo"] = new JObject { ["MgapStatus"] = player.MgapStatus, ["MgapType"] = "MGAP_3chests" },
                 ["SlotSpinTokens"] = player.SlotSpinTokens,
+                ["FreeSlotSpinsCount"] = player.FreeSlotSpins,
+                ["StoredAttackOrSteal"] = StoredAttackOrSteal(player),
             });
+        }
+
+        /// <summary>The out-of-spins funnel is on for a returning player (his second session on): the login turns it on and
+        /// sends a spins package for each of its steps.</summary>
+        private static bool InOutOfSpinsFunnel(ServerPlayer player)
+        {
+            return player.SessionNumber > 1;
         }
 
         private JObject GetAvailablePirateAvatarsList(ServerPlayer player, JObject request)
@@ -684,6 +700,19 @@ namespace GameServerStandIn
                 ["CanBuyChest"] = false,
                 ["PirateCreditsAmount"] = 0,
             });
+        }
+
+        /// <summary>The player's pirate name and avatar (a name is needed).</summary>
+        private JObject ChangeName(ServerPlayer player, JObject request)
+        {
+            string name = ((string)request["NewName"] ?? string.Empty).Trim();
+            if (name.Length == 0)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.Name = name;
+            if (!string.IsNullOrEmpty((string)request["NewAvatar"])) player.PirateAvatar = (string)request["NewAvatar"];
+            return Answer(player, true, new JObject());
         }
 
         private JObject SetLanguage(ServerPlayer player, JObject request)
@@ -1117,11 +1146,79 @@ namespace GameServerStandIn
             });
         }
 
+        /// <summary>The treasure chest opens, once ready (enough slot spins since it last opened), for cash.</summary>
         private JObject OpenChest(ServerPlayer player, JObject request)
         {
+            if (player.FreeSlotSpins < ChestOpenSlotSpins)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.FreeSlotSpins = 0;
             long wonAmount = 1000L * player.IslandLevel * _random.Next(5, 21);
             player.Cash += wonAmount;
             return Answer(player, true, new JObject { ["WonAmount"] = wonAmount });
+        }
+
+        /// <summary>The island shop's prices of an island level: each item's first level, each next level costing 1.5 times more.</summary>
+        private static JObject ShopPrices(int level)
+        {
+            var prices = new JArray();
+            for (int item = 0; item < ServerPlayer.ItemNames.Length; item++) prices.Add(ItemBasePrice(level, item));
+            return new JObject { ["BasePrices"] = prices, ["PriceSteps"] = new JArray(1.5f, 1.5f, 1.5f, 1.5f, 1.5f) };
+        }
+
+        private static long ItemBasePrice(int level, int item)
+        {
+            return (1000L + 250L * item) * level;
+        }
+
+        /// <summary>The price of an item's next level on the player's island (a repair: half its last level's).</summary>
+        private static long ItemPrice(ServerPlayer player, int item, bool repair)
+        {
+            double price = ItemBasePrice(player.IslandLevel, item) * Math.Pow(1.5, repair ? player.ItemLevels[item] - 1 : player.ItemLevels[item]);
+            return (long)(repair ? price * 0.5 : price);
+        }
+
+        /// <summary>Builds an island item's next level or repairs it, for its price, when the player has the cash.</summary>
+        private JObject BuildItem(ServerPlayer player, JObject request, bool repair)
+        {
+            int item = ServerPlayer.ItemIndex((string)request["ItemType"]);
+            if (item < 0 || repair != player.ItemDamaged[item] || (!repair && player.ItemLevels[item] >= ServerPlayer.ItemMaxLevel))
+            {
+                return Error(InvalidRequestCode);
+            }
+            long price = ItemPrice(player, item, repair);
+            if (player.Cash < price)
+            {
+                var refused = Answer(player, false, new JObject());
+                refused["ErrorCode"] = "NotEnoughCash";
+                return refused;
+            }
+            player.Cash -= price;
+            if (repair) player.ItemDamaged[item] = false;
+            else player.ItemLevels[item]++;
+            return Answer(player, true, new JObject { ["CashSpent"] = price });
+        }
+
+        /// <summary>A pull of the slot machine's lever: spends a slot coin, pays cash for the island level and counts
+        /// towards the treasure chest.</summary>
+        private JObject SlotSpin(ServerPlayer player, JObject request)
+        {
+            if (player.SlotSpinTokens <= 0)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.SlotSpinTokens--;
+            player.FreeSlotSpins++;
+            long wonAmount = 500L * player.IslandLevel * _random.Next(1, 11);
+            player.Cash += wonAmount;
+            return Answer(player, true, new JObject
+            {
+                ["WonAmount"] = wonAmount,
+                ["Result"] = 0,
+                ["SlotSpinTokens"] = player.SlotSpinTokens,
+                ["FreeSlotSpinsCount"] = player.FreeSlotSpins,
+            });
         }
 
         private JObject CompleteIsland(ServerPlayer player, JObject request)
@@ -1139,14 +1236,9 @@ namespace GameServerStandIn
             }
             player.RankPoints += 10;
 
-            long level = player.IslandLevel;
             return Answer(player, true, new JObject
             {
-                ["NewIslandShopPrice"] = new JObject
-                {
-                    ["BasePrices"] = new JArray(5000L * level, 6000L * level, 7000L * level, 8000L * level, 9000L * level),
-                    ["PriceSteps"] = new JArray(1.5f, 1.5f, 1.5f, 1.5f, 1.5f),
-                },
+                ["NewIslandShopPrice"] = ShopPrices(player.IslandLevel),
                 ["BetWheelsData"] = BetWheels(player.IslandLevel),
                 ["RepairItemPriceModifier"] = 0.5f,
             });
@@ -1179,6 +1271,8 @@ namespace GameServerStandIn
             }
             if (victim != null)
             {
+                victim.RevengeList.Remove(player);
+                victim.RevengeList.Insert(0, player);
                 // another's attack leaves the victim's cache index: his client stays in sync and reads it in his news
                 victim.PendingNews.Add(new JObject
                 {
@@ -1213,12 +1307,38 @@ namespace GameServerStandIn
             });
         }
 
+        /// <summary>The player's attack spent on a pirate (the wheel's pick, a friend or one to take revenge on).</summary>
+        private JObject AttackSpin(ServerPlayer player, JObject request, ServerPlayer victim)
+        {
+            if (victim == null)
+            {
+                return Error(InvalidRequestCode);
+            }
+            player.AttackTarget = null;
+            return Attack(player, request, victim);
+        }
+
+        private ServerPlayer RandomOther(ServerPlayer player)
+        {
+            var others = OtherPlayers(player, 1);
+            return others[_random.Next(others.Count)];
+        }
+
+        private static ServerPlayer Revenge(ServerPlayer player, int index)
+        {
+            return index >= 0 && index < player.RevengeList.Count ? player.RevengeList[index] : null;
+        }
+
         // the rewarded videos a player may claim a prize for
         private const int VideoBonuses = 5;
 
         private const int DoubleHitPlacement = 2;
 
-        /// <summary>A watched video's wooden chest (a double hit for the double hit's video): cash for the island level, while the player has videos left.</summary>
+        // the pirate avatars a video's chest may hold
+        private static readonly string[] ChestAvatars = { "2_common_pirate_avatar", "3_common_pirate_avatar", "4_common_pirate_avatar" };
+
+        /// <summary>A watched video's wooden chest (a double hit for the double hit's video), while the player has videos
+        /// left: every second one a pirate avatar he has not got yet (while there is one), else cash for the island level.</summary>
         private JObject VideoBonusClaim(ServerPlayer player, JObject request)
         {
             // the double hit's video (placement DoubleHitPowerupRV) wins the double hit for the next attack
@@ -1233,6 +1353,18 @@ namespace GameServerStandIn
             }
 
             player.VideosWatched++;
+            string avatar = player.VideosWatched % 2 == 0 ? Array.Find(ChestAvatars, a => a != player.PirateAvatar && !player.Avatars.Contains(a)) : null;
+            if (avatar != null)
+            {
+                player.Avatars.Add(avatar);
+                return Answer(player, true, new JObject
+                {
+                    ["RemainingVideoBonuses"] = VideoBonuses - player.VideosWatched,
+                    ["Prize"] = new JObject { ["PrizeType"] = 6, ["BuyChestResponse"] = new JObject { ["ErrorCode"] = "OK", ["IsNew"] = true, ["PirateAvatar"] = avatar } },
+                    ["TotalVideosWatched"] = player.VideosWatched,
+                    ["PlacementType"] = request["PlacementType"],
+                });
+            }
             long cash = 5000L * player.IslandLevel;
             player.Cash += cash;
             return Answer(player, true, new JObject
@@ -1446,11 +1578,12 @@ namespace GameServerStandIn
             if (item == SpecialOfferPremiumPackage) player.BoughtSpecialOffer = true;
         }
 
-        /// <summary>The wheel's segments (type, x1 amount) of an island level.</summary>
+        /// <summary>The wheel's segments (type, x1 amount) of an island level: on the whole a spin pays back less than its
+        /// cost in spins, so a playing player runs out.</summary>
         private static readonly Func<int, (string Type, long Amount)[]> WheelSegments = level => new (string, long)[]
         {
-            ("Cash", 1000L * level), ("Spins", 10), ("Cash", 5000L * level), ("Shield", 1),
-            ("Attack", 1), ("Spins", 5), ("Cash", 10000L * level), ("Steal", 1),
+            ("Cash", 1000L * level), ("Spins", 3), ("Cash", 5000L * level), ("Shield", 1),
+            ("Attack", 1), ("Cash", 2000L * level), ("Cash", 10000L * level), ("Steal", 1),
         };
 
         /// <summary>The bet wheels of an island level: bets x1 up to x(level + 1), each costing its multiplier in spins.</summary>
@@ -1480,6 +1613,10 @@ namespace GameServerStandIn
 
             player.Spins -= multiplier;
             player.TotalSpins++;
+            if (player.TotalSpins % SpinsBetweenStrikes == 0)
+            {
+                StrikeBack(player);
+            }
 
             var segments = WheelSegments(player.IslandLevel);
             int result = NextSegmentType != null ? Array.FindIndex(segments, s => s.Type == NextSegmentType) : _random.Next(segments.Length);
@@ -1495,24 +1632,58 @@ namespace GameServerStandIn
             if (segments[result].Type == "Attack")
             {
                 // a random pirate to attack, another player (a new one when the player is alone)
-                var others = OtherPlayers(player, 1);
-                ServerPlayer target = others[_random.Next(others.Count)];
+                ServerPlayer target = player.AttackTarget = RandomOther(player);
                 answer["RandomAttackTarget"] = target.SimplePlayer("Random");
                 answer["RandomAttackIsland"] = target.Island();
-                answer["RevengeList"] = new JArray();
+                answer["RevengeList"] = new JArray(player.RevengeList.ConvertAll(p => p.SimplePlayer("Revenge")));
             }
-            // the pick-until-fail game: a spin past the player's first ten teases it by a chance of one in eight, the next offers it
+            // the pick-until-fail game: a spin past the player's first twenty teases it by a chance of one in eight, the next offers it
             if (player.PickUntilFailTeased)
             {
                 player.PickUntilFailTeased = false;
                 answer["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail = NewPickUntilFail(player) };
             }
-            else if (player.PickUntilFail == null && player.TotalSpins > 10 && _random.Next(8) == 0)
+            else if (player.PickUntilFail == null && player.TotalSpins > 20 && _random.Next(8) == 0)
             {
                 player.PickUntilFailTeased = true;
                 answer["MgpufData"] = new JObject { ["IsTeaser"] = true };
             }
             return Answer(player, true, answer);
+        }
+
+        // now and then (every so many spins of a player) another pirate attacks or robs him: the news comes in the answer
+        private const int SpinsBetweenStrikes = 10;
+
+        /// <summary>Another pirate attacks one of the player's island items (or breaks a shield), or, every other time, robs
+        /// him of a tenth of his cash.</summary>
+        private void StrikeBack(ServerPlayer player)
+        {
+            ServerPlayer other = RandomOther(player);
+            if (player.TotalSpins / SpinsBetweenStrikes % 2 == 1)
+            {
+                Attack(other, new JObject { ["ItemType"] = ServerPlayer.ItemNames[_random.Next(ServerPlayer.ItemNames.Length)] }, player);
+            }
+            else
+            {
+                Steal(other.Key, player.Key, player.Cash / 10);
+            }
+        }
+
+        /// <summary>The attack or steal spin the player has yet to spend (a disconnection came between), as its spin's answer.</summary>
+        private static JObject StoredAttackOrSteal(ServerPlayer player)
+        {
+            var segments = WheelSegments(player.IslandLevel);
+            if (player.AttackTarget != null)
+            {
+                return new JObject
+                {
+                    ["Result"] = Array.FindIndex(segments, s => s.Type == "Attack"),
+                    ["RandomAttackTarget"] = player.AttackTarget.SimplePlayer("Random"),
+                    ["RandomAttackIsland"] = player.AttackTarget.Island(),
+                    ["RevengeList"] = new JArray(player.RevengeList.ConvertAll(p => p.SimplePlayer("Revenge"))),
+                };
+            }
+            return player.StealMultiplier > 0 ? new JObject { ["Result"] = Array.FindIndex(segments, s => s.Type == "Steal") } : null;
         }
 
         /// <summary>The players other than this one, at least that many: new players make up the count.</summary>

@@ -20,6 +20,8 @@ namespace GameServerStandIn
         public string Fbid;
         public string Name;
         public string PirateAvatar = "default";
+        // the pirate avatars the player won
+        public readonly List<string> Avatars = new List<string>();
         public string Language = "en";
         public int SessionNumber;
         public DateTime LastLogin;
@@ -34,6 +36,8 @@ namespace GameServerStandIn
         public DateTime NextSpinTick;
         // coins for the daily slot machine (a new player starts with a few)
         public int SlotSpinTokens = 3;
+        // slot spins since the treasure chest last opened: enough of them make it ready
+        public int FreeSlotSpins;
         // rewarded videos whose prize was claimed
         public int VideosWatched;
         // a double hit won by a video: the next attack's gold is doubled
@@ -42,6 +46,10 @@ namespace GameServerStandIn
         public readonly List<JObject> PendingNews = new List<JObject>();
         // the bet multiplier of the steal spin the player has yet to use (0: none)
         public int StealMultiplier;
+        // the attack spin the player has yet to use: the pirate the wheel picked (null: none), and those who attacked the
+        // player, whom he may take revenge on (the latest first)
+        public ServerPlayer AttackTarget;
+        public readonly List<ServerPlayer> RevengeList = new List<ServerPlayer>();
 
         // island: level and its five items (Animal, Artifact, Building, Nature, Ship)
         public int IslandLevel = 1;

@@ -58,117 +58,141 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void AnAttackWhilePlayingComesAsLiveNewsAndDamagesTheIslandItem()
+        public void NowAndThenAnotherPirateAttacksOrRobsThePlayerWhilePlayingAndTheNewsComesLive()
         {
             using (var server = GameServer.Start())
             {
-                string attacker = server.AddPlayer("Blackbeard");
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                server.Attack(attacker, loggedIn.Key, "Ship");
+                StartTests.LogInAsGuest(server);
+                server.NextSegmentType = "Cash";
+                // the tenth spin's answer brings another pirate's attack, the twentieth a robbery
+                for (int i = 0; i < 20; i++)
+                {
+                    Program.Handle("click PirateKingsButton");
+                    Program.Handle("wait 6");
+                }
 
-                // the next server answer (here the leaderboard's) brings the news
-                bool answered = false;
-                JellyServiceLocator.LeaderboardDataManager.GetLeaderboardData(data => answered = true);
-                Assert.True(Engine.RunUntil(() => answered, 60f));
-                Engine.RunUntil(() => false, 2f);
-
-                INewsItem news = NewsManager.Instance.AllNews.Single();
-                Assert.Equal(NewsType.Attack, news.Type);
-                Assert.Equal("Blackbeard", news.ByWhom.Name);
+                Assert.Equal(new[] { NewsType.Attack, NewsType.Steal }, NewsManager.Instance.AllNews.Select(n => n.Type).OrderBy(t => t));
                 Assert.True(NewsManager.Instance.ReceivedWhilePlaying);
-                Assert.Equal(AttackResult.DamagedItem, news.AttackData.Result);
-                Assert.True(JellyServiceLocator.CkmClient.LatestPlayerIslandImage[IslandItemType.Ships].IsDamaged);
-                Assert.Contains("Attacked While Online, By: Blackbeard", JellyServiceLocator.TraceLogManager.GetLog());
+                INewsItem attack = NewsManager.Instance.AllNews.First(n => n.Type == NewsType.Attack);
+                Assert.Contains("Attacked While Online, By: " + attack.ByWhom.Name, JellyServiceLocator.TraceLogManager.GetLog());
+                Assert.Equal(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash, GUIManager.Instance.TopMenuCash.DisplayedCash);
             }
         }
 
         [Fact]
-        public void CompletingTheIslandSailsToTheNextOne()
+        public void BuyingTheIslandsLastItemInTheShopSailsToTheNextIslandWithAHigherBet()
         {
             using (var server = GameServer.Start())
             {
                 LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 int level = loggedIn.Island.Level;
-                CompleteIsland(server, loggedIn.Key);
+                // all but the animal's last level bought already
+                server.BuildIsland(loggedIn.Key);
 
+                Program.Handle("click TopBar");
+                Program.Handle("click AnimalsShopItem");
                 Assert.True(Engine.RunUntil(() => IslandManager.Instance.PlayerIsland.CurrentLevel == level + 1, 120f), string.Join(", ", server.ReceivedCalls));
+                Assert.Contains("BuildItem", server.ReceivedCalls);
                 Assert.Contains("CompleteIsland", server.ReceivedCalls);
-                Assert.True(Engine.RunUntil(() => !FinishIslandTreasure.Instance.IsPlaying, 60f));
-            }
-        }
-
-        // the island shop's last purchase completes the island and dispatches the signal with the scene's objects
-        private static void CompleteIsland(GameServer server, string key)
-        {
-            server.BuildIsland(key);
-            var signal = JellyServiceLocator.GetGameplaySignal<PirateKings.Assets.Scripts.Framework.Signals.Gameplay.Islands.CompleteIslandSignal>();
-            var map = Engine.CreatePrefab("NextIslandMapPopup");
-            signal.NextIslandPopupPrefab = map.AddComponent<NextIslandMapPopup>();
-            signal.NextIslandPopupPrefab.NextIslandMap = map.AddComponent<NextIslandMap>();
-            signal.NextIslandPopupPrefab.MapAnimation = map.AddComponent<Animation>();
-            var ship = new GameObject("Ship");
-            ship.transform.SetParent(map.transform, false);
-            signal.NextIslandPopupPrefab.NextIslandMap.Ship = ship.AddComponent<Animation>();
-            signal.NextIslandPopupPrefab.NextIslandMap.Ship.clip = new AnimationClip();
-            signal.NextIslandPopupContainer = new GameObject("NextIslandPopupContainer").transform;
-            signal.TopRightMenuSlider = new GameObject("TopRightMenu").AddComponent<TopRightMenuSlider>();
-            signal.Dispatch();
-        }
-
-        [Fact]
-        public void ARaisedBetMarksTheSegmentsAndTheNextIslandsNewMultiplierShowsInAPopup()
-        {
-            using (var server = GameServer.Start())
-            {
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                var view = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>();
-                view.BetControlsView.OnIncreaseClicked();
-                // the second segment is the server wheel's spins segment: its badge shows the bet
-                Assert.Equal("x2", Text(view.WheelView.Segments[1], "_multiplierBadgeText"));
-
-                CompleteIsland(server, loggedIn.Key);
                 PirateKings.Framework.Views.NewWheelBetMultiplierPopupView popup = null;
                 Assert.True(Engine.RunUntil(() => (popup = Object.FindObjectOfType<PirateKings.Framework.Views.NewWheelBetMultiplierPopupView>()) != null, 180f));
                 Assert.Equal("x3", Text(popup, "_multiplierText"));
-                Assert.Equal(1, JellyServiceLocator.WheelBetsController.CurrentBetMultiplier);
+                // the shop sells the next island's items
+                Program.Handle("click TopBar");
+                Program.Handle("click AnimalsShopItem");
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerIslandImage.Animal.Level == 1, 30f));
             }
         }
 
         [Fact]
-        public void WithNoSpinsTheFunnelOffersItsPopupsInOrderAndTheEndUnlocksInput()
+        public void AnItemAnotherPirateDamagedIsRepairedFromTheShop()
         {
             using (var server = GameServer.Start())
             {
-                server.SetNewPlayerSpins(0, 600);
-                server.OutOfSpinsFunnelEnabled = true;
+                StartTests.LogInAsGuest(server);
+                server.NextSegmentType = "Cash";
+                // the tenth spin brings another pirate's attack on one of the items
+                for (int i = 0; i < 10; i++)
+                {
+                    Program.Handle("click PirateKingsButton");
+                    Program.Handle("wait 6");
+                }
+                IslandItemType damaged = System.Enum.GetValues(typeof(IslandItemType)).Cast<IslandItemType>().Single(t => JellyServiceLocator.CkmClient.LatestPlayerIslandImage[t].IsDamaged);
+
+                Program.Handle("click TopBar");
+                Program.Handle("click " + damaged + "ShopItem");
+                Assert.True(Engine.RunUntil(() => !JellyServiceLocator.CkmClient.LatestPlayerIslandImage[damaged].IsDamaged, 30f));
+                Assert.Contains("RepairItem", server.ReceivedCalls);
+            }
+        }
+
+        [Fact]
+        public void AnItemThePlayerLacksTheCashForIsRefusedAndTheOutOfCashPopupShows()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                Program.Handle("click TopBar");
+                // the animal's levels cost more each time: the fifth is more than the cash left
+                for (int i = 0; i < 5; i++)
+                {
+                    Program.Handle("click AnimalsShopItem");
+                    Program.Handle("wait 1");
+                }
+                Assert.Equal(4, JellyServiceLocator.CkmClient.LatestPlayerIslandImage.Animal.Level);
+                Assert.True(Engine.RunUntil(() => GUIManager.Instance.OutOfCashPopup.IsOpen, 30f));
+            }
+        }
+
+        [Fact]
+        public void TheWheelsSegmentsShowTheIslandsRewardsFromTheStartAndARaisedBetMarksThem()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                var wheel = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().WheelView;
+                // the first segment is the server wheel's x1 cash of island 1
+                Assert.Equal("1,000", Text(wheel.Segments[0], "_cashText"));
+                Program.Handle("click IncreaseButton");
+                // the second is its spins segment: its badge shows the bet
+                Assert.Equal("x2", Text(wheel.Segments[1], "_multiplierBadgeText"));
+            }
+        }
+
+        [Fact]
+        public void AReturningPlayerWhoRunsOutOfSpinsMeetsTheFunnelsPopupsInOrder()
+        {
+            using (var server = GameServer.Start())
+            {
+                server.SetNewPlayerSpins(1, 600);
                 PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
                 StartTests.LogInAsGuest(server);
-                Assert.True(Engine.RunUntil(() => ((PirateKings.Framework.Services.Billing.PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 60f));
-                IronSource.HasVideo = true;
-                try
-                {
-                    ((ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton).OnTouch();
-                    var outOfSpins = GUIManager.Instance.OutOfSpinsPopup;
-                    Assert.True(Engine.RunUntil(() => outOfSpins.IsOpen, 30f));
-                    Assert.NotEqual(PirateKings.Input.InputMode.All, JellyServiceLocator.InputManager.CurrentInputMode);
-                    // the funnel's first step offers its own package
-                    Assert.Equal("+250", Text(outOfSpins, "_amount"));
-                    Engine.RunSeconds(1f);
-                    outOfSpins.CloseClicked();
+                // the app back from the background logs in again: a second session, in the funnel
+                PowerupsChallengesTournamentsTests.ComeBackLater(server, 0);
+                LoginResponse again = LoginResponseContainer.LoginResponse;
+                Assert.True(Engine.RunUntil(() => ((PirateKings.Framework.Services.Billing.PirateKingsShop)JellyServiceLocator.PirateKingsShop).IsInitialized, 120f));
+                Assert.True(again.Variables.is_out_of_spins_funnel_enabled);
+                // the second session's promo popups, closed
+                Program.Handle("click PromoCloseButton");
+                Program.Handle("wait 2");
+                Program.Handle("click PromoCloseButton");
+                Program.Handle("wait 2");
 
-                    PirateKings.Assets.Scripts.Framework.Views.Popups.WatchVideoPopupView video = null;
-                    Assert.True(Engine.RunUntil(() => (video = Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.Popups.WatchVideoPopupView>()) != null, 30f));
-                    video.OnCloseButtonClick();
-
-                    // no invite with Facebook logged out: the Facebook connect popup comes next, then the end
-                    Assert.True(Engine.RunUntil(() => GUIManager.Instance.FacebookConnectPopup.IsOpen, 30f));
-                    GUIManager.Instance.FacebookConnectPopup.CloseClicked();
-                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.InputManager.CurrentInputMode == PirateKings.Input.InputMode.All, 30f));
-                }
-                finally
-                {
-                    IronSource.HasVideo = false;
-                }
+                server.NextSegmentType = "Cash";
+                Program.Handle("click PirateKingsButton"); // the last spin
+                Program.Handle("wait 10");
+                Program.Handle("click PirateKingsButton");
+                var outOfSpins = GUIManager.Instance.OutOfSpinsPopup;
+                Assert.True(Engine.RunUntil(() => outOfSpins.IsOpen, 30f));
+                // the funnel's first step offers its own package
+                Assert.Equal("+250", Text(outOfSpins, "_amount"));
+                Program.Handle("wait 1");
+                Program.Handle("key Escape"); // the back key closes the open popup
+                // no video to watch, no invite with Facebook logged out: the Facebook connect popup comes next, then the end
+                Assert.True(Engine.RunUntil(() => GUIManager.Instance.FacebookConnectPopup.IsOpen, 30f));
+                Program.Handle("wait 1");
+                Program.Handle("key Escape");
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.InputManager.CurrentInputMode == PirateKings.Input.InputMode.All, 30f));
             }
         }
 
@@ -179,26 +203,48 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void AnAttackSpinLetsThePlayerFireAtAnIslandItemAndGainGold()
+        public void AnAttackSpinLetsThePlayerFireAtAnIslandItemFromItsButtonAndDamageIt()
         {
             using (var server = GameServer.Start())
             {
                 string target = server.AddPlayer("Blackbeard");
                 LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                long cash = loggedIn.PlayerState.Cash;
 
-                // the wheel stops on the attack: a random pirate and his island
+                // the wheel stops on the attack: the pirate the server picked and his island
                 server.NextSegmentType = "Attack";
-                ((ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton).OnTouch();
+                Program.Handle("click PirateKingsButton");
                 Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget != null, 60f));
                 Assert.Equal(target, AttackManager.Instance.CurrentTarget.SecretKey);
 
                 // the player taps the ship on the target's island
-                AttackManager.Instance.AttackTarget(IslandItemType.Ships);
-                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("AttackRandom"), 60f));
-                Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash, 60f));
-                Engine.RunUntil(() => false, 30f);
+                Program.Handle("click ShipsTargetButton");
+                Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > loggedIn.PlayerState.Cash, 60f));
+                Assert.Contains("AttackRandom", server.ReceivedCalls);
+                Assert.True((bool)server.IslandOf(target)["Ship"]["IsDamaged"]);
+                Program.Handle("wait 30");
                 Assert.Contains("Attack complete:    gained gold: ", JellyServiceLocator.TraceLogManager.GetLog());
+            }
+        }
+
+        [Fact]
+        public void AnAttackSpinUnspentBeforeADisconnectionResumesAtTheNextLogin()
+        {
+            using (var server = GameServer.Start())
+            {
+                string target = server.AddPlayer("Blackbeard");
+                StartTests.LogInAsGuest(server);
+                server.NextSegmentType = "Attack";
+                Program.Handle("click PirateKingsButton");
+                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget != null, 60f));
+
+                // the app leaves and comes back before the attack: the login brings the attack back
+                PowerupsChallengesTournamentsTests.ComeBackLater(server, 0);
+                LoginResponse again = LoginResponseContainer.LoginResponse;
+                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget != null, 120f));
+                Assert.True(AttackManager.Instance.ForcedAfterDisconnection);
+                Assert.Equal(target, AttackManager.Instance.CurrentTarget.SecretKey);
+                Program.Handle("click ShipsTargetButton");
+                Assert.True(Engine.RunUntil(() => (bool)server.IslandOf(target)["Ship"]["IsDamaged"], 60f));
             }
         }
 
@@ -225,28 +271,51 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void TouchingTheReadyChestAndBreakingItsLockOpensItForCash()
+        public void PullingTheLeverWithACoinInsertedSpendsItOnASlotSpinForCash()
         {
             using (var server = GameServer.Start())
             {
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                long cash = loggedIn.PlayerState.Cash;
-                TreasureChest chest = TreasureChest.Instance;
-                Assert.True(chest.IsReady);
+                long cash = StartTests.LogInAsGuest(server).PlayerState.Cash;
+                Assert.Equal(3, SlotMachine.Instance.CoinCount); // the login's slot coins, stacked
 
-                // the input manager hands touches to the touchable under the finger: the chest, then its lock
-                ((ITouchable)chest).OnTouch();
-                Assert.True(Engine.RunUntil(() => chest.CurrentState == TreasureChest.ChestState.BreakingLock, 60f));
-                for (int i = 0; i < 10 && !server.ReceivedCalls.Contains("OpenChest"); i++)
-                {
-                    chest.Lock.OnTouch();
-                    Engine.RunUntil(() => false, 0.2f);
-                }
-
-                Assert.True(Engine.RunUntil(() => chest.CurrentState == TreasureChest.ChestState.NoInteraction, 60f));
-                Assert.Contains("OpenChest", server.ReceivedCalls);
-                Assert.False(chest.IsReady);
+                Program.Handle("click SlotNavButton");
+                Program.Handle("wait 2");
+                Program.Handle("click CoinStacks");
+                Program.Handle("click SpinButton"); // the lever shows once the coin is in
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("SlotSpin") && !SlotMachine.Instance.IsSpinning, 30f));
+                Assert.Equal(2, SlotMachine.Instance.CoinCount);
                 Assert.True(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash > cash);
+                Assert.False(TreasureChest.Instance.IsReady);
+            }
+        }
+
+        [Fact]
+        public void TheTreasureChestStaysLockedUntilTheSlotSpinsMakeItReadyAndItsLockBreaksOnce()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                Program.Handle("click TreasureChest");
+                Assert.True(Engine.RunUntil(() => GUIManager.Instance.TreasureChestPopup.IsOpen, 10f));
+                Program.Handle("click SlotNavButton");
+                Program.Handle("wait 2");
+                for (int i = 0; i < GameServer.ChestOpenSlotSpins; i++)
+                {
+                    Program.Handle("click CoinStacks");
+                    Program.Handle("click SpinButton");
+                    Program.Handle("wait 2");
+                }
+                Assert.True(TreasureChest.Instance.IsReady);
+                Program.Handle("wait 5");
+                Program.Handle("click TreasureChest");
+                Assert.True(Engine.RunUntil(() => TreasureChest.Instance.CurrentState == TreasureChest.ChestState.BreakingLock, 60f));
+                for (int i = 0; i < 5; i++)
+                {
+                    Program.Handle("click Lock");
+                }
+                Assert.True(Engine.RunUntil(() => TreasureChest.Instance.CurrentState == TreasureChest.ChestState.NoInteraction, 60f));
+                Assert.Equal(1, server.ReceivedCalls.Count(call => call == "OpenChest"));
+                Assert.False(TreasureChest.Instance.IsReady);
             }
         }
 

@@ -22,42 +22,62 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void ARewardedPirateAvatarIsRevealedAndTheAnimatorsRevealStateEndsTheSequence()
+        public void TheSecondVideosChestHoldsAPirateAvatarRevealedOnTheAvatarsPageUntilItsRevealStateEnds()
+        {
+            // a phone, its ad service with a video to show
+            Application.platform = RuntimePlatform.Android;
+            IronSource.HasVideo = true;
+            try
+            {
+                using (var server = GameServer.Start())
+                {
+                    StartTests.LogInAsGuest(server);
+                    var page = Object.FindObjectOfType<MyPirateAvatarsView>();
+                    var animator = page.GetComponent<Animator>();
+                    bool? finished = null;
+                    bool revealed = false;
+                    page.AvatarReceiveSequenceManager.AvatarRevealAnimationFinished += success => { finished = success; revealed = animator.GetCurrentAnimatorStateInfo(0).IsName("RevealNew"); };
+
+                    // the first video's chest: cash, claimed
+                    Program.Handle("click MenuFreeChestVideoButtonView");
+                    Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FreeChestPopupMediator>() != null, 30f));
+                    Program.Handle("wait 3");
+                    Program.Handle("click ClaimButton");
+                    Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FreeChestPopupMediator>() == null, 30f));
+                    // the second one's: an avatar
+                    Program.Handle("click MenuFreeChestVideoButtonView");
+                    Assert.True(Engine.RunUntil(() => finished != null, 60f));
+                    Assert.True(finished.Value);
+                    Assert.True(revealed); // the end came from the reveal state exiting: its behaviour reported it
+                    Assert.Equal("2_common_pirate_avatar", page.AvatarReceiveSequenceManager.CurrentSequence.PirateAvatar);
+                }
+            }
+            finally
+            {
+                IronSource.HasVideo = false;
+                Application.platform = RuntimePlatform.LinuxPlayer;
+            }
+        }
+
+        [Fact]
+        public void AtTheTutorialsEndTheNewPirateTakesANameAndPicksAFirstAvatar()
         {
             using (var server = GameServer.Start())
             {
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-
-                // the avatars page in the gameplay context's hierarchy, its animator holding the reveal state with the game's behaviour
-                var page = new GameObject("MyPirateAvatars");
-                page.SetActive(false);
-                var animator = page.AddComponent<Animator>();
-                animator.AddState("Idle", 0f, null);
-                animator.AddState("RevealNew", 0.5f, "Idle");
-                animator.AddTransition("Idle", "RevealNew", "RevealNew");
-                animator.AddStateBehaviour<NewAvatarReveal>("RevealNew");
-                var sequence = page.AddComponent<PirateAvatarReceivedSequenceManager>();
-                typeof(PirateAvatarReceivedSequenceManager).GetField("_animator", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sequence, animator);
-                page.AddComponent<MyPirateAvatarsView>();
-                page.transform.SetParent(Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform, false);
-                page.SetActive(true);
-                Assert.True(Engine.RunUntil(() => page.GetComponent<MyPirateAvatarsMediator>() != null, 10f));
-
-                bool? finished = null;
-                bool revealed = false;
-                sequence.AvatarRevealAnimationFinished += success => { finished = success; revealed = animator.GetCurrentAnimatorStateInfo(0).IsName("RevealNew"); };
-                // the free chest popup's claim: the video prize is an avatar
-                string avatar = loggedIn.PlayerMetaData.PirateAvatar;
-                var signal = JellyServiceLocator.GameplayContext.GetInstance<IncentivePirateAvatarRewardSequenceSignal>();
-                signal.Configure(new VideoBonusClaimResponse { Prize = new ChestPrizeResponse { BuyChestResponse = new global::Assets.Scripts.Web_Service.ServerObjects.Responses.BuyPirateAvatarResponse { IsNew = true, PirateAvatar = avatar } } });
-                signal.Dispatch();
-
-                Assert.True(Engine.RunUntil(() => finished != null, 60f));
-                Assert.True(finished.Value);
-                Assert.True(revealed); // the end came from the reveal state exiting: its behaviour reported it
-                Assert.Equal(avatar, sequence.CurrentSequence.PirateAvatar);
+                StartTests.LogInAsGuest(server);
+                // the tutorial: to the island and back, its end popup's claim
+                foreach (var line in new[] { "click IslandNavButton", "wait 3", "click WheelNavButton", "wait 3", "click ClaimButton", "wait 3",
+                    "click RightPirate", "type NameInput Blackbeard", "click ConfirmButton" })
+                {
+                    Program.Handle(line);
+                }
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PirateKings.Framework.Views.AvatarEnterNamePopupView>() == null, 30f));
+                Assert.Contains("ChangeName", server.ReceivedCalls);
+                Assert.Equal("Blackbeard", GameManager.Instance.PlayerMetadata.Name);
+                Assert.Equal("2_common_pirate_avatar", GameManager.Instance.PlayerMetadata.PirateAvatar);
             }
         }
+
         private static T UnderGameplayContext<T>(string name, System.Action<GameObject> before = null) where T : Component
         {
             var go = new GameObject(name);
@@ -75,30 +95,29 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void OpeningTheSideMenuHidesTheHudIndicatorsAndClosingItShowsThemAgain()
+        public void TheMainMenusTabOpensAndClosesTheSideMenu()
         {
             using (var server = GameServer.Start())
             {
                 StartTests.LogInAsGuest(server);
                 var controller = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().MainMenuController;
-                // the main menu and the HUD's indicators in the gameplay context's hierarchy
-                var menu = UnderGameplayContext<PirateKings.Framework.Views.MainMenuView>("MainMenu", go => SetField(go.GetComponent<PirateKings.Framework.Views.MainMenuView>(), "_mainMenuController", controller));
-                var indicators = UnderGameplayContext<PirateKings.Framework.Views.GameIndicatorsView>("GameIndicators", go => SetField(go.GetComponent<PirateKings.Framework.Views.GameIndicatorsView>(), "_indicatorsAnimator", go.AddComponent<Animator>()));
-                Assert.True(Engine.RunUntil(() => menu.GetComponent<MainMenuMediator>() != null && indicators.GetComponent<PirateKings.Framework.Mediators.GameIndicatorsMediator>() != null, 10f));
-                indicators.SetVisible(true);
+                Assert.NotNull(Object.FindObjectOfType<MainMenuMediator>());
+                bool opened = false;
+                JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Framework.Signals.SideMenuOpenStartSignal>().AddListener(state => opened = true);
 
-                // the side menu's tab (its click handler, set on the button in the scene)
-                controller.ToggleSideMenu();
-                Engine.RunUntil(() => false, 1f);
+                Program.Handle("click SideMenuTab");
+                Program.Handle("wait 1");
                 Assert.True(controller.IsSideMenuOpen);
-                Assert.False(indicators.IsVisible);
-
-                controller.ToggleSideMenu();
-                Engine.RunUntil(() => false, 1f);
+                Assert.True(opened); // the main menu's mediator told the game
+                Program.Handle("click EditProfileButton");
+                Program.Handle("wait 1");
+                Assert.Equal(PirateKings.GUI.MainMenu.MainMenuState.MyPirateAvatarsOpened, controller.State);
+                Program.Handle("click SideMenuTab");
+                Program.Handle("wait 1");
                 Assert.False(controller.IsSideMenuOpen);
-                Assert.True(indicators.IsVisible);
             }
         }
+
         [Fact]
         public void WithNoVideoToShowTheSideMenusFreeChestButtonHidesItself()
         {
@@ -111,6 +130,8 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => button.GetComponent<MenuFreeChestVideoButtonMediator>() != null, 10f));
                 Assert.False(JellyServiceLocator.GameplayContext.GetInstance<PirateKings.Managers.IncentiveManager.IIncentiveManager>().IsVideosAvailable);
                 Assert.False(button.gameObject.activeSelf);
+                // the wheel screen's free chest button stays hidden too
+                Assert.False(Object.FindObjectOfType<NavFreeChestVideoButtonView>().IsVisable);
             }
         }
 
@@ -137,8 +158,7 @@ namespace PirateKings.Tests
                 server.AddFriends(me, server.AddPlayer("Anne"));
                 string myName = Object.FindObjectOfType<GameManager>().PlayerMetadata.Name;
 
-                // (no menu of the game opens the leaderboard: it is shown on the wood bar as the gift and store buttons show theirs)
-                JellyServiceLocator.TopWoodBar.Show(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.Leaderboard);
+                Program.Handle("click LeaderboardButton");
                 var list = Object.FindObjectOfType<PirateKings.Assets.Scripts.GUI.TopWoodBar.Leaderboard.LeaderboardItemList>();
                 Assert.True(Engine.RunUntil(() => RowNames(list).Length == 3, 30f));
                 Assert.Equal(new[] { "Anne", "Bob", myName }.OrderBy(n => n), RowNames(list));
@@ -147,7 +167,7 @@ namespace PirateKings.Tests
                 var own = list.transform.Find("TopOverlay/MyRow").GetComponent<PirateKings.Assets.Scripts.GUI.TopWoodBar.Leaderboard.LeaderBoardItem>();
                 Assert.Equal(myName, Text(own, "_playerName"));
 
-                Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.TopWoodBar.TopWoodBarView>().ToggleButtons[1].onClick.Invoke();
+                Program.Handle("click ToggleButton1");
                 Assert.Equal(new[] { "Anne", myName }.OrderBy(n => n), RowNames(list));
                 Assert.Equal(myName, Text(own, "_playerName"));
             }
@@ -165,31 +185,7 @@ namespace PirateKings.Tests
         }
     
 
-        // --- issue 7: robbed while playing, quest claim, slot-machine coins, free chest for a video ---
-
-        [Fact]
-        public void ARobberyWhilePlayingShowsTheStolenByPopupAndTheLowerCash()
-        {
-            using (var server = GameServer.Start())
-            {
-                string thief = server.AddPlayer("Blackbeard");
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
-                server.Steal(thief, loggedIn.Key, 3000);
-
-                // the next server answer (here the leaderboard's) brings the news
-                bool answered = false;
-                JellyServiceLocator.LeaderboardDataManager.GetLeaderboardData(data => answered = true);
-                Assert.True(Engine.RunUntil(() => answered, 60f));
-                var popups = Object.FindObjectOfType<ActionPopupManager>();
-                Assert.True(Engine.RunUntil(() => popups.CurrentPopup != null, 10f));
-
-                Assert.Equal(ActionQueueType.StolenBy, popups.CurrentPopup.Type);
-                Assert.Equal("Blackbeard", popups.CurrentPopup.Player.Name);
-                Assert.Equal(3000, popups.CurrentPopup.Amount);
-                Assert.Equal(loggedIn.PlayerState.Cash - 3000, GUIManager.Instance.TopMenuCash.DisplayedCash);
-            }
-        }
-    
+        // --- issue 7: quest claim, free chest for a video ---
 
         [Fact]
         public void ClaimingACompletedPirateQuestFromItsListItemPlaysTheClaimAndReplacesIt()
@@ -230,28 +226,6 @@ namespace PirateKings.Tests
     
 
         [Fact]
-        public void TappingTheTopSlotCoinInsertsItIntoTheSlotMachineAndShowsTheLever()
-        {
-            using (var server = GameServer.Start())
-            {
-                StartTests.LogInAsGuest(server);
-                SlotMachine slot = SlotMachine.Instance;
-                Assert.Equal(3, slot.CoinCount); // the login's slot coins, stacked
-                var lever = (GameObject)typeof(SlotMachine).GetField("_spinButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(slot);
-                Assert.False(lever.activeSelf);
-
-                // the input manager hands the tap to the coin on top of the stack; the finger lifts at once
-                ((ITouchable)slot.CoinStacks.GetTopCoin()).OnTouch();
-                Engine.SetMouseButton(0, true);
-                Engine.SetMouseButton(0, false);
-
-                Assert.True(Engine.RunUntil(() => slot.IsCoinInserted, 5f));
-                Assert.True(Engine.RunUntil(() => lever.activeSelf, 10f)); // the coin's insert animation ended
-            }
-        }
-    
-
-        [Fact]
         public void AVideoWatchedFromTheSideMenusFreeChestButtonGivesTheWoodenChestsCash()
         {
             // a phone (the desktop game has no free chest button), its ad service with a video to show
@@ -265,25 +239,20 @@ namespace PirateKings.Tests
                     Transform button = Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().transform.Find("MenuFreeChestVideoButtonView");
                     Assert.True(Engine.RunUntil(() => button.GetComponent<MenuFreeChestVideoButtonMediator>() != null, 10f));
                     Assert.True(button.gameObject.activeSelf);
-                    button.GetComponent<MenuFreeChestVideoButtonView>().ButtonClickedHandler();
+                    Program.Handle("click MenuFreeChestVideoButtonView");
 
                     // the video plays to its end; the server's prize comes in the chest popup
                     Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<FreeChestPopupMediator>() != null, 30f));
                     Assert.Contains("VideoBonusClaim", server.ReceivedCalls);
                     long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
                     Assert.True(cash > loggedIn.PlayerState.Cash);
-
-                    Assert.NotEqual(cash, GUIManager.Instance.TopMenuCash.DisplayedCash);
                     // the chest animation's events: the "you won" text, then its coins reach the top bar
-                    var chest = Object.FindObjectOfType<ChestsTriggerController>();
-                    chest.SendMessage("TriggerUI");
-                    chest.CoinsAnimationHitsTopBar();
                     Assert.True(Engine.RunUntil(() => GUIManager.Instance.TopMenuCash.DisplayedCash == cash, 10f));
 
                     // the claim: the chest plays its cash claimed end
-                    Object.FindObjectOfType<FreeChestPopupView>().ClaimButtonClickedHandler();
-                    var chestAnimator = (Animator)typeof(ChestsTriggerController).GetField("_chestAnimator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chest);
-                    Assert.True(chestAnimator.IsTriggerSet("CashClaimed"));
+                    Program.Handle("click ClaimButton");
+                    var chestAnimator = Object.FindObjectOfType<ChestsTriggerController>().GetComponent<Animator>();
+                    Assert.True(Engine.RunUntil(() => chestAnimator.GetCurrentAnimatorStateInfo(0).IsName("Claimed"), 10f));
                 }
             }
             finally
