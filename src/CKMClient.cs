@@ -13,6 +13,7 @@ using PirateKings.Framework.Services;
 using PirateKings.Web_Service.ServerObjects.Requests;
 using RSG;
 using UnityEngine;
+using Web_Service.ServerObjects.DataObjects;
 using Web_Service.ServerObjects.Requests;
 using Web_Service.ServerObjects.Responses;
 
@@ -44,6 +45,7 @@ public class CKMClient : IDisposable
     private const string GET_GIFTS = "GetGifts";
     private const string CLAIM_GIFT = "ClaimGift";
     private const string SEND_FOURTH_SHIELD = "SendFourthShield";
+    private const string SEND_GIFT_BOX = "SendGiftBox";
     private const string GET_CHALLENGES = "GetChallenges";
     private const string GET_CHALLENGE = "GetChallenge";
     private const string CLAIM_CHALLENGE = "ClaimChallenge";
@@ -253,6 +255,11 @@ public class CKMClient : IDisposable
     public void SendFourthShield(string receiverId)
     {
         Call<BaseServerResponse>(SEND_FOURTH_SHIELD, new SendFourthShieldRequest(receiverId, _secretKey, _sessionToken, _businessToken), null);
+    }
+
+    public void SendGiftBox(string giftBoxId, List<GiftPlayer> players, Action<PirateKings.Web_Service.ServerObjects.Responses.SendGiftBoxResponse> callback)
+    {
+        Call(SEND_GIFT_BOX, new SendGiftBoxRequest(giftBoxId, players, _secretKey, _sessionToken, _businessToken), callback);
     }
 
     #endregion

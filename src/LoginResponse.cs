@@ -72,6 +72,9 @@ public class LoginResponse : BaseServerResponse
 	public PlayerMgapInfoBase					MgapInfo;
 	public SpinWheelResponse					StoredAttackOrSteal;
 
+	// the player's own friend code, which others type in to find him
+	public string								ShareCode;
+
 
 	/// <summary>
 	/// The value of the server's dynamic parameter of that name, or defaultValue when the server didn't send it.

@@ -19,4 +19,16 @@ public class SimplePlayer
     public int IslandLevel;
     public string PirateAvatar;
     public SimplePlayerType PlayerType;
+
+    // the same player however he came (a list, a search by code): the same key
+    public override bool Equals(object obj)
+    {
+        var other = obj as SimplePlayer;
+        return other != null && other.SecretKey == SecretKey;
+    }
+
+    public override int GetHashCode()
+    {
+        return SecretKey == null ? 0 : SecretKey.GetHashCode();
+    }
 }

@@ -31,6 +31,9 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
     private int _islandLevel;
     private object _result;
     private int _spinId;
+    // the shields the player had when the spin started (three at most)
+    private int _shieldsAtSpin;
+    private const int MaxShields = 3;
 
     #endregion
 
@@ -115,6 +118,7 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
         IsSpinning = true;
         _result = null;
         _spinId++;
+        _shieldsAtSpin = JellyServiceLocator.CkmClient.LatestPlayerImage.Shields;
 
         OnSpinStarterd.SafeInvoke(isAutoSpin);
         JellyServiceLocator.GetGameplaySignal<WheelSpinStartSignal>().Dispatch();
@@ -185,6 +189,12 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IPirateKingsWheel
         else if (economy != null && economy.EconomyType == WheelEconomyType.Steal)
         {
             JellySingletonHolder<GameManager, GameManager>.Instance.BeginStealSequence(false);
+        }
+        else if (economy != null && economy.EconomyType == WheelEconomyType.Shield && _shieldsAtSpin >= MaxShields)
+        {
+            // a shield the full shields can't hold: the fourth-shield tab offers it to a matie
+            Debugger.Log("Wheel: a shield landed with the shields full");
+            JellyServiceLocator.GameplayEventBus.ReportShieldsAtMax();
         }
 
         MiniGameNameType teaser = MiniGamesHelper.GetMiniGameTeaserToPlay(response);

@@ -62,6 +62,7 @@ namespace GameServerStandIn
                 ["GetGifts"] = GetGifts,
                 ["ClaimGift"] = ClaimGift,
                 ["SendFourthShield"] = SendFourthShield,
+                ["SendGiftBox"] = SendGiftBox,
                 ["GetChallenges"] = GetChallenges,
                 ["GetChallenge"] = GetChallenge,
                 ["ClaimChallenge"] = ClaimChallenge,
@@ -215,12 +216,6 @@ namespace GameServerStandIn
             }
         }
 
-        /// <summary>Has one player send another a friend request, as SendFriendInvite does.</summary>
-        public void AddFriendRequest(string fromKey, string toKey)
-        {
-            lock (_lock) { Invite(Find(fromKey), Find(toKey)); }
-        }
-
         /// <summary>Makes two players maties, as an approved request does (a test's own call).</summary>
         public void AddFriends(string key, string otherKey)
         {
@@ -234,22 +229,16 @@ namespace GameServerStandIn
             }
         }
 
-        /// <summary>Has one player send another a shield gift, as SendFourthShield does.</summary>
-        public void AddShieldGift(string fromKey, string toKey)
-        {
-            lock (_lock) { GiveShield(Find(fromKey), Find(toKey)); }
-        }
-
         /// <summary>The code others type in to find the player.</summary>
         public string CodeOf(string key)
         {
             lock (_lock) { return Find(key).Code; }
         }
 
-        /// <summary>Whether one player has a friend request from another.</summary>
-        public bool HasFriendRequest(string fromKey, string toKey)
+        /// <summary>Whether two players are maties.</summary>
+        public bool AreFriends(string key, string otherKey)
         {
-            lock (_lock) { return Find(toKey).FriendRequests.Exists(r => (string)r["From"] == fromKey); }
+            lock (_lock) { return Find(key).Friends.Contains(Find(otherKey)); }
         }
 
         /// <summary>The gifts a player has not claimed yet.</summary>
@@ -369,6 +358,7 @@ namespace GameServerStandIn
                     else
                     {
                         player.RegenerateSpins(DateTime.UtcNow, MaxSpins, SpinTickAmount, SpinTickSeconds);
+                        SendFriendsGifts(player, DateTime.UtcNow);
                         answer = call(player, request);
                     }
                 }
@@ -533,7 +523,8 @@ namespace GameServerStandIn
             var player = new ServerPlayer
             {
                 Number = _players.Count + 1,
-                Key = string.IsNullOrEmpty(udid) ? NewId() : DeviceKey(udid),
+                // a pirate (no device) is keyed by his number: "Pirate 2" has the same code in every run
+                Key = DeviceKey(string.IsNullOrEmpty(udid) ? "pirate " + (_players.Count + 1) : udid),
                 Udid = udid,
                 Name = string.IsNullOrEmpty(name) ? "Pirate " + (_players.Count + 1) : name,
                 Cash = StartingCash,
@@ -623,6 +614,7 @@ namespace GameServerStandIn
                 ["MgpufData"] = new JObject { ["IsTeaser"] = false, ["MgpufInfo"] = player.PickUntilFail },
                 ["MgapInfo"] = new JObject { ["MgapStatus"] = player.MgapStatus, ["MgapType"] = "MGAP_3chests" },
                 ["SlotSpinTokens"] = player.SlotSpinTokens,
+                ["ShareCode"] = player.Code,
             });
         }
 
@@ -659,6 +651,13 @@ namespace GameServerStandIn
 
         private JObject GetFriendRequests(ServerPlayer player, JObject request)
         {
+            // the pirates' rule: a player with no request waiting has one from a pirate who isn't his matie yet
+            if (player.FriendRequests.Count == 0)
+            {
+                ServerPlayer pirate = _players.Find(p => p != player && p.SessionToken == null && !player.Friends.Contains(p))
+                    ?? NewPlayer(null, null, DateTime.UtcNow);
+                Invite(pirate, player);
+            }
             var requests = new JArray();
             foreach (JObject friendRequest in player.FriendRequests)
             {
@@ -727,9 +726,17 @@ namespace GameServerStandIn
 
         private JObject SendFriendInvite(ServerPlayer player, JObject request)
         {
-            if (!Invite(player, Find((string)request["PlayerId"])))
+            ServerPlayer invitee = Find((string)request["PlayerId"]);
+            if (!Invite(player, invitee))
             {
                 return Error(InvalidRequestCode);
+            }
+            // a pirate (a player who never logs in) accepts at once
+            if (invitee.SessionToken == null)
+            {
+                TakeFriendRequest(invitee, player.Key);
+                TakeFriendRequest(player, invitee.Key);
+                AddFriends(player.Key, invitee.Key);
             }
             return Answer(player, false, new JObject());
         }
@@ -906,19 +913,63 @@ namespace GameServerStandIn
             });
         }
 
+        // the gift box a player sends his maties (once a day each): a slot machine coin
+        private const string GiftBoxId = "SlotCoin";
+
         private JObject GetGiftData(ServerPlayer player, JObject request)
         {
+            var sentTo = new JArray();
+            foreach (ServerPlayer friend in player.Friends)
+            {
+                if (player.SentGiftToday(friend, DateTime.UtcNow)) sentTo.Add(new JObject { ["PlayerId"] = friend.Key });
+            }
             return Answer(player, false, new JObject
             {
                 ["GiftBoxes"] = new JArray(new JObject
                 {
-                    ["Id"] = "Shield",
+                    ["Id"] = GiftBoxId,
                     ["ImageURL"] = string.Empty,
-                    ["Title"] = "Shield",
-                    ["Description"] = "A shield for a matie",
+                    ["Title"] = "Slot coin",
+                    ["Description"] = "A slot machine coin for a matie",
                 }),
-                ["AlreadySentGiftTo"] = new JArray(),
+                ["AlreadySentGiftTo"] = sentTo,
             });
+        }
+
+        private JObject SendGiftBox(ServerPlayer player, JObject request)
+        {
+            DateTime now = DateTime.UtcNow;
+            var receivers = new List<ServerPlayer>();
+            foreach (JToken to in (JArray)request["Players"] ?? new JArray())
+            {
+                ServerPlayer friend = Find((string)to["PlayerId"]);
+                if (friend == null || !player.Friends.Contains(friend) || player.SentGiftToday(friend, now)) return Error(InvalidRequestCode);
+                receivers.Add(friend);
+            }
+            if ((string)request["GiftBoxId"] != GiftBoxId || receivers.Count == 0)
+            {
+                return Error(InvalidRequestCode);
+            }
+            foreach (ServerPlayer friend in receivers)
+            {
+                player.GiftsSentTo[friend.Key] = now;
+                GiveGift(player, friend, "SlotCoin");
+            }
+            return Answer(player, false, new JObject());
+        }
+
+        /// <summary>The pirates' rule: each pirate matie (a player who never logs in) sends the player a gift a day, a shield
+        /// while the player's shields aren't full, else a slot machine coin.</summary>
+        private void SendFriendsGifts(ServerPlayer player, DateTime now)
+        {
+            foreach (ServerPlayer friend in player.Friends)
+            {
+                if (friend.SessionToken == null && !friend.SentGiftToday(player, now))
+                {
+                    friend.GiftsSentTo[player.Key] = now;
+                    GiveGift(friend, player, player.Shields < 3 ? "Shield" : "SlotCoin");
+                }
+            }
         }
 
         private JObject GetGifts(ServerPlayer player, JObject request)
@@ -949,6 +1000,7 @@ namespace GameServerStandIn
                     case "Cash": player.Cash += amount; break;
                     case "Spins": player.Spins += amount; break;
                     case "Shield": player.Shields = Math.Min(3, player.Shields + amount); break;
+                    case "SlotCoin": player.SlotSpinTokens += amount; break;
                 }
             }
             return Answer(player, true, new JObject { ["GiftId"] = giftId });
@@ -956,17 +1008,18 @@ namespace GameServerStandIn
 
         private JObject SendFourthShield(ServerPlayer player, JObject request)
         {
+            // a fourth shield: the player's shields are full, and it goes to one of his maties
             ServerPlayer receiver = Find((string)request["PlayerId"]);
-            if (receiver == null)
+            if (receiver == null || !player.Friends.Contains(receiver) || player.Shields < 3)
             {
                 return Error(InvalidRequestCode);
             }
 
-            GiveShield(player, receiver);
+            GiveGift(player, receiver, "Shield");
             return Answer(player, false, new JObject());
         }
 
-        private void GiveShield(ServerPlayer player, ServerPlayer receiver)
+        private static void GiveGift(ServerPlayer player, ServerPlayer receiver, string valuable)
         {
             receiver.Gifts.Add(new JObject
             {
@@ -975,7 +1028,7 @@ namespace GameServerStandIn
                 ["From"] = new JObject { ["PlayerId"] = player.Key },
                 ["Source"] = "Player",
                 ["ExpiresInSecs"] = 7 * 24 * 3600,
-                ["Valuables"] = new JArray(new JObject { ["Valuable"] = "Shield", ["Amount"] = 1 }),
+                ["Valuables"] = new JArray(new JObject { ["Valuable"] = valuable, ["Amount"] = 1 }),
                 ["IsClaimed"] = false,
             });
         }

@@ -75,10 +75,20 @@ namespace GameServerStandIn
         public JObject PickUntilFail;
         public string MgapStatus = "None";
 
-        /// <summary>The code others type in to find the player: the public id.</summary>
+        // when the player last sent each receiver (by key) his daily gift
+        public readonly Dictionary<string, DateTime> GiftsSentTo = new Dictionary<string, DateTime>();
+
+        /// <summary>The code others type in to find the player: eight letters and digits.</summary>
         public string Code
         {
-            get { return Number.ToString(); }
+            get { return Key.Substring(0, 8).ToUpperInvariant(); }
+        }
+
+        /// <summary>Whether the player sent that one a gift in the last day.</summary>
+        public bool SentGiftToday(ServerPlayer receiver, DateTime now)
+        {
+            DateTime sent;
+            return GiftsSentTo.TryGetValue(receiver.Key, out sent) && now - sent < TimeSpan.FromDays(1);
         }
 
         public bool HasNewFriendRequest

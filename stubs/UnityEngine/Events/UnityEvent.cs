@@ -14,6 +14,8 @@ namespace UnityEngine.Events
         {
             public Object Target;
             public string Method;
+            // the argument set in the inspector, if any (an enum, int, string ...)
+            public object Argument;
         }
 
         private List<PersistentCall> _persistentCalls = new List<PersistentCall>();
@@ -23,6 +25,12 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName)
         {
             _persistentCalls.Add(new PersistentCall { Target = target, Method = methodName });
+        }
+
+        /// <summary>A call set in the scene with the argument the inspector gives it.</summary>
+        public void AddPersistentListener(Object target, string methodName, object argument)
+        {
+            _persistentCalls.Add(new PersistentCall { Target = target, Method = methodName, Argument = argument });
         }
 
         public void AddListener(UnityAction call)
@@ -52,8 +60,9 @@ namespace UnityEngine.Events
             foreach (var call in calls.ToArray())
             {
                 if (call.Target == null) continue;
-                var types = Array.ConvertAll(args, a => a.GetType());
-                call.Target.GetType().GetMethod(call.Method, types).Invoke(call.Target, args);
+                object[] callArgs = call.Argument != null ? new[] { call.Argument } : args;
+                var types = Array.ConvertAll(callArgs, a => a.GetType());
+                call.Target.GetType().GetMethod(call.Method, types).Invoke(call.Target, callArgs);
             }
         }
     }

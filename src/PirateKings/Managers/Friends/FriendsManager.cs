@@ -43,8 +43,11 @@ namespace PirateKings.Managers.Friends
             get { return _friends.Count; }
         }
 
-        // The player's own code, which others type in to find them (none until the server gives it)
-        public string ShareCode { get; private set; }
+        // The player's own code, which others type in to find them (the login answer's; none before the login)
+        public string ShareCode
+        {
+            get { return LoginResponseContainer.LoginResponse == null ? null : LoginResponseContainer.LoginResponse.ShareCode; }
+        }
 
         #endregion
 
@@ -106,9 +109,13 @@ namespace PirateKings.Managers.Friends
             return _friends.Find(friend => friend.SecretKey == secretKey);
         }
 
+        // The confirm popup and the maties list both ask for the removal: the server is asked once
         public void RemoveFriend(string friendSecretKey)
         {
-            _friends.RemoveAll(friend => friend.SecretKey == friendSecretKey);
+            if (_friends.RemoveAll(friend => friend.SecretKey == friendSecretKey) == 0)
+            {
+                return;
+            }
 
             CkmClient.RemoveFriend(friendSecretKey, response =>
             {
@@ -144,6 +151,7 @@ namespace PirateKings.Managers.Friends
                 if (response.IsValid && GetFriendBySecretKey(friend.SecretKey) == null)
                 {
                     _friends.Add(friend);
+                    Debugger.Log("FriendsManager: " + friend.Name + " is a matie now");
                 }
 
                 callback.SafeInvoke(response.IsValid);
@@ -162,7 +170,9 @@ namespace PirateKings.Managers.Friends
                 if (!response.IsValid)
                 {
                     Debugger.Log("FriendsManager: failed to send a friend request to " + player.SecretKey, Debugger.LogLevelType.Error);
+                    return;
                 }
+                Debugger.Log("FriendsManager: friend request sent to " + player.Name);
             });
         }
 
@@ -172,7 +182,11 @@ namespace PirateKings.Managers.Friends
 
         public void GetPlayerByCode(string code, Action<SimplePlayer> callback)
         {
-            CkmClient.GetPlayerByCode(code, response => callback.SafeInvoke(response.IsValid ? response.InvitedPlayer : null));
+            CkmClient.GetPlayerByCode(code, response =>
+            {
+                Debugger.Log("FriendsManager: code " + code + (response.IsValid ? " is " + response.InvitedPlayer.Name : " found no one"));
+                callback.SafeInvoke(response.IsValid ? response.InvitedPlayer : null);
+            });
         }
 
         public void GetShareLink(Action<string> callback)

@@ -90,6 +90,7 @@ namespace PirateKings.Framework.Mediators.FriendsConnect
 		private void FriendsConnectorRemovePlayerConfirmedClicked(MyMatiesViewData myMatiesViewData)
 		{
 			_friends.Remove(myMatiesViewData);
+			FriendsManager.RemoveFriend(myMatiesViewData.SimplePlayer.SecretKey);
 
 			View.ClearSearchInputField();
 			InitializeView();

@@ -3,6 +3,7 @@ using PirateKings.Assets.Scripts.Framework.Mediators.Gifting;
 using PirateKings.Assets.Scripts.Framework.Views.Gifting;
 using PirateKings.Assets.Scripts.Framework.Views.TopWoodBar;
 using PirateKings.Assets.Scripts.GUI.TopWoodBar;
+using PirateKings.Assets.Scripts.GUI.TopWoodBar.Gifts;
 using PirateKings.Framework.Mediators.Gifting;
 using PirateKings.Framework.Views.Gifting;
 using UnityEngine;
@@ -32,6 +33,8 @@ namespace PirateKings.Assets.Scripts.Framework.Contexts
 			MediationBinder.Bind<GiftsView>().To<GiftsMediator>();
 			MediationBinder.Bind<ClaimGiftsView>().To<ClaimGiftsMediator>();
 			MediationBinder.Bind<GiftForClaimView>().To<GiftForClaimMediator>();
+			injectionBinder.Bind<GiftBoxImageLoader>().To<GiftBoxImageLoader>();
+			MediationBinder.Bind<SendGiftsView>().To<SendGiftsMediator>();
 		}
 	}
 }
