@@ -64,6 +64,21 @@ namespace PirateKings.Tests
         }
 
         [Fact]
+        public void AMatieDeletedFromTheListIsRemovedOnceConfirmed()
+        {
+            using (var server = GameServer.Start())
+            {
+                string me;
+                string pirate = LogInAndAcceptARequest(server, out me);
+
+                Input("click FriendsConnectorIndicatorView", "wait 2", "click DeleteButton", "wait 2", "click YesButton", "wait 3");
+                Assert.False(server.AreFriends(me, pirate));
+                Assert.Single(server.ReceivedCalls, c => c == "RemoveFriend");
+                Assert.Empty(JellyServiceLocator.FriendsManager.Friends);
+            }
+        }
+
+        [Fact]
         public void AMatiesShieldGiftIsClaimedFromTheGiftScreen()
         {
             using (var server = GameServer.Start())

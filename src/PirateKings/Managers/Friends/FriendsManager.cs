@@ -122,7 +122,9 @@ namespace PirateKings.Managers.Friends
                 if (!response.IsValid)
                 {
                     Debugger.Log("FriendsManager: failed to remove friend " + friendSecretKey, Debugger.LogLevelType.Error);
+                    return;
                 }
+                Debugger.Log("FriendsManager: friend " + friendSecretKey + " removed");
             });
         }
 

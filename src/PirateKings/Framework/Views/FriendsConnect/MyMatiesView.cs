@@ -48,6 +48,7 @@ namespace PirateKings.Framework.Views.FriendsConnect
             {
                 var item = Instantiate(_friendItemPrefab, _friendsListContainer, false);
                 item.name = friend.SimplePlayer.Name;
+                item.GetComponent<MyMatiesListItemView>().Init(friend);
                 _friendItems.Add(item);
             }
         }
