@@ -64,6 +64,39 @@ namespace PirateKings.Tests
         }
 
         [Fact]
+        public void TheInvitePopupShowsTheOwnCodeAndItsShareButtonSharesTheLink()
+        {
+            using (var server = GameServer.Start())
+            {
+                string me = StartTests.LogInAsGuest(server).Key;
+                Input("wait 5", "click AddMatiesView", "wait 2");
+                string code = server.CodeOf(me);
+                Assert.Equal(code.Insert(4, "-"), Field<TMPro.TextMeshProUGUI>(Object.FindObjectOfType<InviteMatiesPopupView>(), "_myCode").text);
+
+                Input("click WhatsAppButton", "wait 2");
+                Assert.Contains("GetPlayerShareLink", server.ReceivedCalls);
+            }
+        }
+
+        [Fact]
+        public void TheSettingsSoundSlidersTurnTheirVolumeOffAndOnAgain()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                // the settings page of the side menu
+                Input("wait 5", "click SideMenuTab", "wait 1", "click SettingsButton", "wait 1");
+
+                Input("click EffectsVolumeSlider", "click MusicVolumeSlider");
+                Assert.Equal(0f, AudioManager.Instance.AudioVolume);
+                Assert.Equal(0f, AudioManager.Instance.MusicVolume);
+                Assert.NotNull(GameObject.Find("SFXMuted"));
+                Input("click MusicVolumeSlider");
+                Assert.Equal(1f, AudioManager.Instance.MusicVolume);
+            }
+        }
+
+        [Fact]
         public void AMatieDeletedFromTheListIsRemovedOnceConfirmed()
         {
             using (var server = GameServer.Start())
