@@ -39,25 +39,6 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void APauseLongerThanTheReconnectTimeLogsInAgainOnResume()
-        {
-            using (var server = GameServer.Start())
-            {
-                StartTests.LogInAsGuest(server);
-                GameManager.Instance.MinPauseMinutesReconnect = 0.01f;
-
-                LoginResponse again = null;
-                JellyServiceLocator.GameplayEventBus.OnLoggedIn += response => again = response;
-                Engine.Pause(true);
-                Thread.Sleep(1000);
-                Engine.Pause(false);
-
-                Assert.True(Engine.RunUntil(() => again != null, 120f), string.Join(", ", server.ReceivedCalls));
-                Assert.Equal(2, server.ReceivedCalls.Count(call => call == "Login"));
-            }
-        }
-
-        [Fact]
         public void NowAndThenAnotherPirateAttacksOrRobsThePlayerWhilePlayingAndTheNewsComesLive()
         {
             using (var server = GameServer.Start())

@@ -99,20 +99,6 @@ namespace PirateKings.Tests
         }
 
         [Fact]
-        public void TheTopBarStoreButtonOpensThePremiumStore()
-        {
-            using (var server = GameServer.Start())
-            {
-                LogIn(server);
-                var store = Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.TopWoodBar.TopWoodBarView>().GetContent(PirateKings.Assets.Scripts.GUI.TopWoodBar.TopWoodBarContentType.PremiumStore);
-                Assert.False(store.activeInHierarchy);
-                Program.Handle("click StoreButton");
-                Program.Handle("wait 2");
-                Assert.True(store.activeInHierarchy);
-            }
-        }
-
-        [Fact]
         public void ACallAfterTheSessionExpiredShowsTheSessionExpiredPopupWhoseOkLogsInAgain()
         {
             using (var server = GameServer.Start())

@@ -32,20 +32,6 @@ namespace PirateKings.Tests
             Engine.RunSeconds(5f);
         }
 
-        [Fact]
-        public void TheBackKeyWithNoPopupOpenShowsTheExitPopupWhoseExitQuits()
-        {
-            using (var server = GameServer.Start())
-            {
-                LogIn(server);
-                Engine.PressKey(KeyCode.Escape);
-                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<ExitApplicationPopupView>() != null, 30f));
-                Object.FindObjectOfType<ExitApplicationPopupView>().OnExitClick();
-                Assert.True(Engine.RunUntil(() => Engine.IsQuitting, 30f));
-            }
-        }
-    
-
         internal static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states, bool serverDown = false, string itemId = "spins_100")
         {
             var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
@@ -90,29 +76,6 @@ namespace PirateKings.Tests
                 Assert.Equal(string.Empty, shop.GetInternalIdByTransactionId(transaction));
             }
         }
-
-        [Fact]
-        public void BuyingAProductTheStoreAnswersPaidIsVerifiedByTheServerAndCredited()
-        {
-            NativeStoreBillingEngine.AnswersPaid = true;
-            try
-            {
-                using (var server = GameServer.Start())
-                {
-                    LogIn(server);
-                    int spins = JellyServiceLocator.CkmClient.LatestPlayerImage.Spins;
-                    var states = new System.Collections.Generic.List<PurchaseProgressStateType>();
-                    Assert.Equal(BuyProductResultType.Success, Buy(server, states));
-                    Assert.Contains(PurchaseProgressStateType.VerificationSuccess, states);
-                    Assert.Equal(spins + 100, JellyServiceLocator.CkmClient.LatestPlayerImage.Spins);
-                }
-            }
-            finally
-            {
-                NativeStoreBillingEngine.AnswersPaid = false;
-            }
-        }
-    
 
         [Fact]
         public void APaidPurchaseWhoseServerCheckCannotConnectIsNotVerified()

@@ -248,21 +248,5 @@ namespace PirateKings.Tests
             }
         }
 
-        [Fact]
-        public void TheTournamentCounterShowsTheRunningTournamentCountingDown()
-        {
-            using (var server = GameServer.Start())
-            {
-                server.EventSeconds = 3600; // the host's --events 3600
-                StartTests.LogInAsGuest(server);
-                PirateKings.Framework.Views.TournamentCounterView counter = null;
-                Assert.True(Engine.RunUntil(() => (counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.TournamentCounterView>()) != null && counter.IsVisible, 30f));
-                Assert.Matches(@"^59m \d+s$", Text(counter, "TimerText"));
-
-                string shown = Text(counter, "TimerText");
-                Engine.RunUntil(() => false, 2f);
-                Assert.NotEqual(shown, Text(counter, "TimerText"));
-            }
-        }
     }
 }

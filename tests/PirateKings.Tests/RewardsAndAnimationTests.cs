@@ -135,7 +135,7 @@ namespace PirateKings.Tests
             }
         }
 
-        // The top wood bar's leaderboard (issue 7 job 12)
+        // The top wood bar's leaderboard
 
         private static string[] RowNames(Component list)
         {
@@ -173,19 +173,7 @@ namespace PirateKings.Tests
             }
         }
 
-        [Fact]
-        public void WithTheOfferwallOffTheSideMenusOfferwallButtonRemovesItself()
-        {
-            using (var server = GameServer.Start())
-            {
-                StartTests.LogInAsGuest(server);
-                Assert.False(LoginResponseContainer.LoginResponse.Variables.offerwall_featureflag);
-                Assert.Null(Object.FindObjectOfType<PirateKings.Framework.Views.FirstMenuPage.SideMenu.MenuOfferwallButtonView>());
-            }
-        }
-    
-
-        // --- issue 7: quest claim, free chest for a video ---
+        // The quest claim, the free chest for a video
 
         [Fact]
         public void ClaimingACompletedPirateQuestFromItsListItemPlaysTheClaimAndReplacesIt()

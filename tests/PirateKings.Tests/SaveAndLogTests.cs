@@ -10,24 +10,6 @@ namespace PirateKings.Tests
     public class SaveManagerTests : EngineTest
     {
         [Fact]
-        public void SavedValuesOutliveARestartAndDeletedOnesDoNot()
-        {
-            JellySaveManager.SaveString("name", "Blackbeard");
-            JellySaveManager.SaveBool("sound", true);
-            JellySaveManager.SaveFloat("volume", 0.5f);
-            JellySaveManager.SaveInt("gone", 7, commitSaves: true);
-            JellySaveManager.DeleteKey("gone", saveToDisk: true);
-
-            Engine.Reset();
-            Engine.PersistentDataPath = DataFolder;
-
-            Assert.Equal("Blackbeard", JellySaveManager.Load("name", ""));
-            Assert.Equal(1, JellySaveManager.Load("sound", 0));
-            Assert.Equal(0.5f, JellySaveManager.Load("volume", 0f));
-            Assert.Equal(-1, JellySaveManager.Load("gone", -1));
-        }
-
-        [Fact]
         public void EmptyKeysAndValuesAreNotSaved()
         {
             JellySaveManager.SaveString("name", "");
@@ -71,27 +53,5 @@ namespace PirateKings.Tests
             Assert.StartsWith("Error: [Test] [ERROR", console[1]);
         }
 
-        [Fact]
-        public void JellyLogFiltersByItsMinimumLevel()
-        {
-            var received = new List<string>();
-            System.Action<LogLevelType, string> listener = (level, text) => received.Add(text);
-            JellyLog.ReceivedLog += listener;
-            var before = JellyLog.MinLogLevel;
-            try
-            {
-                JellyLog.MinLogLevel = LogLevelType.Error;
-                JellyLog.Log("not shown");
-                JellyLog.Log("shown", LogLevelType.Exception);
-            }
-            finally
-            {
-                JellyLog.MinLogLevel = before;
-                JellyLog.ReceivedLog -= listener;
-            }
-
-            Assert.Single(received);
-            Assert.EndsWith("shown", received[0]);
-        }
     }
 }

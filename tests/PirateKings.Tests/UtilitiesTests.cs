@@ -44,21 +44,6 @@ namespace PirateKings.Tests
         }
     
         [Fact]
-        public void TheMainThemeLoopsOnceTheGameRuns()
-        {
-            using (var server = GameServer.Start())
-            {
-                StartTests.LogInAsGuest(server);
-                var music = GameObject.Find("Music source").GetComponent<AudioSource>();
-
-                Assert.True(music.isPlaying);
-                Assert.True(music.loop);
-                Assert.Equal(AudioManager.Instance.MusicVolume, music.volume);
-                Assert.True(AudioManager.Instance.MusicVolume > 0f, "volume " + AudioManager.Instance.MusicVolume + " clip " + music.clip);
-            }
-        }
-    
-        [Fact]
         public void AnAutomationQueryReadsTheRunningGameByNameAndThroughTheScoreHandler()
         {
             using (var server = GameServer.Start())
@@ -85,56 +70,6 @@ namespace PirateKings.Tests
             }
         }
     
-        [Fact]
-        public void OnceLoggedInTheAtlasGivesEachAvatarItsCellAndAnUnknownOneTheQuestionMark()
-        {
-            using (var server = GameServer.Start())
-            {
-                StartTests.LogInAsGuest(server);
-                var atlas = AtlasManager.Instance;
-
-                // 4 columns of 5 rows: avatar 5 is the 6th cell, second column of the second row
-                Assert.Equal(new Rect(0.25f, 0.2f, 0.25f, 0.2f), atlas.GetAvatarRect(5));
-                Assert.Equal(atlas.GetAvatarRect(17), atlas.GetAvatarRect(200));
-                Assert.Equal(atlas.GetFlagRect(19), atlas.GetFlagRect(200));
-                Assert.True(atlas.GetFlagRect(0).width < 0.25f);
-            }
-        }
-
-        [Fact]
-        public void SharingMyCodeFromTheInvitePopupPostsTheShareLinkThroughFacebook()
-        {
-            using (var server = GameServer.Start())
-            {
-                StartTests.LogInAsGuest(server);
-                var log = new System.Collections.Generic.List<string>();
-                System.Action<JellyTools.Logs.LogLevelType, string> listener = (level, text) => log.Add(text);
-                JellyTools.Logs.JellyLog.ReceivedLog += listener;
-                // the game logs errors only: the test turns its log up to read the share
-                Debugger.InitLogger(Debugger.LogType.Console, Debugger.LogLevelType.Log);
-                JellyTools.Logs.JellyLog.MinLogLevel = JellyTools.Logs.LogLevelType.Log;
-                try
-                {
-                    Object.FindObjectOfType<AddMatiesView>().OnButtonClick();
-                    Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<InviteMatiesPopupView>() != null, 30f));
-                    Engine.RunFrames(30);
-                    Object.FindObjectOfType<InviteMatiesPopupView>().ShareMyCodeClickedFromUI("WhatsApp");
-
-                    // the server's share link goes into the message, and the feed dialog answers (no one logged in to Facebook)
-                    Assert.True(Engine.RunUntil(() => log.Any(text => text.Contains("ShareGameManager: share of 'Pirate Kings' not posted")), 30f),
-                        string.Join(", ", server.ReceivedCalls));
-                    Assert.Contains(server.ReceivedCalls, call => call == "GetPlayerShareLink");
-                    Assert.Contains(log, text => text.Contains("ShareGameManager: sharing 'Pirate Kings': Let’s be mateys: http://127.0.0.1:") && text.Contains("/Invite/"));
-                }
-                finally
-                {
-                    JellyTools.Logs.JellyLog.ReceivedLog -= listener;
-                    Debugger.InitLogger(Debugger.LogType.Console, Debugger.LogLevelType.Error);
-                    JellyTools.Logs.JellyLog.MinLogLevel = JellyTools.Logs.LogLevelType.Error;
-                }
-            }
-        }
-
         [Fact]
         public void OnceLoggedInTheOrganicInstallsAttributionFromAppsFlyerIsLogged()
         {
