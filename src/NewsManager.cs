@@ -96,12 +96,6 @@ public class NewsManager : JellySingleton<NewsManager, NewsManager>
         }
     }
 
-    public void MarkAllAsRead()
-    {
-        PlayerPrefs.SetString(LAST_READ_TIME_KEY, DateTime.Now.Ticks.ToString());
-        AmountUnread = 0;
-    }
-
     protected override void OnDestroy()
     {
         base.OnDestroy();

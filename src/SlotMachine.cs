@@ -31,11 +31,6 @@ public class SlotMachine : JellySingleton<SlotMachine, SlotMachine>
 
     public bool IsSpinning { get; private set; }
 
-    public bool IsCoinInserted
-    {
-        get { return _insertedCoin != null; }
-    }
-
     #endregion
 
     #region JellySingleton

@@ -103,11 +103,6 @@ public class SpinBar : JellySingleton<SpinBar, SpinBar>
         }
     }
 
-    public int ShownSpins
-    {
-        get { return _shownSpins; }
-    }
-
     public IEnumerator PlayNoMoreSpinsEffect()
     {
         if (_animator != null)

@@ -20,11 +20,6 @@ public class StopWatch : MonoBehaviour
         get { return _remainingSeconds; }
     }
 
-    public bool IsRunning
-    {
-        get { return _isRunning; }
-    }
-
     public void SetRemainingSeconds(int remainingSeconds)
     {
         _remainingSeconds = Mathf.Max(0, remainingSeconds);

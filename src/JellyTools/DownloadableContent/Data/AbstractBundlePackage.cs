@@ -20,21 +20,6 @@ namespace JellyTools.DownloadableContent.Data
         public string Error { get; set; }
 
         /// <summary>
-        /// The asset names the package needs.
-        /// </summary>
-        public IEnumerable<string> GetMemberNames()
-        {
-            foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
-            {
-                var member = property.GetCustomAttribute<BundleMemberAttribute>(true);
-                if (member != null)
-                {
-                    yield return member.AssetName;
-                }
-            }
-        }
-
-        /// <summary>
         /// Sets the property bound to assetName (when its type fits); returns whether one was set.
         /// </summary>
         public bool SetMember(string assetName, object asset)
@@ -52,19 +37,5 @@ namespace JellyTools.DownloadableContent.Data
             return false;
         }
 
-        /// <summary>
-        /// Whether every [BundleMember] property was filled.
-        /// </summary>
-        public bool IsComplete()
-        {
-            foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
-            {
-                if (property.GetCustomAttribute<BundleMemberAttribute>(true) != null && property.GetValue(this, null) == null)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
     }
 }

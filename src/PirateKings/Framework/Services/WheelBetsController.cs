@@ -81,19 +81,6 @@ namespace PirateKings.Framework.Services
             }
         }
 
-        public void SetBets(IEnumerable<WheelBetMultiplier> bets)
-        {
-            _bets.Clear();
-            _bets.AddRange(bets);
-            if (_bets.Count == 0)
-            {
-                _bets.Add(new WheelBetMultiplier(1, 1));
-            }
-
-            _currentBetIndex = 0;
-            ApplyBet(false, false);
-        }
-
         public void ResetToDefaultBet(bool animate)
         {
             bool wasIncreased = _currentBetIndex > 0;

@@ -36,11 +36,6 @@ namespace PirateKings.GUI.Darkbackground
 
         public event Action<BackgroundType> BackgroundClicked;
 
-        public BackgroundType CurrentBackground
-        {
-            get { return _currentBackground; }
-        }
-
         /// <summary>
         /// Shows the background of the given type (None hides them all). Unless dontWaitForPreviousBackgroundHide,
         /// the previous background is faded out first; a later request wins over an earlier one still waiting

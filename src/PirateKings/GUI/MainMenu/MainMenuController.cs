@@ -126,17 +126,6 @@ namespace PirateKings.GUI.MainMenu
             SetState(MainMenuState.TabHidden);
         }
 
-        public void ShowSideMenuTab()
-        {
-            if (Tab != null)
-            {
-                Tab.SetActive(true);
-            }
-
-            EnableOpenButtonColliders(true);
-            SetState(MainMenuState.Closed);
-        }
-
         private void ShowPage(GameObject page)
         {
             SetPageActive(MainPage, page == MainPage);

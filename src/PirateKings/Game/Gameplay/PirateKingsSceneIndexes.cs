@@ -11,8 +11,6 @@ namespace PirateKings.Game.Gameplay
         public const int Preloader = 1;
         public const int Gameplay = 2;
         public const int Main = 3;
-        public const int MainAdditive1 = 4;
-        public const int MainAdditive2 = 5;
 
         /// <summary>
         /// True once the main game scene is loaded (after the preloader).
