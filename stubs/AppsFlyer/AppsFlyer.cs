@@ -14,10 +14,6 @@ public static class AppsFlyer
     {
     }
 
-    public static void setCustomerUserID(string id)
-    {
-    }
-
     public static void trackAppLaunch()
     {
     }

@@ -6,13 +6,10 @@ namespace Facebook.Unity
 {
     public class AccessToken
     {
-        public static AccessToken CurrentAccessToken { get; private set; }
 
         public string TokenString { get; private set; }
 
         public string UserId { get; private set; }
-
-        public DateTime ExpirationTime { get; private set; }
 
         public IEnumerable<string> Permissions { get; private set; }
     }

@@ -42,12 +42,6 @@ namespace Facebook.Unity
             Answer(callback, new StandInResult(true, null));
         }
 
-        public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null,
-            FacebookDelegate<ILoginResult> callback = null)
-        {
-            Answer(callback, new StandInResult(true, null));
-        }
-
         public static void LogOut()
         {
         }

@@ -10,9 +10,5 @@ namespace Firebase.Analytics
         public static void LogEvent(string name, string parameterName, string parameterValue)
         {
         }
-
-        public static void SetUserId(string userId)
-        {
-        }
     }
 }

@@ -6,9 +6,5 @@ namespace Firebase
 {
     public class FirebaseApp
     {
-        public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
-        {
-            return Task.FromResult(DependencyStatus.Available);
-        }
     }
 }

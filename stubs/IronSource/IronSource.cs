@@ -17,10 +17,6 @@ public class IronSource
     {
     }
 
-    public void setUserId(string userId)
-    {
-    }
-
     public void onApplicationPause(bool isPaused)
     {
     }

@@ -63,11 +63,6 @@ namespace UnityEngine.StandIn
             Input.EndFrame();
         }
 
-        public static void RunFrames(int n)
-        {
-            for (int i = 0; i < n && !IsQuitting; i++) Step();
-        }
-
         public static void RunSeconds(float seconds)
         {
             float end = Time.unscaledTime + seconds;
@@ -88,18 +83,8 @@ namespace UnityEngine.StandIn
         /// <summary>The key reads as down, held and up (GetKeyDown/GetKey/GetKeyUp) during the next frame.</summary>
         public static void PressKey(KeyCode key) { Input.Press(key); }
 
-        /// <summary>Input.mousePosition from now on.</summary>
-        public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
-
         /// <summary>A mouse button goes down (GetMouseButtonDown next frame) or up (GetMouseButtonUp next frame).</summary>
         public static void SetMouseButton(int button, bool down) { Input.SetMouseButton(button, down); }
-
-        /// <summary>The touches Input reports (Input.touchCount / GetTouch) from now on.</summary>
-        public static void SetTouches(params Touch[] touches)
-        {
-            Input.touchList.Clear();
-            Input.touchList.AddRange(touches);
-        }
 
         /// <summary>A mouse click on a collider's object: OnMouseDown, OnMouseUp, OnMouseUpAsButton on its behaviours.</summary>
         public static void ClickObject(GameObject go)

@@ -17,15 +17,9 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1 = 324, Mouse2 = 325, Menu = 319
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -35,13 +29,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
         internal static readonly List<Touch> touchList = new List<Touch>();
-        public static Touch[] touches { get { return touchList.ToArray(); } }
         public static int touchCount { get { return touchList.Count; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKey { get { return pressedThisFrame.Count > 0; } }
-        public static bool anyKeyDown { get { return pressedThisFrame.Count > 0; } }
-
-        public static Touch GetTouch(int index) { return touchList[index]; }
 
         public static bool GetKeyDown(KeyCode key) { return pressedThisFrame.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return pressedThisFrame.Contains(key); }
@@ -49,10 +37,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
         public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
-        public static bool GetMouseButton(int button) { return mouseHeld[button]; }
-
-        public static float GetAxis(string axisName) { return 0f; }
-        public static bool GetButtonDown(string buttonName) { return false; }
 
         internal static void SetMouseButton(int button, bool down)
         {
