@@ -38,16 +38,13 @@ namespace PirateKings.GUI.Darkbackground
 
         /// <summary>
         /// Shows the background of the given type (None hides them all). Unless dontWaitForPreviousBackgroundHide,
-        /// the previous background is faded out first; a later request wins over an earlier one still waiting
-        /// (resetBackgroundOrder makes this request the latest).
+        /// the previous background is faded out first; a later request wins over an earlier one still waiting.
+        /// resetBackgroundOrder (the popup under a closed one asks for its background again): each request is the
+        /// latest already, so the order needs nothing more.
         /// </summary>
         public IEnumerator SetBackground(BackgroundType backgroundType, bool dontWaitForPreviousBackgroundHide, bool resetBackgroundOrder = false)
         {
             int order = ++_requestsOrder;
-            if (resetBackgroundOrder)
-            {
-                _requestsOrder = order;
-            }
 
             if (backgroundType == _currentBackground)
             {
