@@ -255,7 +255,9 @@ namespace PirateKings.Host
                 var button = go.GetComponent<Button>();
                 if (button != null && button.isActiveAndEnabled && button.interactable)
                 {
-                    button.onClick.Invoke();
+                    // Unity's event system logs an exception in a click's handler, and the game goes on
+                    try { button.onClick.Invoke(); }
+                    catch (Exception e) { UnityEngine.Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
                     return true;
                 }
                 var behaviours = go.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled).ToArray();
@@ -268,7 +270,8 @@ namespace PirateKings.Host
                         Say("the touch on " + name + " is not taken (" + notTaken + ")");
                         return true;
                     }
-                    touchable.GetType().GetInterface("ITouchable").GetMethod("OnTouch").Invoke(touchable, null);
+                    try { touchable.GetType().GetInterface("ITouchable").GetMethod("OnTouch").Invoke(touchable, null); }
+                    catch (TargetInvocationException e) { UnityEngine.Debug.LogException(e.InnerException); }
                     // a tap: the finger lifts at once (the dispatch tells a touchable that has OnRelease)
                     Engine.SetMouseButton(0, true);
                     Engine.SetMouseButton(0, false);

@@ -149,5 +149,23 @@ namespace PirateKings.Tests
                 Assert.Contains("SpinWheel", server.ReceivedCalls);
             }
         }
+
+        private class Thrower : MonoBehaviour
+        {
+            public void OnClick() { throw new System.InvalidOperationException("thrown in a click"); }
+        }
+
+        /// <summary>An exception in a click's handler is logged, as Unity's event system does, and the host goes on.</summary>
+        [Fact]
+        public void AnExceptionInAClicksHandlerIsLoggedAndTheHostGoesOn()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, trace, type) => log.Add(type + " " + message);
+            var go = new GameObject("ThrowingButton");
+            go.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(go.AddComponent<Thrower>(), "OnClick");
+
+            Assert.True(Program.Handle("click ThrowingButton"));
+            Assert.Contains("Exception InvalidOperationException: thrown in a click", log);
+        }
     }
 }
