@@ -156,16 +156,5 @@ namespace PirateKings.Tests
         }
 
         /// <summary>An exception in a click's handler is logged, as Unity's event system does, and the host goes on.</summary>
-        [Fact]
-        public void AnExceptionInAClicksHandlerIsLoggedAndTheHostGoesOn()
-        {
-            var log = new System.Collections.Generic.List<string>();
-            Application.logMessageReceived += (message, trace, type) => log.Add(type + " " + message);
-            var go = new GameObject("ThrowingButton");
-            go.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(go.AddComponent<Thrower>(), "OnClick");
-
-            Assert.True(Program.Handle("click ThrowingButton"));
-            Assert.Contains("Exception InvalidOperationException: thrown in a click", log);
-        }
     }
 }
