@@ -223,6 +223,10 @@ namespace PirateKings.Tests
                 Assert.True((bool)server.IslandOf(target)["Ship"]["IsDamaged"]);
                 Program.Handle("wait 30");
                 Assert.Contains("Attack complete:    gained gold: ", JellyServiceLocator.TraceLogManager.GetLog());
+
+                // its result popup's close button sails back to the wheel
+                Program.Handle("click ActionPopupCloseButton");
+                Assert.True(Engine.RunUntil(() => TransitionManager.Instance.CurrentState == TransitionManager.TransitionState.Wheel, 60f));
             }
         }
 
