@@ -123,7 +123,7 @@ namespace PirateKings.Tests
                 using (var server = GameServer.Start())
                 {
                     UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
-                    LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+                    StartTests.LogInAsGuest(server);
                     bool? watched = null;
                     JellyServiceLocator.GameplayEventBus.DoubleHitPowerupRvWatched += success => watched = success;
 
@@ -132,11 +132,13 @@ namespace PirateKings.Tests
                     Assert.True(watched.Value);
                     Assert.Contains("VideoBonusClaim", server.ReceivedCalls);
 
-                    // the next attack's gold is doubled by the server
-                    var target = new SimplePlayer { Name = "Blackbeard", SecretKey = server.AddPlayer("Blackbeard"), PlayerType = SimplePlayer.SimplePlayerType.Random, PirateAvatar = loggedIn.PlayerMetaData.PirateAvatar };
-                    AttackManager.Instance.StartAttackSequence(new SpinWheelResponse { RandomAttackTarget = target, RandomAttackIsland = loggedIn.Island, RevengeList = new SimplePlayer[0] }, false);
-                    Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget == target, 60f));
-                    AttackManager.Instance.AttackTarget(IslandItemType.Ships);
+                    // the next attack's gold is doubled by the server (the bottle's flight done, the wheel takes the touch again)
+                    server.AddPlayer("Blackbeard");
+                    server.NextSegmentType = "Attack";
+                    Program.Handle("wait 5");
+                    Program.Handle("click PirateKingsButton");
+                    Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget != null, 60f));
+                    Program.Handle("click ShipsTargetButton");
                     Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Attack complete:    gained gold: 100000"), 60f));
                 }
             }
@@ -207,22 +209,25 @@ namespace PirateKings.Tests
             using (var server = GameServer.Start())
             {
                 UnityEngine.PlayerPrefs.SetInt("TutorialState", (int)TutorialManager.TutorialState.Ended);
-                LoginResponse loggedIn = StartTests.LogInAsGuest(server);
+                StartTests.LogInAsGuest(server);
                 var challengeService = JellyServiceLocator.GameplayContext.GetInstance<IChallengeService>();
                 Assert.True(Engine.RunUntil(() => challengeService.IsInitialized, 30f));
                 Challenge challenge = null;
                 challengeService.GetChallengeInfo().Then(c => challenge = c);
 
                 // an attack on a random pirate's ship: the server's answer carries the challenge points it earned
-                var target = new SimplePlayer { Name = "Blackbeard", SecretKey = server.AddPlayer("Blackbeard"), PlayerType = SimplePlayer.SimplePlayerType.Random, PirateAvatar = loggedIn.PlayerMetaData.PirateAvatar };
-                AttackManager.Instance.StartAttackSequence(new SpinWheelResponse { RandomAttackTarget = target, RandomAttackIsland = loggedIn.Island, RevengeList = new SimplePlayer[0] }, false);
-                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget == target, 60f));
-                AttackManager.Instance.AttackTarget(IslandItemType.Ships);
+                server.AddPlayer("Blackbeard");
+                server.NextSegmentType = "Attack";
+                Program.Handle("click PirateKingsButton");
+                Assert.True(Engine.RunUntil(() => AttackManager.Instance.CurrentTarget != null, 60f));
+                Program.Handle("click ShipsTargetButton");
                 Assert.True(Engine.RunUntil(() => challenge.CurrentPlayerScore == GameServer.ChallengePointsPerAttack, 60f));
-                // held while on the attack screen; the next spin's end (a cash segment) hands them to the counter
+                // held while on the attack screen; a tap closes its result, and the next spin's end hands them to the counter
                 Assert.True(challenge.HasUnconsumedPoints);
-                Wheel.Instance.SetSegmentsEconomy(new[] { new WheelSegmentEconomy { EconomyType = WheelEconomyType.Cash, Parameter1 = 1000 } });
-                Wheel.Instance.StopOnSegment(0);
+                Program.Handle("click ActionPopup");
+                server.NextSegmentType = "Cash";
+                Program.Handle("wait 5");
+                Program.Handle("click PirateKingsButton");
                 var counter = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>();
                 Assert.True(Engine.RunUntil(() => Text(counter, "ScoreText") == GameServer.ChallengePointsPerAttack.ToString(), 30f));
                 Assert.False(challenge.HasUnconsumedPoints);

@@ -177,6 +177,7 @@ namespace PirateKings.Assets.Scripts.Framework.Services
         public void ListenToWheelSpinSignal()
         {
             InitalizeModels();
+            JellyServiceLocator.AnimationsEventBus.PowerupAnimationStateCompleted += OnPowerupAnimationStateCompleted;
             SpinEndSignal.AddListener(OnWheelSpinEnd);
         }
 
