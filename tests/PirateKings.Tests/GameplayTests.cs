@@ -206,7 +206,7 @@ namespace PirateKings.Tests
                 Assert.Contains("Attack complete:    gained gold: ", JellyServiceLocator.TraceLogManager.GetLog());
 
                 // its result popup's close button sails back to the wheel
-                Program.Handle("click ActionPopupCloseButton");
+                Program.Handle("click ActionPopup");
                 Assert.True(Engine.RunUntil(() => TransitionManager.Instance.CurrentState == TransitionManager.TransitionState.Wheel, 60f));
             }
         }
