@@ -13,7 +13,6 @@ using JellyTools.Billing.Engines.NativeStoreEngine;
 using PirateKings.Framework.Services.Billing;
 using PirateKings.Assets.Scripts.Framework.DataTypes.Billing;
 using PirateKings.Assets.Scripts.Framework.DataTypes.Powerups;
-using PirateKings.Assets.Scripts.Framework.Signals.Powerups;
 using PirateKings.Assets.Scripts.Framework.Views.PremiumStore;
 
 namespace PirateKings.Tests
@@ -323,20 +322,20 @@ namespace PirateKings.Tests
                 using (var server = GameServer.Start())
                 {
                     LogIn(server);
+                    // the sixth login's popup B is the Powerups campaign: its button opens the powerup store
+                    for (int login = 2; login <= 6; login++) LogInAgain(server);
                     Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized && JellyServiceLocator.PirateKingsShop.IsInitialized, 60f));
                     ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).BillingManager.ProductProgressUpdatedEvent += args => server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
                     PowerupType? activated = null;
                     JellyServiceLocator.PowerupManager.PowerupActivated += type => activated = type;
-                    // what a powerup store item's buy button dispatches
-                    JellyServiceLocator.GameplayContext.GetInstance<BuyPowerupButtonClickSignal>().Dispatch(new BuyPowerupButtonClickSignalData
-                    {
-                        PowerupType = PowerupType.CashMultiplier,
-                        PurchaseTriggerType = PurchaseTriggerType.PowerupNavButton,
-                    });
+                    Program.Handle("click PromoCloseButton");
+                    Program.Handle("wait 2");
+                    Program.Handle("click PromoButton");
+                    Program.Handle("wait 2");
+                    Program.Handle("click BuyButton");
 
                     Assert.True(Engine.RunUntil(() => activated != null, 60f));
-                    Assert.Equal(PowerupType.CashMultiplier, activated);
-                    Assert.True(JellyServiceLocator.PowerupManager.IsPowerupActive(PowerupType.CashMultiplier));
+                    Assert.True(JellyServiceLocator.PowerupManager.IsPowerupActive(activated.Value));
                 }
             }
             finally
