@@ -47,7 +47,7 @@ namespace PirateKings.Tests
                 NativeStoreBillingEngine.AnswersPaid = true;
                 try
                 {
-                    PayReceipts(server);
+                    PopupStoreTests.PayReceipts(server);
                     Program.Handle("click ConfirmButton");
                     Assert.True(Engine.RunUntil(() => JellyServiceLocator.CkmClient.LatestPlayerImage.Spins == 100, 60f));
                     Assert.True(Engine.RunUntil(() => !popup.IsOpen, 30f));
@@ -140,18 +140,6 @@ namespace PirateKings.Tests
             Program.Handle("click SideMenuTab");
             Program.Handle("click SettingsButton");
             Program.Handle("wait 1");
-        }
-
-        /// <summary>The server takes the app store's receipts as paid.</summary>
-        private static void PayReceipts(GameServer server)
-        {
-            ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).BillingManager.ProductProgressUpdatedEvent += args =>
-            {
-                if (args.ProgressState == PurchaseProgressStateType.PurchaseSuccessful)
-                {
-                    server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
-                }
-            };
         }
 
         private static string GetText(object popup, string field)

@@ -31,6 +31,15 @@ namespace PirateKings.Tests
             Engine.RunSeconds(5f);
         }
 
+        /// <summary>The server takes the app store's receipts as paid (the store answers paid on the test's own call).</summary>
+        internal static PirateKingsShop PayReceipts(GameServer server)
+        {
+            var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
+            Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
+            shop.BillingManager.ProductProgressUpdatedEvent += args => server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
+            return shop;
+        }
+
         internal static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states, bool serverDown = false, string itemId = "spins_100")
         {
             var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
@@ -220,9 +229,7 @@ namespace PirateKings.Tests
                 using (var server = GameServer.Start())
                 {
                     LogIn(server);
-                    var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
-                    Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
-                    shop.BillingManager.ProductProgressUpdatedEvent += args => server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
+                    var shop = PayReceipts(server);
                     long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
                     Program.Handle("click StoreButton");
                     Program.Handle("wait 2");
@@ -287,8 +294,8 @@ namespace PirateKings.Tests
                     LogIn(server);
                     // the sixth login's popup B is the Powerups campaign: its button opens the powerup store
                     for (int login = 2; login <= 6; login++) LogInAgain(server);
-                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized && JellyServiceLocator.PirateKingsShop.IsInitialized, 60f));
-                    ((PirateKingsShop)JellyServiceLocator.PirateKingsShop).BillingManager.ProductProgressUpdatedEvent += args => server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
+                    Assert.True(Engine.RunUntil(() => JellyServiceLocator.PowerupManager.IsInitialized, 60f));
+                    PayReceipts(server);
                     PowerupType? activated = null;
                     JellyServiceLocator.PowerupManager.PowerupActivated += type => activated = type;
                     Program.Handle("click PromoCloseButton");
@@ -316,9 +323,7 @@ namespace PirateKings.Tests
                 using (var server = GameServer.Start())
                 {
                     LogIn(server);
-                    var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
-                    Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
-                    shop.BillingManager.ProductProgressUpdatedEvent += args => server.RegisterPaidReceipt(args.TransactionProduct.ReceiptData);
+                    var shop = PayReceipts(server);
                     long cash = JellyServiceLocator.CkmClient.LatestPlayerImage.Cash;
                     Program.Handle("click StoreButton");
                     Program.Handle("click cash_50000");
