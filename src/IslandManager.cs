@@ -46,6 +46,8 @@ public class IslandManager : JellySingleton<IslandManager, IslandManager>
     public void OnReachedSteal()
     {
         AttackIsland.gameObject.SetActive(false);
+        // the steal screen takes touches on its islands only
+        JellyServiceLocator.InputManager.SetModal(Array.ConvertAll(StealIslands, stealIsland => stealIsland.gameObject));
         if (Waves != null)
         {
             Waves.Play();
@@ -89,6 +91,7 @@ public class IslandManager : JellySingleton<IslandManager, IslandManager>
 
         yield return new WaitForSeconds(StealResultSeconds);
 
+        JellyServiceLocator.InputManager.ClearModal();
         AudioManager.Instance.PlayFX(AudioManager.SoundFXType.StealReturnToWheel);
         yield return StartCoroutine(TransitionManager.Instance.TransitionTo(TransitionManager.TransitionState.Wheel));
     }

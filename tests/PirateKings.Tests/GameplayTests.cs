@@ -223,6 +223,12 @@ namespace PirateKings.Tests
                 Assert.True((bool)server.IslandOf(target)["Ship"]["IsDamaged"]);
                 Program.Handle("wait 30");
                 Assert.Contains("Attack complete:    gained gold: ", JellyServiceLocator.TraceLogManager.GetLog());
+
+                // the result popup closed, the camera sails back to the wheel, whose button spins again
+                Program.Handle("click ActionPopupCloseButton");
+                Program.Handle("wait 3");
+                Program.Handle("click PirateKingsButton");
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Count(c => c == "SpinWheel") == 2, 30f));
             }
         }
 
@@ -257,16 +263,18 @@ namespace PirateKings.Tests
                 StealResponse steal = null;
                 JellyServiceLocator.CkmClient.OnServerResponse += response => steal = steal ?? response as StealResponse;
                 server.NextSegmentType = "Steal";
-                ((ITouchable)Object.FindObjectOfType<PirateKings.Framework.GameplayContextView>().PirateKingsButton).OnTouch();
+                Program.Handle("click PirateKingsButton");
                 Assert.True(Engine.RunUntil(() => TransitionManager.Instance.CurrentState == TransitionManager.TransitionState.Steal, 60f));
 
-                // the player taps the second island of the steal screen
-                IslandManager.Instance.StealIslands[1].OnTouch();
+                // the steal screen takes touches on its islands only (the wheel's button is not spun): the player taps the second one
+                Program.Handle("click PirateKingsButton");
+                Program.Handle("click StealIsland1");
                 Assert.True(Engine.RunUntil(() => steal != null, 60f));
                 Assert.Equal(GameServer.StartingCash - steal.StolenAmountMultiplied, server.CashOf(steal.IslandIdentities[1].SecretKey));
                 Assert.Equal(cash + steal.StolenAmountMultiplied, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
                 Assert.True(Engine.RunUntil(() => TransitionManager.Instance.CurrentState == TransitionManager.TransitionState.Wheel, 60f));
                 Assert.Equal(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash, GUIManager.Instance.TopMenuCash.DisplayedCash);
+                Assert.Single(server.ReceivedCalls, "SpinWheel");
             }
         }
 
