@@ -67,6 +67,13 @@ namespace UnityEngine
 
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
+        public void SetAsFirstSibling()
+        {
+            if (parentT == null) return;
+            parentT.children.Remove(this);
+            parentT.children.Insert(0, this);
+        }
+
         internal void DetachFromParent()
         {
             if (parentT != null) parentT.children.RemoveAll(x => ReferenceEquals(x, this));
