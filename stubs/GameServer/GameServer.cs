@@ -186,14 +186,8 @@ namespace GameServerStandIn
             }
         }
 
-        /// <summary>One player attacks another's island item, as AttackFriend does: the victim reads it in his news.</summary>
-        public void Attack(string attackerKey, string victimKey, string itemType)
-        {
-            lock (_lock) { Attack(Find(attackerKey), new JObject { ["ItemType"] = itemType }, Find(victimKey)); }
-        }
-
         /// <summary>One player robs another of cash, as a steal does: the victim reads it in his news.</summary>
-        public void Steal(string thiefKey, string victimKey, long amount)
+        private void Steal(string thiefKey, string victimKey, long amount)
         {
             lock (_lock)
             {
