@@ -10,7 +10,8 @@
 //                   soon as there is one; its change event follows
 //   key KEYCODE     presses a key (UnityEngine.KeyCode, e.g. Escape) for a frame
 //   pause, resume   the app goes to the background and comes back (OnApplicationPause); no frames run in between
-//                   and `wait` waits on the wall clock then, as the game measures a pause
+//                   and `wait` waits on the wall clock then, as the game measures a pause; a resume without a pause
+//                   does nothing, as Unity sends none
 //   wait SECONDS    runs SECONDS of game time before the next line
 //   server down     the game server stand-in stops answering (connections are refused)
 //   server up       it answers again at the same address, with the players it had
@@ -173,6 +174,8 @@ namespace PirateKings.Host
                     Engine.Pause(true);
                     break;
                 case "resume":
+                    // Unity sends no resume without a pause before it
+                    if (!Engine.IsPaused) break;
                     Engine.Pause(false);
                     RestartWallClock();
                     break;

@@ -53,7 +53,7 @@ public class FacebookConnect : Popup
         }
 
         Debugger.Log("FacebookConnect | show " + connectPopupType + " (" + trigger + ")");
-        yield return StartCoroutine(Show(true, -1f));
+        yield return Show(true, -1f);
     }
 
     public void ConnectClicked()

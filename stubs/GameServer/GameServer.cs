@@ -1701,14 +1701,15 @@ namespace GameServerStandIn
         // now and then (every so many spins of a player) another pirate attacks or robs him: the news comes in the answer
         private const int SpinsBetweenStrikes = 10;
 
-        /// <summary>Another pirate attacks one of the player's island items (or breaks a shield), or, every other time, robs
-        /// him of a tenth of his cash.</summary>
+        /// <summary>Another pirate attacks one of the player's built island items (or breaks a shield; an island with none
+        /// built loses nothing), or, every other time, robs him of a tenth of his cash.</summary>
         private void StrikeBack(ServerPlayer player)
         {
             ServerPlayer other = RandomOther(player);
             if (player.TotalSpins / SpinsBetweenStrikes % 2 == 1)
             {
-                Attack(other, new JObject { ["ItemType"] = ServerPlayer.ItemNames[_random.Next(ServerPlayer.ItemNames.Length)] }, player);
+                var built = Array.FindAll(ServerPlayer.ItemNames, name => player.ItemLevels[ServerPlayer.ItemIndex(name)] > 0);
+                if (built.Length > 0) Attack(other, new JObject { ["ItemType"] = built[_random.Next(built.Length)] }, player);
             }
             else
             {

@@ -108,6 +108,8 @@ namespace PirateKings.Tests
                 Assert.False(server.AreFriends(me, pirate));
                 Assert.Single(server.ReceivedCalls, c => c == "RemoveFriend");
                 Assert.Empty(JellyServiceLocator.FriendsManager.Friends);
+                // his row is gone with the list
+                Assert.False(Program.TryClick("DeleteButton"));
             }
         }
 
@@ -157,6 +159,22 @@ namespace PirateKings.Tests
                 // the fourth: the tab slides in for a few seconds
                 Input("click PirateKingsButton", "click SendFourthShieldButton", "wait 2", "type SearchInputField Pir", "wait 1", "click FriendButton", "click SendButton", "wait 3");
                 Assert.Equal(1, server.UnclaimedGifts(pirate));
+            }
+        }
+
+        [Fact]
+        public void WithNoMatieTheFourthShieldsPopupOffersNoSendAndCloses()
+        {
+            using (var server = GameServer.Start())
+            {
+                StartTests.LogInAsGuest(server);
+                server.NextSegmentType = "Shield";
+                Input("click PirateKingsButton", "wait 6", "click PirateKingsButton", "wait 6", "click PirateKingsButton", "wait 6");
+                Input("click PirateKingsButton", "click SendFourthShieldButton", "wait 2");
+                Assert.NotNull(Object.FindObjectOfType<SendShieldToFriendView>());
+                Assert.False(Program.TryClick("SendButton"));
+                Input("click CloseButton", "wait 2");
+                Assert.Null(Object.FindObjectOfType<SendShieldToFriendView>());
             }
         }
     }

@@ -38,12 +38,22 @@ namespace PirateKings.Tests
             }
         }
 
+        /// <summary>The island shop builds the animals' first level (another pirate's attack strikes a built item).</summary>
+        private static void BuildAnItem()
+        {
+            Program.Handle("click TopBar");
+            Program.Handle("click AnimalsShopItem");
+            Program.Handle("wait 1");
+            Program.Handle("click TopBar");
+        }
+
         [Fact]
         public void NowAndThenAnotherPirateAttacksOrRobsThePlayerWhilePlayingAndTheNewsComesLive()
         {
             using (var server = GameServer.Start())
             {
                 StartTests.LogInAsGuest(server);
+                BuildAnItem();
                 server.NextSegmentType = "Cash";
                 // the tenth spin's answer brings another pirate's attack, the twentieth a robbery
                 for (int i = 0; i < 20; i++)
@@ -91,18 +101,19 @@ namespace PirateKings.Tests
             using (var server = GameServer.Start())
             {
                 StartTests.LogInAsGuest(server);
+                BuildAnItem();
                 server.NextSegmentType = "Cash";
-                // the tenth spin brings another pirate's attack on one of the items
+                // the tenth spin brings another pirate's attack on the built item
                 for (int i = 0; i < 10; i++)
                 {
                     Program.Handle("click PirateKingsButton");
                     Program.Handle("wait 6");
                 }
-                IslandItemType damaged = System.Enum.GetValues(typeof(IslandItemType)).Cast<IslandItemType>().Single(t => JellyServiceLocator.CkmClient.LatestPlayerIslandImage[t].IsDamaged);
+                Assert.True(JellyServiceLocator.CkmClient.LatestPlayerIslandImage.Animal.IsDamaged);
 
                 Program.Handle("click TopBar");
-                Program.Handle("click " + damaged + "ShopItem");
-                Assert.True(Engine.RunUntil(() => !JellyServiceLocator.CkmClient.LatestPlayerIslandImage[damaged].IsDamaged, 30f));
+                Program.Handle("click AnimalsShopItem");
+                Assert.True(Engine.RunUntil(() => !JellyServiceLocator.CkmClient.LatestPlayerIslandImage.Animal.IsDamaged, 30f));
                 Assert.Contains("RepairItem", server.ReceivedCalls);
             }
         }
@@ -122,6 +133,9 @@ namespace PirateKings.Tests
                 }
                 Assert.Equal(4, JellyServiceLocator.CkmClient.LatestPlayerIslandImage.Animal.Level);
                 Assert.True(Engine.RunUntil(() => GUIManager.Instance.OutOfCashPopup.IsOpen, 30f));
+                // the close button the player sees is the popup's
+                Program.Handle("click CloseButton");
+                Assert.False(GUIManager.Instance.OutOfCashPopup.IsOpen);
             }
         }
 

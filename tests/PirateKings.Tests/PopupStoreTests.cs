@@ -302,9 +302,10 @@ namespace PirateKings.Tests
                     Program.Handle("wait 2");
                     Program.Handle("click PromoButton");
                     Program.Handle("wait 2");
-                    Program.Handle("click BuyButton");
+                    Program.Handle("click powerup_cashmultiplier");
 
                     Assert.True(Engine.RunUntil(() => activated != null, 60f));
+                    Assert.Equal(PowerupType.CashMultiplier, activated);
                     Assert.True(JellyServiceLocator.PowerupManager.IsPowerupActive(activated.Value));
                 }
             }

@@ -178,6 +178,8 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.GenericChallengeResults, 30f));
                 Program.Handle("click BottomButton");
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Challenge gifts claimed"), 30f));
+                // the popup plays its close animation and closes
+                Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.Challenges.GenericChallengeResultsPopupView>() == null, 30f));
                 // the participation tier's prize
                 Assert.Equal(cash + 10000, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
                 Assert.Null(UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>());

@@ -41,6 +41,8 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Powerups
         public void SetView(TimedPowerup powerup, Sprite icon)
         {
             _iconImage.sprite = icon;
+            // its buy button is named after the product it buys, as the premium store's items are
+            _buyButton.name = powerup.PremiumItemID;
             _name.text = powerup.Name;
             _description.text = powerup.Description;
         }
