@@ -156,7 +156,7 @@ namespace UnityEngine.StandIn
                 double left = NetworkWaitSeconds - r.Value.Elapsed.TotalSeconds;
                 if (left > 0) r.Key.WaitForReply(TimeSpan.FromSeconds(left));
             }
-            requests.RemoveAll(r => r.Key.Poll());
+            requests.RemoveAll(r => r.Key.Deliver());
         }
 
         /// <summary>A blank prefab asset: not in any scene, never awake or updated; Instantiate gives live copies.

@@ -207,8 +207,9 @@ namespace UnityEngine.Networking
             if (task != null && !task.IsCompleted) task.Wait(max);
         }
 
-        // Moves a finished reply into the request; called when polled and by the player loop each frame.
-        internal bool Poll()
+        // Moves a finished reply into the request; called by the player loop at the start of each frame, as Unity hands a
+        // reply over in its player loop: a request is never done within the frame that sent it.
+        internal bool Deliver()
         {
             if (finished != null) return true;
             if (task == null || !task.IsCompleted) return false;
@@ -217,6 +218,8 @@ namespace UnityEngine.Networking
             operation.Complete();
             return true;
         }
+
+        bool Poll() { return finished != null; }
 
         public bool isDone { get { return Poll(); } }
         public bool isNetworkError { get { return Poll() && finished.code == 0 && finished.error != null; } }
