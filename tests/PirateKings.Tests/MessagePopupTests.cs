@@ -130,6 +130,7 @@ namespace PirateKings.Tests
                 Assert.True(Object.FindObjectOfType<SettingsMenu>() != null);
                 Program.Handle("click CreditsButton");
                 Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<CreditsPopupView>() != null, 30f));
+                Engine.Step();
                 Assert.Equal(SaveManager.RegularSecretKey, Object.FindObjectOfType<CreditsPopupView>().PlayerSecretKey);
                 Assert.False(string.IsNullOrEmpty(Object.FindObjectOfType<CreditsPopupView>().GameVersion));
             }

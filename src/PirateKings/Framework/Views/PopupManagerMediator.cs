@@ -251,9 +251,8 @@ namespace PirateKings.Framework.Views
             PopupNamesType popupName = request.PopupName;
             PopupNameTypeToPrefab instantiateData = this.View.GetPopupIntantiateData(popupName);
 
-            // instantiated under its layer, so that its view registers with the popup context on Awake and its
-            // mediator hears the view's OnEnable (a parentless instance registers only on Start, after it)
-            GameObject popupGameObject = Object.Instantiate(instantiateData.PrefabObject, instantiateData.PopupLayer, false) as GameObject;
+            GameObject popupGameObject = Object.Instantiate(instantiateData.PrefabObject) as GameObject;
+            popupGameObject.transform.SetParent(instantiateData.PopupLayer, false);
 
             var item = new ShownPopupQueueItem(popupName, request, popupGameObject);
             return item;

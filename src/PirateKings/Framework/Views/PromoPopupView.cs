@@ -54,6 +54,7 @@ namespace PirateKings.Framework.Views
         #region MONOBEHAVIOUR CALLBACKS
         protected override void Awake()
         {
+            base.Awake();        
             _animator = GetComponent<Animator>();
             var popupFadeInBehaviour = _animator.GetBehaviour<PopupFadeInBehaviour>();
             popupFadeInBehaviour.FadeInStateExit.AddListener(OnFadeInStateExit);
@@ -61,8 +62,6 @@ namespace PirateKings.Framework.Views
             _closeButtonPosition = _closeButton.GetComponent<RectTransform>();
             _popupButtonPosition = _button.GetComponent<RectTransform>();
             _contentImagePosition = _contentImage.GetComponent<RectTransform>();
-            // registers with the context (its mediator fills it) once its own parts are read
-            base.Awake();        
         }
         #endregion  
 

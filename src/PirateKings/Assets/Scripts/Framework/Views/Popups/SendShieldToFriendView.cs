@@ -83,6 +83,8 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Popups
 
         protected override void Awake()
         {
+            base.Awake();
+
             _searchFieldTexChangedSubject = new Subject<string>();
             _sendButtonSourceMaterial = _sendButton.image.material;
             _sendButtonTextSourceMaterial = _sendButtonText.fontMaterial;
@@ -90,9 +92,6 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Popups
             _searchFieldTexChangedSubject
                 .Throttle(TimeSpan.FromSeconds(_throttelingTime))
                 .Subscribe(OnSearchTextThrottleEnd);
-
-            // registers with the context (its mediator fills it) once its own fields are set
-            base.Awake();
         }
 
         public void SwitchToShieldSentView()
