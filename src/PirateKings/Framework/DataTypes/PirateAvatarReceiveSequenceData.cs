@@ -30,7 +30,7 @@ namespace PirateKings.Framework.DataTypes
             PirateAvatar = buyPirateAvatarResponse.PirateAvatar;
             DuplicateAvatarId = buyPirateAvatarResponse.DuplicateAvatarId;
             Version = buyPirateAvatarResponse.Version;
-            ChestID = buyPirateAvatarResponse.ChestID;
+            ChestID = response.TotalVideosWatched;
             HasAllPirates = buyPirateAvatarResponse.HasAllPirates;
             TotalPirateCredits = buyPirateAvatarResponse.TotalPirateCredits;
             PirateCreditsAmount = buyPirateAvatarResponse.PirateCreditsAmount;
