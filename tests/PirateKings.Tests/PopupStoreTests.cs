@@ -40,7 +40,7 @@ namespace PirateKings.Tests
             return shop;
         }
 
-        internal static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states, bool serverDown = false, string itemId = "spins_100")
+        internal static BuyProductResultType? Buy(GameServer server, System.Collections.Generic.List<PurchaseProgressStateType> states, bool serverDown = false)
         {
             var shop = (PirateKingsShop)JellyServiceLocator.PirateKingsShop;
             Assert.True(Engine.RunUntil(() => shop.IsInitialized, 60f));
@@ -53,7 +53,7 @@ namespace PirateKings.Tests
                     if (serverDown) server.Stop();
                 }
             };
-            var item = shop.GetPremiumItemByInternalId(itemId);
+            var item = shop.GetPremiumItemByInternalId("spins_100");
             BuyProductResultType? result = null;
             shop.BuyProduct(new BuyProductRequest(item.ExternalId, item.ID, PurchaseTriggerType.Store)).Then(r => { result = r; });
             Engine.RunUntil(() => result != null, 60f);

@@ -149,12 +149,5 @@ namespace PirateKings.Tests
                 Assert.Contains("SpinWheel", server.ReceivedCalls);
             }
         }
-
-        private class Thrower : MonoBehaviour
-        {
-            public void OnClick() { throw new System.InvalidOperationException("thrown in a click"); }
-        }
-
-        /// <summary>An exception in a click's handler is logged, as Unity's event system does, and the host goes on.</summary>
     }
 }
