@@ -3,11 +3,12 @@
 // (Scenes.cs), loads scene 0 and runs frames on game time; the game's log goes to the console (UnityEngine.Debug).
 // The user's input comes as lines on standard input and is handed to the engine:
 //   click NAME      clicks the active Button, touchable (ITouchable) or OnMouseDown object of that name (the newest of
-//                   several: a popup shown last is on top), as soon as there is one (waiting up to 30 s of game time);
+//                   several: a popup shown last is on top), as soon as there is one (waiting up to 30 s of game time),
+//                   in a frame's update as a touch is read: after the Starts of what the lines before opened;
 //                   a touchable is touched through the game's input manager (LegacyInputManager.TakesTouch: its input
 //                   lock and modals) and the first collider on the touch's way: a touch the game doesn't take is lost
 //   type NAME TEXT  types TEXT into the active input field of that name (each character through its validator), as
-//                   soon as there is one; its change event follows
+//                   soon as there is one, as a click is; its change event follows
 //   key KEYCODE     presses a key (UnityEngine.KeyCode, e.g. Escape) for a frame
 //   pause, resume   the app goes to the background and comes back (OnApplicationPause); no frames run in between
 //                   and `wait` waits on the wall clock then, as the game measures a pause; a resume without a pause
@@ -167,7 +168,11 @@ namespace PirateKings.Host
                     break;
                 case "key":
                     KeyCode key;
-                    if (Enum.TryParse(arg, true, out key)) Engine.PressKey(key);
+                    if (Enum.TryParse(arg, true, out key))
+                    {
+                        Engine.PressKey(key);
+                        Frame(); // the key is down for a frame of its own; the next line's input comes after it
+                    }
                     else Say("no key " + arg);
                     break;
                 case "pause":
@@ -213,33 +218,31 @@ namespace PirateKings.Host
             while (Time.unscaledTime < until && !Ended()) Frame();
         }
 
+        // A click and a typed text reach the game as a touch does: in a frame's update, after the Starts of what the
+        // frames before created (a popup's mediator listens to its buttons from its view's Start). A paused app takes none.
         private static void Click(string name)
         {
-            float until = Time.unscaledTime + ClickWaitSeconds;
-            while (!TryClick(name))
-            {
-                if (Engine.IsPaused || Time.unscaledTime >= until || Ended())
-                {
-                    Say("no active button or touchable named " + name);
-                    return;
-                }
-                Frame();
-            }
+            if (!InFrame(() => TryClick(name))) Say("no active button or touchable named " + name);
         }
 
         private static void TypeText(string name, string text)
         {
+            if (!InFrame(() => TryType(name, text))) Say("no active input field named " + name);
+        }
+
+        // Runs frames, handing input over in each, until it is taken (waiting up to 30 s of game time).
+        private static bool InFrame(Func<bool> input)
+        {
             float until = Time.unscaledTime + ClickWaitSeconds;
-            InputField input;
-            while ((input = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(i => i.name == name && i.isActiveAndEnabled && i.interactable)) == null)
-            {
-                if (Engine.IsPaused || Time.unscaledTime >= until || Ended())
-                {
-                    Say("no active input field named " + name);
-                    return;
-                }
-                Frame();
-            }
+            bool taken = false;
+            while (!taken && !Engine.IsPaused && !Ended() && Time.unscaledTime < until) Frame(() => taken = input());
+            return taken;
+        }
+
+        private static bool TryType(string name, string text)
+        {
+            var input = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(i => i.name == name && i.isActiveAndEnabled && i.interactable);
+            if (input == null) return false;
             string typed = string.Empty;
             foreach (char c in text)
             {
@@ -248,6 +251,7 @@ namespace PirateKings.Host
             }
             input.text = typed;
             input.onValueChanged.Invoke(typed);
+            return true;
         }
 
         public static bool TryClick(string name)
@@ -320,14 +324,14 @@ namespace PirateKings.Host
 
         // One frame; while the app is paused no frames run (unless it runs in the background). At a terminal, game
         // time keeps to the wall clock.
-        private static void Frame()
+        private static void Frame(Action input = null)
         {
             if (Engine.IsPaused && !Application.runInBackground)
             {
                 Thread.Sleep(TimeSpan.FromSeconds(Time.FrameSeconds));
                 return;
             }
-            Engine.Step();
+            Engine.Step(input);
             if (_atTerminal)
             {
                 double ahead = (Time.unscaledTime - _wallClockStart) - WallClock.Elapsed.TotalSeconds;

@@ -45,7 +45,11 @@ namespace UnityEngine.StandIn
         public static void Start() { LoadFirstScene(); }
 
         // ---- frames ----
-        public static void Step()
+        public static void Step() { Step(null); }
+
+        /// <summary>One frame; input (a touch, a typed text) is handed over where Unity's event system reads it: in the
+        /// frame's update, after the Starts of what the frames before created.</summary>
+        public static void Step(Action input)
         {
             if (IsQuitting) return;
             if (started) Time.Advance();
@@ -53,6 +57,7 @@ namespace UnityEngine.StandIn
             PollRequests();
             Scenes.RunPendingLoads();
             RunStarts();
+            if (input != null) input();
             ForEachBehaviour(b => b.started, "Update");
             Invokes.Run();
             Coroutines.RunFrame();

@@ -104,7 +104,7 @@ namespace PirateKings.Tests
                 string me;
                 string pirate = LogInAndAcceptARequest(server, out me);
 
-                Input("click FriendsConnectorIndicatorView", "wait 2", "click DeleteButton", "wait 2", "click YesButton", "wait 3");
+                Input("click FriendsConnectorIndicatorView", "wait 2", "click DeleteButton", "click YesButton", "wait 3");
                 Assert.False(server.AreFriends(me, pirate));
                 Assert.Single(server.ReceivedCalls, c => c == "RemoveFriend");
                 Assert.Empty(JellyServiceLocator.FriendsManager.Friends);

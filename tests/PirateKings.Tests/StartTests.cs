@@ -136,8 +136,7 @@ namespace PirateKings.Tests
             {
                 LogInAsGuest(server);
                 Program.Handle("wait 5");
-                Program.Handle("key Escape");
-                Program.Handle("wait 2");
+                Program.Handle("key Escape"); // the touch right after the key: the popup is up by then
                 Program.Handle("click PirateKingsButton");
                 Program.Handle("wait 2");
                 Assert.DoesNotContain("SpinWheel", server.ReceivedCalls);
