@@ -45,11 +45,9 @@ namespace UnityEngine.StandIn
         public static void Start() { LoadFirstScene(); }
 
         // ---- frames ----
-        public static void Step() { Step(null); }
-
         /// <summary>One frame; input (a touch, a typed text) is handed over where Unity's event system reads it: in the
         /// frame's update, after the Starts of what the frames before created.</summary>
-        public static void Step(Action input)
+        public static void Step(Action input = null)
         {
             if (IsQuitting) return;
             if (started) Time.Advance();
