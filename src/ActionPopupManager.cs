@@ -56,7 +56,10 @@ public class ActionPopupManager : MonoBehaviour, IActionPopupManager
         }
 
         closed.OnClosed.SafeInvoke();
-        ShowNext();
+        if (CurrentPopup == null)
+        {
+            ShowNext();
+        }
     }
 
     private void ShowNext()
