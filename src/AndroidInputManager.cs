@@ -136,6 +136,7 @@ public class AndroidInputManager : IDisposable
 
     public void Dispose()
     {
+        JBMonoHelper.HelperGameObject.OnUpdateFrame -= this.Update;
         OnClosePopup = null;
         OnCloseMenu = null;
     }
