@@ -371,9 +371,13 @@ public class AudioManager : JellySingleton<AudioManager, AudioManager>
             var currentSfxVol = Mathf.Lerp(startSfxVol, sfxVol, t);
             var currentMusicVol = Mathf.Lerp(startMusicVol, musicVol, t);
             SetVolumes(currentSfxVol, currentMusicVol);
+            SetAudioVolume(AudioVolume);
+            SetMusicVolume(MusicVolume);
             yield return null;
         } while (elapsed < duration);
         SetVolumes(sfxVol, musicVol);
+        SetAudioVolume(AudioVolume);
+        SetMusicVolume(MusicVolume);
     }
 
     public void ChangeMusicToMinigame()
