@@ -58,6 +58,7 @@ public class ByGuidQuery : ByGuidQueryHandler
 
     private ExtendedQueryResult[] GetExtraDataFromMultipleSources(UnityEngine.GameObject[] targetedGameObjects)
     {
+        _results.Clear();
         foreach (var targetedGameObject in targetedGameObjects)
         {
             GetExtraData(targetedGameObject);
