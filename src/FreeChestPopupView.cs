@@ -71,7 +71,7 @@ public class FreeChestPopupView : BasePopupView
             }
             else
             {
-                _prizeAmount.text = string.Format("+{0}", Mathf.Max(1, amount.Value));
+                _prizeAmount.text = string.Format("+{0}", Math.Max(1L, amount.Value));
             }
         }
     }
@@ -79,7 +79,7 @@ public class FreeChestPopupView : BasePopupView
     private void UpdateAmountText(float currentPercentage)
     {
         long currentCounter = (long) (currentPercentage * _rewardAmount);
-        _prizeAmount.text = string.Format("+{0}", Mathf.Max(1, currentCounter).ToString("N0"));
+        _prizeAmount.text = string.Format("+{0}", Math.Max(1L, currentCounter).ToString("N0"));
     }
 
     public void EnableUiElements()
