@@ -48,6 +48,12 @@ public class GUIFader : MonoBehaviour
 
     public void Show()
     {
+        if (_fadeOut != null)
+        {
+            StopCoroutine(_fadeOut);
+            _fadeOut = null;
+        }
+
         gameObject.SetActive(true);
         IsVisible = true;
         SetAlpha(1f);
