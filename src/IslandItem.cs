@@ -23,7 +23,12 @@ public class IslandItem : IComparable<IslandItem>
             return 0;
         }
 
-        return -1;
+        if (other.Level != Level)
+        {
+            return Level.CompareTo(other.Level);
+        }
+
+        return IsDamaged.CompareTo(other.IsDamaged);
     }
 
     public override string ToString()
