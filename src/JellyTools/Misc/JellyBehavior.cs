@@ -24,7 +24,7 @@ namespace JellyTools.Misc
 
             for (int i = 0; i < monoBehaviours.Length; i++)
             {
-                var foundObject = ((MonoBehaviour)monoBehaviours[i]).GetComponent(typeof(TInterface)) as TInterface;
+                var foundObject = monoBehaviours[i] as TInterface;
 
                 if (foundObject != null)
                     objectsOfInterface.Add(foundObject);
