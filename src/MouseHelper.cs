@@ -4,6 +4,8 @@ public static class MouseHelper
 {
     static int _lastFrame = 0;
     static Vector3 _lastRaycast = new Vector3();
+    static int _lastMask = 0;
+    static Camera _lastCamera = null;
 	public static Vector3 GetMouseRaycastPoint(int specificMask, out GameObject collidedObject, bool getWorldPoint = true)
 	{
 		return GetMouseRaycastPoint(specificMask, out collidedObject, Camera.main, getWorldPoint);
@@ -63,7 +65,7 @@ public static class MouseHelper
 
     public static Vector3 GetMouseRaycastPoint(Camera camera, int specificMask = -1)
     {
-        if (_lastFrame == Time.frameCount)
+        if (_lastFrame == Time.frameCount && _lastMask == specificMask && _lastCamera == camera)
         {
             return _lastRaycast;
         }
@@ -75,6 +77,8 @@ public static class MouseHelper
 			if(Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity))
 			{
 				_lastFrame = Time.frameCount;
+				_lastMask = specificMask;
+				_lastCamera = camera;
                 _lastRaycast = hit.point;
 				return hit.point;
 			}
@@ -86,6 +90,8 @@ public static class MouseHelper
 		                   Mathf.Infinity, specificMask))
 		{
 			_lastFrame = Time.frameCount;
+			_lastMask = specificMask;
+			_lastCamera = camera;
             _lastRaycast = hit.point;
 			return hit.point;
 		}
