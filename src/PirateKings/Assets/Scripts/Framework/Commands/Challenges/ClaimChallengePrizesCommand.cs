@@ -49,13 +49,13 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Challenges
             PopupManager.ShowLoader();
 
             ChallengeService.Claim()
-                .Catch(e => DoneFail(e, "Failed to claim challenge"))
-                .Then(OnClaimSuccess)
-                .Then(TransitionToWheelIfNeeded)
-                .Then(() => TournamentFxManager.PlayClaimTournamentPrizeEffect(_prizes))
-                .Then(ChallengeService.DisposeChallenge)
-                .Catch(e => DoneFail(e, "Failed to dispose challenge"))
-                .Done(DoneSuccess);
+                .Done(() => Promise.Resolved()
+                    .Then(OnClaimSuccess)
+                    .Then(TransitionToWheelIfNeeded)
+                    .Then(() => TournamentFxManager.PlayClaimTournamentPrizeEffect(_prizes))
+                    .Then(ChallengeService.DisposeChallenge)
+                    .Done(DoneSuccess, e => DoneFail(e, "Failed to dispose challenge")),
+                    e => DoneFail(e, "Failed to claim challenge"));
         }
 
         private void OnClaimSuccess()
