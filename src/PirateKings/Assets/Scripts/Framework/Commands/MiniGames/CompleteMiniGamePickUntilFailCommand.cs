@@ -141,6 +141,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.MiniGames
                 string error = string.Empty;
                 if (response == null || !response.IsValid)
                 {
+                    _isClaimInProgress = false;
                     if (response != null && response.IsConnectionFailure)
                     {
                         error = "Failed to claim MGPUF data - Connection failure";
