@@ -40,6 +40,8 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.MiniGames
             DisableTeaserCamera();
             Debugger.Log(exception.Message, Debugger.LogLevelType.Error);
             UnlockInput();
+            InputManager.Enabled = true;
+            GuiRaycastService.EnableAllGuiRaycastGroups();
             Fail();
         }
 
