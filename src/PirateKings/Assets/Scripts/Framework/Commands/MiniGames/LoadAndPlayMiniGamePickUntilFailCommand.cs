@@ -56,6 +56,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.MiniGames
         private void OnFailed(System.Exception exception)
         {
             Debugger.Log(exception.Message, Debugger.LogLevelType.Error);
+            PopupManager.HideLoader();
             UnlockInput();
             UnsubscribeFromEvents();
             Fail();
