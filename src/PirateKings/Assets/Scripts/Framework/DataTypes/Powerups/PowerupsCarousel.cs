@@ -90,7 +90,7 @@ namespace PirateKings.Assets.Scripts.Framework.DataTypes.Powerups
 
         public void Reset()
         {
-            _currentPowerupIndex = 1;
+            _currentPowerupIndex = 0;
         }
 
         public PowerupIconItem MoveNext()
