@@ -98,7 +98,10 @@ namespace PirateKings.Assets.Scripts.GUI.TopWoodBar.Gifts
 
         private void OnFacebookImageReceived(UnityEngine.Sprite sprite, string scopeId)
         {
-            _profileImage.sprite = sprite;
+            if (scopeId == Data.PlayerData.FBID.ToString())
+            {
+                _profileImage.sprite = sprite;
+            }
         }
 
         private void SetProfileImage()
