@@ -22,6 +22,7 @@ namespace PirateKings.Assets.Scripts.GUI.TopWoodBar
         private TopWoodBarViewState _viewState = TopWoodBarViewState.Closed;
         private bool _shouldShowNoFriends;
         private Coroutine _openRoutine;
+        private int _showCount;
 
         public TopWoodBarViewState ViewState
         {
@@ -58,6 +59,7 @@ namespace PirateKings.Assets.Scripts.GUI.TopWoodBar
         {
             Debugger.Log(string.Format("TopWoodBar: show {0} ({1})", contentType, showTrigger));
 
+            _showCount++;
             _shouldShowNoFriends = data is bool && (bool)data;
             LastContentType = contentType;
 
@@ -104,10 +106,16 @@ namespace PirateKings.Assets.Scripts.GUI.TopWoodBar
                 _openRoutine = null;
             }
 
+            int showCount = _showCount;
             SetViewState(TopWoodBarViewState.Closing);
             SetRibbonState(TopWoodBarRibbonState.Close);
 
             yield return new WaitForSeconds(View.CloseTime);
+
+            if (showCount != _showCount)
+            {
+                yield break;
+            }
 
             View.HideAllContents();
             if (View.Root != null)
