@@ -191,6 +191,10 @@ namespace PirateKings.Framework.Commands.Popups
     {
       AnalyticsManager.LogPromoPopupFailed(PromoData.PromotionId, PromoData.PromotionalPopupType, ShowPromoPopupSignal.Trigger, PROMO_POPUP_DISMISSED_BY_USER, PromoData.ExtraData, PopupGroupType);
       JellyTools.JellyServiceLocator.TraceLogManager.WriteEntry(PROMO_POPUP_CLOSED_BY_USER_BEFOR_LOADING, TraceLog.JellyLogCategory.Main);
+      if (PromoData.PromotionalPopupType == global::Assets.Scripts.Web_Service.ServerObjects.PromotionalPopupType.RebuildIsland)
+      {
+        RebuildIsland();
+      }
       GeneralFailed();
     }
 
