@@ -98,8 +98,13 @@ namespace PirateKings.Framework.DataTypes.Challenges
 
         public void SyncTimer(long remainingSeconds)
         {
-            RemainingSeconds = remainingSeconds;
-            UpdateRunningChallenge();
+            RemainingSeconds = Math.Max(0L, remainingSeconds);
+            TimerUpdate.SafeInvoke(RemainingSeconds);
+
+            if (RemainingSeconds <= 0 && State != ChallengeStateType.FinishedNotClaimed && State != ChallengeStateType.FinishedAndClaimed)
+            {
+                SetIntoState(ChallengeStateType.FinishedNotClaimed);
+            }
         }
 
         private ChallengeStateType GetInitialChallengeState(long remainingSeconds, bool isClaimed)
