@@ -55,6 +55,7 @@ namespace PirateKings.Framework.Mediators
         {
             View.Click -= OnViewClick;
             ConsumeChallengePointsSignal.RemoveAllListeners();
+            UnsubscribeFromTournamentEvents();
             UnsubscribeFromGameEvents();
             base.OnRemove();
         }
