@@ -62,6 +62,12 @@ namespace PirateKings.Framework.Mediators
             UnsubscribeFromEvents();
             View.StopCalculatingResultsAnimation();
 
+            if (_inputLock != null)
+            {
+                InputManager.UnlockInput(_inputLock);
+                _inputLock = null;
+            }
+
             base.OnRemove();
         }
 
@@ -118,6 +124,7 @@ namespace PirateKings.Framework.Mediators
         {
             UnsubscribeFromEvents();
             InputManager.UnlockInput(_inputLock);
+            _inputLock = null;
             View.StopCalculatingResultsAnimation();
             SendChallengeScreenViewClose();
 
