@@ -107,6 +107,12 @@ namespace PirateKings.Framework.Services
                 return Promise<ChallengeVisualData>.Resolved(ChallengeBundleLoader.VisualData);
             }
 
+            var loadingPromise = _loadVisualDataPromise as Promise<ChallengeVisualData>;
+            if (loadingPromise != null && loadingPromise.CurState == PromiseState.Pending)
+            {
+                return _loadVisualDataPromise;
+            }
+
             if (!forceRetry && hasChallengeVisualDataFailed)
             {
                 return Promise<ChallengeVisualData>.Resolved(null);
