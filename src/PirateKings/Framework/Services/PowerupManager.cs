@@ -124,7 +124,7 @@ namespace PirateKings.Framework.Services
                 return promise;
             }
 
-            _powerupsDictionary.Add(powerupType, timedPowerup);
+            _powerupsDictionary[powerupType] = timedPowerup;
             timedPowerup.Activated -= OnPowerupActivated;
             timedPowerup.Activated += OnPowerupActivated;
 
