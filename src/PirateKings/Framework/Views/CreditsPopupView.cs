@@ -31,7 +31,7 @@ namespace PirateKings.Framework.Views
         public void SetPlayerSecretKey(string playerSecretKey)
         {
             PlayerSecretKey = playerSecretKey;
-            Debugger.Log(string.Format("Credits: version {0}, player key {1}", GameVersion, playerSecretKey));
+            Debugger.Log(string.Format("Credits: version {0}, player key set", GameVersion));
             if (_playerSecretKeyText != null)
             {
                 _playerSecretKeyText.text = playerSecretKey;
