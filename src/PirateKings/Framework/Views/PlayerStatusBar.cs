@@ -32,6 +32,7 @@ namespace PirateKings.Framework.Views
         private Coroutine _cashAnimation;
         private Coroutine _spinsAnimation;
         private Coroutine _dailyCoinAnimation;
+        private Action _pendingClaimsDone;
 
         public event Action<PlayerResourceType> ClaimAnimationEnded;
 
@@ -102,6 +103,9 @@ namespace PirateKings.Framework.Views
             _cashAnimation = null;
             _spinsAnimation = null;
             _dailyCoinAnimation = null;
+            Action pending = _pendingClaimsDone;
+            _pendingClaimsDone = null;
+            pending.SafeInvoke();
             UpdateTexts();
         }
 
@@ -112,6 +116,7 @@ namespace PirateKings.Framework.Views
 
         private IEnumerator CountUp(long from, long amount, Action<long> show, Action done)
         {
+            _pendingClaimsDone += done;
             float elapsed = 0f;
             while (elapsed < CLAIM_ANIMATION_SECONDS)
             {
@@ -120,6 +125,7 @@ namespace PirateKings.Framework.Views
                 yield return null;
             }
             show(from + amount);
+            _pendingClaimsDone -= done;
             done();
         }
 
