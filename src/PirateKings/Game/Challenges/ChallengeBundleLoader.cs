@@ -45,6 +45,7 @@ namespace PirateKings.Game.Challenges
             }
 
             _loadChallengeAssetsPromise = new Promise<ChallengeVisualData>();
+            var promise = _loadChallengeAssetsPromise;
             
             var bundleDownloadParams = CreateBundleDownloadParams(bundleName, bundleVersion);
             
@@ -57,7 +58,7 @@ namespace PirateKings.Game.Challenges
                         
                         Debug.LogWarning(message);
                         
-                        _loadChallengeAssetsPromise.Resolve(null);
+                        promise.Resolve(null);
                     }
                     else
                     {
@@ -65,9 +66,10 @@ namespace PirateKings.Game.Challenges
                         
                         if (loadChallengeAssets.IsValid())
                         {
-                            VisualData = loadChallengeAssets;
+                            if (promise == _loadChallengeAssetsPromise)
+                                VisualData = loadChallengeAssets;
 
-                            _loadChallengeAssetsPromise.Resolve(loadChallengeAssets);
+                            promise.Resolve(loadChallengeAssets);
                         }
                         else
                         {
@@ -75,7 +77,7 @@ namespace PirateKings.Game.Challenges
                             
                             Debug.LogWarning(message);
 
-                            _loadChallengeAssetsPromise.Resolve(null);
+                            promise.Resolve(null);
                         }
                     }
                 });
