@@ -29,7 +29,7 @@ public class Popup : MonoBehaviour
         IsOpen = true;
         gameObject.SetActive(true);
 
-        if (disableInput && JellyServiceLocator.InputManager != null)
+        if (disableInput && _inputLock == null && JellyServiceLocator.InputManager != null)
         {
             _inputLock = JellyServiceLocator.InputManager.LockInput(new InputLockRequest(InputMode.UGuiOnly, name, "Popup shown"));
         }
