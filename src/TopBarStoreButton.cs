@@ -58,7 +58,10 @@ public class TopBarStoreButton : UnityEngine.MonoBehaviour
     {
         _storeButton.interactable = isEnabled;
 
-        var state = isEnabled ? _previousVisualState : TopBarStoreButtonState.Disabled;
+        var enabledState = _previousVisualState != TopBarStoreButtonState.Disabled
+            ? _previousVisualState
+            : (_isMgapMode ? TopBarStoreButtonState.MGAP : TopBarStoreButtonState.Default);
+        var state = isEnabled ? enabledState : TopBarStoreButtonState.Disabled;
         UpdateVisualState(state);
     }
 
