@@ -32,6 +32,10 @@ public class TopRightMenuSlider : MonoBehaviour
 
         if (animate && _animator != null)
         {
+            if (isVisible)
+            {
+                gameObject.SetActive(true);
+            }
             _animator.SetBool(IS_VISIBLE_PARAM, isVisible);
             return;
         }
