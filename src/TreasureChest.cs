@@ -124,7 +124,8 @@ public class TreasureChest : JellySingleton<TreasureChest, TreasureChest>, ITouc
 
         _lockedAnimation = true;
 
-        StopShakingChest();
+        if (animationType != AnimationType.ShakeChest1 && animationType != AnimationType.ShakeChest2)
+            StopShakingChest();
 
         if (_animation.IsPlaying(SHAKE_CHEST1) || _animation.IsPlaying(SHAKE_CHEST2))
         {
@@ -266,6 +267,7 @@ public class TreasureChest : JellySingleton<TreasureChest, TreasureChest>, ITouc
         if (!_isCheating && !openChestResponse.IsValid)
         {
             Debug.LogError(string.Format("An error occured: {0}", openChestResponse.ErrorCode));
+            StartCoroutine(ReturnFromConnectionFailure());
             return;
         }
 
