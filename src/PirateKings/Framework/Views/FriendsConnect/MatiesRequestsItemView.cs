@@ -175,8 +175,11 @@ namespace PirateKings.Framework.Views.FriendsConnect
 
         private void OnFacebookImageReceived(Sprite sprite, string scopeId)
         {
-            _profileImage.sprite = sprite;
-            _disabledProfileImage.sprite = sprite;
+            if (scopeId == Data.FriendRequest.Friend.FBID.ToString())
+            {
+                _profileImage.sprite = sprite;
+                _disabledProfileImage.sprite = sprite;
+            }
         }
 
         public void OnNayButton()
