@@ -48,6 +48,7 @@ namespace PirateKings.Framework.Mediators
         {
             this.UnsubscribeFromEvents();
             this.View.StopCalculatingResultsAnimation();
+            this.InputManager.UnlockInput(this._inputLock);
 
             base.OnRemove();
         }
