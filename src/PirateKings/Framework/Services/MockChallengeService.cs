@@ -178,6 +178,12 @@ namespace PirateKings.Framework.Services
                 return Promise<ChallengeVisualData>.Resolved(ChallengeBundleLoader.VisualData);
             }
 
+            var loadingPromise = _loadVisualDataPromise as Promise<ChallengeVisualData>;
+            if (loadingPromise != null && loadingPromise.CurState == PromiseState.Pending)
+            {
+                return _loadVisualDataPromise;
+            }
+
             if (!forceRetry && hasAttemptedLoad)
             {
                 return Promise<ChallengeVisualData>.Resolved(null);
