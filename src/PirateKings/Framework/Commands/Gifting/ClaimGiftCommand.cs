@@ -40,7 +40,8 @@ namespace PirateKings.Framework.Commands.Gifting
 
         private void ClaimFailed()
         {
-            GiftingEvents.ReportGiftClaimed(null, false);
+            GiftingManager.TryGetGiftData(_giftId, out GiftData gift);
+            GiftingEvents.ReportGiftClaimed(gift, false);
             Fail();
         }
 

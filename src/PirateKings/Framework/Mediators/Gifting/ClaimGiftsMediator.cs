@@ -182,7 +182,7 @@ namespace PirateKings.Framework.Mediators.Gifting
                 return;
             }
 
-            if (claimedGift == null)
+            if (claimedGift == null || !success)
             {
                 return;
             }

@@ -198,6 +198,10 @@ namespace PirateKings.Assets.Scripts.Framework.Mediators.Gifting
 			{
 				View.SwitchToClaimedView();
 			}
+			else
+			{
+				View.SwitchToClaimView();
+			}
 
 		}
 

@@ -118,6 +118,11 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Gifting
             _expirationTimerRoutine = StartCoroutine(ExpirationCountdown(expiresInSecs));
         }
 
+        public void SwitchToClaimView()
+        {
+            SetState(_claimButton);
+        }
+
         public void SwitchToWaitingForClaimView()
         {
             SetState(_waitingForClaim);
