@@ -121,8 +121,8 @@ namespace PirateKings.Tests
                 string me;
                 LogInAndAcceptARequest(server, out me);
 
-                // the pirate matie's daily gift is a shield
-                Input("click GiftingIndicatorView", "wait 3", "click ClaimButton", "wait 3");
+                // the pirate matie's daily gift is a shield; a claim the server doesn't answer can be tapped again
+                Input("click GiftingIndicatorView", "wait 3", "server down", "click ClaimButton", "wait 5", "server up", "click ClaimButton", "wait 3");
                 Assert.Equal(0, server.UnclaimedGifts(me));
                 Assert.Equal(1, JellyServiceLocator.CkmClient.LatestPlayerImage.Shields);
             }

@@ -51,6 +51,11 @@ namespace PirateKings.Tests
 
                 int picks = 0;
                 while (picks < 15 && Engine.RunUntil(() => Program.TryClick("ItemButton"), 10f)) picks++;
+                // a claim the server doesn't answer can be tapped again
+                Program.Handle("server down");
+                Program.Handle("click ClaimButton");
+                Program.Handle("wait 5");
+                Program.Handle("server up");
                 Program.Handle("click ClaimButton");
                 Assert.True(Engine.RunUntil(() => !JellyServiceLocator.MiniGameManager.IsMiniGameRunning && !SceneManager.GetSceneByBuildIndex(6).isLoaded, 30f));
                 Assert.Equal(cash + game.TotalWonAmountMultiplied, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);

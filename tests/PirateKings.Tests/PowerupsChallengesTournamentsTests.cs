@@ -252,6 +252,12 @@ namespace PirateKings.Tests
                 Program.Handle("click ChallengeCounterButton");
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.GameplayContext.GetInstance<IPopupManager>().LastOpenedPopup == PopupNamesType.GenericChallenge, 30f));
                 Assert.Contains("ChallengeBundles", server.ReceivedCalls);
+
+                // the back key closes it, and the wheel takes a touch again
+                Program.Handle("key Escape");
+                Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.Challenges.GenericChallengePopupView>() == null, 30f));
+                Program.Handle("click PirateKingsButton");
+                Assert.True(Engine.RunUntil(() => server.ReceivedCalls.Contains("SpinWheel"), 30f));
             }
         }
 
