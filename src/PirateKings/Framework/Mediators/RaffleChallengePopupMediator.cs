@@ -61,12 +61,7 @@ namespace PirateKings.Framework.Mediators
         {
             UnsubscribeFromEvents();
             View.StopCalculatingResultsAnimation();
-
-            if (_inputLock != null)
-            {
-                InputManager.UnlockInput(_inputLock);
-                _inputLock = null;
-            }
+            InputManager.UnlockInput(_inputLock);
 
             base.OnRemove();
         }
@@ -124,7 +119,6 @@ namespace PirateKings.Framework.Mediators
         {
             UnsubscribeFromEvents();
             InputManager.UnlockInput(_inputLock);
-            _inputLock = null;
             View.StopCalculatingResultsAnimation();
             SendChallengeScreenViewClose();
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses;
 using PirateKings.Framework.DataTypes.Challenges;
 using PirateKings.Game.Challenges;
+using PirateKings.Utils;
 using RSG;
 using UnityEngine;
 using Web_Service.ServerObjects.DataObjects;
@@ -107,8 +108,7 @@ namespace PirateKings.Framework.Services
                 return Promise<ChallengeVisualData>.Resolved(ChallengeBundleLoader.VisualData);
             }
 
-            var loadingPromise = _loadVisualDataPromise as Promise<ChallengeVisualData>;
-            if (loadingPromise != null && loadingPromise.CurState == PromiseState.Pending)
+            if (PromiseUtils.IsPending(_loadVisualDataPromise as Promise<ChallengeVisualData>))
             {
                 return _loadVisualDataPromise;
             }
