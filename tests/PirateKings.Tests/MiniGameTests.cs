@@ -84,7 +84,7 @@ namespace PirateKings.Tests
                     var contents = Object.FindObjectsOfType<MGAPChestContentsView>();
                     Assert.True(Engine.RunUntil(() => contents.Count(c => c.GetComponentsInChildren<Transform>().Count(t => t.name.EndsWith("Container") && t.gameObject.activeSelf) == 1) == 4, 30f));
                     Assert.True(Program.TryClick("ClaimButton"));
-                    Assert.True(Engine.RunUntil(() => !SceneManager.GetSceneByBuildIndex(7).isLoaded, 30f));
+                    Assert.True(Engine.RunUntil(() => !JellyServiceLocator.MiniGameManager.IsMiniGameRunning && !SceneManager.GetSceneByBuildIndex(7).isLoaded, 30f));
 
                     Assert.True(after.Cash > cash || after.Spins > spins);
                     Assert.Contains("GetAndClaimMiniGameAfterPurchase", server.ReceivedCalls);

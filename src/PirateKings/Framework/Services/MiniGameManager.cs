@@ -35,6 +35,9 @@ namespace PirateKings.Framework.Services
 		[Inject]
 		public StartMiniGameAfterPurchase3ChestsSignal StartMiniGameAfterPurchase3ChestsSignal { get; set; }
 
+		[Inject]
+		public EndMiniGameAfterPurchase3ChestsSignal EndMiniGameAfterPurchase3ChestsSignal { get; set; }
+
 		private ICrossContextInjectionBinder InjectionBinder { get; set; }
 
 		public bool IsMiniGameRunning { get; private set; }
@@ -56,6 +59,7 @@ namespace PirateKings.Framework.Services
 		public void Dispose()
 		{
 			EndMiniGamePickUntilFailSignal.RemoveListener(OnMiniGameFinished);
+			EndMiniGameAfterPurchase3ChestsSignal.RemoveListener(OnMiniGameFinished);
 			EndTeaseMiniGamePickUntilFailSignal.RemoveListener(OnTeaserFinished);
 		}
 
@@ -104,6 +108,8 @@ namespace PirateKings.Framework.Services
 					break;
 				case MiniGameNameType.GiftAfterPurchase3Chests:
 					IsMiniGameRunning = true;
+					EndMiniGameAfterPurchase3ChestsSignal.RemoveListener(OnMiniGameFinished);
+					EndMiniGameAfterPurchase3ChestsSignal.AddListener(OnMiniGameFinished);
 					StartMiniGameAfterPurchase3ChestsSignal.Dispatch();
 					break;
 			}
