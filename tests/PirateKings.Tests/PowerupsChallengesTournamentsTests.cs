@@ -180,6 +180,10 @@ namespace PirateKings.Tests
                 Assert.True(Engine.RunUntil(() => JellyServiceLocator.TraceLogManager.GetLog().Contains("Challenge gifts claimed"), 30f));
                 // the popup plays its close animation and closes
                 Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<PirateKings.Assets.Scripts.Framework.Views.Challenges.GenericChallengeResultsPopupView>() == null, 30f));
+                // the back key closes the session's promo popup, still open under it
+                var promo = UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.PromoPopupView>();
+                Program.Handle("key Escape");
+                Assert.True(Engine.RunUntil(() => !UnityEngine.Object.FindObjectsOfType<PirateKings.Framework.Views.PromoPopupView>().Contains(promo), 30f));
                 // the participation tier's prize
                 Assert.Equal(cash + 10000, JellyServiceLocator.CkmClient.LatestPlayerImage.Cash);
                 Assert.Null(UnityEngine.Object.FindObjectOfType<PirateKings.Framework.Views.ChallengeCounterView>());

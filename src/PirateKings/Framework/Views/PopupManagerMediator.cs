@@ -130,7 +130,6 @@ namespace PirateKings.Framework.Views
         private void OnPopupClosed(PopupNamesType closedPopup)
         {
             this._layeredPopupsStack.Pop();
-            this.AndroidInputManager.OnClosePopup -= this.AndroidInputManagerOnClosePopup;
             if ( this._layeredPopupsStack.Count > 0 )
             {
                 var stackItem = this._layeredPopupsStack.Peek();
@@ -140,6 +139,7 @@ namespace PirateKings.Framework.Views
             }
             else
             {
+                this.AndroidInputManager.OnClosePopup -= this.AndroidInputManagerOnClosePopup;
                 this.View.HideBackground();
             }
         }
