@@ -52,8 +52,6 @@ public class SendFourthShieldTabMediator : Mediator
 
 		JellyServiceLocator.GameplayEventBus.ReportForthShieldTabOpenStateChanged(true);
 
-		LockInput();
-
 		TabView.SetBackgroundClickHandler(true);
 		TabView.ResetFourthShield();
 
@@ -62,6 +60,7 @@ public class SendFourthShieldTabMediator : Mediator
 			return;
 		}
 
+		LockInput();
 		_timmerRunning = true;
 
 		_animator.SetTrigger(SLIDE_IN_TRIGGER);
