@@ -50,6 +50,10 @@ namespace PirateKings.Tests
             {
                 LoginResponse loggedIn = StartTests.LogInAsGuest(server);
                 var engine = new JaldeLia.TestingAutomation.Queries.QueryEngine();
+                // the game's log since the engine was made, read before any handler is registered
+                Debug.Log("automation marker");
+                var logs = engine.Query(new JaldeLia.TestingAutomation.Queries.QueryRequest { QueryType = JaldeLia.TestingAutomation.Queries.QueryType.Logs });
+                Assert.Contains("automation marker", logs.Results.Single().Logs);
                 engine.RegisterExtendedQueryHandler(new PirateKings.Assets.UnityTestingAutomation.GameSpecific.ScoreExtendedQueryHandler());
 
                 var byName = engine.Query(new JaldeLia.TestingAutomation.Queries.QueryRequest

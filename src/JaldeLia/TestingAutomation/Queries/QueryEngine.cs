@@ -16,10 +16,10 @@ namespace JaldeLia.TestingAutomation.Queries {
             = new Dictionary<string, ExtendedQueryHandler>();
 
         public QueryEngine () {
+            _log = new AutomationLog();
         }
 
         public void RegisterExtendedQueryHandler (ExtendedQueryHandler handler) {
-            _log = new AutomationLog();
             _extendedQueryHandlers[handler.Name] = handler;
         }
 
